@@ -1,0 +1,24 @@
+using System;
+using System.Reflection;
+using log4net;
+
+namespace Sony.WirelessStudio.Main.Utilities
+{
+    internal static class LogUtility
+    {
+        public static ILog GetLogger(Type type)
+        {
+            // remove "Sony.WirelessStudio."
+            string typeName = type.FullName.Remove(0, 20);
+            return LogManager.GetLogger(System.Reflection.Assembly.GetExecutingAssembly(), typeName);
+        }
+
+        //Output OP Type text log
+        public static ILog GetLoggerOP(Type type)
+        {
+            // remove "Sony.WirelessStudio."
+            string typeName = type.FullName.Remove(0, 20);
+            return LogManager.GetLogger(System.Reflection.Assembly.GetExecutingAssembly(), "OP> <" + typeName);
+        }
+    }
+}

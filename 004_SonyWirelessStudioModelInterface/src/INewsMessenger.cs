@@ -1,0 +1,7 @@
+namespace Sony.WirelessStudio.ModelInterfaces
+{
+    public interface INewsMessenger
+    {
+        void Send(News news);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Sony.WirelessStudio.Models
+{
+    internal enum ChannelScanState
+    {
+        Stopped,
+        Scanning
+    }
+}

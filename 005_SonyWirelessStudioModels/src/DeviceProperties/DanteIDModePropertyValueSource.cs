@@ -1,0 +1,60 @@
+using System;
+
+using Sony.WirelessStudio.Models.Utilities;
+using Sony.WirelessStudio.ModelInterfaces;
+
+namespace Sony.WirelessStudio.Models.DeviceProperties
+{
+    /// <summary>
+    /// Dante ID モードプロパティの値ソースクラス。
+    /// </summary>
+    internal partial class DanteIDModePropertyValueSource : IDevicePropertyValueSource<DanteIDMode>
+    {
+        // ----------------------------------------------------------------
+
+        internal DanteIDModePropertyValueSource(IReceiverStatus receiverStatus)
+        {
+            if (receiverStatus == null)
+            {
+                throw new ArgumentNullException(nameof(receiverStatus));
+            }
+
+            ReceiverStatus = receiverStatus;
+        }
+
+        // ----------------------------------------------------------------
+
+        private IReceiverStatus ReceiverStatus { get; }
+
+        // ----------------------------------------------------------------
+
+        /// <inheritdoc/>
+        public DanteIDMode GetValue()
+        {
+            return ReceiverStatus.CommonStatus.DanteIDMode;
+        }
+
+        /// <inheritdoc/>
+        public DanteIDMode GetInvalidValue()
+        {
+            // NoData is the marker for an invalid or missing value.
+            return DanteIDMode.NoData;
+        }
+
+        /// <inheritdoc/>
+        public CommonResult SetValue(DanteIDMode value)
+        {
+            // No device command is issued. Setting only writes the local status and always reports
+            // success.
+            return SetLocalValue(value);
+        }
+
+        /// <inheritdoc/>
+        public CommonResult SetLocalValue(DanteIDMode value)
+        {
+            ReceiverStatus.CommonStatus.DanteIDMode = value;
+
+            return CommonResult.Succeeded;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Sony.WirelessStudio.Models
+{
+    public enum DeviceStatusProcessType
+    {
+        Get,
+        Set,
+    }
+}

@@ -1,0 +1,223 @@
+namespace Sony.WirelessStudio.Models.Tasks
+{
+    using log4net;
+
+    using Sony.WirelessStudio.ModelInterfaces;
+    using Sony.WirelessStudio.Models.Utilities;
+    using System;
+    using System.Reflection;
+    using System.Threading;
+
+    /// <summary>
+    /// Selects one entry from the receiver's pairing list, waits for the RM setting to turn On,
+    /// then reads the group/channel-to-transmitter status to decide the result.
+    /// </summary>
+    internal class PairingTask : PairingTaskBase
+    {
+        public PairingTask(int pairingListIndex, string transmitterName, IReceiverChannelStatus receiverChannelStatus, IReceiverCommand receiverCommand)
+            : base(pairingListIndex, transmitterName)
+        {
+            if (receiverChannelStatus == null)
+            {
+                throw new ArgumentNullException("receiverChannelStatus");
+            }
+
+            if (receiverCommand == null)
+            {
+                throw new ArgumentNullException("receiverCommand");
+            }
+
+            this.ReceiverChannelStatus = receiverChannelStatus;
+            this.ReceiverCommand = receiverCommand;
+        }
+
+        private IReceiverChannelStatus ReceiverChannelStatus
+        {
+            get;
+        }
+
+        private IReceiverCommand ReceiverCommand
+        {
+            get;
+        }
+
+        private TimeSpan TimeoutSpan
+        {
+            get; set;
+        }
+
+        protected override void ProcessInBackground()
+        {
+            // Every wait in this run uses the same 30 second limit, measured from this call.
+            this.ProcessInBackground(this.PairingListIndex, this.TransmitterName, new TimeSpan(0, 0, 30), DateTime.Now);
+        }
+
+        private void ProcessInBackground(int pairingListIndex, string transmitterName, TimeSpan timeoutSpan, DateTime startTime)
+        {
+            lock (this)
+            {
+                if (this.CheckDeadAndAborted())
+                {
+                    return;
+                }
+
+                this.UpdateStatus(PairingStatus.Sending);
+            }
+
+            // Converts the zero-based list index to the one-based byte the command expects, e.g.
+            // index 0 becomes 1. Values of 255 or more wrap when cast to byte.
+            var convertedIndex = (byte)(pairingListIndex + 1);
+            if (!this.ReceiverCommand.PAIRING_SELECT(this.ReceiverChannelStatus.ChannelIndex, convertedIndex, transmitterName))
+            {
+                this.Result.Code = PairingResultCode.Failed;
+                return;
+            }
+
+            // The timeout is checked only after the select command returns, so a slow command can
+            // overrun the limit.
+            if (IsTimedOut(timeoutSpan, startTime))
+            {
+                this.Result.Code = PairingResultCode.Failed;
+                return;
+            }
+
+            lock (this)
+            {
+                this.UpdateStatus(PairingStatus.Pairing);
+            }
+
+            // When this returns false, Result.Code has already been set by the timeout or the
+            // dead/aborted check.
+            if (!this.WaitForRMSettingOn(timeoutSpan, startTime))
+            {
+                return;
+            }
+
+            lock (this)
+            {
+                if (this.CheckDeadAndAborted())
+                {
+                    return;
+                }
+            }
+
+            var gpChToTXStatusInfo = this.ReceiverCommand.get_GP_CH_TO_TX_STATUS(this.ReceiverChannelStatus.ChannelIndex);
+
+            if (!gpChToTXStatusInfo.HasValue)
+            {
+                this.Result.Code = PairingResultCode.Failed;
+                return;
+            }
+
+            // Any mismatch still counts as a successful pairing; the mismatch kind is reported
+            // only in ExtraCode.
+            this.Result.ExtraCode = DecideExtraCode(gpChToTXStatusInfo.Value);
+            this.Result.Code = DecideFinalResultCode(this.Result.ExtraCode);
+        }
+
+        /// <summary>
+        /// Polls the RM setting once a second. On has priority, so a setting that is already On
+        /// succeeds even if the task was aborted or the time has run out.
+        /// </summary>
+        private bool WaitForRMSettingOn(TimeSpan timeoutSpan, DateTime startTime)
+        {
+            while (true)
+            {
+                if (this.ReceiverChannelStatus.RmStatus.Setting == RMSetting.On)
+                {
+                    return true;
+                }
+
+                lock (this)
+                {
+                    if (this.CheckDeadAndAborted())
+                    {
+                        return false;
+                    }
+                }
+
+                if (IsTimedOut(timeoutSpan, startTime))
+                {
+                    this.Result.Code = PairingResultCode.Failed;
+                    return false;
+                }
+
+                Thread.Sleep(1000);
+            }
+        }
+
+        /// <summary>
+        /// Dead takes priority over aborted and maps to Failed; the caller must hold the lock.
+        /// </summary>
+        private bool CheckDeadAndAborted()
+        {
+            if (this.IsDead)
+            {
+                this.Result.Code = PairingResultCode.Failed;
+                return true;
+            }
+
+            if (this.IsAborted)
+            {
+                this.Result.Code = PairingResultCode.Aborted;
+                return true;
+            }
+
+            return false;
+        }
+
+        private static PairingResultExtraCode DecideExtraCode(GpChToTXStatusInfo gpchToTXStatusInfo)
+        {
+            switch (gpchToTXStatusInfo.Status)
+            {
+                case TXStatus.On:
+                    switch (gpchToTXStatusInfo.Result)
+                    {
+                        case GpChToTXResult.Success1:
+                        case GpChToTXResult.Success2:
+                            return PairingResultExtraCode.None;
+                        case GpChToTXResult.GpChMisMatched:
+                            return PairingResultExtraCode.TxGpChMisMatch;
+                        case GpChToTXResult.CodecModeMismatched:
+                            return PairingResultExtraCode.CodecModeMismatch;
+                        case GpChToTXResult.SecurityModeMismatched:
+                            return PairingResultExtraCode.SecurityModeMismatch;
+                        default:
+                            return PairingResultExtraCode.Unknown;
+                    }
+                // A transmitter that is off reports no extra problem, so the pairing counts as
+                // succeeded.
+                case TXStatus.Off:
+                    return PairingResultExtraCode.None;
+                case TXStatus.TXGpChMatchTimeout:
+                default:
+                    return PairingResultExtraCode.Unknown;
+            }
+        }
+
+        /// <summary>
+        /// Only Unknown fails; every mismatch code and any unlisted value count as success.
+        /// </summary>
+        private static PairingResultCode DecideFinalResultCode(PairingResultExtraCode extraCode)
+        {
+            switch (extraCode)
+            {
+                case PairingResultExtraCode.Unknown:
+                    return PairingResultCode.Failed;
+                case PairingResultExtraCode.None:
+                case PairingResultExtraCode.TxGpChMisMatch:
+                case PairingResultExtraCode.CodecModeMismatch:
+                case PairingResultExtraCode.SecurityModeMismatch:
+                default:
+                    return PairingResultCode.Succeeded;
+            }
+        }
+
+        private static bool IsTimedOut(TimeSpan timeoutSpan, DateTime startTime)
+        {
+            return (DateTime.Now - startTime) > timeoutSpan;
+        }
+
+        private static readonly ILog Log = LogUtility.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Sony.WirelessStudio.Models.Utilities
+{
+    using Sony.WirelessStudio.Toolkit;
+
+    /// <summary>
+    /// A task whose execution is started without waiting for completion.
+    /// </summary>
+    internal interface IAsyncExecutableTask : ITask
+    {
+        void ExecuteAsync();
+    }
+}

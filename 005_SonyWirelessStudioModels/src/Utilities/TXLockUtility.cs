@@ -1,0 +1,100 @@
+using M = Sony.WirelessStudio.Models;
+using Sony.WirelessStudio.ModelInterfaces;
+using UT = Sony.WirelessStudio.Models.Utilities;
+
+namespace Sony.WirelessStudio.Models.Utilities
+{
+  /// <summary>
+  /// TXロック ユーティリティクラス
+  /// </summary>
+  internal static partial class TXLockUtility
+  {
+    /// <summary>
+    /// 指定されたレシーバチャンネル状態情報にTXロックを設定します
+    /// </summary>
+    /// <param name="receiverChannelStatus">設定するレシーバチャンネル状態情報</param>
+    /// <param name="txLock">TXロックの情報</param>
+    /// <returns>正常に値が設定された場合は真を返します。</returns>
+    public static bool SetTXLock( IReceiverChannelStatus receiverChannelStatus, TXLock txLock )
+    {
+      bool powerSWOn;
+      SettingLock setting;
+      // When the lock value cannot be decomposed, the metadata is left untouched.
+      if ( !TXLockUtility.Decompose( txLock, out powerSWOn, out setting ) ) 
+      {
+        return false;
+      }
+
+      var metadata = receiverChannelStatus.Metadata;
+      metadata.PowerSWLock = powerSWOn;
+      metadata.SettingLock = setting;
+
+      return true;
+    }
+
+    /// <summary>
+    /// TXロックの書込みコマンドタイプを取得します。
+    /// </summary>
+    /// <param name="receiverChannelStatus">払い出しするチャンネル情報</param>
+    /// <returns>TXロック書込みコマンドタイプ</returns>
+    public static TXLockWriteCommandType GetWriteCommandType( IReceiverChannelStatus receiverChannelStatus )
+    {
+      var rmStatus = receiverChannelStatus.RmStatus;
+      var metadata = receiverChannelStatus.Metadata;
+      var transmitter = metadata.TransmitterType;
+
+      // Only these transmitter models take the combined TXLock command, and only with version 5
+      // support. All others at most get PowerSWLock.
+      if ( ( transmitter == TransmitterType.DWT_1810 )
+        || ( transmitter == TransmitterType.DWT_1820 )
+        || ( transmitter == TransmitterType.DWT_1824 )
+        || ( transmitter == TransmitterType.DWT_1811 ) )
+      {
+        // TXロック対応TXの場合
+        if ( ( rmStatus.Setting == RMSetting.RM ) && ( rmStatus.IsLink ) )
+        {
+          // WSバージョンによって払い出し
+          if ( RMVersionUtility.SupportsWSVer5( rmStatus.Version ) )
+          {
+            return TXLockWriteCommandType.TXLock;
+          }
+          else if ( RMVersionUtility.SupportsWSVer3( rmStatus.Version ) )
+          {
+            return TXLockWriteCommandType.PowerSWLock;
+          }
+          else
+          {
+            return TXLockWriteCommandType.None;
+          }
+        }
+        else
+        {
+          // RMではない、もしくはリンクしてない場合は何も払い出しなし
+          return TXLockWriteCommandType.None;
+        }
+      }
+      else
+      {
+        // TXロック非対応TXの場合
+        if ( ( rmStatus.Setting == RMSetting.RM ) && ( rmStatus.IsLink ) )
+        {
+          // WSバージョンによって払い出し
+          if ( RMVersionUtility.SupportsWSVer3( rmStatus.Version ) )
+          {
+            return TXLockWriteCommandType.PowerSWLock;
+          }
+          else
+          {
+            return TXLockWriteCommandType.None;
+          }
+        }
+        else
+        {
+          // RMではない、もしくはリンクしてない場合は何も払い出しなし
+          return TXLockWriteCommandType.None;
+        }
+      }
+    }
+
+  }
+}

@@ -1,0 +1,98 @@
+using Sony.WirelessStudio.ModelInterfaces;
+
+namespace Sony.WirelessStudio.ViewModels.DataSources
+{
+    /// <summary>
+    /// List entry for a word sync value. The text comes from the enum's display name.
+    /// </summary>
+    public class WordSyncSourceItem : ItemsSourceItemBase<ModelInterfaces.WordSync>
+    {
+        public WordSyncSourceItem(ModelInterfaces.WordSync value)
+            : base(value)
+        {
+        }
+
+        public override string StringValue
+        {
+            get
+            {
+                return Value.ToDisplayName();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Entry for WordSync.NoFunction. It shows the shared no-function caption instead of the enum's
+    /// display name.
+    /// </summary>
+    public class WordSyncSourceNoFunctionItem : WordSyncSourceItem
+    {
+        public WordSyncSourceNoFunctionItem()
+            : base(ModelInterfaces.WordSync.NoFunction)
+        {
+        }
+
+        public override string StringValue
+        {
+            get
+            {
+                return ViewModels.Constants.CommonConstants.NoFunction;
+            }
+        }
+    }
+
+    public class WordSyncItemsSource : DevicePropertyItemsSourceBase<ModelInterfaces.WordSync, WordSyncSourceItem>
+    {
+        /// <summary>
+        /// Both device constructors cast to IDevicePropertyBag and use "as". A property of the
+        /// wrong type reaches the base as null rather than throwing here.
+        /// </summary>
+        public WordSyncItemsSource(IReceiver receiver)
+            : this(((IDevicePropertyBag)receiver).GetProperty(ModelInterfaces.RXPropertyIDs.WordSync) as ISelectableDeviceProperty<ModelInterfaces.WordSync>)
+        {
+        }
+
+        public WordSyncItemsSource(IPortableBaseUnit pbUnit)
+            : this(((IDevicePropertyBag)pbUnit).GetProperty(ModelInterfaces.PBPropertyIDs.WordSync) as ISelectableDeviceProperty<ModelInterfaces.WordSync>)
+        {
+        }
+
+        /// <summary>
+        /// The true flag is handed to the base unchanged. CreateItemForNoFunction below supplies
+        /// the item the base uses for it.
+        /// </summary>
+        public WordSyncItemsSource(ISelectableDeviceProperty<ModelInterfaces.WordSync> deviceProperty)
+            : base(deviceProperty, true)
+        {
+        }
+
+        public WordSyncItemsSource()
+        {
+        }
+
+        // @see DevicePropertyItemsSourceBase<ModelInterfaces.WordSync>
+
+        protected override WordSyncSourceItem CreateItemFor(ModelInterfaces.WordSync value)
+        {
+            return new WordSyncSourceItem(value);
+        }
+
+        protected override WordSyncSourceItem CreateItemForNoFunction()
+        {
+            return new WordSyncSourceNoFunctionItem();
+        }
+
+        protected override ModelInterfaces.WordSync ValueFor(WordSyncSourceItem item)
+        {
+            return item.Value;
+        }
+
+        /// <summary>
+        /// Matches by enum equality, so each value should appear only once in the list.
+        /// </summary>
+        protected override bool ItemIsForValue(WordSyncSourceItem item, ModelInterfaces.WordSync value)
+        {
+            return item.Value == value;
+        }
+    }
+}

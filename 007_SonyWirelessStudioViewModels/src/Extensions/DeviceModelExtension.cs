@@ -1,0 +1,24 @@
+using Sony.WirelessStudio.ModelInterfaces;
+
+namespace Sony.WirelessStudio.ViewModels.Extensions
+{
+	/// <summary>
+	/// Provides extension methods for DeviceModel.
+	/// </summary>
+	internal static class DeviceModelExtension
+	{
+		/// <summary>
+		/// Only DWR_PA44 counts as a portable receiver.
+		/// </summary>
+		public static bool IsForPortableReceiver(this DeviceModel @this)
+		{
+			switch (@this)
+			{
+				case DeviceModel.DWR_PA44:
+					return true;
+				default:
+					return false;
+			}
+		}
+	}
+}

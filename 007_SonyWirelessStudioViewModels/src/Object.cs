@@ -1,0 +1,9 @@
+using GalaSoft.MvvmLight;
+using System;
+namespace Sony.WirelessStudio.ViewModels
+{
+    /// <summary>
+    /// Object For Override MVVMLight's Object
+    /// </summary>
+    public class Object { }
+}

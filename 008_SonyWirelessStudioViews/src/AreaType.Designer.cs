@@ -1,0 +1,8 @@
+namespace Sony.WirelessStudio.Views
+{
+    internal enum AreaType
+    {
+        Left,
+        Right
+    }
+}

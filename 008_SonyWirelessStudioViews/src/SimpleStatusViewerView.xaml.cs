@@ -1,0 +1,105 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using GalaSoft.MvvmLight.Messaging;
+using Sony.WirelessStudio.Controls.PopupView;
+using Sony.WirelessStudio.ViewCommon;
+using Sony.WirelessStudio.ViewModels;
+using PopupViewModel = Sony.WirelessStudio.ViewCommon.PopupViewModel;
+
+namespace Sony.WirelessStudio.Views
+{
+    /// <summary>
+    /// SimpleStatusViewerView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class SimpleStatusViewerView : UserControl
+    {
+        #region プライベートメソッド
+
+        #region プロパティ
+
+        private SimpleStatusViewerViewModel MyViewModel;
+
+        private bool IsOnceShown { get; set; } // 一度でも表示されたか？
+
+        #endregion
+
+        #region コンストラクタ
+
+        public SimpleStatusViewerView()
+        {
+			InitializeComponent();
+
+            // Captured once at construction; a DataContext assigned later is not picked up by
+            // MyViewModel.
+            this.MyViewModel = this.DataContext as SimpleStatusViewerViewModel;
+		}
+
+		#endregion
+
+		#region イベントハンドラ
+
+		/// <summary>
+		/// The child is made to share this view's DataContext only when both contexts are already
+		/// set.
+		/// </summary>
+		private void groupSettingControl_Loaded(object sender, RoutedEventArgs e)
+		{
+			// ポップアップ表示用の暫定対応
+			if (this.groupSettingControl.DataContext != null && this.DataContext != null)
+			{
+				this.groupSettingControl.DataContext = this.DataContext;
+			}
+		}
+
+        private void SimpleStatusControlsContainerView_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.MyViewModel.OnContainerViewLoaded();
+        }
+
+		#region ウィンドウ表示完了時の処理
+
+		private void ThisView_LayoutUpdated(object sender, EventArgs e)
+		{
+			if (this.IsOnceShown == false)
+			{
+				this.CheckFirstShown();
+			}
+		}
+
+		/// <summary>
+		/// 表示幅が更新されたら、表示完了したか状態が更新されているか判定する。
+		/// </summary>
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void ThisView_SizeChanged(object sender, SizeChangedEventArgs e)
+		{
+			if (this.IsOnceShown == false)
+			{
+				this.CheckFirstShown();
+			}
+		}
+
+		/// <summary>
+		/// 初回表示が完了したか判定する。
+		/// </summary>
+		private void CheckFirstShown()
+		{
+			// Both LayoutUpdated and SizeChanged lead here because either may report the first
+			// nonzero size; IsOnceShown makes the channel selection reflect only once.
+			if (this.ActualWidth > 0 && this.ActualHeight > 0)
+			{
+				// ウィンドウの表示が行われたので、フラグを立てる
+				this.IsOnceShown = true;
+
+                this.MyViewModel.ContainerViewModel.ReflectChannelSelectionToView();
+			}
+		}
+
+		#endregion
+
+		#endregion
+
+		#endregion
+	}
+}

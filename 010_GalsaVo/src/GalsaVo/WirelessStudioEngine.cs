@@ -1,0 +1,1426 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace GalsaVo
+{
+    /// <summary>
+    /// Managed owner of one native engine proxy. Every call reads the proxy pointer and forwards to
+    /// Module1 only when it is non-null. With a null pointer, each bool method returns false and
+    /// each query returns null, or 255 for dwr_get_TX_LOCK, without touching native code. A false
+    /// or null result therefore cannot tell "engine absent" apart from "native call failed".
+    /// </summary>
+    public class WirelessStudioEngine : IDisposable
+    {
+        /// <summary>
+        /// Raw native pointer, not tracked by the garbage collector. Null means no engine, and
+        /// every member checks for it. After DisposeNative or Uninitialize it is null again, so
+        /// later calls fall back to the no-engine results instead of using freed memory.
+        /// </summary>
+        private unsafe CWirelessStudioEngineProxy* m_pEngineProxy;
+
+        /// <summary>
+        /// Starts with no engine, so until the pointer is set every device call returns false or
+        /// null rather than failing.
+        /// </summary>
+        public unsafe WirelessStudioEngine()
+        {
+            // Explicit null so the null checks in every member hold from the first call.
+            m_pEngineProxy = null;
+        }
+
+        /// <summary>
+        /// Standard dispose pattern. Native teardown runs once through Dispose(true), and
+        /// SuppressFinalize stops the runtime from finalizing an object whose native part is
+        /// already released.
+        /// </summary>
+        public void Dispose()
+        {
+            // Must run before SuppressFinalize. If teardown throws, the object stays registered
+            // for finalization.
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// The only resource held is the native proxy, so the managed path and the native path do
+        /// the same work.
+        /// </summary>
+        private void DisposeManaged() => this.DisposeNative();
+
+        /// <summary>
+        /// Tears down the proxy at most once. The pointer is nulled after release, so repeated
+        /// Dispose calls, or Dispose after Uninitialize, find null and do nothing.
+        /// </summary>
+        private unsafe void DisposeNative()
+        {
+            // Read the field once so the null check and both release calls act on the same pointer
+            // value.
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            if (engineProxy != null)
+            {
+                CWirelessStudioEngineProxy* studioEngineProxyPtr = engineProxy;
+                // Proxy_Destruct runs before delete so the proxy is torn down while its memory is
+                // still valid. Reversing the order would run teardown on freed memory.
+                Module1.Proxy_Destruct(studioEngineProxyPtr);
+                // The second argument is passed to Module1.delete unchanged. Keep it matched to
+                // how the proxy is allocated.
+                Module1.delete(studioEngineProxyPtr, 12U);
+                // Nulling after release is what makes a second call a no-op and turns every later
+                // device call into the no-engine result.
+                m_pEngineProxy = null;
+            }
+            // Keeps this instance reachable until the native calls above have returned. Otherwise
+            // the collector could treat it as dead while its pointer is still in use.
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// The U1 return marshalling gives native callers a one-byte bool.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool Uninitialize()
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            if (engineProxy != null)
+            {
+                CWirelessStudioEngineProxy* studioEngineProxyPtr = engineProxy;
+                // Destruct before delete, for the same reason as in DisposeNative.
+                Module1.Proxy_Destruct(studioEngineProxyPtr);
+                Module1.delete(studioEngineProxyPtr, 12U);
+                // Leaves the object in the no-engine state instead of holding a dangling pointer.
+                m_pEngineProxy = null;
+            }
+            // Keeps this instance alive across the native calls above.
+            GC.KeepAlive(this);
+            return true;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool OnLine([MarshalAs(UnmanagedType.U1)] bool bStartMonitoring)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            // Starts at 0 so the no-engine path returns false.
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_OnLine(engineProxy, bStartMonitoring) ? 1 : 0;
+            // Each forwarding method ends with KeepAlive so this instance cannot be collected
+            // while the native call is using the pointer read from it. Keep it after the call when
+            // adding members.
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool OffLine()
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_OffLine(engineProxy) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool DetectDevice(DeviceFinderParam findParam)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_DetectDevice(engineProxy, findParam) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool RegisterDevice(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_RegisterDevice(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool UnregisterDevice(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_UnregisterDevice(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine. Callers must null-check, because a missing engine
+        /// and an unknown handle look the same here.
+        /// </summary>
+        public unsafe WseDevice GetDevice(uint unDeviceHandle)
+        {
+            // Null default for the no-engine path.
+            WseDevice device = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                device = Module1.Proxy_GetDevice(studioEngineProxyPtr, unDeviceHandle);
+            GC.KeepAlive(this);
+            return device;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine. The result comes straight from Module1.
+        /// </summary>
+        public unsafe DeviceUpdateInfomation GetDeviceUpdateInfo(uint unDeviceHandle)
+        {
+            DeviceUpdateInfomation updateInfomation = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                updateInfomation = Module1.Proxy_GetDeviceUpdateInfo(studioEngineProxyPtr, unDeviceHandle);
+            GC.KeepAlive(this);
+            return updateInfomation;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool StartMonitor(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_StartMonitor(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool EndMonitor(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_EndMonitor(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool ChangeModel(uint unDeviceHandle, TypeOfModel eModelType)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_ChangeModel(engineProxy, unDeviceHandle, eModelType) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool TryToReconnect(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_TryToReconnect(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool Disconnect(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_Disconnect(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool ExecutePolling(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_ExecutePolling(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SetReceiverToPB(uint unHandleOfPB, MountedReceiverList listReceiver)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SetReceiverToPB(engineProxy, unHandleOfPB, listReceiver) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_RemoveReceiverAt(uint unHandleOfPB, int nIndexOfReceiver)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_RemoveReceiverAt(engineProxy, unHandleOfPB, nIndexOfReceiver) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SetReceiveChannelFrequency(
+            uint unHandleOfDWR,
+            TypeOfChannel eChannel,
+            double dFrequencyAsMHz)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SetReceiveChannelFrequency(engineProxy, unHandleOfDWR, eChannel, dFrequencyAsMHz) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe SecureKeyStat dwr_get_SECURE_KEY_STATUS(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel)
+        {
+            SecureKeyStat secureKeyStatus = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                secureKeyStatus = Module1.Proxy_dwr_get_SECURE_KEY_STATUS(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return secureKeyStatus;
+        }
+
+        /// <summary>
+        /// Returns null, not an empty array, when there is no engine. Callers must null-check
+        /// before enumerating.
+        /// </summary>
+        public unsafe string[] dwr_get_PAIRING_LIST(uint unDeviceHandle, TypeOfChannel eChannel)
+        {
+            string[] strArray = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                strArray = Module1.Proxy_dwr_get_PAIRING_LIST(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return strArray;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe DwtInformation dwr_get_DWT_INFORMATION(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel)
+        {
+            DwtInformation dwtInformation = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                dwtInformation = Module1.Proxy_dwr_get_DWT_INFORMATION(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return dwtInformation;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe GPCHtoTX dwr_get_GP_CH_TO_TX_STATUS(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel)
+        {
+            GPCHtoTX gpchtoTxStatus = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                gpchtoTxStatus = Module1.Proxy_dwr_get_GP_CH_TO_TX_STATUS(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return gpchtoTxStatus;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe DWTCommandStatus dwr_get_CODEC_MODE_TO_TX_STATUS(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel)
+        {
+            DWTCommandStatus codecModeToTxStatus = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                codecModeToTxStatus = Module1.Proxy_dwr_get_CODEC_MODE_TO_TX_STATUS(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return codecModeToTxStatus;
+        }
+
+        /// <summary>
+        /// Unlike the other getters, this returns an enum, so the no-engine path cannot return
+        /// null.
+        /// </summary>
+        public unsafe TypeOfTxLock dwr_get_TX_LOCK(uint unDeviceHandle, TypeOfChannel eChannel)
+        {
+            // 255 is the no-engine result, cast into TypeOfTxLock below. It may not match a named
+            // member, so callers comparing against named values should expect it.
+            int num = byte.MaxValue;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                num = (int)Module1.Proxy_dwr_get_TX_LOCK(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return (TypeOfTxLock)num;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe DWTCommandStatus dwr_get_STATUS_FOR_SEARCH_TX(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel)
+        {
+            DWTCommandStatus searchTxStatus = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                searchTxStatus = Module1.Proxy_dwr_get_STATUS_FOR_SEARCH_TX(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return searchTxStatus;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool AddMessageLog(MessageLogItem item)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_AddMessageLog(engineProxy, item) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_StartDWRStatusRecorder()
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_StartDWRStatusRecorder(engineProxy) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_StopDWRStatusRecorder()
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_StopDWRStatusRecorder(engineProxy) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// timeFrom is typed ValueType, so a struct argument is boxed on the way to Module1. The
+        /// duration is in whole seconds as a uint. Returns null when there is no engine.
+        /// </summary>
+        public unsafe SRDFormatData gr_GetDWRStatusLog(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            ValueType timeFrom,
+            uint unDurationSec)
+        {
+            SRDFormatData srdFormatData = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                srdFormatData = Module1.Proxy_gr_GetDWRStatusLog(studioEngineProxyPtr, unDeviceHandle, eChannel, timeFrom, unDurationSec);
+            GC.KeepAlive(this);
+            return srdFormatData;
+        }
+
+        /// <summary>
+        /// Overload that reads the log without a time window. bClear is passed through as a
+        /// one-byte bool. Returns null when there is no engine.
+        /// </summary>
+        public unsafe SRDFormatData gr_GetDWRStatusLog(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            [MarshalAs(UnmanagedType.U1)] bool bClear)
+        {
+            SRDFormatData srdFormatData = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                srdFormatData = Module1.Proxy_gr_GetDWRStatusLog(studioEngineProxyPtr, unDeviceHandle, eChannel, bClear);
+            GC.KeepAlive(this);
+            return srdFormatData;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_CancelDWRStatusLog()
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_CancelDWRStatusLog(engineProxy) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_ClearDWRStatusLog(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_ClearDWRStatusLog(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_ClearDWRStatusLog()
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_ClearDWRStatusLog(engineProxy) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_AddAlert(uint unDeviceHandle, TypeOfChannel eChannel, SRDAlert alert)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_AddAlert(engineProxy, unDeviceHandle, eChannel, alert) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_RemoveAlert(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            int index,
+            int count)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_RemoveAlert(engineProxy, unDeviceHandle, eChannel, index, count) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_SetAlert(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            List<SRDAlert> listAlert)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_SetAlert(engineProxy, unDeviceHandle, eChannel, listAlert) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_SetMark(
+            [MarshalAs(UnmanagedType.U1)] bool bMarkAll,
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            List<SRDMark> listMark)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_SetMark(engineProxy, bMarkAll, unDeviceHandle, eChannel, listMark) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_SetAutoSaveSetting(SRDSaveSetting setting)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_SetAutoSaveSetting(engineProxy, setting) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_SuspendAutoSave()
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_SuspendAutoSave(engineProxy) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_ResumeAutoSave()
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_ResumeAutoSave(engineProxy) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_DESTINATION(uint unDeviceHandle, TypeOfDestination eTypeOfDestination)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_DESTINATION(engineProxy, unDeviceHandle, eTypeOfDestination) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_ANT_ATT(uint unDeviceHandle, TypeOfAntAtt a, TypeOfAntAtt b)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_ANT_ATT(engineProxy, unDeviceHandle, a, b) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_ANT_DC_OUTPUT(uint unDeviceHandle, TypeOfAntDcOut eTypeOfAntDcOut)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_ANT_DC_OUTPUT(engineProxy, unDeviceHandle, eTypeOfAntDcOut) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_WORD_SYNC_SOURCE(
+            uint unDeviceHandle,
+            TypeOfWordSyncSource eTypeOfWordSyncSource)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_WORD_SYNC_SOURCE(engineProxy, unDeviceHandle, eTypeOfWordSyncSource) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_DELAY_ADJUST(
+            uint unDeviceHandle,
+            [MarshalAs(UnmanagedType.U1)] bool bON)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_DELAY_ADJUST(engineProxy, unDeviceHandle, bON) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_ALERT_FUNCTION_SETTING(
+            uint unDeviceHandle,
+            AlertFunctionSetting afs)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_ALERT_FUNCTION_SETTING(engineProxy, unDeviceHandle, afs) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_QL_SENSITIVITY(
+            uint unDeviceHandle,
+            TypeOfQL_Sensitivity eTypeOfQL_Sensitivity)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_QL_SENSITIVITY(engineProxy, unDeviceHandle, eTypeOfQL_Sensitivity) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_ENCRYPTION(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfEncryptionMode eTypeOfEncryptionMode)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_ENCRYPTION(engineProxy, unDeviceHandle, eChannel, eTypeOfEncryptionMode) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_SECURE_KEY_USE_RF_REMOTE(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            [MarshalAs(UnmanagedType.U1)] bool bCancel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_SECURE_KEY_USE_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, false, bCancel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_SECURE_KEY_USE_RF_REMOTE_AES256(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            [MarshalAs(UnmanagedType.U1)] bool bCancel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_SECURE_KEY_USE_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, true, bCancel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_ANALOG_OUTPUT_LEVEL(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfAnalogOutputLevel eTypeOfAnalogOutputLevel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_ANALOG_OUTPUT_LEVEL(engineProxy, unDeviceHandle, eChannel, eTypeOfAnalogOutputLevel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_CHANNEL_SCAN_CLEAR_SCAN(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            byte btRepeatCount,
+            byte btBand,
+            byte btGP)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_CHANNEL_SCAN_CLEAR_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine. Pair it with the clear-scan start above.
+        /// </summary>
+        public unsafe ChannelScanResult dwr_CHANNEL_SCAN_CLEAR_SCAN_GetResult(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel)
+        {
+            ChannelScanResult clearScanGetResult = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                clearScanGetResult = Module1.Proxy_dwr_CHANNEL_SCAN_CLEAR_SCAN_GetResult(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return clearScanGetResult;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_CHANNEL_SCAN_ACTIVE_SCAN(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            byte btRepeatCount,
+            byte btBand,
+            byte btGP)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_CHANNEL_SCAN_ACTIVE_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe ChannelScanResult dwr_CHANNEL_SCAN_ACTIVE_SCAN_GetResult(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel)
+        {
+            ChannelScanResult activeScanGetResult = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                activeScanGetResult = Module1.Proxy_dwr_CHANNEL_SCAN_ACTIVE_SCAN_GetResult(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return activeScanGetResult;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_CHANNEL_SCAN_SPECTRUM_SCAN(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            byte btRepeatCount,
+            byte btBand,
+            byte btGP,
+            ushort wStartCH,
+            ushort wEndCH)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_CHANNEL_SCAN_SPECTRUM_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP, wStartCH, wEndCH) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe ChannelScanResult dwr_CHANNEL_SCAN_SPECTRUM_SCAN_GetResult(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel)
+        {
+            ChannelScanResult spectrumScanGetResult = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                spectrumScanGetResult = Module1.Proxy_dwr_CHANNEL_SCAN_SPECTRUM_SCAN_GetResult(studioEngineProxyPtr, unDeviceHandle, eChannel);
+            GC.KeepAlive(this);
+            return spectrumScanGetResult;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_CHANNEL_SCAN_SCAN_STOP(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            byte btBand,
+            byte btGP)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_CHANNEL_SCAN_SCAN_STOP(engineProxy, unDeviceHandle, eChannel, btBand, btGP) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_UNBAL_OUT_ATT(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfUnbalOutAtt eTypeUnbalOutAtt)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_UNBAL_OUT_ATT(engineProxy, unDeviceHandle, eChannel, eTypeUnbalOutAtt) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_GROUND_LIFT(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfGroundLift eTypeGroundLift)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_GROUND_LIFT(engineProxy, unDeviceHandle, eChannel, eTypeGroundLift) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_CODEC_MODE(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfCodecMode eTypeCodecMode)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_CODEC_MODE(engineProxy, unDeviceHandle, eChannel, eTypeCodecMode) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_AF_OUTPUT(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            byte btDigitalOutAndAnalogOut)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_AF_OUTPUT(engineProxy, unDeviceHandle, eChannel, btDigitalOutAndAnalogOut) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_RF_REMOTE(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfRmSetting eTypeOfRmSetting)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, eTypeOfRmSetting) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_DWT_INFORMATION(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            DwtInformation dwtInformation)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_DWT_INFORMATION(engineProxy, unDeviceHandle, eChannel, dwtInformation) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_PAIRING_COMPLE(uint unDeviceHandle, TypeOfChannel eChannel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_PAIRING_COMPLE(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_POWER_SAVE(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfPowerSave eTypeOfPowerSave)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_POWER_SAVE(engineProxy, unDeviceHandle, eChannel, eTypeOfPowerSave) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_RF_POWER(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfRfPower eTypeOfRfPower,
+            ushort wPowerAsMW)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_RF_POWER(engineProxy, unDeviceHandle, eChannel, eTypeOfRfPower, wPowerAsMW) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_INPUT_LEVEL(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfInputLevelStatus eTypeOfInputLevelStatus,
+            [MarshalAs(UnmanagedType.U1)] bool bAudioPeak,
+            sbyte chATT)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_INPUT_LEVEL(engineProxy, unDeviceHandle, eChannel, eTypeOfInputLevelStatus, bAudioPeak, chATT) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_LCF(uint unDeviceHandle, TypeOfChannel eChannel, ushort wActualLCF)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_LCF(engineProxy, unDeviceHandle, eChannel, wActualLCF) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_48V(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfPhantomStatus eTypeOfPhantomStatus)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_48V(engineProxy, unDeviceHandle, eChannel, eTypeOfPhantomStatus) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_ATT(uint unDeviceHandle, TypeOfChannel eChannel, sbyte chATT)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_ATT(engineProxy, unDeviceHandle, eChannel, chATT) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_SEND_RF_FREQ_TO_RM_CPU(uint unDeviceHandle, TypeOfChannel eChannel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_SEND_RF_FREQ_TO_RM_CPU(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_MIC_LINE_SEL(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfInputLevelStatus eTypeOfInputLevelStatus)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_MIC_LINE_SEL(engineProxy, unDeviceHandle, eChannel, eTypeOfInputLevelStatus) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_BATTERY_TIME_RESET(uint unDeviceHandle, TypeOfChannel eChannel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_BATTERY_TIME_RESET(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_INTERNAL_SG(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            [MarshalAs(UnmanagedType.U1)] bool bInternalSG)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_INTERNAL_SG(engineProxy, unDeviceHandle, eChannel, bInternalSG) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_POWER_SW_LOCK(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            [MarshalAs(UnmanagedType.U1)] bool bPowerSwLock)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_POWER_SW_LOCK(engineProxy, unDeviceHandle, eChannel, bPowerSwLock) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_SEND_CODEC_MODE_TO_TX(uint unDeviceHandle, TypeOfChannel eChannel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_SEND_CODEC_MODE_TO_TX(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_ANT_ATT_V2(
+            uint unDeviceHandle,
+            byte btANT_ATT_a,
+            byte btANT_ATT_b,
+            byte btANT_ATT_c,
+            byte btANT_ATT_d)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_ANT_ATT_V2(engineProxy, unDeviceHandle, btANT_ATT_a, btANT_ATT_b, btANT_ATT_c, btANT_ATT_d) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_MONITORING_MODE(
+            uint unDeviceHandle,
+            TypeOfMonitoringMode eMode)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_MONITORING_MODE(engineProxy, unDeviceHandle, eMode) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_SUBOUT_SELECT(uint unDeviceHandle, TypeOfSuboutSelect eSelect)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_SUBOUT_SELECT(engineProxy, unDeviceHandle, eSelect) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_OUTPUT_SWAP(uint unDeviceHandle, TypeOfOutputSwap eSwap)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_OUTPUT_SWAP(engineProxy, unDeviceHandle, eSwap) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_RX_SETTING_LOCK(uint unDeviceHandle, TypeOfSettingLock eLock)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_RX_SETTING_LOCK(engineProxy, unDeviceHandle, eLock) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_MAIN_OUT_LEVEL(
+            uint unDeviceHandle,
+            TypeOfChannel eChanne,
+            byte btLevel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_MAIN_OUT_LEVEL(engineProxy, unDeviceHandle, eChanne, btLevel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_SEARCH_TX(uint unDeviceHandle, TypeOfChannel eChannel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_SEARCH_TX(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_BATTERY_DISPLAY(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfBatteryDisplayMode eMode)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_BATTERY_DISPLAY(engineProxy, unDeviceHandle, eChannel, eMode) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_LOCK(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfTxLock eTxLock)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_LOCK(engineProxy, unDeviceHandle, eChannel, eTxLock) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_TYPE(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfTransmitter eTypeOfTransmitter)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_TYPE(engineProxy, unDeviceHandle, eChannel, eTypeOfTransmitter) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null, not an empty array, when there is no engine.
+        /// </summary>
+        public unsafe PBSlotInfo[] get_pb_RECEIVER_IP_ADDRESS(uint unDeviceHandle)
+        {
+            PBSlotInfo[] receiverIpAddress = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                receiverIpAddress = Module1.Proxy_get_pb_RECEIVER_IP_ADDRESS(studioEngineProxyPtr, unDeviceHandle);
+            GC.KeepAlive(this);
+            return receiverIpAddress;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_UpdateReceiverInfo(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_UpdateReceiverInfo(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_ANT_ATT(uint unDeviceHandle, TypeOfAntAtt a, TypeOfAntAtt b)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_ANT_ATT(engineProxy, unDeviceHandle, a, b) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_ANT_DC_OUTPUT(uint unDeviceHandle, TypeOfAntDcOut eTypeOfAntDcOut)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_ANT_DC_OUTPUT(engineProxy, unDeviceHandle, eTypeOfAntDcOut) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_ANALOG_OUTPUT_LEVEL(
+            uint unDeviceHandle,
+            TypeOfAnalogOutputLevel eTypeOfAnalogOutputLevel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_ANALOG_OUTPUT_LEVEL(engineProxy, unDeviceHandle, eTypeOfAnalogOutputLevel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_AES_EBU_LVL_MIC(
+            uint unDeviceHandle,
+            TypeOfModeAESEBU eTypeOfModeAESEBU)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_AES_EBU_LVL_MIC(engineProxy, unDeviceHandle, eTypeOfModeAESEBU) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_WORD_SYNC_SOURCE(
+            uint unDeviceHandle,
+            TypeOfWordSyncSource eTypeOfWordSyncSource)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_WORD_SYNC_SOURCE(engineProxy, unDeviceHandle, eTypeOfWordSyncSource) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_HP_MONITOR_MODE(
+            uint unDeviceHandle,
+            TypeOfHpMonitorMode eTypeOfHpMonitorMode)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_HP_MONITOR_MODE(engineProxy, unDeviceHandle, eTypeOfHpMonitorMode) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_ALERT_FUNCTION_SETTING(
+            uint unDeviceHandle,
+            AlertFunctionSetting afs)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_ALERT_FUNCTION_SETTING(engineProxy, unDeviceHandle, afs) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_SELECT_MONITOR(uint unDeviceHandle, byte btHpMonitorSettings)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_SELECT_MONITOR(engineProxy, unDeviceHandle, btHpMonitorSettings) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_QL_SENSITIVITY(uint unDeviceHandle, TypeOfQL_Sensitivity eTypeOfQL_Sensitivity)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_QL_SENSITIVITY(engineProxy, unDeviceHandle, eTypeOfQL_Sensitivity) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool bc_CHARGE_MODE(uint unDeviceHandle, TypeOfBCChargeMode eTypeOfBCChargeMode)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_bc_CHARGE_MODE(engineProxy, unDeviceHandle, eTypeOfBCChargeMode) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool bc_IDENTIFICATION(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            [MarshalAs(UnmanagedType.U1)] bool bBlinkOn)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_bc_IDENTIFICATION(engineProxy, unDeviceHandle, eChannel, bBlinkOn) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Does not check the engine pointer, so it reaches Module1 even after Dispose or
+        /// Uninitialize.
+        /// </summary>
+        public void EndLogger()
+        {
+            Module1.ShutdownLogger();
+            GC.KeepAlive(this);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool device_SetConnectionConfig(
+            uint unDeviceHandle,
+            int nTimeout,
+            int nRetry)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_device_SetConnectionConfig(engineProxy, unDeviceHandle, nTimeout, nRetry) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool device_ClearConnectionConfig(uint unDeviceHandle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_device_ClearConnectionConfig(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Both branches end in DisposeNative, because the only resource is the native proxy.
+        /// Overrides should call this base method so the proxy is still released.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // disposing is true from Dispose() and false from a finalizer path. The result is the
+            // same either way.
+            if (disposing)
+            {
+                this.DisposeManaged();
+            }
+            else
+            {
+                this.DisposeNative();
+            }
+        }
+    }
+}
