@@ -130,6 +130,15 @@ namespace MelsaZo
             return true;
         }
 
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool StartLogger(string logFilePath, int logLevel)
+        {
+            // Like EndLogger, does not use the proxy, so the log can start before Initialize.
+            bool result = DanteProxyNative.StartLogger(logFilePath, logLevel);
+            GC.KeepAlive(this);
+            return result;
+        }
+
         public void EndLogger()
         {
             // Does not use the proxy, so it can be called before Initialize or after Uninitialize.
@@ -194,6 +203,20 @@ namespace MelsaZo
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dante_CH_SET(string danteName, TypeOfChannel channel)
+        {
+            CWirelessStudioDanteProxy* proxy;
+            bool result = false;
+            proxy = this.m_pDanteProxy;
+            if (proxy != null)
+            {
+                result = DanteProxyNative.ChannelSet(proxy, danteName, channel);
+            }
+            GC.KeepAlive(this);
+            return result;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dante_CH_SET_END()
         {
             CWirelessStudioDanteProxy* proxy;
@@ -202,6 +225,20 @@ namespace MelsaZo
             if (proxy != null)
             {
                 result = DanteProxyNative.ChannelSetEnd(proxy);
+            }
+            GC.KeepAlive(this);
+            return result;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dante_DEVICE_NAME_CHECK(string danteName)
+        {
+            CWirelessStudioDanteProxy* proxy;
+            bool result = false;
+            proxy = this.m_pDanteProxy;
+            if (proxy != null)
+            {
+                result = DanteProxyNative.DeviceNameCheck(proxy, danteName);
             }
             GC.KeepAlive(this);
             return result;

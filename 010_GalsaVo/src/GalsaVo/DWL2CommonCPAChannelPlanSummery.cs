@@ -1,4 +1,3 @@
-using GARBEFEN.WDataModelV2Logic;
 
 namespace GalsaVo
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Collections;
-using GARBEFEN.WDataModelV2Logic;
 using GalsaVo;
 
 namespace GalsaVo

@@ -1,4 +1,3 @@
-using Common.CommonSpace;
 using System.Collections;
 
 namespace GalsaVo

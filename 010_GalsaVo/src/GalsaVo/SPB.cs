@@ -1,4 +1,3 @@
-using Common.CommonSpace;
 
 namespace GalsaVo
 {

@@ -202,6 +202,10 @@ namespace GalsaVo
 		LINE_Plus4dBu = 2,
 		LINE_Minus20dBu = 3,
 		AES3 = 4,
+		/// <summary>
+		/// The auto expanded input mode the Models name; no native input level converts to it.
+		/// </summary>
+		EN_AutoExpanded = 5,
 		Unknown = 255
 	}
 	public enum TypeOfIpMode

@@ -77,6 +77,59 @@ namespace GalsaVo
         }
 
         /// <summary>
+        /// Allocates and constructs the proxy, as the Dante wrapper does. If Construct throws, the raw
+        /// block is freed before the exception leaves.
+        /// </summary>
+        private static unsafe CWirelessStudioEngineProxy* CreateProxy()
+        {
+            CWirelessStudioEngineProxy* memory = (CWirelessStudioEngineProxy*)Module1.@new(12U);
+            CWirelessStudioEngineProxy* proxy;
+            bool constructed = false;
+            try
+            {
+                proxy = memory != null ? Module1.Proxy_Construct(memory) : null;
+                constructed = true;
+            }
+            finally
+            {
+                if (!constructed)
+                    Module1.delete(memory, 12U);
+            }
+            return proxy;
+        }
+
+        /// <summary>
+        /// Creates the proxy and starts the engine with the default polling settings. A second call
+        /// while a proxy is held is refused; call Uninitialize first.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool Initialize(TypeOfLocation eLocation, string strDeviceConfigFolder)
+        {
+            return this.Initialize(eLocation, strDeviceConfigFolder, new PollingConfig());
+        }
+
+        /// <summary>
+        /// The proxy is stored before the engine starts, so a failed start still leaves it held until
+        /// Uninitialize, as in the Dante wrapper.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool Initialize(
+            TypeOfLocation eLocation,
+            string strDeviceConfigFolder,
+            PollingConfig pollingConfig)
+        {
+            if (m_pEngineProxy != null)
+                return false;
+            CWirelessStudioEngineProxy* engineProxy = CreateProxy();
+            m_pEngineProxy = engineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_Initialize(engineProxy, eLocation, strDeviceConfigFolder, pollingConfig) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
         /// The U1 return marshalling gives native callers a one-byte bool.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
@@ -141,6 +194,17 @@ namespace GalsaVo
             int num = 0;
             if (engineProxy != null)
                 num = Module1.Proxy_RegisterDevice(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool RegisterDevice(TypeOfDevice eDeviceType, TypeOfModel eModelType, string strIpAddress)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_RegisterDevice(engineProxy, eDeviceType, eModelType, strIpAddress) ? 1 : 0;
             GC.KeepAlive(this);
             return num != 0;
         }
@@ -213,6 +277,17 @@ namespace GalsaVo
             int num = 0;
             if (engineProxy != null)
                 num = Module1.Proxy_ChangeModel(engineProxy, unDeviceHandle, eModelType) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool ChangeIpAddress(uint unDeviceHandle, string strIpAddress)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_ChangeIpAddress(engineProxy, unDeviceHandle, strIpAddress) ? 1 : 0;
             GC.KeepAlive(this);
             return num != 0;
         }
@@ -403,6 +478,28 @@ namespace GalsaVo
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool InitializeMessageLog(string strLogFolder, string strLogTitle)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_InitializeMessageLog(engineProxy, strLogFolder, strLogTitle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool ChangeMessageLogOutputFolder(string strNewFolder)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_ChangeMessageLogOutputFolder(engineProxy, strNewFolder) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_StartDWRStatusRecorder()
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
@@ -581,12 +678,62 @@ namespace GalsaVo
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_SaveAsSRDFile(string strFolderPath)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_SaveAsSRDFile(engineProxy, strFolderPath) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe SRDFormatData gr_LoadSRDFile(string strFilePath)
+        {
+            SRDFormatData srdFormatData = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                srdFormatData = Module1.Proxy_gr_LoadSRDFile(studioEngineProxyPtr, strFilePath);
+            GC.KeepAlive(this);
+            return srdFormatData;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool gr_SaveSRDFile(string strFilePath, SRDFormatData srdFormatData)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_gr_SaveSRDFile(engineProxy, strFilePath, srdFormatData) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_DESTINATION(uint unDeviceHandle, TypeOfDestination eTypeOfDestination)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
             int num = 0;
             if (engineProxy != null)
                 num = Module1.Proxy_dwr_DESTINATION(engineProxy, unDeviceHandle, eTypeOfDestination) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_BAND_SELECT(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfBandCode eTypeOfBandCode,
+            ref bool rAck)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_BAND_SELECT(engineProxy, unDeviceHandle, eChannel, eTypeOfBandCode, ref rAck) ? 1 : 0;
             GC.KeepAlive(this);
             return num != 0;
         }
@@ -627,6 +774,17 @@ namespace GalsaVo
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_RECEIVER_NAME(uint unDeviceHandle, string strName)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_RECEIVER_NAME(engineProxy, unDeviceHandle, strName) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_DELAY_ADJUST(
             uint unDeviceHandle,
             [MarshalAs(UnmanagedType.U1)] bool bON)
@@ -653,6 +811,20 @@ namespace GalsaVo
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_BAND_BLOCK_SELECT(
+            uint unDeviceHandle,
+            TypeOfBandBlockCode eTypeOfBandBlockCode,
+            ref bool rAck)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_BAND_BLOCK_SELECT(engineProxy, unDeviceHandle, eTypeOfBandBlockCode, ref rAck) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_QL_SENSITIVITY(
             uint unDeviceHandle,
             TypeOfQL_Sensitivity eTypeOfQL_Sensitivity)
@@ -661,6 +833,23 @@ namespace GalsaVo
             int num = 0;
             if (engineProxy != null)
                 num = Module1.Proxy_dwr_QL_SENSITIVITY(engineProxy, unDeviceHandle, eTypeOfQL_Sensitivity) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_GP_CH(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            TypeOfBandCode eTypeOfBandCode,
+            byte btGP,
+            ushort wCH,
+            ref bool rAck)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_GP_CH(engineProxy, unDeviceHandle, eChannel, eTypeOfBandCode, btGP, wCH, ref rAck) ? 1 : 0;
             GC.KeepAlive(this);
             return num != 0;
         }
@@ -675,6 +864,28 @@ namespace GalsaVo
             int num = 0;
             if (engineProxy != null)
                 num = Module1.Proxy_dwr_ENCRYPTION(engineProxy, unDeviceHandle, eChannel, eTypeOfEncryptionMode) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_PASSWORD(uint unDeviceHandle, TypeOfChannel eChannel, string strPassword)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_PASSWORD(engineProxy, unDeviceHandle, eChannel, strPassword) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_SECURE_KEY(uint unDeviceHandle, TypeOfChannel eChannel, byte[] btSecureKey)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_SECURE_KEY(engineProxy, unDeviceHandle, eChannel, btSecureKey) ? 1 : 0;
             GC.KeepAlive(this);
             return num != 0;
         }
@@ -916,6 +1127,21 @@ namespace GalsaVo
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_PAIRING_SELECT(
+            uint unDeviceHandle,
+            TypeOfChannel eChannel,
+            byte btParingListIndex,
+            string strTxName)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_PAIRING_SELECT(engineProxy, unDeviceHandle, eChannel, btParingListIndex, strTxName) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_PAIRING_COMPLE(uint unDeviceHandle, TypeOfChannel eChannel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
@@ -1008,12 +1234,34 @@ namespace GalsaVo
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_SEND_GP_CH_TO_TX(uint unDeviceHandle, TypeOfChannel eChannel, ref bool rAck)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_SEND_GP_CH_TO_TX(engineProxy, unDeviceHandle, eChannel, ref rAck) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_SEND_RF_FREQ_TO_RM_CPU(uint unDeviceHandle, TypeOfChannel eChannel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
             int num = 0;
             if (engineProxy != null)
                 num = Module1.Proxy_dwr_SEND_RF_FREQ_TO_RM_CPU(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_TX_NAME(uint unDeviceHandle, TypeOfChannel eChannel, string strName)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_TX_NAME(engineProxy, unDeviceHandle, eChannel, strName) ? 1 : 0;
             GC.KeepAlive(this);
             return num != 0;
         }
@@ -1078,6 +1326,28 @@ namespace GalsaVo
             int num = 0;
             if (engineProxy != null)
                 num = Module1.Proxy_dwr_SEND_CODEC_MODE_TO_TX(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_DANTE_ID(uint unDeviceHandle, string strID)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_DANTE_ID(engineProxy, unDeviceHandle, strID) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_DIVERSITY_SETTING(uint unDeviceHandle, TypeOfDiversitySetting eSetting, ref bool rAck)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_DIVERSITY_SETTING(engineProxy, unDeviceHandle, eSetting, ref rAck) ? 1 : 0;
             GC.KeepAlive(this);
             return num != 0;
         }
@@ -1211,6 +1481,17 @@ namespace GalsaVo
             return num != 0;
         }
 
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool dwr_CHANNEL_LABEL(uint unDeviceHandle, TypeOfChannel eChannel, string strLabel)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_dwr_CHANNEL_LABEL(engineProxy, unDeviceHandle, eChannel, strLabel) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
         /// <summary>
         /// Returns null, not an empty array, when there is no engine.
         /// </summary>
@@ -1310,6 +1591,17 @@ namespace GalsaVo
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool pb_PB_NAME(uint unDeviceHandle, string strName)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_pb_PB_NAME(engineProxy, unDeviceHandle, strName) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool pb_ALERT_FUNCTION_SETTING(
             uint unDeviceHandle,
             AlertFunctionSetting afs)
@@ -1370,6 +1662,17 @@ namespace GalsaVo
         }
 
         /// <summary>
+        /// Like EndLogger, does not check the engine pointer, so the log can start before Initialize.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool StartLogger(string strLogFilePath, int nLogLevel)
+        {
+            bool result = Module1.Proxy_StartLogger(strLogFilePath, nLogLevel);
+            GC.KeepAlive(this);
+            return result;
+        }
+
+        /// <summary>
         /// Does not check the engine pointer, so it reaches Module1 even after Dispose or
         /// Uninitialize.
         /// </summary>
@@ -1400,6 +1703,235 @@ namespace GalsaVo
             int num = 0;
             if (engineProxy != null)
                 num = Module1.Proxy_device_ClearConnectionConfig(engineProxy, unDeviceHandle) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SetLocalIPAddress(string strLocalIPAddress)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SetLocalIPAddress(engineProxy, strLocalIPAddress) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool FindDeviceConfigValueAsInt(string strConfigFileName, string strTagName, ref int rnValue)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_FindDeviceConfigValueAsInt(engineProxy, strConfigFileName, strTagName, ref rnValue) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe int[] FindDeviceConfigValueAsIntArrray(string strConfigFileName, string strTagName)
+        {
+            int[] values = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                values = Module1.Proxy_FindDeviceConfigValueAsIntArrray(studioEngineProxyPtr, strConfigFileName, strTagName);
+            GC.KeepAlive(this);
+            return values;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe string FindDeviceConfigValueAsString(string strConfigFileName, string strTagName)
+        {
+            string value = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                value = Module1.Proxy_FindDeviceConfigValueAsString(studioEngineProxyPtr, strConfigFileName, strTagName);
+            GC.KeepAlive(this);
+            return value;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe string[] FindDeviceConfigValueAsStringArray(string strConfigFileName, string strTagName)
+        {
+            string[] values = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                values = Module1.Proxy_FindDeviceConfigValueAsStringArray(studioEngineProxyPtr, strConfigFileName, strTagName);
+            GC.KeepAlive(this);
+            return values;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe DWL2MiscData LoadFromDWL2File(string strFilePath)
+        {
+            DWL2MiscData miscData = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                miscData = Module1.Proxy_LoadFromDWL2File(studioEngineProxyPtr, strFilePath);
+            GC.KeepAlive(this);
+            return miscData;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SaveAsDWL2File(DWL2MiscData miscData, string strFilePath)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SaveAsDWL2File(engineProxy, miscData, strFilePath) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns DWLUnknown when there is no engine.
+        /// </summary>
+        public unsafe DWLVersion GetDWLVersionFromFile(string strFilePath)
+        {
+            DWLVersion version = DWLVersion.DWLUnknown;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                version = Module1.Proxy_GetDWLVersionFromFile(studioEngineProxyPtr, strFilePath);
+            GC.KeepAlive(this);
+            return version;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool CheckUnknownTransmitterTypesExist(string strFilePath)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_CheckUnknownTransmitterTypesExist(engineProxy, strFilePath) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe SDWR LoadSingleDWRSetting(string strFilePath)
+        {
+            SDWR setting = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                setting = Module1.Proxy_LoadSingleDWRSetting(studioEngineProxyPtr, strFilePath);
+            GC.KeepAlive(this);
+            return setting;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SaveSingleDWRSetting(string strFilePath, SDWR setting)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SaveSingleDWRSetting(engineProxy, strFilePath, setting) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe SDWT LoadSingleDWTSetting(string strFilePath)
+        {
+            SDWT setting = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                setting = Module1.Proxy_LoadSingleDWTSetting(studioEngineProxyPtr, strFilePath);
+            GC.KeepAlive(this);
+            return setting;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SaveSingleDWTSetting(string strFilePath, SDWT setting)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SaveSingleDWTSetting(engineProxy, strFilePath, setting) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe SPB LoadSinglePBSetting(string strFilePath)
+        {
+            SPB setting = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                setting = Module1.Proxy_LoadSinglePBSetting(studioEngineProxyPtr, strFilePath);
+            GC.KeepAlive(this);
+            return setting;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SaveSinglePBSetting(string strFilePath, SPB setting)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SaveSinglePBSetting(engineProxy, strFilePath, setting) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe CPAFormatData LoadCPAFile(string strFilePath)
+        {
+            CPAFormatData cpaFormatData = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                cpaFormatData = Module1.Proxy_LoadCPAFile(studioEngineProxyPtr, strFilePath);
+            GC.KeepAlive(this);
+            return cpaFormatData;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SaveCPAFile(CPAFormatData cpaFormatData, string strFilePath)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SaveCPAFile(engineProxy, cpaFormatData, strFilePath) ? 1 : 0;
+            GC.KeepAlive(this);
+            return num != 0;
+        }
+
+        /// <summary>
+        /// Returns null when there is no engine.
+        /// </summary>
+        public unsafe SCDATFormatData LoadSCDATFile(string strFilePath)
+        {
+            SCDATFormatData scdatFormatData = null;
+            CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
+            if (studioEngineProxyPtr != null)
+                scdatFormatData = Module1.Proxy_LoadSCDATFile(studioEngineProxyPtr, strFilePath);
+            GC.KeepAlive(this);
+            return scdatFormatData;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SaveSCDATFile(SCDATFormatData scdatFormatData, string strFilePath)
+        {
+            CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
+            int num = 0;
+            if (engineProxy != null)
+                num = Module1.Proxy_SaveSCDATFile(engineProxy, scdatFormatData, strFilePath) ? 1 : 0;
             GC.KeepAlive(this);
             return num != 0;
         }
