@@ -33,8 +33,8 @@ namespace Sony.WirelessStudio.ModelInterfaces
 
         /// <summary>
         /// <see cref="DeviceModelInfo"/>の無効な値。
-        /// <see cref="Type"/>: <see cref="DeviceModel.NoDevice"/>、<see cref="Name"/>: <c>(empty string)</c>。
+        /// <see cref="Type"/>: <see cref="DeviceModel.Unknown"/>、<see cref="Name"/>: <c>(empty string)</c>。
         /// </summary>
-        public static readonly DeviceModelInfo Void = new DeviceModelInfo(DeviceModel.NoDevice, string.Empty);
+        public static readonly DeviceModelInfo Void = new DeviceModelInfo(DeviceModel.Unknown, string.Empty);
     }
 }

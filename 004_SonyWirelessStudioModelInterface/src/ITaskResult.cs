@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Sony.WirelessStudio.Fundamental;
 using Sony.WirelessStudio.Toolkit;
 
 namespace Sony.WirelessStudio.ModelInterfaces

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace Sony.WirelessStudio.ModelInterfaces
 {
     /// <summary>
@@ -32,6 +34,14 @@ namespace Sony.WirelessStudio.ModelInterfaces
         {
             // Defined as the exact negation of IsSuccess, so the two can never both be true.
             return !IsSuccess(@this);
+        }
+
+        /// <summary>
+        /// これを、失敗ならそのエラーを持つ <see cref="Result{T}"/> にする (成功なら内容は null)。
+        /// </summary>
+        public static Result<IError[]> ToResult(this ITaskResult @this)
+        {
+            return new Result<IError[]>(@this.IsSuccess() ? null : (@this.Errors ?? Enumerable.Empty<IError>()).ToArray());
         }
     }
 }

@@ -16,13 +16,13 @@ namespace Sony.WirelessStudio.ModelInterfaces
         /// </returns>
         public static bool IsValid(this LoadSettingsMode @this)
         {
-            // Only Upper, Middle and All are valid; any other member, or an out-of-range cast
+            // Only the three declared modes are valid; any other member, or an out-of-range cast
             // value, returns false.
             switch (@this)
             {
-                case LoadSettingsMode.Upper:
-                case LoadSettingsMode.Middle:
-                case LoadSettingsMode.All:
+                case LoadSettingsMode.AllDevices:
+                case LoadSettingsMode.AllDevicesAndTransmitters:
+                case LoadSettingsMode.SelectedDevicesAndTransmitters:
                     return true;
                 default:
                     return false;

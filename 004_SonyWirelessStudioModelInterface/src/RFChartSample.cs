@@ -20,7 +20,7 @@ namespace Sony.WirelessStudio.ModelInterfaces
             AFLevelConstants.InvalidRawValue,
             InvalidRFRemote,
             InvalidRFRemote,
-            RFChartSampleFlag.Disabled);
+            RFChartSampleFlag.Disable);
 
         /// <summary>
         /// 65535 and 255 are the largest values of ushort and byte, reserved as invalid markers for
@@ -51,7 +51,7 @@ namespace Sony.WirelessStudio.ModelInterfaces
             byte afLevel,
             byte batteryStatus,
             byte rfRemote)
-            : this(ql, rfDiversity, rfBranchA, rfBranchB, rfBranchC, rfBranchD, afLevel, batteryStatus, rfRemote, RFChartSampleFlag.Enabled)
+            : this(ql, rfDiversity, rfBranchA, rfBranchB, rfBranchC, rfBranchD, afLevel, batteryStatus, rfRemote, RFChartSampleFlag.Enable)
         {
         }
 
@@ -149,9 +149,9 @@ namespace Sony.WirelessStudio.ModelInterfaces
         /// </summary>
         public bool IsEnabled
         {
-            // Any flag other than Disabled counts as enabled, so a new flag value would be treated
+            // Any flag other than Disable counts as enabled, so a new flag value would be treated
             // as enabled.
-            get { return Flag != RFChartSampleFlag.Disabled; }
+            get { return Flag != RFChartSampleFlag.Disable; }
         }
 
         /// <summary>
