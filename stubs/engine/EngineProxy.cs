@@ -52,7 +52,7 @@ internal partial class Module1
             return s_engines[(IntPtr)self];
     }
 
-    internal static bool Proxy_StartLogger(string logFilePath, int logLevel) => EngineLog.Start(logFilePath, logLevel);
+    internal static bool Proxy_StartLogger(string logFilePath, int logLevel) => StandInLog.Start(logFilePath, logLevel);
 
-    internal static void ShutdownLogger() => EngineLog.Stop();
+    internal static void ShutdownLogger() => StandInLog.Stop();
 }

@@ -76,6 +76,8 @@ internal class SimulatedNetwork
                     SimulatedDeviceSpec.Parse(parts[0], TypeOfTransmitter.Unknown), parts.Length > 1 ? parts[1].Trim() : parts[0].Trim()));
             }
         }
+        // Sections of other stand-ins (the Dante host) are no devices of the engine.
+        network.Devices.RemoveAll(d => d.Type == TypeOfDevice.Unknown);
         return network;
     }
 
