@@ -238,10 +238,11 @@ internal partial class SimulatedEngine
         ChangeChannel(handle, channel, MaskMeta, path, value, (status, sim) =>
         {
             change(status.MetaData, sim);
-            // Bits of the settings kept outside the metadata fields: power switch lock (bit 0) and
-            // internal signal generator (bit 1); battery display (bits 0-1) and setting lock
-            // (bit 3) of the second byte.
-            status.MetaData.OtherRemoteSettings = (byte)((sim.PowerSwLock ? 1 : 0) | (sim.InternalSG ? 2 : 0));
+            // Bits of the settings kept outside the metadata fields, as the program's OtherRemoteSetting
+            // reads them: flag version (bits 0-1, 3 = all flags supported), internal signal generator
+            // (bit 2), power switch lock (bit 3); battery display (bits 0-1) and setting lock (bit 3)
+            // of the second byte.
+            status.MetaData.OtherRemoteSettings = (byte)(3 | (sim.InternalSG ? 4 : 0) | (sim.PowerSwLock ? 8 : 0));
             bool settingLock = sim.TxLock == TypeOfTxLock.SETTING || sim.TxLock == TypeOfTxLock.PWRplusSET;
             status.MetaData.OtherRemoteSettings2 = (byte)((int)sim.BatteryDisplay & 3 | (settingLock ? 8 : 0));
         });
