@@ -9,7 +9,7 @@ namespace Sony.WirelessStudio
     /// One point of a scan: frequency in kHz and RF level.
     /// </summary>
     [Serializable]
-    public class ScanResult
+    public struct ScanResult
     {
         public int Frequency { get; set; }
 
@@ -20,7 +20,7 @@ namespace Sony.WirelessStudio
     /// A TV channel chosen as active, by location code and TV channel index.
     /// </summary>
     [Serializable]
-    public class TVChannel
+    public struct TVChannel
     {
         public byte Location { get; set; }
 
@@ -52,7 +52,7 @@ namespace Sony.WirelessStudio
     /// A band chosen for scanning and planning.
     /// </summary>
     [Serializable]
-    public class TargetBand
+    public struct TargetBand
     {
         public byte LocationCode { get; set; }
 
@@ -135,12 +135,16 @@ namespace Sony.WirelessStudio
     }
 
     /// <summary>
-    /// One channel of a planned result: band code, group and channel index.
+    /// One channel of a planned result: band code, simuke code, CPA group, group and channel index.
     /// </summary>
     [Serializable]
     public class ChannelPlanSummary
     {
         public byte BandCode { get; set; }
+
+        public byte SimukeCode { get; set; }
+
+        public byte CPAGpIndex { get; set; }
 
         public byte GpIndex { get; set; }
 

@@ -236,14 +236,19 @@ internal class SimulatedDanteNetwork
         foreach (var id in netifs)
             if (id == null || (id.Length > 0 && !available.Contains(id)))
                 return false;
+        bool sharedChanged;
         lock (_sync)
         {
+            sharedChanged = shared && string.Join("|", _shared) != string.Join("|", netifs);
             if (shared)
                 _shared = (string[])netifs.Clone();
             else
                 _netifs = (string[])netifs.Clone();
         }
-        Notify(Notification.DanteStateChange, StateNetifSettingsChange);
+        // Only a change of the shared interfaces is told: the program answers it by setting the
+        // individual ones again.
+        if (sharedChanged)
+            Notify(Notification.DanteStateChange, StateNetifSettingsChange);
         return true;
     }
 
