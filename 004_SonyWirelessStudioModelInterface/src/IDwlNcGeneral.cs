@@ -441,5 +441,8 @@ namespace Sony.WirelessStudio.ModelInterfaces
         Single RFR_FILTER_MIN { get; }
 
         Single RFR_FILTER_MAX { get; }
+
+        /// <summary>Scale of the simple status viewer (SimpleStatusControlScale).</summary>
+        Int32 ScaleSettingForSimpleStatusViewer { get; set; }
     }
 }

@@ -32,7 +32,8 @@ internal partial class SimulatedEngine
                 sim.ScanGP = gp;
                 sim.ScanStart = mode == TypeOfScanMode.SPECTRUM_SCAN ? start : (ushort)1;
                 sim.ScanEnd = mode == TypeOfScanMode.SPECTRUM_SCAN ? Math.Max(start, end) : ChannelsPerGroup;
-                sim.ScanDue = DateTime.Now.AddSeconds(2 + Math.Max((int)repeat, 1));
+                sim.ScanStarted = DateTime.Now;
+                sim.ScanDue = sim.ScanStarted.AddSeconds(2 + Math.Max((int)repeat, 1));
             });
         }
     }
@@ -47,9 +48,20 @@ internal partial class SimulatedEngine
             status.RxStatus.ScanMode = TypeOfScanMode.STOP;
         });
 
+    /// <summary>The result of the last scan; while a spectrum scan runs, the channels scanned so far.</summary>
     internal ChannelScanResult ScanResult(uint handle, TypeOfChannel channel, TypeOfScanMode mode) =>
         Query(handle, channel, (device, index) =>
-            device.Channels[index].ScanResults.TryGetValue(mode, out var result) ? FieldSerializer.Clone(result) : null);
+        {
+            var sim = device.Channels[index];
+            if (sim.ScanResults.TryGetValue(mode, out var result))
+                return FieldSerializer.Clone(result);
+            var status = index == 0 ? device.Dwr.StatusChannel1 : device.Dwr.StatusChannel2;
+            if (mode != TypeOfScanMode.SPECTRUM_SCAN || status.RxStatus.ScanMode != mode)
+                return null;
+            double total = (sim.ScanDue - sim.ScanStarted).TotalMilliseconds;
+            double share = total > 0 ? Math.Min(1, (DateTime.Now - sim.ScanStarted).TotalMilliseconds / total) : 1;
+            return ScanLevels(status, sim, (ushort)(sim.ScanStart + (int)((sim.ScanEnd - sim.ScanStart) * share)));
+        });
 
     /// <summary>Channels on air in a band and group: those of the transmitters of every simulated
     /// receiver, as the engine knows them or as they power up, but the scanning channel.</summary>
@@ -76,10 +88,17 @@ internal partial class SimulatedEngine
 
     private void FinishScan(DWRChannelStatus status, SimChannel sim)
     {
+        sim.ScanResults[status.RxStatus.ScanMode] = ScanLevels(status, sim, sim.ScanEnd);
+        status.RxStatus.ScanMode = TypeOfScanMode.STOP;
+    }
+
+    /// <summary>The levels of the scanned channels from the first up to lastChannel.</summary>
+    private ChannelScanResult ScanLevels(DWRChannelStatus status, SimChannel sim, ushort lastChannel)
+    {
         var mode = status.RxStatus.ScanMode;
         var onAir = ChannelsOnAir(sim.ScanBand, sim.ScanGP, status);
         var result = new ChannelScanResult { BAND = sim.ScanBand, GP = sim.ScanGP, CH = NoChannel };
-        for (ushort ch = sim.ScanStart; ch <= sim.ScanEnd && ch != 0; ch++)
+        for (ushort ch = sim.ScanStart; ch <= lastChannel && ch != 0; ch++)
         {
             bool busy = onAir.Contains(ch);
             if (mode == TypeOfScanMode.ACTIVE_SCAN && !busy)
@@ -89,8 +108,7 @@ internal partial class SimulatedEngine
             if (result.CH == NoChannel && (busy == (mode == TypeOfScanMode.ACTIVE_SCAN) || mode == TypeOfScanMode.SPECTRUM_SCAN))
                 result.CH = ch;
         }
-        sim.ScanResults[mode] = result;
-        status.RxStatus.ScanMode = TypeOfScanMode.STOP;
+        return result;
     }
 
     /// <summary>Ends what is due on one channel: a scan, the transmitter commands, a pairing.</summary>

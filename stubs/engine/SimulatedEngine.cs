@@ -28,7 +28,7 @@ internal class SimChannel
     internal bool InternalSG;
     internal bool PowerSwLock;
     // Channel scan
-    internal DateTime ScanDue;
+    internal DateTime ScanStarted, ScanDue;
     internal byte ScanBand, ScanGP;
     internal ushort ScanStart, ScanEnd;
     internal readonly Dictionary<TypeOfScanMode, ChannelScanResult> ScanResults = new Dictionary<TypeOfScanMode, ChannelScanResult>();
