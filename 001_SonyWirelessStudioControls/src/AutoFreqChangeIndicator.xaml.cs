@@ -11,12 +11,12 @@ namespace Sony.WirelessStudio.Controls
     public partial class AutoFreqChangeIndicator : UserControl
     {
         /// <summary>
-        /// The default is AUTO_FREQ_CHANGE_STATUS_MAX, which maps to no brush. Until another status
+        /// The default is NoFunction, which maps to no brush. Until another status
         /// is set, the canvas background is left unset and the lamp stays dark.
         /// </summary>
         public static readonly DependencyProperty AutoFreqChangeStatusProperty =
             DependencyProperty.Register("AutoFreqChangeStatus", typeof(AutoFreqChangeStatus), typeof(AutoFreqChangeIndicator),
-            new FrameworkPropertyMetadata(AutoFreqChangeStatus.AUTO_FREQ_CHANGE_STATUS_MAX, OnAutoFreqChangeStatusChanged));
+            new FrameworkPropertyMetadata(AutoFreqChangeStatus.NoFunction, OnAutoFreqChangeStatusChanged));
 
 
         public AutoFreqChangeIndicator()
@@ -55,16 +55,16 @@ namespace Sony.WirelessStudio.Controls
             {
                 // Scanning and connecting share one colour, so the lamp cannot tell these two
                 // states apart.
-                case AutoFreqChangeStatus.SCANNING:
-                case AutoFreqChangeStatus.CONNECTING:
+                case AutoFreqChangeStatus.ClientSearching:
+                case AutoFreqChangeStatus.ClientDetected:
                     newBrush = (Brush)FindResource("ClientBrush");
                     break;
-                case AutoFreqChangeStatus.COMPLETE:
+                case AutoFreqChangeStatus.Host:
                     newBrush = (Brush)FindResource("HostBrush");
                     break;
-                // The MAX value and any unlisted value leave newBrush null, which clears the
+                // The NoFunction value and any unlisted value leave newBrush null, which clears the
                 // background.
-                case AutoFreqChangeStatus.AUTO_FREQ_CHANGE_STATUS_MAX:
+                case AutoFreqChangeStatus.NoFunction:
                 default:
                     break;
             }

@@ -64,7 +64,7 @@ public static readonly DependencyProperty AutoFreqChangeStatusProperty =
 DependencyProperty.Register("AutoFreqChangeStatus",
 typeof(AutoFreqChangeStatus),
 typeof(AutoFreqChangeIndicatorForSimple),
-new FrameworkPropertyMetadata(AutoFreqChangeStatus.None,
+new FrameworkPropertyMetadata(AutoFreqChangeStatus.Off,
 OnAutoFreqChangeStatusChanged));
 /// <summary>
 /// AutoFreqChangeStatus 値
@@ -95,12 +95,12 @@ var afcStatus = this.AutoFreqChangeStatus;
 switch (afcStatus)
 {
 // Both client states share the client brush; any other status clears the background.
-case AutoFreqChangeStatus.ClientProcessing:
-case AutoFreqChangeStatus.ClientCompleted:
+case AutoFreqChangeStatus.ClientSearching:
+case AutoFreqChangeStatus.ClientDetected:
 keyName = "ClientBrush";
 break;
 
-case AutoFreqChangeStatus.HostProcessing:
+case AutoFreqChangeStatus.Host:
 keyName = "HostBrush";
 break;
 

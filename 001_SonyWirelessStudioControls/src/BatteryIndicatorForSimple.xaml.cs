@@ -317,7 +317,7 @@ namespace Sony.WirelessStudio.Controls
                     case BatteryDisplayMode.Icon:
                         UpdateIcon();
                         break;
-                    case BatteryDisplayMode.BatteryLevel:
+                    case BatteryDisplayMode.Percent:
                         UpdatePercent();
                         break;
                     case BatteryDisplayMode.RemainTime:

@@ -3,7 +3,6 @@ namespace Sony.WirelessStudio.Controls
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
-    using Wireless.Stream.VideoManager;
 
     /// <summary>
     /// Interaction logic for LinkQualityIndicator.xaml
@@ -14,7 +13,7 @@ namespace Sony.WirelessStudio.Controls
             DependencyProperty.Register("LinkQuality",
                                         typeof(LinkQuality),
                                         typeof(LinkQualityIndicator),
-                                        new FrameworkPropertyMetadata(LinkQuality.NONE, OnLinkQualityChanged));
+                                        new FrameworkPropertyMetadata(LinkQuality.None, OnLinkQualityChanged));
 
         public LinkQualityIndicator()
         {
@@ -47,18 +46,18 @@ namespace Sony.WirelessStudio.Controls
             // NONE and any value not listed leave brush null, which hides the control.
             switch (this.LinkQuality)
             {
-                case LinkQuality.Link0:
+                case LinkQuality.Level0:
                     // FindResource throws if the key is not reachable from this control's
                     // resources.
                     brush = (ImageBrush)this.FindResource("Link0Brush");
                     break;
-                case LinkQuality.Link1:
+                case LinkQuality.Level1:
                     brush = (ImageBrush)this.FindResource("Link1Brush");
                     break;
-                case LinkQuality.Link2:
+                case LinkQuality.Level2:
                     brush = (ImageBrush)this.FindResource("Link2Brush");
                     break;
-                case LinkQuality.Link3:
+                case LinkQuality.Level3:
                     brush = (ImageBrush)this.FindResource("Link3Brush");
                     break;
                 case LinkQuality.Lost:

@@ -3,7 +3,6 @@ namespace Sony.WirelessStudio.Controls
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
-    using Wireless.Stream.VideoManager;
 
     /// <summary>
     /// Interaction logic for QLAlertIndicator.xaml

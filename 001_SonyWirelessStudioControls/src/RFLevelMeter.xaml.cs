@@ -68,7 +68,7 @@ namespace Sony.WirelessStudio.Controls
                 "DiversitySel",
                 typeof(DiversitySel),
                 typeof(RFLevelMeter),
-                new FrameworkPropertyMetadata(DiversitySel.None, OnDiversitySelChanged));
+                new FrameworkPropertyMetadata(DiversitySel.NoFunction, OnDiversitySelChanged));
 
         public static readonly DependencyProperty RssiAProperty =
             DependencyProperty.Register(
@@ -142,11 +142,11 @@ namespace Sony.WirelessStudio.Controls
             // the gray letter. None or any value besides A and B hides both.
             switch(DiversitySel)
             {
-                case DiversitySel.A:
+                case DiversitySel.ABranch:
                     diversityBranchA.Visibility = Visibility.Visible;
                     diversityBranchB.Visibility = Visibility.Hidden;
                     break;
-                case DiversitySel.B:
+                case DiversitySel.BBranch:
                     diversityBranchA.Visibility = Visibility.Hidden;
                     diversityBranchB.Visibility = Visibility.Visible;
                     break;

@@ -32,7 +32,7 @@ namespace Sony.WirelessStudio.Controls
         /// </summary>
         public static readonly DependencyProperty DiversitySelProperty = DependencyProperty.Register(
             "DiversitySel", typeof( DiversitySel ), typeof( RFLevelMeter4Diver ),
-            new FrameworkPropertyMetadata( DiversitySel.Unknown, OnDiversitySelChanged ) );
+            new FrameworkPropertyMetadata( DiversitySel.NoFunction, OnDiversitySelChanged ) );
 
         /// <summary>
         /// WPF calls the change callback only when the value actually differs, so the default is
@@ -220,25 +220,25 @@ namespace Sony.WirelessStudio.Controls
         private void UpdateUI_DiversitySel()
         {
             switch( DiversitySel ) {
-            case DiversitySel.A:
+            case DiversitySel.ABranch:
                 diversityBranchA.Visibility = Visibility.Visible;
                 diversityBranchB.Visibility = Visibility.Hidden;
                 diversityBranchC.Visibility = Visibility.Hidden;
                 diversityBranchD.Visibility = Visibility.Hidden;
                 break;
-            case DiversitySel.B:
+            case DiversitySel.BBranch:
                 diversityBranchA.Visibility = Visibility.Hidden;
                 diversityBranchB.Visibility = Visibility.Visible;
                 diversityBranchC.Visibility = Visibility.Hidden;
                 diversityBranchD.Visibility = Visibility.Hidden;
                 break;
-            case DiversitySel.C:
+            case DiversitySel.CBranch:
                 diversityBranchA.Visibility = Visibility.Hidden;
                 diversityBranchB.Visibility = Visibility.Hidden;
                 diversityBranchC.Visibility = Visibility.Visible;
                 diversityBranchD.Visibility = Visibility.Hidden;
                 break;
-            case DiversitySel.D:
+            case DiversitySel.DBranch:
                 diversityBranchA.Visibility = Visibility.Hidden;
                 diversityBranchB.Visibility = Visibility.Hidden;
                 diversityBranchC.Visibility = Visibility.Hidden;

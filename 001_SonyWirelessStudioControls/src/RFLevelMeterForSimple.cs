@@ -48,7 +48,7 @@ namespace Sony.WirelessStudio.Controls
 			"DiversitySetting",
 			typeof(DiversitySetting),
 			typeof(RFLevelMeterForSimple),
-			new FrameworkPropertyMetadata(DiversitySetting.Off, OnDiversitySettingChanged)
+			new FrameworkPropertyMetadata(DiversitySetting._2Ch2Diver, OnDiversitySettingChanged)
 		);
 
 		public static readonly DependencyProperty ScaleProperty = DependencyProperty.Register(
@@ -222,8 +222,8 @@ namespace Sony.WirelessStudio.Controls
 			// Channels are one more than the dividers. Off needs 1 divider for 2 channels,
 			// Diversity needs 3 for 4.
 			if ( dividerWidths.Length == 0
-						|| ( DiversitySetting == DiversitySetting.Off && dividerWidths.Length != 1 )
-						|| ( DiversitySetting == DiversitySetting.Diversity && dividerWidths.Length != 3 ) ) {
+						|| ( DiversitySetting == DiversitySetting._2Ch2Diver && dividerWidths.Length != 1 )
+						|| ( DiversitySetting == DiversitySetting._1Ch4Diver && dividerWidths.Length != 3 ) ) {
 				return;
 			}
 
@@ -263,10 +263,10 @@ namespace Sony.WirelessStudio.Controls
 			// Get value to render
 			byte[] rssis = null;
 			switch ( DiversitySetting ) {
-				case DiversitySetting.Off:
+				case DiversitySetting._2Ch2Diver:
 					rssis = new byte[] { RssiA, RssiB };
 					break;
-				case DiversitySetting.Diversity:
+				case DiversitySetting._1Ch4Diver:
 					rssis = new byte[] { RssiA, RssiB, RssiC, RssiD };
 					break;
 				default:
@@ -317,19 +317,19 @@ namespace Sony.WirelessStudio.Controls
 				case SimpleStatusViewerScale.Tiny:
 				case SimpleStatusViewerScale.Small:
 					switch ( diversitySetting ) {
-						case DiversitySetting.Off:
+						case DiversitySetting._2Ch2Diver:
 							return new double[] { 2.0 };
 
-						case DiversitySetting.Diversity:
+						case DiversitySetting._1Ch4Diver:
 							return new double[] { 2.0, 2.0, 2.0 };
 					}
 					break;
 				case SimpleStatusViewerScale.Medium:
 					switch ( diversitySetting ) {
-						case DiversitySetting.Off:
+						case DiversitySetting._2Ch2Diver:
 							return new double[] { compact ? 2 : 4 };
 
-						case DiversitySetting.Diversity:
+						case DiversitySetting._1Ch4Diver:
 							if ( compact ) {
 								return new double[] { 2.0, 2.0, 2.0 };
 							}
@@ -340,10 +340,10 @@ namespace Sony.WirelessStudio.Controls
 					break;
 				case SimpleStatusViewerScale.Large:
 					switch ( diversitySetting ) {
-						case DiversitySetting.Off:
+						case DiversitySetting._2Ch2Diver:
 							return new double[] { 4.0 };
 
-						case DiversitySetting.Diversity:
+						case DiversitySetting._1Ch4Diver:
 							return new double[] { 4.0, 4.0, 4.0 };
 					}
 					break;

@@ -11,10 +11,10 @@ namespace Sony.WirelessStudio.Controls
     public partial class RFPowerIndicator : UserControl
     {
         /// <summary>
-        /// Defaults to Undefined, so the callback only runs once a different value is set; until
+        /// Defaults to Unknown, so the callback only runs once a different value is set; until
         /// then the canvas keeps its XAML background.
         /// </summary>
-        public static readonly DependencyProperty RFPowerProperty = DependencyProperty.Register("RFPower", typeof(RFPower), typeof(RFPowerIndicator), new FrameworkPropertyMetadata(RFPower.Undefined, OnRFPowerChanged));
+        public static readonly DependencyProperty RFPowerProperty = DependencyProperty.Register("RFPower", typeof(RFPower), typeof(RFPowerIndicator), new FrameworkPropertyMetadata(RFPower.Unknown, OnRFPowerChanged));
         public RFPower RFPower
         {
             get =>(RFPower)GetValue(RFPowerProperty);
@@ -45,16 +45,16 @@ namespace Sony.WirelessStudio.Controls
                 case RFPower.Low:
                     resourceKey = "RFPowerLBrush";
                     break;
-                case RFPower.Middle:
+                case RFPower.Mid:
                     resourceKey = "RFPowerMBrush";
                     break;
                 case RFPower.High:
                     resourceKey = "RFPowerHBrush";
                     break;
-                case RFPower.Undefined:
+                case RFPower.Unknown:
                     resourceKey = "RFPowerBrush";
                     break;
-                case RFPower.MH:
+                case RFPower.MidPlus:
                     return;
                 default:
                     return;

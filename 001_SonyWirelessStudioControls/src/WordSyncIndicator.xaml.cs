@@ -10,7 +10,7 @@ namespace Sony.WirelessStudio.Controls
     /// </summary>
     public partial class WordSyncIndicator : UserControl
     {
-        public static readonly DependencyProperty WordSyncProperty = DependencyProperty.Register("WordSync", typeof(WordSync), typeof(WordSyncIndicator), new FrameworkPropertyMetadata(WordSync.Undefined, OnWordSyncChanged));
+        public static readonly DependencyProperty WordSyncProperty = DependencyProperty.Register("WordSync", typeof(WordSync), typeof(WordSyncIndicator), new FrameworkPropertyMetadata(WordSync.Unknown, OnWordSyncChanged));
 
         public WordSync WordSync
         {
@@ -22,7 +22,7 @@ namespace Sony.WirelessStudio.Controls
         /// Both properties feed the same UpdateUI, so the colour is recomputed whenever either the
         /// mode or the reported status changes.
         /// </summary>
-        public static readonly DependencyProperty WordSyncStatusProperty = DependencyProperty.Register("WordSyncStatus", typeof(WordSyncStatus), typeof(WordSyncIndicator), new FrameworkPropertyMetadata(WordSyncStatus.WordSyncStatus_UNDEFINED, OnWordSyncStatusChanged));
+        public static readonly DependencyProperty WordSyncStatusProperty = DependencyProperty.Register("WordSyncStatus", typeof(WordSyncStatus), typeof(WordSyncIndicator), new FrameworkPropertyMetadata(WordSyncStatus.Unknown, OnWordSyncStatusChanged));
 
         public WordSyncStatus WordSyncStatus
         {
@@ -63,19 +63,19 @@ namespace Sony.WirelessStudio.Controls
             {
                 // With Auto or External and any other status, including undefined, no branch
                 // matches and brush stays null.
-                if (WordSync == WordSync.Auto && WordSyncStatus == WordSyncStatus.Internal)
+                if (WordSync == WordSync.Auto && WordSyncStatus == WordSyncStatus.Unlock)
                 {
                     brush = (Brush)FindResource("InternalBrush");
                 }
-                else if (WordSync == WordSync.Auto && WordSyncStatus == WordSyncStatus.External)
+                else if (WordSync == WordSync.Auto && WordSyncStatus == WordSyncStatus.Lock)
                 {
                     brush = (Brush)FindResource("ExternalBrush");
                 }
-                else if (WordSync == WordSync.External && WordSyncStatus == WordSyncStatus.External)
+                else if (WordSync == WordSync.External && WordSyncStatus == WordSyncStatus.Lock)
                 {
                     brush = (Brush)FindResource("ExternalBrush");
                 }
-                else if(WordSync == WordSync.External && WordSyncStatus == WordSyncStatus.Internal)
+                else if(WordSync == WordSync.External && WordSyncStatus == WordSyncStatus.Unlock)
                 {
                     brush = (Brush)FindResource("ExternalBrush");
                 }

@@ -410,7 +410,7 @@ namespace Sony.WirelessStudio.ViewModels
                         var ope = this.BatteryCharger?.SlotAt(0).IdentificationOperation;
                         if (ope == null) return;
 
-                        var task = ope.Execute();
+                        var task = ope.Execute(null);
                         if (task == null) return;
 
                         // Blocks the calling thread until the device operation completes.
@@ -442,7 +442,7 @@ namespace Sony.WirelessStudio.ViewModels
                         var ope = this.BatteryCharger?.SlotAt(1).IdentificationOperation;
                         if (ope == null) return;
 
-                        var task = ope.Execute();
+                        var task = ope.Execute(null);
                         if (task == null) return;
 
                         task.WaitUntilDone();

@@ -20,7 +20,7 @@ namespace Sony.WirelessStudio.ViewModels
         /// <summary>
         /// チャンネル
         /// </summary>
-        public ChannelInfo Channel { get; }
+        public ModelInterfaces.ChannelInfo Channel { get; }
 
         /// <summary>
         /// コンストラクタ
@@ -28,7 +28,7 @@ namespace Sony.WirelessStudio.ViewModels
         /// <param name="band"></param>
         /// <param name="group"></param>
         /// <param name="channel"></param>
-        public BandGpChInfo(BandInfo band, GroupInfo group, ChannelInfo channel)
+        public BandGpChInfo(BandInfo band, GroupInfo group, ModelInterfaces.ChannelInfo channel)
         {
             // Values are stored as given; no null or range check is made.
             Band = band;

@@ -10,7 +10,6 @@ using log4net;
 using Sony.WirelessStudio.Fundamental;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
-using Sony.WirelessStudio.ViewCommon.Constants;
 using Sony.WirelessStudio.ViewModels.ChannelPlanAdviser;
 using Sony.WirelessStudio.ViewModels.Constants;
 using Sony.WirelessStudio.ViewModels.Extensions;
@@ -494,11 +493,11 @@ namespace Sony.WirelessStudio.ViewModels
                             // Switch GpChDisplaySetting.DisplayType according to the check box of the completion screen in Channel Plan Adviser and availability of RecommendedGpCh feature.
                             if (viewModel.ReflectRecommendedGpChChecked && RecommendedGpCh.IsEnabled)
                             {
-								GpChDisplaySetting.DisplayType = GpChDisplayType.RecommendedGpch;
+								GpChDisplaySetting.DisplayType = GpChDisplayType.OnlyRecommendedGpCh;
 							}
 							else
 							{
-								GpChDisplaySetting.DisplayType = GpChDisplayType.ProductPreset;
+								GpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
 							}
                             // [US1602] Regional Frequency List: END
                             
@@ -576,7 +575,7 @@ namespace Sony.WirelessStudio.ViewModels
                         // [US1602] Regional Frequency List: START
                         // Clear Recommended GpCh and switch GpChDisplaySetting.DisplayType.
                         RecommendedGpChManager.ClearRecommendedGpCh();
-                        GpChDisplaySetting.DisplayType = GpChDisplayType.ProductPreset;
+                        GpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
                         // [US1602] Regional Frequency List: END
 
                         // Preparation for editing CPA by CPA Worker
@@ -874,9 +873,9 @@ namespace Sony.WirelessStudio.ViewModels
 
                     // If recommended channels were just cleared, the display must not stay on a
                     // list that is no longer enabled.
-                    if (GpChDisplaySetting.DisplayType == GpChDisplayType.RecommendedGpch && !RecommendedGpCh.IsEnabled)
+                    if (GpChDisplaySetting.DisplayType == GpChDisplayType.OnlyRecommendedGpCh && !RecommendedGpCh.IsEnabled)
                     {
-                        GpChDisplaySetting.DisplayType = GpChDisplayType.ProductPreset;
+                        GpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
                     }
                     // The applied plan no longer matches a named file unless it is saved below,
                     // which sets the name again.
@@ -949,7 +948,7 @@ namespace Sony.WirelessStudio.ViewModels
             // Load CPA file
             CPAFileIOResult result = CPADataManager.LoadFromCPAFile(openOpenFileDialogMessage.FileName);
 
-            if (result == CPAFileIOResult.Success)
+            if (result == CPAFileIOResult.Succeeded)
             {
                 bool isStep2Completed = CPADataManager.GetProgressStatusStep2();
                 bool isStep3Completed = CPADataManager.GetProgressStatusStep3();
@@ -1020,10 +1019,10 @@ namespace Sony.WirelessStudio.ViewModels
                 string messageText = string.Empty;
                 switch (result)
                 {
-                    case CPAFileIOResult.Error_CpafileFormat:
+                    case CPAFileIOResult.FileFormatError:
                         messageText = "Wireless Studio detected CPAfile format error.";
                         break;
-                    case CPAFileIOResult.ErrorRegion:
+                    case CPAFileIOResult.RegionError:
                         messageText = "Wireless Studio detected region error.\nPlease select the correct region from \"Region setting\".";
                         break;
                     default:

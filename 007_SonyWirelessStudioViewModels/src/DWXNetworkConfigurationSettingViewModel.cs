@@ -4,7 +4,6 @@ using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Extensions;
 using Sony.WirelessStudio.ViewModels.Utilities;
 using Sony.WirelessStudio.ViewModels.Messaging;
-using SWS = Sony.WirelessStudio.Localization.Strings;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.NetworkInformation;

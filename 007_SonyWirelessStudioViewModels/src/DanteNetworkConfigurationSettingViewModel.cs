@@ -241,7 +241,7 @@ namespace Sony.WirelessStudio.ViewModels
 			{
 				switch (reason)
 				{
-					case DanteNetworkInterfaceSettingErrorReason.BadInterface:
+					case DanteNetworkInterfaceSettingErrorReason.NonExistentInterface:
 						NetworkInterfaceUtility.ShowErrorMessageRelatedToNetworkInterface();
 						break;
 					case DanteNetworkInterfaceSettingErrorReason.SameSubnet:
@@ -284,7 +284,7 @@ namespace Sony.WirelessStudio.ViewModels
 		{
 			return useSharedInterface ?
 				DanteNetworkInterfaceSettingType.Shared : 
-				DanteNetworkInterfaceSettingType.Dedicated;
+				DanteNetworkInterfaceSettingType.Individual;
 		}
 
 		private void DanteNetworkConfigurationSetting_Enabled(object sender, GenericEventArgs<bool> e)

@@ -59,11 +59,11 @@ namespace Sony.WirelessStudio.ViewModels
             get
             {
                 // Out-of-range indexes, including the 0 set on an empty list, yield
-                // DeviceModel.None instead of throwing.
+                // DeviceModel.Unknown instead of throwing.
                 var index = this.SelectedIndexForDeviceModel;
                 if (index < 0 || index >= this.DeviceModelSources.Count)
                 {
-                    return DeviceModel.None;
+                    return DeviceModel.Unknown;
                 }
 
                 return this.DeviceModelSources[index].DeviceModelInfo.Type;
@@ -221,7 +221,7 @@ namespace Sony.WirelessStudio.ViewModels
                 }
             }
 
-            if (selectedDeviceModel == DeviceModel.None)
+            if (selectedDeviceModel == DeviceModel.Unknown)
             {
                 this.SelectedIndexForDeviceModel = 0;
             }
@@ -250,7 +250,7 @@ namespace Sony.WirelessStudio.ViewModels
 
         public void UpdateDeviceModels(IEnumerable<IDeviceModelInfo> deviceModelInfos)
         {
-            this.UpdateDeviceModels(deviceModelInfos, DeviceModel.None);
+            this.UpdateDeviceModels(deviceModelInfos, DeviceModel.Unknown);
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace Sony.WirelessStudio.ViewModels
 				IsEditable = true;
 
 				// default device type is "Receiver"
-				DeviceTypeSource.Value = DeviceType.Receiver;
+				DeviceTypeSource.Value = DeviceType.DWR;
 				DeviceTypeSource.IsEnabled = true;
 
 				UpdateDeviceBlueprint();
@@ -281,7 +281,7 @@ namespace Sony.WirelessStudio.ViewModels
 
 		private static bool ShouldShowSubItems(DeviceType deviceType)
 		{
-			return deviceType == DeviceType.PortableBaseUnit;
+			return deviceType == DeviceType.PB;
 		}
 
 		private bool CheckAllIPAddresses(Window window)
@@ -429,7 +429,7 @@ namespace Sony.WirelessStudio.ViewModels
 						// To register new device
 						//---------------
 						IError error = null;
-						if (DeviceManager.CanRegisterDevice(DeviceBlueprint, ref error))
+						if (DeviceManager.CanRegisterDevice(DeviceBlueprint, out error))
 						{
 							var task = DeviceManager.RegisterDevice(DeviceBlueprint);
 							ConnectDeviceTaskStatusSource messageSource = null;
@@ -522,7 +522,7 @@ namespace Sony.WirelessStudio.ViewModels
 						IError error = null;
 						// Both a false result and a non-null error are needed to stop; a false
 						// result with no error still falls through to UpdateDevice.
-						if (DeviceManager.CanUpdateDevice(Device, DeviceBlueprint, ref error) == false && error != null)
+						if (DeviceManager.CanUpdateDevice(Device, DeviceBlueprint, out error) == false && error != null)
 						{
 							// Error occured by editing device
 							string messageText = MakeMessageTextForDeviceRegistrationError(error);
@@ -574,17 +574,17 @@ namespace Sony.WirelessStudio.ViewModels
 
 			switch ((ErrorCodeSet)error.Code)
 			{
-				case ErrorCodeSet.Overlap:
+				case ErrorCodeSet.IPAddressesInDeviceConflicted:
 					return
 						  "Inputted IP Address has been already existed.\n"
 						+ "Please input another IP Address.";
 
-				case ErrorCodeSet.Conflict:
+				case ErrorCodeSet.IPAddressConflicted:
 					return
 						  "Inputted IP Address is conflict.\n"
 						+ "Please input another IP Address.";
 
-				case ErrorCodeSet.ExceptedIPAddress:
+				case ErrorCodeSet.IPAddressOmitted:
 					return
 						  "Inputted IP Address is included in Omit IP-address.\n"
 						+ "Please input another IP Address.";
@@ -607,7 +607,7 @@ namespace Sony.WirelessStudio.ViewModels
 		{
 			// The two templates differ only in wording, chosen by the parent device type.
 			var template =
-				  errorInfo.ParentDeviceType == DeviceType.PortableBaseUnit
+				  errorInfo.ParentDeviceType == DeviceType.PB
 				? "Up to {0} {1} can be registered to device list.\n"
 				  + "To register a new {2}, please delete some unnecessary one."
 				: "Up to {0} {1} can be registered to device list.\n"
@@ -616,17 +616,17 @@ namespace Sony.WirelessStudio.ViewModels
 
 			switch (errorInfo.DeviceType)
 			{
-				case DeviceType.Receiver:
+				case DeviceType.DWR:
 					return string.Format(template, maximumCount, "receivers", "receiver");
 
 				case DeviceType.RMU:
 					return string.Format(template, maximumCount, "RMU", "RMU");
 
-				case DeviceType.PortableBaseUnit:
+				case DeviceType.PB:
 					return string.Format(
 						template, maximumCount, "portable base units", "portable base unit");
 
-				case DeviceType.BatteryCharger:
+				case DeviceType.BC:
 					return string.Format(template, maximumCount, "battery chargers", "battery charger");
 
 				default:
@@ -644,9 +644,9 @@ namespace Sony.WirelessStudio.ViewModels
 
 			switch ((ErrorCodeSet)error.Code)
 			{
-				case ErrorCodeSet.Overlap:
-				case ErrorCodeSet.Conflict:
-				case ErrorCodeSet.ExceptedIPAddress:
+				case ErrorCodeSet.IPAddressesInDeviceConflicted:
+				case ErrorCodeSet.IPAddressConflicted:
+				case ErrorCodeSet.IPAddressOmitted:
 					// Address problems are shown as information, while an over-limit error is
 					// shown as an error.
 					return MessageBoxImage.Information;

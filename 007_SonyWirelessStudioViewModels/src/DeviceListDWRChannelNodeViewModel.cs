@@ -207,7 +207,7 @@ namespace Sony.WirelessStudio.ViewModels
                         return null;
                     }
                 }
-                else if (this.Receiver.ParentDevice.Type == DeviceType.PortableBaseUnit)
+                else if (this.Receiver.ParentDevice.Type == DeviceType.PB)
                 {
                     string imageName = null;
 
@@ -328,7 +328,7 @@ namespace Sony.WirelessStudio.ViewModels
             // Blinks only when online, the transmitter is in power save, and transmitter names are
             // shown. Any other combination stops it.
             if (this.Configuration.OnlineMode
-                 && this.PowerSaveProperty.Value == PowerSave.PowerSave
+                 && this.PowerSaveProperty.Value == PowerSave.Sleep
                  && this.DisplaySettings.DeviceListTxName)
             {
                 // do blink.

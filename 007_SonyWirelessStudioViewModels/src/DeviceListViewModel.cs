@@ -230,7 +230,7 @@ namespace Sony.WirelessStudio.ViewModels
                     // Performance measurement mode disables deletion, as it does for the other
                     // device commands.
                     if (Configuration.RunningMode ==
-                        RunningMode.PerformanceMeasurement)
+                        RunningMode.ForceOffline)
                     {
                         return false;
                     }
@@ -279,7 +279,7 @@ namespace Sony.WirelessStudio.ViewModels
 
                     // After the information window opens, the list that holds the device's type is
                     // rebuilt; battery chargers are also re-sorted in the viewer.
-                    if (deviceToShow.Type == DeviceType.BatteryCharger)
+                    if (deviceToShow.Type == DeviceType.BC)
                     {
                         this.UpdateBatteryChargers();
 
@@ -287,12 +287,12 @@ namespace Sony.WirelessStudio.ViewModels
                             new SortBCDwxViewerMessage(),
                             SortBCDwxViewerMessage.Token);
                     }
-                    else if (deviceToShow.Type == DeviceType.Receiver
-                        || deviceToShow.Type == DeviceType.PortableBase)
+                    else if (deviceToShow.Type == DeviceType.DWR
+                        || deviceToShow.Type == DeviceType.PB)
                     {
                         this.UpdateReceivers();
                     }
-                    else if (deviceToShow.Type == DeviceType.RemoteControlUnit)
+                    else if (deviceToShow.Type == DeviceType.RMU)
                     {
                         this.UpdateRemoteControlUnits();
                     }
@@ -300,7 +300,7 @@ namespace Sony.WirelessStudio.ViewModels
                 () =>
                 {
                     return this.Configuration.RunningMode !=
-                        RunningMode.PerformanceMeasurement &&
+                        RunningMode.ForceOffline &&
                         this.FindDeviceToShowInformation() != null;
                 });
 
@@ -340,7 +340,7 @@ namespace Sony.WirelessStudio.ViewModels
                 () =>
                 {
                     if (Configuration.RunningMode ==
-                        RunningMode.PerformanceMeasurement)
+                        RunningMode.ForceOffline)
                     {
                         return false;
                     }
@@ -434,7 +434,7 @@ namespace Sony.WirelessStudio.ViewModels
                 () =>
                 {
                     return this.Configuration.RunningMode !=
-                        RunningMode.PerformanceMeasurement &&
+                        RunningMode.ForceOffline &&
                         this.FindDeviceToShowProperty() != null;
                 });
             }
@@ -512,7 +512,7 @@ namespace Sony.WirelessStudio.ViewModels
                 () =>
                 {
                     return this.Configuration.RunningMode !=
-                        RunningMode.PerformanceMeasurement &&
+                        RunningMode.ForceOffline &&
                         this.FindNodeToSaveOrLoadSingleSettings() != null;
                 });
             }
@@ -580,7 +580,7 @@ namespace Sony.WirelessStudio.ViewModels
                 () =>
                 {
                     if (Configuration.RunningMode ==
-                        RunningMode.PerformanceMeasurement)
+                        RunningMode.ForceOffline)
                     {
                         return false;
                     }
@@ -1074,19 +1074,19 @@ namespace Sony.WirelessStudio.ViewModels
             DeviceListNodeViewModel node = null;
             switch (device.Type)
             {
-                case DeviceType.Receiver:
+                case DeviceType.DWR:
                     node = new DeviceListDWRNodeViewModel(
                         (device as IReceiver), this.ChannelSelection, this.Configuration);
                     break;
-                case DeviceType.RemoteControlUnit:
+                case DeviceType.RMU:
                     node = new DeviceListRMUNodeViewModel(
                         (device as IRemoteControlUnit), this.ChannelSelection, this.Configuration);
                     break;
-                case DeviceType.PortableBase:
+                case DeviceType.PB:
                     node = new DeviceListPBNodeViewModel(
                         (device as IPortableBaseUnit), this.ChannelSelection, this.Configuration);
                     break;
-                case DeviceType.BatteryCharger:
+                case DeviceType.BC:
                     node = new DeviceListBCNodeViewModel(
                         (device as IBatteryCharger), this.ChannelSelection, this.Configuration);
                     break;
@@ -1116,7 +1116,7 @@ namespace Sony.WirelessStudio.ViewModels
             // Receivers come before portable base units in the same list; index-based lookups over
             // Receivers rely on this order.
             foreach (IDevice device in this.DeviceRepository
-                .FindRootDevices(DeviceType.Receiver))
+                .FindRootDevices(DeviceType.DWR))
             {
                 DeviceListNodeViewModel node = CreateNode(device);
                 if (node != null)
@@ -1126,7 +1126,7 @@ namespace Sony.WirelessStudio.ViewModels
             }
 
             foreach (IDevice device in this.DeviceRepository
-                .FindRootDevices(DeviceType.PortableBase))
+                .FindRootDevices(DeviceType.PB))
             {
                 DeviceListNodeViewModel node = CreateNode(device);
                 if (node != null)
@@ -1148,7 +1148,7 @@ namespace Sony.WirelessStudio.ViewModels
             this.batteryChargers.Clear();
 
             foreach (IDevice device in this.DeviceRepository
-                .FindRootDevices(DeviceType.BatteryCharger))
+                .FindRootDevices(DeviceType.BC))
             {
                 DeviceListNodeViewModel node = CreateNode(device);
                 if (node != null)
@@ -1170,7 +1170,7 @@ namespace Sony.WirelessStudio.ViewModels
             this.remoteControlUnits.Clear();
 
             foreach (IDevice device in this.DeviceRepository
-                .FindRootDevices(DeviceType.RemoteControlUnit))
+                .FindRootDevices(DeviceType.RMU))
             {
                 DeviceListNodeViewModel node = CreateNode(device);
                 if (node != null)
@@ -1216,7 +1216,7 @@ namespace Sony.WirelessStudio.ViewModels
 
             // In development mode nothing is deleted while any candidate is alive and not running
             // a connect task; an empty list disables the command.
-            if (this.Configuration.RunningMode == RunningMode.Development)
+            if (this.Configuration.RunningMode == RunningMode.Online)
             {
                 foreach (IDevice deviceToDelete in highlightedDevices)
                 {
@@ -1270,8 +1270,8 @@ namespace Sony.WirelessStudio.ViewModels
 
             IDevice device = rootNodes.First().Device;
             // Properties exist only for receivers and portable base units.
-            if (device.Type == DeviceType.Receiver ||
-                device.Type == DeviceType.PortableBase)
+            if (device.Type == DeviceType.DWR ||
+                device.Type == DeviceType.PB)
             {
                 return device;
             }
@@ -1304,7 +1304,7 @@ namespace Sony.WirelessStudio.ViewModels
             DeviceListNodeViewModel rootNode = rootNodes.First();
             IDevice device = rootNodes.First().Device;
 
-            if (device.Type == DeviceType.Receiver)
+            if (device.Type == DeviceType.DWR)
             {
                 receiverChIndex = -1;
 
@@ -1320,7 +1320,7 @@ namespace Sony.WirelessStudio.ViewModels
                     }
                 }
             }
-            else if (device.Type == DeviceType.PortableBase)
+            else if (device.Type == DeviceType.PB)
             {
                 childReceiverIndex = -1;
                 receiverChIndex = -1;
@@ -1458,8 +1458,8 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 switch (device.Type)
                 {
-                    case DeviceType.Receiver:
-                    case DeviceType.PortableBase:
+                    case DeviceType.DWR:
+                    case DeviceType.PB:
                         break;
                     default:
                         return null;
@@ -1565,11 +1565,11 @@ namespace Sony.WirelessStudio.ViewModels
             int waitTime = 0;
             int waitTimeStep = 0;
             int numberOfDwr = deviceRepository.FindDevices(
-                x => x.Type == DeviceType.Receiver).Count();
+                x => x.Type == DeviceType.DWR).Count();
             // Only the first device's type decides whether any wait applies, so a mixed list
             // starting with a battery charger never waits between deletions.
-            if ((devicesToDelete[0].Type == DeviceType.Receiver) ||
-                (devicesToDelete[0].Type == DeviceType.PortableBase))
+            if ((devicesToDelete[0].Type == DeviceType.DWR) ||
+                (devicesToDelete[0].Type == DeviceType.PB))
             {
                 if (numberOfDwr > 0)
                 {
@@ -1603,7 +1603,7 @@ namespace Sony.WirelessStudio.ViewModels
                     {
                         Thread.Sleep(waitTime);
                         int t1 = deviceRepository.FindDevices(
-                            x => x.Type == DeviceType.Receiver).Count();
+                            x => x.Type == DeviceType.DWR).Count();
                         // Shrinks the wait by one step for each receiver that disappeared since
                         // the last pass, so it tracks the current count. Example: wait 80, step
                         // 10, count drops from 4 to 3, so the next wait is 70.
@@ -1669,7 +1669,7 @@ namespace Sony.WirelessStudio.ViewModels
                 var busyErrorDetail = busyError.AdditionalInfo
                     as IBusyErrorDetail;
                 if ((busyErrorDetail != null) &&
-                    (busyErrorDetail.Reason == BusyErrorReasonType.AccessDenied))
+                    (busyErrorDetail.Reason == BusyErrorReasonType.ConnectingDevice))
                 {
                     return true;
                 }

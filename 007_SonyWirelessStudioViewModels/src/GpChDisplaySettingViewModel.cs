@@ -166,7 +166,7 @@ namespace Sony.WirelessStudio.ViewModels
                     if (IsSettingSelectable)
                     {
                         GpChDisplaySetting.DisplayType =
-                            IsOnlyRecommendedGpChChecked ? GpChDisplayType.OnlyRecommendedGpCh : GpChDisplayType.All;
+                            IsOnlyRecommendedGpChChecked ? GpChDisplayType.OnlyRecommendedGpCh : GpChDisplayType.AllGpCh;
                     }
                 }
                 , false);

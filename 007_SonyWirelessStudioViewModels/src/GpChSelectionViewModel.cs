@@ -413,7 +413,7 @@ namespace Sony.WirelessStudio.ViewModels {
 						ITask<ITaskResult> task = groupAndChannelProperty.ChangeData(receiverItem.BandCode, receiverItem.Group.Index, receiverItem.Channel.Index, sentDataToTx);
 						if (task != null) {
 							task.WaitUntilDone();
-							if (task.Result.ResultCode == TaskResultCode.Failed) {
+							if (task.Result.ResultCode == TaskResultCode.Error) {
 								//Error
 								if (IsUnmatchedErrorOccurred(task.Result)) {
 									//Receiver's band and band block is NOT matching with Transmitter's GP/CH
@@ -509,10 +509,10 @@ namespace Sony.WirelessStudio.ViewModels {
 			if (receiverItem.BandBlockCode == BandBlockCode.Unknown) {
 				succeeded = true;
 			} else {
-				ITask<ITaskResult> task = (receiverItem.Receiver.GetProperty(RXPropertyIDs.BandBlock) as IDevicePropertyAsyncEditor<BandBlockCode>).ChangeValue(receiverItem.BandBlockCode);
+				ITask<ITaskResult> task = (receiverItem.Receiver.GetProperty(RXPropertyIDs.BandBlock) as IDevicePropertyAsyncEditor<BandBlockCode>).ChangeValue(receiverItem.BandBlockCode, null);
 				if (task != null) {
 					task.WaitUntilDone();
-					if (task.Result.ResultCode != TaskResultCode.Failed) {
+					if (task.Result.ResultCode != TaskResultCode.Error) {
 						succeeded = true;
 					}
 				}
@@ -531,9 +531,9 @@ namespace Sony.WirelessStudio.ViewModels {
 					// Only the three band-mismatch codes from GpChError count; any other error
 					// makes the whole row a plain failure.
 					switch ((GpChError.Code)error.Code) {
-						case GpChError.Code.BandMismatch:
-						case GpChError.Code.BandBlockMismatch:
-						case GpChError.Code.BandAndBlockMismatch:
+						case GpChError.Code.BandUnmatch:
+						case GpChError.Code.GroupUnmatch:
+						case GpChError.Code.ChannelUnmatch:
 							isContinue = true;
 							break;
 					}

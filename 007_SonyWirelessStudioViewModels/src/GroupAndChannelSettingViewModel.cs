@@ -178,9 +178,9 @@ namespace Sony.WirelessStudio.ViewModels
                 .Send();
 
             // The transmitter-changed notice appears only when the task succeeded and the user
-            // chose to send the data to the transmitter. Results other than StatusOk and Error
+            // chose to send the data to the transmitter. Results other than Complete and Error
             // show no message.
-            if (task.Result.ResultCode == TaskResultCode.StatusOk)
+            if (task.Result.ResultCode == TaskResultCode.Complete)
             {
                 if (sentDataToTx)
                 {

@@ -122,10 +122,10 @@ namespace Sony.WirelessStudio.ViewModels
             // Keep in step with GetDeviceTypeIndex; any index outside 0 to 3 gives Unknown.
             switch (index)
             {
-                case 0: return DeviceType.Receiver;
-                case 1: return DeviceType.Transmitter;
-                case 2: return DeviceType.BatteryCharger;
-                case 3: return DeviceType.WirelessLanRouter;
+                case 0: return DeviceType.DWR;
+                case 1: return DeviceType.RMU;
+                case 2: return DeviceType.BC;
+                case 3: return DeviceType.PB;
                 default: return DeviceType.Unknown;
             }
         }
@@ -141,10 +141,10 @@ namespace Sony.WirelessStudio.ViewModels
             // selection.
             switch (type)
             {
-                case DeviceType.Receiver: return 0;
-                case DeviceType.Transmitter: return 1;
-                case DeviceType.BatteryCharger: return 2;
-                case DeviceType.WirelessLanRouter: return 3;
+                case DeviceType.DWR: return 0;
+                case DeviceType.RMU: return 1;
+                case DeviceType.BC: return 2;
+                case DeviceType.PB: return 3;
                 default: return -1;
             }
         }

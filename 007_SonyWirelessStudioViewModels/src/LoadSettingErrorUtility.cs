@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.ViewModels.Extensions;
 
 namespace Sony.WirelessStudio.ViewModels
 {

@@ -60,25 +60,25 @@ namespace Sony.WirelessStudio.ViewModels
         {
             switch ((LoadSettingTaskStatusType)TaskStatus.Code)
             {
-                case LoadSettingTaskStatusType.Comparing:
+                case LoadSettingTaskStatusType.ComparingSettingsWithDevice:
                     Value = @"Now comparing actual devices with settings on Wireless Studio...";
                     break;
 
-                case LoadSettingTaskStatusType.SettingReceiver:
+                case LoadSettingTaskStatusType.LoadingSettings:
                     // AdditionalInfo holds the target name shown in quotes, for example "Now
                     // loading settings of "RX1"...".
                     Value = @"Now loading settings of """ + TaskStatus.AdditionalInfo + @"""...";
                     break;
 
-                case LoadSettingTaskStatusType.PreparingTransmitter:
+                case LoadSettingTaskStatusType.PreparingToLoadTXSettings:
                     Value = @"Now preparing to load transmitter's setting...";
                     break;
 
-                case LoadSettingTaskStatusType.SettingTransmitter:
+                case LoadSettingTaskStatusType.LoadingTXSettings:
                     Value = @"Now loading settings of """ + TaskStatus.AdditionalInfo + @"""'s transmitter...";
                     break;
 
-                case LoadSettingTaskStatusType.SavingSettings:
+                case LoadSettingTaskStatusType.Finalizing:
                     Value = @"Now finalizing loading settings process...";
                     break;
 

@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Utilities;
-using SWS = Sony.WirelessStudio.Localization.Strings;
 using System.Reflection;
 using log4net;
 
@@ -25,7 +24,7 @@ namespace Sony.WirelessStudio.ViewModels
         {
         }
 
-        public LoadSettingsSelectTargetViewModel(ILoadSettingsScheme scheme,Sony.WirelessStudio.ViewModels.Utilities.Location location)
+        public LoadSettingsSelectTargetViewModel(ILoadSettingsScheme scheme, Location location)
         {
             if (scheme == null)
             {
@@ -34,7 +33,7 @@ namespace Sony.WirelessStudio.ViewModels
 
             // Only the receiver location offers base units as targets, so only its prompt names
             // them.
-            if (location == Location.Receiver)
+            if (location == Location.Japan)
             {
                 MessageText = @"Please check Base units, Receivers and Transmitters you want to load settings.";
             }

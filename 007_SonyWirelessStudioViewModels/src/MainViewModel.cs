@@ -204,7 +204,7 @@ namespace Sony.WirelessStudio.ViewModels
             }
 
             // This item changes depending on the model (dwl.General.Location).
-            if (this.DwlNc.General.Location == Location.Overall)
+            if (this.DwlNc.General.Location == Location.Japan)
             {
                 this.ItemStringAllDevices = "All PBs and RXs";
                 this.ItemStringAllDevicesAndTXs = "All PBs, RXs and TXs";
@@ -388,7 +388,7 @@ namespace Sony.WirelessStudio.ViewModels
                     // Blocks the calling (UI) thread until the project exists. A failure is only
                     // logged, and the data cleared above stays cleared.
                     task.WaitUntilDone();
-                    if (task.Result.ResultCode == TaskResultCode.Fail)
+                    if (task.Result.ResultCode == TaskResultCode.Error)
                     {
                         Log.Error("Failed to create new project");
                     }
@@ -397,7 +397,7 @@ namespace Sony.WirelessStudio.ViewModels
                 {
                     // In Spectrum running mode New is always disabled, whatever the project
                     // manager reports.
-                    return (this.Configuration.RunningMode == RunningMode.Spectrum)
+                    return (this.Configuration.RunningMode == RunningMode.ForceOffline)
                         ? false
                         : this.ProjectManager.CanCreateNewProject;
                 });
@@ -447,12 +447,12 @@ namespace Sony.WirelessStudio.ViewModels
                     this.InitializeDataForNewFile();
 
                     // Load the project.
-                    LoadProjectActivity.Execute(fileName: message.FileName);
+                    LoadProjectActivity.Execute(dwlFilePath: message.FileName);
                 },
                 canExecute: () =>
                 {
                     // Like New, Open is always disabled in Spectrum running mode.
-                    return (this.Configuration.RunningMode == RunningMode.Spectrum)
+                    return (this.Configuration.RunningMode == RunningMode.ForceOffline)
                         ? false
                         : this.ProjectManager.CanLoadProjectFromFile;
                 });
@@ -544,7 +544,7 @@ namespace Sony.WirelessStudio.ViewModels
                     }
 
                     LoadSettingsActivity.Execute
-                        (scheme: this.LoadSettingManager.CreateLoadSettingsScheme(isUserTransmitterSelectable: false));
+                        (scheme: this.LoadSettingManager.CreateLoadSettingsScheme(withTransmitters: false));
                 },
                 canExecute: () =>
                 {
@@ -579,7 +579,7 @@ namespace Sony.WirelessStudio.ViewModels
                     }
 
                     LoadSettingsActivity.Execute
-                        (scheme: this.LoadSettingManager.CreateLoadSettingsScheme(isUserTransmitterSelectable: true));
+                        (scheme: this.LoadSettingManager.CreateLoadSettingsScheme(withTransmitters: true));
                 },
                 canExecute: () =>
                 {
@@ -610,7 +610,7 @@ namespace Sony.WirelessStudio.ViewModels
                     }
 
                     // Retrieve the connected devices that can be configured.
-                    var scheme = this.LoadSettingManager.CreateLoadSettingsScheme(isUserTransmitterSelectable: true);
+                    var scheme = this.LoadSettingManager.CreateLoadSettingsScheme(withTransmitters: true);
 
                     // Apply the retained scheme state.
                     this.LoadSettingManager.ApplyRetainedSchemeState(scheme);
@@ -630,7 +630,7 @@ namespace Sony.WirelessStudio.ViewModels
                     }
 
                     // Confirm loading of settings.
-                    if (LoadSettingsActivity.Confirm(withMultipleTargets: true) == false)
+                    if (LoadSettingsActivity.Confirm(forSelectedDevices: true) == false)
                     {
                         // A cancelled confirmation also skips RetainSchemeState, so only
                         // selections that were actually loaded are remembered.
@@ -789,7 +789,7 @@ namespace Sony.WirelessStudio.ViewModels
                 {
                     // The adviser is unavailable in Spectrum mode and during a channel scan. The
                     // lock rule is the same as for the pairing wizard.
-                    return (this.Configuration.RunningMode != RunningMode.Spectrum &&
+                    return (this.Configuration.RunningMode != RunningMode.ForceOffline &&
                             this.IsSpectrumChannelScanning == false &&
                             (this.SettingLockSetting.IsLocked == false ||
                                 this.SettingLockSetting.IsLockedChannelPlanAdviser == false));
@@ -1184,7 +1184,7 @@ namespace Sony.WirelessStudio.ViewModels
                 {
                     return;
                 }
-                if (this.Configuration.RunningMode == RunningMode.Spectrum)
+                if (this.Configuration.RunningMode == RunningMode.ForceOffline)
                 {
                     return;
                 }
@@ -1474,7 +1474,7 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 // The wording follows Configuration.Location, while the ItemString properties use
                 // the location read at construction time.
-                return (this.Configuration.Location == Location.Overall)
+                return (this.Configuration.Location == Location.Japan)
                     ? "All Base unit's and All Receiver's settings"
                     : "All Receiver's settings";
             }
@@ -1487,7 +1487,7 @@ namespace Sony.WirelessStudio.ViewModels
         {
             get
             {
-                return (this.Configuration.Location == Location.Overall)
+                return (this.Configuration.Location == Location.Japan)
                     ? "All Base unit's, All Receiver's and All Transmitter's settings"
                     : "All Receiver's and All Transmitter's settings";
             }
@@ -1500,7 +1500,7 @@ namespace Sony.WirelessStudio.ViewModels
         {
             get
             {
-                return (this.Configuration.Location == Location.Overall)
+                return (this.Configuration.Location == Location.Japan)
                     ? "Select Base unit's, Receiver's and Transmitter's settings"
                     : "Select Receiver's and Transmitter's settings";
             }
@@ -1630,7 +1630,7 @@ namespace Sony.WirelessStudio.ViewModels
 
         #region Event Handlers
 
-        private void Configuration_PropertyChanged(Object sender, PropertyChangedEventArgs e)
+        private void Configuration_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Model events can arrive on background threads. Notifications are marshalled to the
             // UI dispatcher so bindings update safely.
@@ -1644,7 +1644,7 @@ namespace Sony.WirelessStudio.ViewModels
             });
         }
 
-        private void ProjectRepository_PropertyChanged(Object sender, PropertyChangedEventArgs e)
+        private void ProjectRepository_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
@@ -1657,7 +1657,7 @@ namespace Sony.WirelessStudio.ViewModels
             });
         }
 
-        private void CurrentProject_PropertyChanged(Object sender, PropertyChangedEventArgs e)
+        private void CurrentProject_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
@@ -1667,7 +1667,7 @@ namespace Sony.WirelessStudio.ViewModels
                 }
             });
         }
-        private void ScanManager_PropertyChanged(Object sender, PropertyChangedEventArgs e)
+        private void ScanManager_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Any property change re-derives the flag from RunningTask: a non-null task means a
             // scan is running. This runs on the thread that raised the event.
@@ -1681,7 +1681,7 @@ namespace Sony.WirelessStudio.ViewModels
             }
         }
 
-        private void LoadSettingManager_PropertyChanged(Object sender, PropertyChangedEventArgs e)
+        private void LoadSettingManager_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only Mode changes affect the ComboBox index. All other load-setting changes are
             // ignored.
@@ -1694,7 +1694,7 @@ namespace Sony.WirelessStudio.ViewModels
             }
         }
 
-        private void SettingLockSetting_PropertyChanged(Object sender, PropertyChangedEventArgs e)
+        private void SettingLockSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "IsLocked")
             {
@@ -1871,7 +1871,7 @@ namespace Sony.WirelessStudio.ViewModels
             // Initialize Recommended GP/CH and Gp/Ch display on a Spectrum Analyzer.
             Context.Instance.ModelLocator.GetInstance<IRecommendedGpChManager>().ClearRecommendedGpCh();
             // The GP/CH display type returns to its default for each new file.
-            Context.Instance.ModelLocator.GetInstance<IGpChDisplaySetting>().DisplayType = GpChDisplayType.GpChOrFreq;
+            Context.Instance.ModelLocator.GetInstance<IGpChDisplaySetting>().DisplayType = GpChDisplayType.AllGpCh;
 
             // The spectrum analyzer is told to refresh CPA data after clearing, so it does not
             // keep showing the old plan.

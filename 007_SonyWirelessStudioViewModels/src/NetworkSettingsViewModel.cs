@@ -27,7 +27,7 @@ namespace Sony.WirelessStudio.ViewModels
             // location changes are not picked up.
             var location = Context.Instance.ModelLocator.GetInstance<ILocationSetting>().Location;
 
-            if (location == Location.Us)
+            if (location == Location.Japan)
             {
                 receiversTitle = "Receivers and Base units";
             }
@@ -44,7 +44,7 @@ namespace Sony.WirelessStudio.ViewModels
             foreach (IDevice item in deviceRepository.FindDevices(d => true))
             {
                 // Transmitters go to the other table and carry no status.
-                if (item.Type == DeviceType.Transmitter)
+                if (item.Type == DeviceType.RMU)
                 {
                     NetworkSettingsItemsSource itemSource = new NetworkSettingsItemsSource(item); 
                     otherDevicesSource.Add(itemSource);
@@ -53,7 +53,7 @@ namespace Sony.WirelessStudio.ViewModels
 
                 // Receivers and routers share the receivers table; chargers join transmitters in
                 // the other table. Devices of any other type are left out.
-                if (item.Type == DeviceType.Receiver)
+                if (item.Type == DeviceType.DWR)
                 {
                     // A device with the Receiver type is expected to implement IReceiver;
                     // otherwise the cast gives null and reading Status throws.
@@ -61,12 +61,12 @@ namespace Sony.WirelessStudio.ViewModels
                     NetworkSettingsItemsSource receivers = new NetworkSettingsItemsSource(item, deviceStatus);
                     receiverDevicesSource.Add(receivers);
                 }
-                else if (item.Type == DeviceType.WirelessLanRouter)
+                else if (item.Type == DeviceType.PB)
                 {
                     NetworkSettingsItemsSource itemSource = new NetworkSettingsItemsSource(item);
                     receiverDevicesSource.Add(itemSource);
                 }
-                else if (item.Type == DeviceType.BatteryCharger)
+                else if (item.Type == DeviceType.BC)
                 {
                     // Likewise a BatteryCharger device is expected to implement IBatteryCharger.
                     var deviceStatus = (item as IBatteryCharger).Status.CommonStatus;

@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Threading;
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
-using Sony.WirelessStudio.ViewCommon.LanguageKeys;
 using Sony.WirelessStudio.ViewModels.Constants;
 using Sony.WirelessStudio.ViewModels.Extensions;
 using Sony.WirelessStudio.ViewModels.Messaging;
@@ -587,7 +586,7 @@ namespace Sony.WirelessStudio.ViewModels
                 var result = PairingOperation.InitializePairing();
                 if (result.IsFailure())
                 {
-                    OpenErrorMessageBox(false, result.Is(CommonError.Code.Communication), window);
+                    OpenErrorMessageBox(false, result.Is(CommonError.Code.ConnectionError), window);
                     OnPairingError();
                     return;
                 }
@@ -607,7 +606,7 @@ namespace Sony.WirelessStudio.ViewModels
                     var connectionErrorOccurred = pairingListScanTaskResult?.Errors.ErrorsContainConnectionError() ?? false;
                     if (!connectionErrorOccurred)
                     {
-                        connectionErrorOccurred = stopResult.Is(CommonError.Code.Communication);
+                        connectionErrorOccurred = stopResult.Is(CommonError.Code.ConnectionError);
                     }
 
                     OpenErrorMessageBox(canceled, connectionErrorOccurred, window);
@@ -644,30 +643,30 @@ namespace Sony.WirelessStudio.ViewModels
                 FinalizePairing();
                 switch (pairingResult.Code)
                 {
-                    case PairingResultCode.Successful:
+                    case PairingResultCode.Complete:
                     {
                         switch (pairingResult.ExtraCode)
                         {
                             case PairingResultExtraCode.None:
                             // This extra code shows nothing on success but gets its own message
                             // under Failed.
-                            case PairingResultExtraCode.InconsistentWithReceiverTransmitterError:
+                            case PairingResultExtraCode.GpChStatusStrange:
                                 break;
-                            case PairingResultExtraCode.BandIsDifferent:
+                            case PairingResultExtraCode.BandUnmatch:
                                 OpenInfoMessageBox("The band setting of the receiver and the transmitter is unmatch.", window);
                                 break;
-                            case PairingResultExtraCode.GroupIsDifferent:
+                            case PairingResultExtraCode.GroupUnmatch:
                                 OpenInfoMessageBox("The group setting of the receiver and the transmitter is unmatch.", window);
                                 break;
-                            case PairingResultExtraCode.ChannelIsDifferent:
+                            case PairingResultExtraCode.ChannelUnmatch:
                                 OpenInfoMessageBox("The channel setting of the receiver and the transmitter is unmatch.", window);
                                 break;
                         }
                     }
                     break;
-                    case PairingResultCode.Failed:
+                    case PairingResultCode.Error:
                         {
-                            if (pairingResult.ExtraCode == PairingResultExtraCode.InconsistentWithReceiverTransmitterError)
+                            if (pairingResult.ExtraCode == PairingResultExtraCode.GpChStatusStrange)
                             {
                                 OpenErrorMessageBox("The result of GP/CH is strange", window);
                             }
@@ -677,15 +676,15 @@ namespace Sony.WirelessStudio.ViewModels
                             }
                         }
                         break;
-                    case PairingResultCode.Canceled:
+                    case PairingResultCode.Aborted:
                         OpenErrorMessageBox(true, window);
                         break;
                     // Other shows no message but still ends on the finished page.
-                    case PairingResultCode.Other:
+                    case PairingResultCode.NotFinished:
                         break;
                 }
 
-                if (pairingResult.Code == PairingResultCode.Successful)
+                if (pairingResult.Code == PairingResultCode.Complete)
                 {
                     // Records the paired transmitter on the channel row. It must run before
                     // SelectedIndexOfChannelItems is cleared below. In simplified mode the row is
@@ -860,7 +859,7 @@ namespace Sony.WirelessStudio.ViewModels
                 return string.Empty;
             }
 
-            var receiverName = receiver.ReceiverName();
+            var receiverName = receiver.Name;
             var channelNumber = MakeChannelNumber(receiverChannel);
             var destinationName = receiver.Destination().Name;
             // With receiver name "RX", ChannelIndex 1 and destination "D", this gives
@@ -1165,7 +1164,7 @@ namespace Sony.WirelessStudio.ViewModels
         private IEnumerable<IReceiver> EnumerateReceivers()
         {
             return DeviceRepository
-                .FindDevices(x => x.Type == DeviceType.Receiver)
+                .FindDevices(x => x.Type == DeviceType.DWR)
                 .OrderBy(x => x.IPAddress.ToString())
                 .Select(x => x as IReceiver);
         }

@@ -9,7 +9,6 @@ using log4net;
 using Sony.WirelessStudio.ViewModels.Commands;
 using Sony.WirelessStudio.ViewModels.Messaging;
 using Sony.WirelessStudio.ViewModels.Utilities;
-using Sony.WirelessStudio.ViewCommon;
 using Sony.WirelessStudio.Toolkit;
 
 namespace Sony.WirelessStudio.ViewModels

@@ -928,7 +928,7 @@ namespace Sony.WirelessStudio.ViewModels
                         {
                             messageText = "A process for \"Search TX\" was not complete within a time.";
                         }
-                        else if (ErrorUtility.ErrorsContain(searchTxTask.Result.Errors, TXCommonError.Domain, (Int32)TXCommonError.Code.CouldNotCommunicateWithTx) == true)
+                        else if (ErrorUtility.ErrorsContain(searchTxTask.Result.Errors, TXCommonError.Domain, (Int32)TXCommonError.Code.RMDisconnect) == true)
                         {
                             messageText = "A remote communication between the receiver and the transmitter is disconnected.";
                         }
@@ -1770,9 +1770,9 @@ namespace Sony.WirelessStudio.ViewModels
             // With no receiver status available the setting is treated as Off, so the buttons stay
             // enabled rather than throwing.
             var autoFreqstatus = Receiver?.Status?.CommonStatus != null ? Receiver?.Status?.CommonStatus.AutoFreqChangeSetting : AutoFreqChangeSetting.Off;
-            // Relies on the enum ordering: every value from AutoFreqChangeHost through
-            // AutoFreqChangeClient, inclusive, counts as automatic frequency change running.
-            if (autoFreqstatus >= AutoFreqChangeSetting.AutoFreqChangeHost && autoFreqstatus <= AutoFreqChangeSetting.AutoFreqChangeClient) //不要動作第1.0b修正
+            // Relies on the enum ordering: every value from Client through Host, inclusive, counts
+            // as automatic frequency change running.
+            if (autoFreqstatus >= AutoFreqChangeSetting.Client && autoFreqstatus <= AutoFreqChangeSetting.Host) //不要動作第1.0b修正
             {
                 result = true;
             }

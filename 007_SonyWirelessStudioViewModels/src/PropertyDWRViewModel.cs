@@ -919,7 +919,7 @@ namespace Sony.WirelessStudio.ViewModels
         private void UpdateCh2TabVisibility()
         {
             DiversitySetting currentSetting = this.DiversitySettingProperty.Value;
-            if (currentSetting == DiversitySetting.Single)
+            if (currentSetting == DiversitySetting._1Ch4Diver)
             {
                 this.Ch2TabVisibility = Visibility.Collapsed;
             }
@@ -1015,7 +1015,7 @@ namespace Sony.WirelessStudio.ViewModels
             int leastTabIndex = 0;
             int mostTabIndex = 2;
             DiversitySetting? diversity = this.DiversitySettingProperty?.Value;
-            if (diversity.HasValue && diversity.Value == DiversitySetting.Single)
+            if (diversity.HasValue && diversity.Value == DiversitySetting._1Ch4Diver)
             {
                 mostTabIndex = 1;
             }
@@ -1029,7 +1029,7 @@ namespace Sony.WirelessStudio.ViewModels
         /// </summary>
         private void AdjustSelectedTabIndex()
         {
-            if (this.SelectedTabIndex == 2 && this.DiversitySettingProperty.Value == DiversitySetting.Single)
+            if (this.SelectedTabIndex == 2 && this.DiversitySettingProperty.Value == DiversitySetting._1Ch4Diver)
             {
                 this.SelectedTabIndex = 1;
             }
@@ -1078,7 +1078,7 @@ namespace Sony.WirelessStudio.ViewModels
             for (int i = 0; i < this.Receiver.Status.NumberOfChannels; i++)
             {
                 IReceiverChannel channel = this.Receiver.ChannelAt(i);
-                if (channel.IsDisplayable && channel.Status.RxStatus.CodecMode != CodecMode.Compatibility)
+                if (channel.IsDisplayable && channel.Status.RxStatus.CodecMode != CodecMode.Mode1)
                 {
                     ret = false;
                     break;
@@ -1374,7 +1374,7 @@ namespace Sony.WirelessStudio.ViewModels
                     LogOP.Info("@OPERATION PropertyDWR/ViewAdvancedSettings");
                     Messenger.Default.Send<OpenViewAdvancedSettingsWindowMessage>(
                         new OpenViewAdvancedSettingsWindowMessage(Receiver, window),
-                        OpenGroupAndChannelSettingWindowMessage.Token);
+                        OpenViewAdvancedSettingsWindowMessage.Token);
                 }
                 ,
                 (window) =>

@@ -260,23 +260,23 @@ namespace Sony.WirelessStudio.ViewModels
             IDwlNcGeneral general = dwlNc as IDwlNcGeneral;
 
             // PB IP Address箇所の設定はLoc1でのみ
-            if (general.Location == Location.Loc1)
+            if (general.Location == Location.Japan)
             {
                 IsPBVisibleLocation = true;
                 propertyListShow = general.Loc1_DisplaySettingOnPropertyList;
 
             }
-            else if (general.Location == Location.Loc2)
+            else if (general.Location == Location.America)
             {
                 propertyListShow = general.Loc2_DisplaySettingOnPropertyList;
                 ItemsVisiblePB = false;
             }
-            else if (general.Location == Location.Loc3)
+            else if (general.Location == Location.Europe)
             {
                 propertyListShow = general.Loc3_DisplaySettingOnPropertyList;
                 ItemsVisiblePB = false;
             }
-            else if (general.Location == Location.Loc4)
+            else if (general.Location == Location.China)
             {
                 propertyListShow = general.Loc4_DisplaySettingOnPropertyList;
                 ItemsVisiblePB = false;
@@ -330,8 +330,8 @@ namespace Sony.WirelessStudio.ViewModels
 
             _txAttHeaderTooltipString = MakeTxAttHeaderTooltipText(TxAttHeaderSource.Value);
 
-            RxIPAddressHeaderString = (general.Location == Location.Loc1) ? "Rx IP Address" : "IP Address";
-            RxIPAddressToolTipString = (general.Location == Location.Loc1) ? "[Utility] Rx IP Address" : "[Utility] IP Address";
+            RxIPAddressHeaderString = (general.Location == Location.Japan) ? "Rx IP Address" : "IP Address";
+            RxIPAddressToolTipString = (general.Location == Location.Japan) ? "[Utility] Rx IP Address" : "[Utility] IP Address";
 
             // The initial lock state comes from SettingLockSetting. Later changes arrive through
             // SettingLockSetting_PropertyChanged.
@@ -1018,16 +1018,16 @@ namespace Sony.WirelessStudio.ViewModels
                 (itemsVisiblePB ? PB_BIT : 0);
 
             IDwlNcGeneral general = DwlNc as IDwlNcGeneral;
-            if (general.Location == Location.Loc1)
+            if (general.Location == Location.Japan)
             {
                 DwlNc.General.Loc1_DisplaySettingOnPropertyList = propertyListShow;
-            } else if(general.Location == Location.Loc2)
+            } else if(general.Location == Location.America)
             {
                 DwlNc.General.Loc2_DisplaySettingOnPropertyList = propertyListShow;
-            } else if(general.Location == Location.Loc3)
+            } else if(general.Location == Location.Europe)
             {
                 DwlNc.General.Loc3_DisplaySettingOnPropertyList = propertyListShow;
-            } else if(general.Location == Location.Loc4)
+            } else if(general.Location == Location.China)
             {
                 DwlNc.General.Loc4_DisplaySettingOnPropertyList = propertyListShow;
             }
@@ -1148,17 +1148,17 @@ namespace Sony.WirelessStudio.ViewModels
 
             switch (rfPowerToSet.Mode)
             {
-                case RFPower.PLL:
+                case RFPower.Low:
                     foreach (var currentProperty in availableValues)
                     {
-                        if (currentProperty.Mode == RFPower.PLL)
+                        if (currentProperty.Mode == RFPower.Low)
                         {
                             rfPowerToSettingValueCandidate = currentProperty;
                             break;
                         }
                     }
                     break;
-                case RFPower.Halfway:
+                case RFPower.Mid:
                     foreach (var currentProperty in availableValues)
                     {
                         if (currentProperty.Value == 10)
@@ -1169,7 +1169,7 @@ namespace Sony.WirelessStudio.ViewModels
                     }
                     break;
 
-                case RFPower.Manual:
+                case RFPower.High:
                     switch (rfPowerToSet.Value)
                     {
                         case 10:
@@ -1212,12 +1212,12 @@ namespace Sony.WirelessStudio.ViewModels
                 return;
             }
 
-            ITask<ITaskResult> settingTask = rfPowerPropertyzz.ChangeValue(rfPowerToSettingValueCandidate);
+            ITask<ITaskResult> settingTask = rfPowerPropertyzz.ChangeValue(rfPowerToSettingValueCandidate, null);
             // This blocks the calling task until the device replies, so the progress for the row
             // only moves on after the write.
             settingTask.WaitUntilDone();
 
-            if (settingTask.Result.ResultCode == TaskResultCode.Failure)
+            if (settingTask.Result.ResultCode == TaskResultCode.Error)
             {
                 AddErrorToDeviceProperty(rfPowerProperty);
             }
@@ -1235,7 +1235,7 @@ namespace Sony.WirelessStudio.ViewModels
 
             if (errorBag != null)
             {
-                var err = new Error(CommonError.Domain, (int)CommonError.Code.Undefined);
+                var err = new Error(CommonError.Domain, (int)CommonError.Code.UndefinedError);
                 errorBag.Add(err);
                 ExistsAnyErrors = true;
             }
@@ -1243,7 +1243,7 @@ namespace Sony.WirelessStudio.ViewModels
 
         private static void AddErrorToDataSource(IDevicePropertyDataSource dataSource)
         {
-            dataSource.AddErrorToDeviceProperty(ErrorUtility.CreateCommonError(CommonError.Code.Undefined));
+            dataSource.AddErrorToDeviceProperty(ErrorUtility.CreateCommonError(CommonError.Code.UndefinedError));
         }
 
         /// <summary>
@@ -2216,7 +2216,7 @@ namespace Sony.WirelessStudio.ViewModels
                                     // row's password, even when the row already shows Fixed. This
                                     // also applies a password that has changed. Other modes are
                                     // sent only when they differ.
-                                    if (encryptionMode == EncryptionMode.Fixed)
+                                    if (encryptionMode == EncryptionMode.Password)
                                     {
                                         result = rowData.EncryptionSource.SetMode((EncryptionMode)encryptionMode, sourceData.EncryptionSource.PasswordString);
                                     }

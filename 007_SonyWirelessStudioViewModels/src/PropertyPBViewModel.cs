@@ -416,7 +416,7 @@ namespace Sony.WirelessStudio.ViewModels
                     this.PBReceiverNameSource = new ReceiverNameSource(this.selectedPBChannel.Receiver);
                     // AntAttSource
                     this.RxAntAttSourceABCommon =
-                        new AntAttSource(AntAttBranch.ABCommon, this.selectedPBChannel.Receiver);
+                        new AntAttSource(AntAttBranch.A, this.selectedPBChannel.Receiver);
                     // Delay Adjust
                     this.DelayAdjustSource =
                         new DelayAdjustSource(this.selectedPBChannel.Receiver);

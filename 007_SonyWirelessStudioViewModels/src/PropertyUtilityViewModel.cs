@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.Command;
 using Sony.WirelessStudio.Fundamental;
 using Sony.WirelessStudio.Localization;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Validation;
 using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.ViewModels.DataSources;
 using Sony.WirelessStudio.ViewModels.Utilities;

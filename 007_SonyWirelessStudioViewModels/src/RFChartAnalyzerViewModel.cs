@@ -139,13 +139,13 @@ namespace Sony.WirelessStudio.ViewModels
                         // result that holds several error codes surfaces just one message.
                         if (task.Result.ResultCode == TaskResultCode.Error)
                         {
-                            if (ErrorUtility.ErrorsContain(task.Result.Errors, RFChartAnalyzerError.Domain, RFChartAnalyzerError.ErrorCode.TooMuchFiles))
+                            if (ErrorUtility.ErrorsContain(task.Result.Errors, RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.OpenFilesUpperLimitOver))
                             {
                                 new OpenMessageBoxMessage()
                                     .Do(x =>
                                     {
                                         // This limit is stated in the text only; the real check is
-                                        // made by the manager, which reports TooMuchFiles.
+                                        // made by the manager, which reports OpenFilesUpperLimitOver.
                                         x.MessageText = "The maximum number of files is 82.\nPlease delete the file that you registered when\nyou want to add a file.";
                                     })
                                     .Do(x =>
@@ -162,7 +162,7 @@ namespace Sony.WirelessStudio.ViewModels
                                     })
                                     .Send();
                             }
-                            else if (ErrorUtility.ErrorsContain(task.Result.Errors, RFChartAnalyzerError.Domain, RFChartAnalyzerError.ErrorCode.DefaultErrorCode))
+                            else if (ErrorUtility.ErrorsContain(task.Result.Errors, RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.OpenError))
                             {
                                 // The message shows the first error in the list, which is not
                                 // necessarily the one matched above; AdditionalInfo becomes empty
@@ -189,10 +189,10 @@ namespace Sony.WirelessStudio.ViewModels
                                     })
                                     .Send();
                             }
-                            else if (ErrorUtility.ErrorsContain(task.Result.Errors, RFChartAnalyzerError.Domain, RFChartAnalyzerError.ErrorCode.AlreadyAdded))
+                            else if (ErrorUtility.ErrorsContain(task.Result.Errors, RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.FileAlreadyLoaded))
                             {
                                 // As above, this uses the first error's AdditionalInfo, not the
-                                // AlreadyAdded error itself.
+                                // FileAlreadyLoaded error itself.
                                 IError error = task.Result.Errors.ElementAt(0);
                                 new OpenMessageBoxMessage()
                                     .Do(x =>

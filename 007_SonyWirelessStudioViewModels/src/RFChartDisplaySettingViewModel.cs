@@ -123,8 +123,8 @@ namespace Sony.WirelessStudio.ViewModels
             this.AFSelectedIndex = this.RFChartDisplaySetting.AFIsOn ? 1 : 0;
             this.BatterySelectedIndex = this.RFChartDisplaySetting.BatteryIsOn ? 1 : 0;
             this.RFRemoteSelectedIndex = this.RFChartDisplaySetting.RFRemoteIsOn ? 1 : 0;
-            // The cast must stay in step with TimeSelectedIndex, which treats 1 as TimeUtc and any
-            // other value as TimeDevice. If TimeUtc's enum number is not 1, the index shown here
+            // The cast must stay in step with TimeSelectedIndex, which treats 1 as Relative and any
+            // other value as Absolute. If Relative's enum number is not 1, the index shown here
             // and the mode written back will disagree.
             this.TimeSelectedIndex = (int)this.RFChartDisplaySetting.TimeMode;
 
@@ -611,15 +611,15 @@ namespace Sony.WirelessStudio.ViewModels
                 {
                     this.timeSelectedIndex = value;
                     this.RaisePropertyChanged(() => this.TimeSelectedIndex);
-                    // Index 1 selects UTC time. Every other index, including 0 and unexpected
-                    // values, falls back to device time.
+                    // Index 1 selects relative (elapsed) time. Every other index, including 0 and
+                    // unexpected values, falls back to absolute time.
                     if (this.timeSelectedIndex == 1)
                     {
-                        this.RFChartDisplaySetting.TimeMode = RFChartTimeMode.TimeUtc;
+                        this.RFChartDisplaySetting.TimeMode = RFChartTimeMode.Relative;
                     }
                     else
                     {
-                        this.RFChartDisplaySetting.TimeMode = RFChartTimeMode.TimeDevice;
+                        this.RFChartDisplaySetting.TimeMode = RFChartTimeMode.Absolute;
                     }
                 }
             }

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Messaging;
-using Sony.WirelessStudio.ViewModels.Resources;
 using Sony.WirelessStudio.ViewModels.Utilities;
 using Sony.WirelessStudio.Toolkit;
 
@@ -98,7 +97,7 @@ namespace Sony.WirelessStudio.ViewModels
       {
         IsCheckedSaveTimingInterval = true;
       }
-      else if (RFChartGrapherSaveSetting.SaveTiming == RFChartGrapherSaveTiming.Time)
+      else if (RFChartGrapherSaveSetting.SaveTiming == RFChartGrapherSaveTiming.AbsoluteTime)
       {
         IsCheckedSaveTimingInterval = false;
       }
@@ -242,7 +241,7 @@ namespace Sony.WirelessStudio.ViewModels
         {
           IsEnabledAutoSaveIntervalTime = false;
 
-          RFChartGrapherSaveSetting.SaveTiming = RFChartGrapherSaveTiming.Time;
+          RFChartGrapherSaveSetting.SaveTiming = RFChartGrapherSaveTiming.AbsoluteTime;
           IsEnabledAutoSaveTimeChecked1 = true;
           IsEnabledAutoSaveTimeChecked2 = true;
           IsEnabledAutoSaveTimeChecked3 = true;

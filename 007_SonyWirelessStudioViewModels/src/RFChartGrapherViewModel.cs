@@ -27,11 +27,11 @@ namespace Sony.WirelessStudio.ViewModels
         public RFChartGrapherViewModel()
             : this(Context.Instance.ModelLocator.GetInstance<IRFChartGrapherManager>(),
                    Context.Instance.ModelLocator.GetInstance<IRFChartGrapherSaveSetting>(),
-                   Context.Instance.ViewModelLocator.GetInstance<IRFChartSyncControlsDataManager>(Constants.RFChartIdentificationKeys.Grapher))
+                   Context.Instance.ViewModelLocator.GetInstance<IRFChartSyncControlsDataManager>(ModelInterfaces.Constants.RFChartIdentificationKeys.Grapher))
         { }
 
         public RFChartGrapherViewModel(IRFChartGrapherManager manager, IRFChartGrapherSaveSetting saveSetting, IRFChartSyncControlsDataManager syncControlsDataManager)
-            : base(manager, Context.Instance.ModelLocator.GetInstance<IRFChartDisplaySetting>(Constants.RFChartIdentificationKeys.Grapher),
+            : base(manager, Context.Instance.ModelLocator.GetInstance<IRFChartDisplaySetting>(ModelInterfaces.Constants.RFChartIdentificationKeys.Grapher),
                    CreateMonitorViewModel, syncControlsDataManager)
         {
             // Checked after the base call, which has already run by then.

@@ -152,11 +152,11 @@ namespace Sony.WirelessStudio.ViewModels
                             new OpenMessageBoxMessage()
                                 .Do(x =>
                                 {
-                                    x.MessageText = string.Format("The maximum number of marks is {0}.\nPlease delete the mark that you registered when\nyou want to add a mark.", this.Manager.GetMaximumNumberOfMarks(RFChartMarkType.V));
+                                    x.MessageText = string.Format("The maximum number of marks is {0}.\nPlease delete the mark that you registered when\nyou want to add a mark.", this.Manager.GetMaximumNumberOfMarks(RFChartMarkType.Normal));
                                 })
                                 .Do(x =>
                                 {
-                                    x.Caption = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.V);
+                                    x.Caption = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.Normal);
                                 })
                                 .Do(x =>
                                 {
@@ -168,7 +168,7 @@ namespace Sony.WirelessStudio.ViewModels
                         {
                             var markText = new OpenRFChartEditMarkWindowMessage().Do(x =>
                             {
-                                x.Title = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.V);
+                                x.Title = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.Normal);
                             }).Send().Text;
 
                             // A null Text means the edit window was cancelled; an empty string is

@@ -192,7 +192,7 @@ namespace Sony.WirelessStudio.ViewModels {
 			OnChangedRFLevelViewMode();
 			IsMarkDiversityMaxMinHoldShow = rfChartDisplaySetting.MarkDiversityMaxHoldDiversityMinHold;
 			IsLegendShow = rfChartDisplaySetting.GraphLegends;
-			IsBuVemfShow = (otherSetting.TheUnitofRFLevelSetting == RFLevelUnit.BuVemf);
+			IsBuVemfShow = (otherSetting.TheUnitofRFLevelSetting == RFLevelUnit.dBuVemf);
 			IsAlertShow = rfChartDisplaySetting.AlertAndAlertListIsOn;
 			IsMarkShow = rfChartDisplaySetting.MarkListIsOn;
 
@@ -382,15 +382,15 @@ namespace Sony.WirelessStudio.ViewModels {
 						// The command first checks the mark limit; an edit window opens only when
 						// there is room for another mark.
 						if (Manager.MarkCountIsUpToLimit(SelectedContent)) {
-							var messageText = string.Format("The maximum number of marks is {0}.\nPlease delete the mark that you registered when\nyou want to add a mark.", Manager.GetMaximumNumberOfMarks(RFChartMarkType.Mark));
+							var messageText = string.Format("The maximum number of marks is {0}.\nPlease delete the mark that you registered when\nyou want to add a mark.", Manager.GetMaximumNumberOfMarks(RFChartMarkType.Normal));
 							new OpenMessageBoxMessage {
 								MessageText = messageText,
-								Caption = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.Mark),
+								Caption = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.Normal),
 								Image = System.Windows.MessageBoxImage.Warning
 							}.Send();
 						} else {
 							var message = new OpenRFChartEditMarkWindowMessage {
-								Title = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.Mark),
+								Title = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.Normal),
 							}.Send();
 							// A null Text means the edit window was cancelled. An empty string
 							// still adds a mark.

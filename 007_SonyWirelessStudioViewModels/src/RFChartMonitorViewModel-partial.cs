@@ -568,7 +568,7 @@ namespace Sony.WirelessStudio.ViewModels {
 			DispatcherHelper.CheckBeginInvokeOnUI(
 				() => {
 					if (e.PropertyName == nameof(IOtherSetting.TheUnitofRFLevelSetting)) {
-						IsBuVemfShow = (OtherSetting.TheUnitofRFLevelSetting == RFLevelUnit.BuVemf);
+						IsBuVemfShow = (OtherSetting.TheUnitofRFLevelSetting == RFLevelUnit.dBuVemf);
 						UpdateDiversityMaxHold();
 						UpdateDiversityMinHold();
 					}
@@ -592,10 +592,10 @@ namespace Sony.WirelessStudio.ViewModels {
 			case RFChartRFLevelViewMode.Overview:
 				IsOverviewRFLevelSelected = true;
 				break;
-			case RFChartRFLevelViewMode.DetailMax:
+			case RFChartRFLevelViewMode.DetailIndividualMax:
 				IsDetailMaxRFLevelSelected = true;
 				break;
-			case RFChartRFLevelViewMode.DetailMin:
+			case RFChartRFLevelViewMode.DetailIndividualMin:
 				IsDetailMinRFLevelSelected = true;
 				break;
 			}

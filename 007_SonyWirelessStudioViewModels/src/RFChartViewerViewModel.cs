@@ -39,7 +39,7 @@ namespace Sony.WirelessStudio.ViewModels
             Zones = new ObservableCollection<IRFChartZoneDataContext>();
             AlertZones = new System.Collections.Generic.List<RFChartAlertZoneSource>();
             MarkZones = new System.Collections.Generic.List<RFChartZoneSource>();
-            // Matches the OneMinute scale until ZoomScale is applied.
+            // Matches the _1Min scale until ZoomScale is applied.
             NumberOfSamplesPerDivision = 60;
             // The initial scroll and zoom state is taken from the shared sync data.
             AutoScrollEnabled = SyncControlsDataManager.AutoScrollEnabled;
@@ -621,25 +621,25 @@ namespace Sony.WirelessStudio.ViewModels
         {
             switch (unitTime)
             {
-                case RFChartZoomUnitTime.OneHour:
+                case RFChartZoomUnitTime._1Hour:
                     return 3600;
-                case RFChartZoomUnitTime.TenMinutes:
+                case RFChartZoomUnitTime._20Min:
                     return 1200;
-                case RFChartZoomUnitTime.FiveMinutes:
+                case RFChartZoomUnitTime._10Min:
                     return 600;
-                case RFChartZoomUnitTime.TwoMinutes:
+                case RFChartZoomUnitTime._5Min:
                     return 300;
-                case RFChartZoomUnitTime.OneMinute:
+                case RFChartZoomUnitTime._1Min:
                     return 60;
-                case RFChartZoomUnitTime.TwentySeconds:
+                case RFChartZoomUnitTime._20Sec:
                     return 20;
-                case RFChartZoomUnitTime.TenSeconds:
+                case RFChartZoomUnitTime._10Sec:
                     return 10;
-                case RFChartZoomUnitTime.FiveSeconds:
+                case RFChartZoomUnitTime._5Sec:
                     return 5;
-                case RFChartZoomUnitTime.TwoSeconds:
+                case RFChartZoomUnitTime._2Sec:
                     return 2;
-                case RFChartZoomUnitTime.OneSecond:
+                case RFChartZoomUnitTime._1Sec:
                     return 1;
                 default:
                     return 0;
@@ -945,7 +945,7 @@ namespace Sony.WirelessStudio.ViewModels
                 return string.Empty;
             }
             var elapsedTimeSinceFirstSample = GetTimeSpanInPlotArea(plotAreaOffset);
-            if (DisplaySetting.TimeMode == RFChartTimeMode.ElapsedTime)
+            if (DisplaySetting.TimeMode == RFChartTimeMode.Relative)
             {
                 return string.Format("{0:00}:{1:00}:{2:00}", elapsedTimeSinceFirstSample.Hours, elapsedTimeSinceFirstSample.Minutes, elapsedTimeSinceFirstSample.Seconds);
             }
@@ -1208,8 +1208,8 @@ namespace Sony.WirelessStudio.ViewModels
         }
 
         /// <summary>
-        /// The Max branch curves show only in the IndividualMaximum view, the Min curves only in
-        /// IndividualMinimum, and the Diversity Ave/Max/Min curves only in Overview; each also
+        /// The Max branch curves show only in the DetailIndividualMax view, the Min curves only in
+        /// DetailIndividualMin, and the Diversity Ave/Max/Min curves only in Overview; each also
         /// needs its own switch.
         /// </summary>
         private static bool GetPlotVisibility(RFChartPlotType plotType, IRFChartDisplaySetting displaySetting)
@@ -1225,25 +1225,25 @@ namespace Sony.WirelessStudio.ViewModels
                 case RFChartPlotType.RFDiversityMin:
                     return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.Overview && displaySetting.RFLevelOverviewDiversityMinLevel;
                 case RFChartPlotType.RFBranchAMax:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMaximum && displaySetting.RFLevelDetailIndividualMaxABranch;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMax && displaySetting.RFLevelDetailIndividualMaxABranch;
                 case RFChartPlotType.RFBranchBMax:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMaximum && displaySetting.RFLevelDetailIndividualMaxBBranch;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMax && displaySetting.RFLevelDetailIndividualMaxBBranch;
                 case RFChartPlotType.RFBranchCMax:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMaximum && displaySetting.RFLevelDetailIndividualMaxCBranch;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMax && displaySetting.RFLevelDetailIndividualMaxCBranch;
                 case RFChartPlotType.RFBranchDMax:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMaximum && displaySetting.RFLevelDetailIndividualMaxDBranch;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMax && displaySetting.RFLevelDetailIndividualMaxDBranch;
                 case RFChartPlotType.RFDiversityIndividualMax:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMaximum && displaySetting.RFLevelDetailIndividualMaxDiversity;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMax && displaySetting.RFLevelDetailIndividualMaxDiversity;
                 case RFChartPlotType.RFBranchAMin:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMinimum && displaySetting.RFLevelDetailIndividualMinABranch;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMin && displaySetting.RFLevelDetailIndividualMinABranch;
                 case RFChartPlotType.RFBranchBMin:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMinimum && displaySetting.RFLevelDetailIndividualMinBBranch;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMin && displaySetting.RFLevelDetailIndividualMinBBranch;
                 case RFChartPlotType.RFBranchCMin:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMinimum && displaySetting.RFLevelDetailIndividualMinCBranch;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMin && displaySetting.RFLevelDetailIndividualMinCBranch;
                 case RFChartPlotType.RFBranchDMin:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMinimum && displaySetting.RFLevelDetailIndividualMinDBranch;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMin && displaySetting.RFLevelDetailIndividualMinDBranch;
                 case RFChartPlotType.RFDiversityIndividualMin:
-                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.IndividualMinimum && displaySetting.RFLevelDetailIndividualMinDiversity;
+                    return displaySetting.RFLevelViewMode == RFChartRFLevelViewMode.DetailIndividualMin && displaySetting.RFLevelDetailIndividualMinDiversity;
                 case RFChartPlotType.AF:
                     return displaySetting.AFIsOn;
                 case RFChartPlotType.Battery:
@@ -1322,8 +1322,8 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 case RFChartZoneType.Alert:
                     return GraphScrollViewerWidth / MaximumNumberOfDivisions;
-                case RFChartZoneType.ManualMark:
-                case RFChartZoneType.SportImpressionMark:
+                case RFChartZoneType.Mark:
+                case RFChartZoneType.MarkAll:
                     return 14;
                 default:
                     throw new ArgumentException("Invalid RFChartZoneType");
@@ -1687,10 +1687,10 @@ namespace Sony.WirelessStudio.ViewModels
 
         private RFChartZoneSource CreateMarkZone(IRFChartMark mark)
         {
-            var zoneType = RFChartZoneType.ManualMark;
-            if (mark.Type == RFChartMarkType.SportImpression)
+            var zoneType = RFChartZoneType.Mark;
+            if (mark.Type == RFChartMarkType.MarkAll)
             {
-                zoneType = RFChartZoneType.SportImpressionMark;
+                zoneType = RFChartZoneType.MarkAll;
             }
             var markZone = new RFChartZoneSource(zoneType, mark) { OccurrenceSelection = OccurrenceSelection };
             UpdateMarkZoneOffsetAndWidth(markZone);

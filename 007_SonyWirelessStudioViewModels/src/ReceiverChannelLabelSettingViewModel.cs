@@ -211,9 +211,9 @@ namespace Sony.WirelessStudio.ViewModels
             LogOP.Info("@OPERATION ReceiverChannelLabelSetting/CopyAllTXNameToRXLabel");
 
             if (ChannelListItems.Count == 0) { return; }
-            // Device labels are written only in NORMAL running mode; local labels have no such
+            // Device labels are written only in Online running mode; local labels have no such
             // check.
-            if (Configuration.RunningMode != RunningMode.NORMAL) return;
+            if (Configuration.RunningMode != RunningMode.Online) return;
 
             List<RXChannelLabelChangeInfo> changeInfos = null;
             foreach (var item in ChannelListItems)

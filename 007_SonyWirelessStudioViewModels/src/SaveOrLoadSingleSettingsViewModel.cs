@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
+using Sony.WirelessStudio.ViewModels.Extensions;
 using Sony.WirelessStudio.ViewModels.Utilities;
 using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio;
@@ -84,7 +85,7 @@ namespace Sony.WirelessStudio.ViewModels
                 var settings = settingsModel as IReceiverSettings;
                 // The DWR-P01DN receiver gets its own shorter row list; every other receiver model
                 // falls through to the full receiver list.
-                if (settings.DeviceModel == DeviceModel.TVU_DWR_P01DN)
+                if (settings.DeviceModel == DeviceModel.DWR_P01DN)
                     return MakeSettingsForDWR_P01DN(settings);
                 else
                     return MakeSettingsForReceiver(settings);
@@ -592,13 +593,13 @@ namespace Sony.WirelessStudio.ViewModels
         {
             switch (inputLevelStatus)
             {
-                case InputLevelStatus.MicLevel:
+                case InputLevelStatus.MIC:
                     return "MIC";
 
-                case InputLevelStatus.LineLevel:
-                case InputLevelStatus.DwtLineLevel:
+                case InputLevelStatus.LINE_Plus4dBu:
+                case InputLevelStatus.LINE_Minus20dBu:
                     return "LINE";
-                case InputLevelStatus.High: // .High is not existed in WS
+                case InputLevelStatus.Unknown: // .High is not existed in WS
                 default:
                     return "";
             }

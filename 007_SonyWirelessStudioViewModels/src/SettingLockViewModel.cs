@@ -3,12 +3,10 @@ using System.Windows.Input;
 using log4net;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Sony.WirelessStudio.Fundamental.Locations;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.ViewModels.Messaging;
 using System.Windows;
-using SslLocation = Sony.WirelessStudio.Fundamental.Locations.Location;
 
 namespace Sony.WirelessStudio.ViewModels
 {
@@ -53,7 +51,7 @@ namespace Sony.WirelessStudio.ViewModels
             this.iSettingLock = iSettings;
             // The PB group is supported only when the location model reports JPN. This decides the
             // region-setting visibility and whether PB alone can enable OK when locking.
-            _supportsPB = Utilities.Models.Get<ILocationSetting>().Location == (Location)SslLocation.JPN;
+            _supportsPB = Utilities.Models.Get<ILocationSetting>().Location == Location.Japan;
             SettingNameATT = Utilities.DevicePropertyTitleSources.Get( TXPropertyIDs.AttStatus );
 
             // Loads the stored lock settings into the model before InitDisplay reads them. Without

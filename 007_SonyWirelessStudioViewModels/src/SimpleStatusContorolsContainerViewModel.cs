@@ -281,9 +281,9 @@ namespace Sony.WirelessStudio.ViewModels {
                 return null;
             }
 
-            if (device.Type == DeviceType.BaseUnit) {
+            if (device.Type == DeviceType.PB) {
                 receiverChannel = selectedChannelViewModel.ReceiverChannel;
-            } else if (device.Type == DeviceType.PortableBaseUnit) {
+            } else if (device.Type == DeviceType.PB) {
                 receiverChannel = selectedChannelViewModel.ReceiverChannel;
                 childReceiver = selectedChannelViewModel.Channel?.AssociatedReceiver;
             } else {

@@ -194,7 +194,7 @@ namespace Sony.WirelessStudio.ViewModels
                     return false;
                 }
 
-                return _checkedIndividualScale.Value == SimpleStatusControlScale.Tiny;
+                return _checkedIndividualScale.Value == SimpleStatusControlScale.Scale0;
             }
         }
 
@@ -212,7 +212,7 @@ namespace Sony.WirelessStudio.ViewModels
                     return false;
                 }
 
-                return _checkedIndividualScale.Value == SimpleStatusControlScale.Small;
+                return _checkedIndividualScale.Value == SimpleStatusControlScale.Scale1;
             }
         }
 
@@ -230,7 +230,7 @@ namespace Sony.WirelessStudio.ViewModels
                     return false;
                 }
 
-                return _checkedIndividualScale.Value == SimpleStatusControlScale.Medium;
+                return _checkedIndividualScale.Value == SimpleStatusControlScale.Scale2;
             }
         }
 
@@ -248,7 +248,7 @@ namespace Sony.WirelessStudio.ViewModels
                     return false;
                 }
 
-                return _checkedIndividualScale.Value == SimpleStatusControlScale.Large;
+                return _checkedIndividualScale.Value == SimpleStatusControlScale.Scale3;
             }
         }
 
@@ -265,7 +265,7 @@ namespace Sony.WirelessStudio.ViewModels
                 {
                     // With no page, the mode is Invalid, which never equals Individual, so
                     // individual scaling stays disabled.
-                    return SimpleStatusViewerScaleMode.Invalid;
+                    return SimpleStatusViewerScaleMode.None;
                 }
 
                 return page.ScaleMode;
@@ -558,11 +558,11 @@ namespace Sony.WirelessStudio.ViewModels
                 return null;
             }
 
-            if (target.Type == DeviceType.Receiver)
+            if (target.Type == DeviceType.DWR)
             {
                 receiverChannel = selectedVM.ReceiverChannel;
             }
-            else if (target.Type == DeviceType.PortableBaseUnit)
+            else if (target.Type == DeviceType.PB)
             {
                 receiverChannel = selectedVM.ReceiverChannel;
                 // For a base unit, the child receiver comes from the page channel's associated

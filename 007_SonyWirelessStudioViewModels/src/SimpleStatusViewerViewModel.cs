@@ -1,9 +1,7 @@
 using Sony.WirelessStudio.Fundamental;
 using Sony.WirelessStudio.Fundamental.Constants;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Extensions;
 using Sony.WirelessStudio.Toolkit;
-using Sony.WirelessStudio.Toolkit.Diagnostics;
 using Sony.WirelessStudio.ViewModels.DataSources;
 using Sony.WirelessStudio.ViewModels.Utilities;
 using GalaSoft.MvvmLight.Threading;
@@ -128,7 +126,7 @@ namespace Sony.WirelessStudio.ViewModels
 
                 // Page selection flags are only touched on the wireless microphone display; on
                 // other displays the index changes without marking any page selected.
-                if(Manager.CurrentMainDisplay == MainDisplay.WirelessMicrophone)
+                if(Manager.CurrentMainDisplay == MainDisplay.Simple)
                 {
                     // unselect all pages
                     foreach (var item in this.pages)
@@ -142,7 +140,7 @@ namespace Sony.WirelessStudio.ViewModels
 
                 // A negative index clears the selection, and the model page is then set to null
                 // below.
-                if (Manager.CurrentMainDisplay == MainDisplay.WirelessMicrophone && value >= 0)
+                if (Manager.CurrentMainDisplay == MainDisplay.Simple && value >= 0)
                 {
                     // select current page
                     var currentPage = Pages.ElementAt(value);
@@ -274,8 +272,8 @@ namespace Sony.WirelessStudio.ViewModels
                     }
                     // A null page resets the mode to NotSet and the scale to S, and these writes
                     // go through the public setters, so they also write back to the new page.
-                    this.ScaleMode = this._page?.ScaleMode ?? SimpleStatusViewerScaleMode.NotSet;
-                    this.CommonScale = this._page?.Scale ?? SimpleStatusControlScale.S;
+                    this.ScaleMode = this._page?.ScaleMode ?? SimpleStatusViewerScaleMode.None;
+                    this.CommonScale = this._page?.Scale ?? SimpleStatusControlScale.Invalid;
                     this.ContainerViewModel.Page = this._page;
                 }
             }
@@ -292,10 +290,10 @@ namespace Sony.WirelessStudio.ViewModels
                 int calcvalue = this.ScaleSliderValue;
                 // A slider value of -1 stands for S; every other value is cast to the scale
                 // unchanged.
-                return ((calcvalue == -1) ? SimpleStatusControlScale.S : (SimpleStatusControlScale)calcvalue);
+                return ((calcvalue == -1) ? SimpleStatusControlScale.Invalid : (SimpleStatusControlScale)calcvalue);
             }
             // S is stored as -1 on the slider, so S and the slider's first value are kept apart.
-            set => this.ScaleSliderValue = (value == SimpleStatusControlScale.S) ? -1 : (int)value;
+            set => this.ScaleSliderValue = (value == SimpleStatusControlScale.Invalid) ? -1 : (int)value;
         }
         #endregion
 
@@ -456,8 +454,8 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 case nameof(Manager.CurrentMainDisplay):
                     // The group setting control is shown only on the wireless microphone display.
-                    this.IsVisibleGroupSettingControl = Manager.CurrentMainDisplay == MainDisplay.WirelessMicrophone ? true : false;
-                    if(Manager.CurrentMainDisplay == MainDisplay.WirelessMicrophone)
+                    this.IsVisibleGroupSettingControl = Manager.CurrentMainDisplay == MainDisplay.Simple ? true : false;
+                    if(Manager.CurrentMainDisplay == MainDisplay.Simple)
                     {
                         this.PageSelectIndex = Manager.GetSelectedPageIndex();
                     }
@@ -466,7 +464,7 @@ namespace Sony.WirelessStudio.ViewModels
                 case nameof(Manager.SelectedPage):
                     // On the tuner display, the manager's selected page is only used when nothing
                     // is selected yet.
-                    if(Manager.CurrentMainDisplay == MainDisplay.Tuner && this.PageSelectIndex < 0)
+                    if(Manager.CurrentMainDisplay == MainDisplay.Detail && this.PageSelectIndex < 0)
                     {
                         this.PageSelectIndex = Manager.GetSelectedPageIndex();
                     }
@@ -476,7 +474,7 @@ namespace Sony.WirelessStudio.ViewModels
 
         private bool GetCommonScalingEnabledToUpdate(SimpleStatusViewerScaleMode scaleMode)
         {
-            return scaleMode == SimpleStatusViewerScaleMode.Common;
+            return scaleMode == SimpleStatusViewerScaleMode.AllSame;
         }
     }
 }

@@ -316,7 +316,7 @@ namespace Sony.WirelessStudio.ViewModels
                     // 値がvalueと一致し、RadioButtonがチェックされている場合のみPriorityの更新処理
                     if (value)
                     {
-                        ScanPriority = ScanPriorityType.PriorityMin;
+                        ScanPriority = ScanPriorityType.MiniMumReceiver;
                     }
                 }
             }
@@ -353,7 +353,7 @@ namespace Sony.WirelessStudio.ViewModels
                     // 値がvalueと一致し、RadioButtonがチェックされている場合のみPriorityの更新処理
                     if (value)
                     {
-                        ScanPriority = ScanPriorityType.PriorityMax;
+                        ScanPriority = ScanPriorityType.MultipleReceiver;
                     }
                 }
 
@@ -404,8 +404,8 @@ namespace Sony.WirelessStudio.ViewModels
         /// </summary>
         private void OnPriorityTypeChanged()
         {
-            SetMinimumReveicerChecked(ScanPriority == ScanPriorityType.PriorityMin);
-            SetMultipleReveicerChecked(ScanPriority == ScanPriorityType.PriorityMax);
+            SetMinimumReveicerChecked(ScanPriority == ScanPriorityType.MiniMumReceiver);
+            SetMultipleReveicerChecked(ScanPriority == ScanPriorityType.MultipleReceiver);
         }
 
         /// <summary>
@@ -698,7 +698,7 @@ namespace Sony.WirelessStudio.ViewModels
         {
             // Only devices of receiver type that also implement IReceiver take part. Their counts
             // start at zero on each run, so earlier selections are not counted.
-            IEnumerable<IDevice> devices = DeviceRepository.FindDevices(d => d.Type == DeviceType.Receiver);
+            IEnumerable<IDevice> devices = DeviceRepository.FindDevices(d => d.Type == DeviceType.DWR);
 
             var assignInfos = new List<AssignInfo>();
             foreach (IDevice device in devices)
@@ -712,7 +712,7 @@ namespace Sony.WirelessStudio.ViewModels
             }
 
             // Bands are handled in list order and each choice raises AssignedCount, so later bands
-            // depend on earlier ones. With two receivers of equal priority under PriorityMax, the
+            // depend on earlier ones. With two receivers of equal priority under MultipleReceiver, the
             // first band gets the first receiver and the second band gets the other one.
             foreach (BandAndReceiversItemSource dataSource in BandAndReceiversItems)
             {
@@ -755,12 +755,12 @@ namespace Sony.WirelessStudio.ViewModels
                             }
                         }
                     }
-                    // PriorityMin picks among the receivers with the highest assigned count, which
+                    // MiniMumReceiver picks among the receivers with the highest assigned count, which
                     // keeps reusing receivers already in use. The other branch picks among the
                     // lowest count, which spreads bands over as many receivers as possible. Within
                     // either group the lowest model priority value wins, and ties keep the first
                     // receiver in the scannable order.
-                    if (ScanPriority == ScanPriorityType.PriorityMin)
+                    if (ScanPriority == ScanPriorityType.MiniMumReceiver)
                     {
                         // An empty infoList leaves the maximum at int.MinValue and selects
                         // nothing, so the band keeps its current selection.
@@ -910,15 +910,15 @@ namespace Sony.WirelessStudio.ViewModels
             // listed model.
             switch (receiver.Model)
             {
-                case DeviceModel.WRR880:
+                case DeviceModel.DWR_R03D:
                     return 0;
-                case DeviceModel.WRR840:
+                case DeviceModel.DWR_R02DN:
                     return 1;
-                case DeviceModel.WRR820B:
+                case DeviceModel.DWR_R02D:
                     return 2;
-                case DeviceModel.WRR870_Dante:
+                case DeviceModel.DWR_R01D:
                     return 3;
-                case DeviceModel.WRRD220B:
+                case DeviceModel.DWR_P01DN:
                     return 4;
                 default:
                     return 5;

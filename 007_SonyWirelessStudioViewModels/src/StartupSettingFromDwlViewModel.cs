@@ -32,7 +32,7 @@ namespace Sony.WirelessStudio.ViewModels
             }
             DwlNc = dwlNc;
 
-            IsForJ = DwlNc.General.Location == Location.J;
+            IsForJ = DwlNc.General.Location == Location.Japan;
 
             // StartupDWL codes are 0 offline, 1 online loading receivers, 2 online loading
             // receivers and transmitters. Any other value leaves all three options unchecked.

@@ -3,14 +3,12 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.Toolkit.Diagnostics;
 using Sony.WirelessStudio.ViewModels.Messaging;
 using Sony.WirelessStudio.ViewModels.Utilities;
 using System;
 using System.Reflection;
 using System.Windows.Threading;
 using Sony.WirelessStudio.Localization.Properties;
-using Sony.WirelessStudio.ModelInterfaces.Extensions;
 
 namespace Sony.WirelessStudio.ViewModels
 {
@@ -64,9 +62,9 @@ namespace Sony.WirelessStudio.ViewModels
                 return new RelayCommand(() =>
                 {
                     LogOP.Info("@OPERATION StartupSettingFromExe/OK");
-                    // A checked "always" box saves StoredNotAllowed; otherwise StoredAllowed is
+                    // A checked "always" box saves AutoStartup; otherwise ModeSelectStartup is
                     // saved.
-                    this.DwlNc.General.FlgStartupEXE = ((this.IsCheckedAlwaysSetting == true) ? (int)FlgStartup.StoredNotAllowed : (int)FlgStartup.StoredAllowed);
+                    this.DwlNc.General.FlgStartupEXE = ((this.IsCheckedAlwaysSetting == true) ? (int)FlgStartup.AutoStartup : (int)FlgStartup.ModeSelectStartup);
                     // If neither radio is checked, StartupEXE keeps its stored value.
                     if (this.IsCheckedOffline == true)
                     {

@@ -3,14 +3,12 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.Toolkit.Diagnostics;
 using Sony.WirelessStudio.ViewModels.Messaging;
 using Sony.WirelessStudio.ViewModels.Utilities;
 using System;
 using System.Reflection;
 using System.Windows.Threading;
 using Sony.WirelessStudio.Localization.Properties;
-using Sony.WirelessStudio.ModelInterfaces.Extensions;
 
 namespace Sony.WirelessStudio.ViewModels
 {
@@ -25,9 +23,9 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 throw new ArgumentNullException(nameof(dwlNc));
             }
-            // A NoMatter location is rejected before anything is read, so the Japan flag always
+            // An Unknown location is rejected before anything is read, so the Japan flag always
             // comes from Japan or another concrete location.
-            if (dwlNc.General.Location == Location.NoMatter)
+            if (dwlNc.General.Location == Location.Unknown)
             {
                 throw new ArgumentException("The location in DwlNc is not valid.", nameof(dwlNc));
             }
@@ -43,7 +41,7 @@ namespace Sony.WirelessStudio.ViewModels
             }
 
             var flgStartupExe = (FlgStartup)this.DwlNc.General.FlgStartupEXE;
-            this.IsCheckedAlwaysSettingExe = (flgStartupExe == FlgStartup.StoredNotAllowed) ? true : false;
+            this.IsCheckedAlwaysSettingExe = (flgStartupExe == FlgStartup.AutoStartup) ? true : false;
             // Stored values outside the known modes fall back to Offline, so exactly one EXE radio
             // is always checked.
             switch ((StartupModeFromEXE)this.DwlNc.General.StartupEXE)
@@ -62,7 +60,7 @@ namespace Sony.WirelessStudio.ViewModels
                     break;
             }
             var flgStartupDwl = (FlgStartup)this.DwlNc.General.FlgStartupDWL;
-            this.IsCheckedAlwaysSettingDwl = (flgStartupDwl == FlgStartup.StoredNotAllowed) ? true : false;
+            this.IsCheckedAlwaysSettingDwl = (flgStartupDwl == FlgStartup.AutoStartup) ? true : false;
             // Unknown DWL values also fall back to Offline, leaving exactly one of the three
             // radios checked.
             switch ((StartupModeFromDWL)this.DwlNc.General.StartupDWL)
@@ -72,12 +70,12 @@ namespace Sony.WirelessStudio.ViewModels
                     this.IsCheckedOnlineDwl = false;
                     this.IsCheckedOnlineWithTransmitterDwl = false;
                     break;
-                case StartupModeFromDWL.Online:
+                case StartupModeFromDWL.LoadSettingsAndOnline:
                     this.IsCheckedOfflineDwl = false;
                     this.IsCheckedOnlineDwl = true;
                     this.IsCheckedOnlineWithTransmitterDwl = false;
                     break;
-                case StartupModeFromDWL.OnlineWithTransmitter:
+                case StartupModeFromDWL.LoadSettingsWithTXAndOnline:
                     this.IsCheckedOfflineDwl = false;
                     this.IsCheckedOnlineDwl = false;
                     this.IsCheckedOnlineWithTransmitterDwl = true;
@@ -120,7 +118,7 @@ namespace Sony.WirelessStudio.ViewModels
                     LogOP.Info("@OPERATION StartupSettings/OK");
 
                     // For Exe of OtherSettings
-                    this.DwlNc.General.FlgStartupEXE = ((this.IsCheckedAlwaysSettingExe == true) ? (int)FlgStartup.StoredNotAllowed : (int)FlgStartup.StoredAllowed);
+                    this.DwlNc.General.FlgStartupEXE = ((this.IsCheckedAlwaysSettingExe == true) ? (int)FlgStartup.AutoStartup : (int)FlgStartup.ModeSelectStartup);
                     if (this.IsCheckedOfflineExe == true)
                     {
                         this.DwlNc.General.StartupEXE = (int)StartupModeFromEXE.Offline;
@@ -131,7 +129,7 @@ namespace Sony.WirelessStudio.ViewModels
                     }
 
                     // For Dwl of OtherSettings
-                    this.DwlNc.General.FlgStartupDWL = ((this.IsCheckedAlwaysSettingDwl == true) ? (int)FlgStartup.StoredNotAllowed : (int)FlgStartup.StoredAllowed);
+                    this.DwlNc.General.FlgStartupDWL = ((this.IsCheckedAlwaysSettingDwl == true) ? (int)FlgStartup.AutoStartup : (int)FlgStartup.ModeSelectStartup);
                     // The first checked radio wins; if none is checked, the stored DWL mode is
                     // left as it was.
                     if (this.IsCheckedOfflineDwl == true)
@@ -140,11 +138,11 @@ namespace Sony.WirelessStudio.ViewModels
                     }
                     else if (this.IsCheckedOnlineDwl == true)
                     {
-                        this.DwlNc.General.StartupDWL = (int)StartupModeFromDWL.Online;
+                        this.DwlNc.General.StartupDWL = (int)StartupModeFromDWL.LoadSettingsAndOnline;
                     }
                     else if (this.IsCheckedOnlineWithTransmitterDwl == true)
                     {
-                        this.DwlNc.General.StartupDWL = (int)StartupModeFromDWL.OnlineWithTransmitter;
+                        this.DwlNc.General.StartupDWL = (int)StartupModeFromDWL.LoadSettingsWithTXAndOnline;
                     }
 
                     // Save the setting

@@ -267,19 +267,19 @@ namespace Sony.WirelessStudio.ViewModels
                     channelViewType = value;
                     RaisePropertyChanged("ChannelViewType");
 
-                    // Collapse leaves both meter flags as they were and only turns
+                    // SlaveOf1Ch4Diver leaves both meter flags as they were and only turns
                     // IsCollapseChannel on.
                     if (value == ChannelViewType.Normal)
                     {
                         Is2DiverRFMeterVisible = true;
                         Is4DiverRFMeterVisible = false;
                     }
-                    else if (value == ChannelViewType.Extend)
+                    else if (value == ChannelViewType.MasterOf1Ch4Diver)
                     {
                         Is2DiverRFMeterVisible = false;
                         Is4DiverRFMeterVisible = true;
                     }
-                    IsCollapseChannel = (channelViewType == ChannelViewType.Collapse);
+                    IsCollapseChannel = (channelViewType == ChannelViewType.SlaveOf1Ch4Diver);
                 }
             }
         }
@@ -395,14 +395,14 @@ namespace Sony.WirelessStudio.ViewModels
                     // Reading Result waits until the search task has finished, so an error box can
                     // only follow once the progress window's task is done. A result other than
                     // Failed shows nothing.
-                    if (task.Result.ResultCode == TaskResultCode.Failed)
+                    if (task.Result.ResultCode == TaskResultCode.Error)
                     {
                         string message;
                         if (ErrorUtility.ErrorsContainTimeout(task.Result.Errors))
                         {
                             message = "A process for \"Search TX\" was not complete within a time.";
                         }
-                        else if (ErrorUtility.ErrorsContain(task.Result.Errors, TXCommonError.Domain, TXCommonError.Disconnect))
+                        else if (ErrorUtility.ErrorsContain(task.Result.Errors, TXCommonError.Domain, (int)TXCommonError.Code.RMDisconnect))
                         {
                             message = "A remote communication between the receiver and the transmitter is disconnected.";
                         }
@@ -691,21 +691,21 @@ namespace Sony.WirelessStudio.ViewModels
 
         private void UpdateChannelViewType()
         {
-            // A receiver channel that is not displayable always ends as Collapse, whatever its
+            // A receiver channel that is not displayable always ends as SlaveOf1Ch4Diver, whatever its
             // diversity setting. Without a receiver channel, the diversity check below decides.
             if (ReceiverChannel != null && !ReceiverChannel.IsDisplayable)
             {
-                ChannelViewType = (ReceiverChannel == null || ReceiverChannel.IsDisplayable) ? ChannelViewType.Normal : ChannelViewType.Collapse;
+                ChannelViewType = (ReceiverChannel == null || ReceiverChannel.IsDisplayable) ? ChannelViewType.Normal : ChannelViewType.SlaveOf1Ch4Diver;
                 return;
             }
 
-            // Only DiversitySetting.Diversity gives the extended four-meter layout. Any other
+            // Only DiversitySetting._1Ch4Diver gives the extended four-meter layout. Any other
             // value, or a missing receiver or diversity property, falls back to Normal.
             if (ReceiverChannel?.Receiver?.DiversitySettingProperty != null)
             {
-                if (ReceiverChannel.Receiver.DiversitySettingProperty.Value == DiversitySetting.Diversity)
+                if (ReceiverChannel.Receiver.DiversitySettingProperty.Value == DiversitySetting._1Ch4Diver)
                 {
-                    ChannelViewType = ChannelViewType.Extend;
+                    ChannelViewType = ChannelViewType.MasterOf1Ch4Diver;
                     return;
                 }
             }
@@ -715,7 +715,7 @@ namespace Sony.WirelessStudio.ViewModels
         private void UpdateRXSearchBlinkState(IDeviceProperty<RXSearch> rxSearchProperty)
         {
             if (rxSearchProperty == null) return;
-            ShouldBlinkBySearchRXAction = rxSearchProperty.Value == RXSearch.Execute;
+            ShouldBlinkBySearchRXAction = rxSearchProperty.Value == RXSearch.Search;
         }
         #endregion Specific method and event handlers
 
@@ -828,7 +828,7 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 // Value1 counts as muted. Value2 or any other value reads as unchecked, as does a
                 // property that is not editable.
-                return (AFOutputEditor != null) && (AFOutputProperty.Value == AFOutput.Value1);
+                return (AFOutputEditor != null) && (AFOutputProperty.Value == AFOutput.Muting);
             }
             set
             {
@@ -837,10 +837,10 @@ namespace Sony.WirelessStudio.ViewModels
                     // Writing only on a real change avoids sending a device edit when the bound
                     // value is set to what it already is. Example: checked while at Value2 writes
                     // Value1, and unchecked while at Value1 writes Value2.
-                    bool oldValue = (AFOutputProperty.Value == AFOutput.Value1);
+                    bool oldValue = (AFOutputProperty.Value == AFOutput.Muting);
                     if (oldValue != value)
                     {
-                        AFOutputEditor.SetValue(oldValue ? AFOutput.Value2 : AFOutput.Value1);
+                        AFOutputEditor.SetValue(oldValue ? AFOutput.Unmuting : AFOutput.Muting);
                     }
                 }
             }

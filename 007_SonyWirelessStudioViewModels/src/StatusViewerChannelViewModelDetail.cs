@@ -635,7 +635,7 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                             }
                             var change = ReceiverChannel.GetProperty(RXPropertyIDs.GroupAndChannel) as IGroupAndChannelProperty;
-                            var channelChange = change.ChangeData(availableInfo.BandCode, availableInfo.GroupIndex, availableInfo.ChannelIndex);
+                            var channelChange = change.ChangeData(availableInfo.BandCode, availableInfo.GroupIndex, availableInfo.ChannelIndex, false);
                             if (channelChange != null)
                             {
                                 channelChange.WaitUntilDone();
@@ -646,7 +646,7 @@ namespace Sony.WirelessStudio.ViewModels
                             // GpChError. Other failures and successes fall through without a
                             // retry.
                             if (channelChange != null &&
-                                channelChange.Result.ResultCode == TaskResultCode.Canceled &&
+                                channelChange.Result.ResultCode == TaskResultCode.Aborted &&
                                 IsUnmatchedErrorOccurred(channelChange.Result))
                             {
                                 string setFrequecy = value;
@@ -674,7 +674,7 @@ namespace Sony.WirelessStudio.ViewModels
                                                 retryBandTask.WaitUntilDone();
                                             }
                                         }
-                                        var retryChannelChange = change.ChangeData(retryFreqInfo.BandCode, retryFreqInfo.GroupIndex, retryFreqInfo.ChannelIndex);
+                                        var retryChannelChange = change.ChangeData(retryFreqInfo.BandCode, retryFreqInfo.GroupIndex, retryFreqInfo.ChannelIndex, false);
                                         if (retryChannelChange != null)
                                         {
                                             retryChannelChange.WaitUntilDone();
@@ -726,9 +726,9 @@ namespace Sony.WirelessStudio.ViewModels
                 {
                     switch ((GpChError.Code)error.Code)
                     {
-                        case GpChError.Code.UnacceptedBandGroupCombination:
-                        case GpChError.Code.UnacceptedChannelIndex:
-                        case GpChError.Code.UnacceptedGroupAndChannel:
+                        case GpChError.Code.BandUnmatch:
+                        case GpChError.Code.ChannelUnmatch:
+                        case GpChError.Code.GroupUnmatch:
                             errorOccurred = true;
                             break;
                     }

@@ -21,7 +21,7 @@ namespace Sony.WirelessStudio.ViewModels
         #region Private Fields
 
         private IStatusViewerPage _page;
-        SimpleStatusControlScale scale = SimpleStatusControlScale.ScaleL;
+        SimpleStatusControlScale scale = SimpleStatusControlScale.Scale3;
 
         bool isBlankControl;
         bool shouldCollapseNoDataControl;
@@ -57,10 +57,10 @@ namespace Sony.WirelessStudio.ViewModels
                 throw new ArgumentNullException(nameof(displaySettings));
             }
 
-            // Starts at ScaleXXS so the first name trim below has a known width. Scale changes
+            // Starts at Scale0 so the first name trim below has a known width. Scale changes
             // later come from the page or the channel.
             IsBlankControl = true;
-            Scale = SimpleStatusControlScale.ScaleXXS;
+            Scale = SimpleStatusControlScale.Scale0;
 
             // Registered here. Cleanup does not remove the tile from the trigger.
             BlinkingTrigger.AddClient(this);
@@ -80,7 +80,7 @@ namespace Sony.WirelessStudio.ViewModels
             OtherIndividualMutingEnabled = displaySettings.OtherIndividualMutingEnabled;
             SimpleDanteMonitorVisible = displaySettings.SimpleStatusDanteAudioMonitoring;
 
-            // Trimmed at ScaleXXS, at most 64 units at font size 12. The Scale setter trims again
+            // Trimmed at Scale0, at most 64 units at font size 12. The Scale setter trims again
             // when the scale changes.
             var newRxName = GetJustWidthTrimmedText(TransmitterName);
             InnerTxName = newRxName;
@@ -214,11 +214,11 @@ namespace Sony.WirelessStudio.ViewModels
                 // visible.
                 if (this.Is2DiverRFMeterVisible)
                 {
-                    return DiversitySetting.TwoDiversityReceiver;
+                    return DiversitySetting._2Ch2Diver;
                 }
 
                 // case - False
-                return DiversitySetting.OneDiversityReceiver;
+                return DiversitySetting._1Ch4Diver;
             }
         }
 
@@ -675,28 +675,28 @@ namespace Sony.WirelessStudio.ViewModels
 
         private void OnChangedDiversitySel()
         {
-            var diversitySel = StatusSource?.DiversitySel ?? DiversitySel.Unknown;
+            var diversitySel = StatusSource?.DiversitySel ?? DiversitySel.NoFunction;
             switch (diversitySel)
             {
-                case DiversitySel.A:
+                case DiversitySel.ABranch:
                     this.IsActiveABranch = true;
                     this.IsActiveBBranch = false;
                     this.IsActiveCBranch = false;
                     this.IsActiveDBranch = false;
                     break;
-                case DiversitySel.B:
+                case DiversitySel.BBranch:
                     this.IsActiveABranch = false;
                     this.IsActiveBBranch = true;
                     this.IsActiveCBranch = false;
                     this.IsActiveDBranch = false;
                     break;
-                case DiversitySel.C:
+                case DiversitySel.CBranch:
                     this.IsActiveABranch = false;
                     this.IsActiveBBranch = false;
                     this.IsActiveCBranch = true;
                     this.IsActiveDBranch = false;
                     break;
-                case DiversitySel.D:
+                case DiversitySel.DBranch:
                     this.IsActiveABranch = false;
                     this.IsActiveBBranch = false;
                     this.IsActiveCBranch = false;
@@ -718,7 +718,7 @@ namespace Sony.WirelessStudio.ViewModels
 
             // Printing while online always blinks. This check comes first, so it applies even when
             // MetaSyncAlive is false.
-            if (this.Configuration.OnlineMode && this.PowerSaveProperty.Value == PowerSave.Printing)
+            if (this.Configuration.OnlineMode && this.PowerSaveProperty.Value == PowerSave.Sleep)
             {
                 this.ShouldBlinkSleep = true;
                 return;
@@ -738,7 +738,7 @@ namespace Sony.WirelessStudio.ViewModels
             }
 
             // If no rule above matches, ShouldBlinkSleep keeps its previous value.
-            if (this.PowerSaveProperty.Value == PowerSave.Receive)
+            if (this.PowerSaveProperty.Value == PowerSave.Active)
             {
                 this.ShouldBlinkSleep = false;
                 return;
@@ -752,7 +752,7 @@ namespace Sony.WirelessStudio.ViewModels
         {
             if (this.PowerSaveProperty != null
                 && this.Configuration.OnlineMode
-                && this.PowerSaveProperty.Value == PowerSave.Printing)
+                && this.PowerSaveProperty.Value == PowerSave.Sleep)
             {
                 this.ShouldBlinkSleep = true;
             }
@@ -773,20 +773,19 @@ namespace Sony.WirelessStudio.ViewModels
 
             double fontSize = 0;
             double maxLength = 0;
-            // Widths per scale: XXS is 64 at font 12, XS and S are 88 at font 16, M is 186 at font
+            // Widths per scale: Scale0 is 64 at font 12, Scale1 is 88 at font 16, Scale2 is 186 at font
             // 24. Any other scale returns null without trimming.
             switch (this.Scale)
             {
-                case SimpleStatusControlScale.ScaleXXS:
+                case SimpleStatusControlScale.Scale0:
                     fontSize = 12;
                     maxLength = 64;
                     break;
-                case SimpleStatusControlScale.ScaleXS:
-                case SimpleStatusControlScale.ScaleS:
+                case SimpleStatusControlScale.Scale1:
                     fontSize = 16;
                     maxLength = 88;
                     break;
-                case SimpleStatusControlScale.ScaleM:
+                case SimpleStatusControlScale.Scale2:
                     fontSize = 24;
                     maxLength = 186;
                     break;
@@ -837,14 +836,14 @@ namespace Sony.WirelessStudio.ViewModels
         {
             switch (this.ScaleMode)
             {
-                case SimpleStatusViewerScaleMode.PageBased:
-                    // PageBased reads Page.Scale. ScaleMode is only PageBased or ChannelBased when
-                    // Page is not null. ChannelBased reads Channel.Scale, which assumes a channel
+                case SimpleStatusViewerScaleMode.AllSame:
+                    // AllSame reads Page.Scale. ScaleMode is only AllSame or Individual when
+                    // Page is not null. Individual reads Channel.Scale, which assumes a channel
                     // is set.
                     this.Scale = this.Page.Scale;
                     break;
 
-                case SimpleStatusViewerScaleMode.ChannelBased:
+                case SimpleStatusViewerScaleMode.Individual:
                     this.Scale = this.Channel.Scale;
                     break;
 
@@ -885,7 +884,7 @@ namespace Sony.WirelessStudio.ViewModels
 
             PropertyChangedEventHelper.ObserveWeakly(this.Channel, StatusViewerChannel_PropertyChanged);
 
-            // Takes the new channel's scale at once when the tile is in ChannelBased mode.
+            // Takes the new channel's scale at once when the tile is in Individual mode.
             this.UpdateScale();
         }
         #endregion

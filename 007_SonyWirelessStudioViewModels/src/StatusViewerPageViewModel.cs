@@ -748,12 +748,12 @@ namespace Sony.WirelessStudio.ViewModels
                 receiverChannel = null;
                 childReceiver = null;
             }
-            else if (deviceToShowProperty.Type == DeviceType.Receiver)
+            else if (deviceToShowProperty.Type == DeviceType.DWR)
             {
                 receiverChannel = targetVM.ReceiverChannel;
                 childReceiver = null;
             }
-            else if (deviceToShowProperty.Type == DeviceType.PortableBaseUnit)
+            else if (deviceToShowProperty.Type == DeviceType.PB)
             {
                 receiverChannel = targetVM.ReceiverChannel;
                 childReceiver = targetVM.Channel?.AssociatedReceiver;
@@ -798,14 +798,14 @@ namespace Sony.WirelessStudio.ViewModels
             if (e.PropertyName == "Channels")
             {
                 // Recomputes which tiles sit on the left, walking all tiles in index order. A
-                // Circle tile does not flip the side, so the tile after it keeps the same value.
-                // Example: if tile 0 is Circle, tiles 0 and 1 are both left and tile 2 is right.
+                // SlaveOf1Ch4Diver tile does not flip the side, so the tile after it keeps the same value.
+                // Example: if tile 0 is SlaveOf1Ch4Diver, tiles 0 and 1 are both left and tile 2 is right.
                 var isLeft = true;
                 for (var index = 0; index < FixedValue.MaxStatusViewerChannelCount; index++)
                 {
                     this.statusViewerChannelViewModels[index].IsOddIndexChannel = isLeft;
 
-                    if (this.statusViewerChannelViewModels[index].ChannelViewType != ChannelViewType.Circle)
+                    if (this.statusViewerChannelViewModels[index].ChannelViewType != ChannelViewType.SlaveOf1Ch4Diver)
                     {
                         isLeft = !isLeft;
                     }

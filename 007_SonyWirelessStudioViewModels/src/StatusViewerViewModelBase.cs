@@ -1055,16 +1055,16 @@ namespace Sony.WirelessStudio.ViewModels
                                     channel.AssociatedReceiver?.Name, channel.ReceiverChannel.ChannelIndex + 1);
                                 if (targetPropertyID == ModelIF.TXPropertyIDs.PowerSave)
                                 {
-                                    ModelIF.IDevicePropertyAsyncEditor<ModelIF.PowerSave> editor =
-                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<ModelIF.PowerSave>;
-                                    ModelIF.PowerSave value = ModelIF.PowerSave.Unknown;
+                                    ModelIF.IDevicePropertyAsyncEditor<PowerSave> editor =
+                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<PowerSave>;
+                                    PowerSave value = PowerSave.Unknown;
                                     if (settingParam == "ACTIVE")
                                     {
-                                        value = ModelIF.PowerSave.Active;
+                                        value = PowerSave.Active;
                                     }
                                     else if (settingParam == "SLEEP")
                                     {
-                                        value = ModelIF.PowerSave.Sleep;
+                                        value = PowerSave.Sleep;
                                     }
                                     else
                                     {
@@ -1080,7 +1080,7 @@ namespace Sony.WirelessStudio.ViewModels
                                     // Only the RF Power, Input Level and Lock branches check the
                                     // task result and feed existsAnyErrors.
                                     if (this.SetRFPowerValue(deviceProperty, settingParam) ==
-                                        ModelIF.TaskResultCode.Failed)
+                                        ModelIF.TaskResultCode.Error)
                                     {
                                         this.AddErrorToDeviceProperty(deviceProperty);
                                         existsAnyErrors = true;
@@ -1088,16 +1088,16 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                                 else if (targetPropertyID == ModelIF.TXPropertyIDs.InputLevel)
                                 {
-                                    ModelIF.IDevicePropertyAsyncEditor<ModelIF.InputLevelStatus> editor =
-                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<ModelIF.InputLevelStatus>;
-                                    ModelIF.InputLevelStatus value = ModelIF.InputLevelStatus.Unknown;
+                                    ModelIF.IDevicePropertyAsyncEditor<InputLevelStatus> editor =
+                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<InputLevelStatus>;
+                                    InputLevelStatus value = InputLevelStatus.Unknown;
                                     if (settingParam == "MIC")
                                     {
-                                        value = ModelIF.InputLevelStatus.Mic;
+                                        value = InputLevelStatus.MIC;
                                     }
                                     else if (settingParam == "LINE")
                                     {
-                                        value = ModelIF.InputLevelStatus.Line;
+                                        value = InputLevelStatus.LINE_Plus4dBu;
                                     }
                                     else
                                     {
@@ -1106,7 +1106,7 @@ namespace Sony.WirelessStudio.ViewModels
 
                                     ModelIF.ITask<ModelIF.ITaskResult> task = editor.ChangeValue(value, null);
                                     task.WaitUntilDone();
-                                    if (task.Result.ResultCode == ModelIF.TaskResultCode.Failed)
+                                    if (task.Result.ResultCode == ModelIF.TaskResultCode.Error)
                                     {
                                         this.AddErrorToDeviceProperty(deviceProperty);
                                         existsAnyErrors = true;
@@ -1178,16 +1178,16 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                                 else if (targetPropertyID == ModelIF.TXPropertyIDs.PhantomStatus)
                                 {
-                                    ModelIF.IDevicePropertyAsyncEditor<ModelIF.PhantomStatus> editor =
-                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<ModelIF.PhantomStatus>;
-                                    ModelIF.PhantomStatus value = ModelIF.PhantomStatus.Unknown;
+                                    ModelIF.IDevicePropertyAsyncEditor<PhantomStatus> editor =
+                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<PhantomStatus>;
+                                    PhantomStatus value = PhantomStatus.Unknown;
                                     if (settingParam == "OFF")
                                     {
-                                        value = ModelIF.PhantomStatus.Off;
+                                        value = PhantomStatus.Off;
                                     }
                                     else if (settingParam == "ON")
                                     {
-                                        value = ModelIF.PhantomStatus.On;
+                                        value = PhantomStatus.On;
                                     }
                                     else
                                     {
@@ -1197,16 +1197,16 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                                 else if (targetPropertyID == ModelIF.TXPropertyIDs.InternalSG)
                                 {
-                                    ModelIF.IDevicePropertyAsyncEditor<ModelIF.InternalSG> editor =
-                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<ModelIF.InternalSG>;
-                                    ModelIF.InternalSG value = ModelIF.InternalSG.Unknown;
+                                    ModelIF.IDevicePropertyAsyncEditor<InternalSG> editor =
+                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<InternalSG>;
+                                    InternalSG value = InternalSG.None;
                                     if (settingParam == "OFF")
                                     {
-                                        value = ModelIF.InternalSG.Off;
+                                        value = InternalSG.Off;
                                     }
                                     else if (settingParam == "1KHz")
                                     {
-                                        value = ModelIF.InternalSG.On1KHz;
+                                        value = InternalSG._1kHz;
                                     }
                                     else
                                     {
@@ -1217,24 +1217,24 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                                 else if (targetPropertyID == ModelIF.TXPropertyIDs.Lock)
                                 {
-                                    ModelIF.IDevicePropertyAsyncEditor<ModelIF.TXLock> editor =
-                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<ModelIF.TXLock>;
-                                    ModelIF.TXLock value = ModelIF.TXLock.Unknown;
+                                    ModelIF.IDevicePropertyAsyncEditor<TXLock> editor =
+                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<TXLock>;
+                                    TXLock value = TXLock.NoFunction;
                                     if (settingParam == "UNLOCK")
                                     {
-                                        value = ModelIF.TXLock.Unlock;
+                                        value = TXLock.Unlock;
                                     }
                                     else if (settingParam == "POWER")
                                     {
-                                        value = ModelIF.TXLock.LockPower;
+                                        value = TXLock.Power;
                                     }
                                     else if (settingParam == "SETTING")
                                     {
-                                        value = ModelIF.TXLock.LockSetting;
+                                        value = TXLock.Setting;
                                     }
                                     else if (settingParam == "ALL")
                                     {
-                                        value = ModelIF.TXLock.LockAll;
+                                        value = TXLock.All;
                                     }
                                     else
                                     {
@@ -1243,7 +1243,7 @@ namespace Sony.WirelessStudio.ViewModels
 
                                     ModelIF.ITask<ModelIF.ITaskResult> task = editor.ChangeValue(value, null);
                                     task.WaitUntilDone();
-                                    if (task.Result.ResultCode == ModelIF.TaskResultCode.Failed)
+                                    if (task.Result.ResultCode == ModelIF.TaskResultCode.Error)
                                     {
                                         this.AddErrorToDeviceProperty(deviceProperty);
                                         existsAnyErrors = true;
@@ -1251,9 +1251,9 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                                 else if (targetPropertyID == ModelIF.TXPropertyIDs.BatteryDisplay)
                                 {
-                                    ModelIF.BatteryDisplayMode value = ModelIF.BatteryDisplayMode.Unknown;
-                                    ModelIF.IDevicePropertyEditor<ModelIF.BatteryDisplayMode> editor =
-                                        deviceProperty as ModelIF.IDevicePropertyEditor<ModelIF.BatteryDisplayMode>;
+                                    BatteryDisplayMode value = BatteryDisplayMode.None;
+                                    ModelIF.IDevicePropertyEditor<BatteryDisplayMode> editor =
+                                        deviceProperty as ModelIF.IDevicePropertyEditor<BatteryDisplayMode>;
                                     // Battery display uses the synchronous editor. Without one,
                                     // the task ends here for all remaining channels.
                                     if (editor == null)
@@ -1263,15 +1263,15 @@ namespace Sony.WirelessStudio.ViewModels
 
                                     if (settingParam == "ICON")
                                     {
-                                        value = ModelIF.BatteryDisplayMode.Icon;
+                                        value = BatteryDisplayMode.Icon;
                                     }
                                     else if (settingParam == "PERCENT")
                                     {
-                                        value = ModelIF.BatteryDisplayMode.Percent;
+                                        value = BatteryDisplayMode.Percent;
                                     }
                                     else if (settingParam == "TIME")
                                     {
-                                        value = ModelIF.BatteryDisplayMode.Time;
+                                        value = BatteryDisplayMode.RemainTime;
                                     }
                                     else
                                     {
@@ -1284,16 +1284,16 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                                 else if (targetPropertyID == ModelIF.RXPropertyIDs.AFOutput)
                                 {
-                                    ModelIF.AFOutput value = ModelIF.AFOutput.Invalid;
-                                    ModelIF.IDevicePropertyAsyncEditor<ModelIF.AFOutput> editor =
-                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<ModelIF.AFOutput>;
+                                    AFOutput value = AFOutput.Unknown;
+                                    ModelIF.IDevicePropertyAsyncEditor<AFOutput> editor =
+                                        deviceProperty as ModelIF.IDevicePropertyAsyncEditor<AFOutput>;
                                     if (settingParam == "muting")
                                     {
-                                        value = ModelIF.AFOutput.Muting;
+                                        value = AFOutput.Muting;
                                     }
                                     else if (settingParam == "unmuting")
                                     {
-                                        value = ModelIF.AFOutput.UnMuting;
+                                        value = AFOutput.Unmuting;
                                     }
                                     else
                                     {
@@ -1368,11 +1368,11 @@ namespace Sony.WirelessStudio.ViewModels
                 deviceProperty as ModelIF.IDevicePropertyAsyncEditor<ModelIF.RFPowerInfo>;
             ModelIF.RFPowerInfo newPowerInfo = ModelIF.RFPowerInfo.Void;
 
-            // A property that is not both selectable and editable counts as Succeeded, so it is
+            // A property that is not both selectable and editable counts as Complete, so it is
             // skipped rather than flagged.
             if (selectableOnInfo == null || editor == null)
             {
-                return ModelIF.TaskResultCode.Succeeded;
+                return ModelIF.TaskResultCode.Complete;
             }
 
             IEnumerable<ModelIF.RFPowerInfo> available = selectableOnInfo.AvailableValues;
@@ -1380,9 +1380,9 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 foreach (ModelIF.RFPowerInfo info in available)
                 {
-                    // "Low" matches mode mW1 with value 1 or 2.
-                    if ((info.Mode == ModelIF.RFPower.mW1 && info.Value == 1)
-                        || (info.Mode == ModelIF.RFPower.mW1 && info.Value == 2))
+                    // "Low" matches mode Low with value 1 or 2.
+                    if ((info.Mode == RFPower.Low && info.Value == 1)
+                        || (info.Mode == RFPower.Low && info.Value == 2))
                     {
                         newPowerInfo = info;
                         break;
@@ -1393,9 +1393,9 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 foreach (ModelIF.RFPowerInfo info in available)
                 {
-                    // "Mid" matches mW10 with value 10, or mW25 with value 10, since 50 / 5 is 10.
-                    if ((info.Mode == ModelIF.RFPower.mW10 && info.Value == (uint)(10 / 1))
-                        || (info.Mode == ModelIF.RFPower.mW25 && info.Value == (uint)(50 / 5)))
+                    // "Mid" matches Mid with value 10, or High with value 10, since 50 / 5 is 10.
+                    if ((info.Mode == RFPower.Mid && info.Value == (uint)(10 / 1))
+                        || (info.Mode == RFPower.High && info.Value == (uint)(50 / 5)))
                     {
                         newPowerInfo = info;
                         break;
@@ -1406,9 +1406,9 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 foreach (ModelIF.RFPowerInfo info in available)
                 {
-                    // "High" matches mW25 with value 25 or 50.
-                    if ((info.Mode == ModelIF.RFPower.mW25 && info.Value == (uint)(25 / 1))
-                        || (info.Mode == ModelIF.RFPower.mW25 && info.Value == (uint)(50 / 1)))
+                    // "High" matches High with value 25 or 50.
+                    if ((info.Mode == RFPower.High && info.Value == (uint)(25 / 1))
+                        || (info.Mode == RFPower.High && info.Value == (uint)(50 / 1)))
                     {
                         newPowerInfo = info;
                         break;
@@ -1420,7 +1420,7 @@ namespace Sony.WirelessStudio.ViewModels
             // the property.
             if (newPowerInfo == ModelIF.RFPowerInfo.Void)
             {
-                return ModelIF.TaskResultCode.Failed;
+                return ModelIF.TaskResultCode.Error;
             }
 
             ModelIF.ITask<ModelIF.ITaskResult> task = editor.ChangeValue(newPowerInfo, null);
@@ -1429,7 +1429,7 @@ namespace Sony.WirelessStudio.ViewModels
         }
 
         /// <summary>
-        /// A missing or disabled reset operation counts as Succeeded. The caller ignores the
+        /// A missing or disabled reset operation counts as Complete. The caller ignores the
         /// returned code.
         /// </summary>
         private ModelIF.TaskResultCode ResetTxTime(ModelIF.IReceiverChannel receiverChannel)
@@ -1441,7 +1441,7 @@ namespace Sony.WirelessStudio.ViewModels
                 task.WaitUntilDone();
                 return task.Result.ResultCode;
             }
-            return ModelIF.TaskResultCode.Succeeded;
+            return ModelIF.TaskResultCode.Complete;
         }
 
         private StatusViewerPageViewModel FindSelectedPage()

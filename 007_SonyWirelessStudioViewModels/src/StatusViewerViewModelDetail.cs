@@ -13,14 +13,10 @@ using GalaSoft.MvvmLight.Threading;
 using log4net;
 using Sony.WirelessStudio.Fundamental.Constants;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Channel;
-using Sony.WirelessStudio.ModelInterfaces.Pus;
 using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.Localization.Properties;
-using Sony.WirelessStudio.ViewModels.Control;
 using Sony.WirelessStudio.ViewModels.DataSources.Ex;
 using Sony.WirelessStudio.ViewModels.Messaging;
-using Sony.WirelessStudio.ViewModels.Settings;
 using Sony.WirelessStudio.ViewModels.Utilities;
 
 namespace Sony.WirelessStudio.ViewModels
@@ -699,7 +695,7 @@ namespace Sony.WirelessStudio.ViewModels
 
                     // Opens only the row at position rxCount for editing, matching the selected
                     // channel by index between the page's channels and its view models.
-                    foreach (var rxChannelViewModel in viewModel.StatusViewerChannels)
+                    foreach (StatusViewerChannelViewModelDetail rxChannelViewModel in viewModel.StatusViewerChannels)
                     {
                         if (i == rxCount)
                         {
@@ -750,10 +746,10 @@ namespace Sony.WirelessStudio.ViewModels
                             {
                                 if (rxChannelVM.ReceiverChannel != null && rxChannelVM.ReceiverChannel.Receiver.Alive)
                                 {
-                                    // The second channel of a DiversityPair1 receiver is skipped
+                                    // The second channel of a 1ch 4-diversity receiver is skipped
                                     // but still counted, so progress still reaches 1.0 when every
                                     // channel has been visited.
-                                    if (rxChannelVM.ReceiverChannel.Receiver?.DiversitySettingProperty.Value == DiversitySetting.DiversityPair1 && rxChannelVM.ReceiverChannel.ChannelIndex == 1)
+                                    if (rxChannelVM.ReceiverChannel.Receiver?.DiversitySettingProperty.Value == DiversitySetting._1Ch4Diver && rxChannelVM.ReceiverChannel.ChannelIndex == 1)
                                     {
                                         count++;
                                         progressControl.Progress = (double)count / totalCount;
@@ -775,7 +771,7 @@ namespace Sony.WirelessStudio.ViewModels
                                     // Only a failed result whose errors include a band, GP/CH or
                                     // TX device mismatch counts here; other failures fall through
                                     // without being reported.
-                                    if (task_freqset != null && task_freqset.Result.ResultCode == TaskResultCode.Failed && IsUnmatchedErrorOccurred(task_freqset.Result))
+                                    if (task_freqset != null && task_freqset.Result.ResultCode == TaskResultCode.Error && IsUnmatchedErrorOccurred(task_freqset.Result))
                                     {
                                         // The last three characters of the displayed frequency are
                                         // dropped before the retry lookup, e.g. a 10-character
@@ -812,7 +808,7 @@ namespace Sony.WirelessStudio.ViewModels
                                                     task_bandgpch_receiver.WaitUntilDone();
                                                 }
 
-                                                if (task_bandgpch_receiver != null && task_bandgpch_receiver.Result.ResultCode == TaskResultCode.Failed &&
+                                                if (task_bandgpch_receiver != null && task_bandgpch_receiver.Result.ResultCode == TaskResultCode.Error &&
                                                     this.IsUnmatchedErrorOccurred(task_bandgpch_receiver.Result))
                                                 {
                                                     errIndexs.Add(rxChannelVM.ReceiverChannel.Number);
@@ -927,9 +923,9 @@ namespace Sony.WirelessStudio.ViewModels
                 // 選択されている対象となるRx欄の名前を保存
                 foreach (StatusViewerChannelViewModelDetail rxChannelVM in viewModel.StatusViewerChannels)
                 {
-                    // The second channel of a DiversityPair1 receiver keeps its position in the
+                    // The second channel of a 1ch 4-diversity receiver keeps its position in the
                     // count but can never be a target.
-                    if (rxChannelVM.ReceiverChannel?.Receiver?.DiversitySettingProperty.Value == DiversitySetting.DiversityPair1 && rxChannelVM.ReceiverChannel?.ChannelIndex == 1)
+                    if (rxChannelVM.ReceiverChannel?.Receiver?.DiversitySettingProperty.Value == DiversitySetting._1Ch4Diver && rxChannelVM.ReceiverChannel?.ChannelIndex == 1)
                     {
                         all_tuners_count++;
                         continue; 
@@ -1038,7 +1034,7 @@ namespace Sony.WirelessStudio.ViewModels
                 // 選択されている対象となるRx欄の名前を保存
                 foreach (StatusViewerChannelViewModelDetail rxChannelVM in viewModel.StatusViewerChannels)
                 {
-                    if (rxChannelVM.ReceiverChannel?.Receiver?.DiversitySettingProperty.Value == DiversitySetting.DiversityPair1 && rxChannelVM.ReceiverChannel?.ChannelIndex == 1)
+                    if (rxChannelVM.ReceiverChannel?.Receiver?.DiversitySettingProperty.Value == DiversitySetting._1Ch4Diver && rxChannelVM.ReceiverChannel?.ChannelIndex == 1)
                     {
                         all_tuners_count++;
                         continue;
@@ -1146,7 +1142,7 @@ namespace Sony.WirelessStudio.ViewModels
                 // 選択されている対象となるRx欄の名前を保存
                 foreach (StatusViewerChannelViewModelDetail rxChannelVM in viewModel.StatusViewerChannels)
                 {
-                    if (rxChannelVM.ReceiverChannel?.Receiver?.DiversitySettingProperty.Value == DiversitySetting.DiversityPair1 && rxChannelVM.ReceiverChannel?.ChannelIndex == 1)
+                    if (rxChannelVM.ReceiverChannel?.Receiver?.DiversitySettingProperty.Value == DiversitySetting._1Ch4Diver && rxChannelVM.ReceiverChannel?.ChannelIndex == 1)
                     {
                         all_tuners_count++;
                         continue;
@@ -1268,9 +1264,9 @@ namespace Sony.WirelessStudio.ViewModels
                 if (error.Domain == GpChError.Domain)
                 {
                     GpChError.Code code = (GpChError.Code)error.Code;
-                    if (code == GpChError.Code.CanNotSet_Band ||
-                        code == GpChError.Code.CanNotSet_GPCH ||
-                        code == GpChError.Code.CanNotSet_TxDevice)
+                    if (code == GpChError.Code.BandUnmatch ||
+                        code == GpChError.Code.GroupUnmatch ||
+                        code == GpChError.Code.ChannelUnmatch)
                     {
                         isUnmatchedErrorOccurred = true;
                     }

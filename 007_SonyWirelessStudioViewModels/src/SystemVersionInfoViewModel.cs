@@ -43,7 +43,7 @@ namespace Sony.WirelessStudio.ViewModels
                 {
                     // Devices of this type go to the other list; a version below 1.04 is shown as
                     // "Old" instead of its number.
-                    case DeviceType.DWL:
+                    case DeviceType.RMU:
                         {
                             double pbVersion;
                             // A null or non-numeric version string is left as it is.
@@ -58,7 +58,7 @@ namespace Sony.WirelessStudio.ViewModels
 
                     // A receiver row is followed by one row for each displayable channel, so its
                     // transmitters are listed right under it.
-                    case DeviceType.Receiver:
+                    case DeviceType.DWR:
                         {
                             mainDeviceInfoSource.Add(info);
                             // Assumes every Receiver-type device implements IReceiver; a device
@@ -81,14 +81,14 @@ namespace Sony.WirelessStudio.ViewModels
                             break;
                         }
 
-                    case DeviceType.DWX:
+                    case DeviceType.PB:
                         {
                             mainDeviceInfoSource.Add(info);
                             break;
                         }
 
                     // Devices of any type not listed here are skipped and appear in neither list.
-                    case DeviceType.DWX_BC:
+                    case DeviceType.BC:
                         {
                             otherDeviceInfoSource.Add(info);
                             break;

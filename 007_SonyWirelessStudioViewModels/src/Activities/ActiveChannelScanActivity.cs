@@ -191,7 +191,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
                 // A scan canceled at the task level shows the same "Canceled" message as a scan
                 // whose own result code is Cancelled.
-                if (result.ResultCode == TaskResultCode.Canceled)
+                if (result.ResultCode == TaskResultCode.Aborted)
                 {
                     new OpenSingleMessageWindowMessage()
                         .Do(x => x.Caption = this.Title)
@@ -202,7 +202,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
                     return;
                 }
 
-                if (result.ResultCode != TaskResultCode.Successful)
+                if (result.ResultCode != TaskResultCode.Complete)
                 {
                     // Only connection errors are reported to the user; other failures return
                     // without any message.
@@ -238,7 +238,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
                     return;
 
-                case ChannelScanResultCode.Cancelled:
+                case ChannelScanResultCode.Canceled:
                     new OpenSingleMessageWindowMessage()
                         .Do(x => x.Caption = this.Title)
                         .Do(x => x.MessageText = "Canceled")

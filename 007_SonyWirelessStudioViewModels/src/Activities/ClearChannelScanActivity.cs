@@ -110,7 +110,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
             CleanupUtility.Cleanup(op);
 
             // ユーザーが中止した場合
-            if (result.ResultCode == TaskResultCode.Cancelled)
+            if (result.ResultCode == TaskResultCode.Aborted)
             {
                 new OpenSingleMessageWindowMessage()
                     .Do(x => x.Caption = Title)
@@ -121,7 +121,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
             }
 
             // 中止したわけではないが、結果が正常でない場合
-            if (result.ResultCode != TaskResultCode.Success)
+            if (result.ResultCode != TaskResultCode.Complete)
             {
                 // Only connection errors are reported; other failures end the activity without a
                 // message.
@@ -148,7 +148,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
             switch (spectrumResult.Code)
             {
-                case ChannelScanResultCode.Completed: // 正常に検出できた場合
+                case ChannelScanResultCode.Detected: // 正常に検出できた場合
                     var detectedItemStrings = MakeDetectedItemStrings(
                             spectrumResult.DetectedItems, this.RFLevelUnit);
                     var messsage = new OpenClearChannelScanResultWindowMessage(detectedItemStrings, OwnerWindow);
@@ -172,7 +172,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
                             break;
                         case CommonUserAction.Cancel:
                             // 元々設定されていたバンド＆グループ＆チャンネルに戻す（問答無用で）
-                            GroupAndChannelProperty.ChangeData(band, groupIndex, channelIndex).WaitUntilDone();
+                            GroupAndChannelProperty.ChangeData(band, groupIndex, channelIndex, false).WaitUntilDone();
                             break;
                     }
                     break;
@@ -184,7 +184,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
                         .Send();
                     break;
                 // A scan the device reports as aborted gets the same message as a cancelled task.
-                case ChannelScanResultCode.UserAborted: // ユーザーによって中止された
+                case ChannelScanResultCode.Canceled: // ユーザーによって中止された
                     new OpenSingleMessageWindowMessage()
                         .Do(x => x.Caption = Title)
                         .Do(x => x.MessageText = "Canceled")
@@ -227,7 +227,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
             // The transmitter notice is shown only when the change succeeded and the user agreed
             // to send the data to the transmitter.
-            if (result.Result.ResultCode == TaskResultCode.Success && sentDataToTx)
+            if (result.Result.ResultCode == TaskResultCode.Complete && sentDataToTx)
             { GroupAndChannelActivity.ShowInformationThatTransmitterSettingChanged(); }
         }
 
@@ -244,11 +244,11 @@ namespace Sony.WirelessStudio.ViewModels.Activities
             RFLevelUnit rfLevelUnit)
         {
             var list = new List<string>();
-            // Every unit other than dBuVm falls back to the dBm label.
+            // Every unit other than dBuVemf falls back to the dBm label.
             var rfLevelUnitString = RFLevelUnit.dBm.ToString();
-            if (rfLevelUnit == RFLevelUnit.dBuVm)
+            if (rfLevelUnit == RFLevelUnit.dBuVemf)
             {
-                rfLevelUnitString = RFLevelUnit.dBuVm.ToString();
+                rfLevelUnitString = RFLevelUnit.dBuVemf.ToString();
             }
             // The display setting is read once here so every row uses the same group and channel
             // format.

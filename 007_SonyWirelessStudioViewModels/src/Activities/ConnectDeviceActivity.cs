@@ -163,7 +163,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
         /// <returns>エラーが接続中エラーである場合 true</returns>
         private static bool IsBlockedByConnectTask(IEnumerable<IError> errors)
         {
-            // Only a busy error whose detail is IBusyErrorDetail with reason Connect counts; other
+            // Only a busy error whose detail is IBusyErrorDetail with reason ConnectingDevice counts; other
             // busy reasons, or no detail, return false.
             IError busy = errors.FindError(CommonError.Domain, 4);
             if (busy != null)
@@ -171,7 +171,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
                 IBusyErrorDetail detail = busy.AdditionalInfo as IBusyErrorDetail;
                 if (detail != null)
                 {
-                    if (detail.Reason == BusyErrorReasonType.Connect) { return true; }
+                    if (detail.Reason == BusyErrorReasonType.ConnectingDevice) { return true; }
                 }
             }
 

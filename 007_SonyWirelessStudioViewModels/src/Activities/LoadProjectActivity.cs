@@ -27,9 +27,9 @@ namespace Sony.WirelessStudio.ViewModels.Activities
             // load project file in main thread.
             var projMgr = Context.Instance.ModelLocator.GetInstance<IProjectManager>();
             IError[] errors = null;
-            // Errors is filled through ref only by this check; if it returns false, RespondErrors
+            // Errors is filled through out only by this check; if it returns false, RespondErrors
             // gets whatever was set here, possibly null.
-            if (projMgr.CheckFileCanBeLoaded(dwlFilePath, ref errors) == false)
+            if (projMgr.CheckFileCanBeLoaded(dwlFilePath, out errors) == false)
             {
                 Log.ErrorFormat("Project file cannot be loaded. {0}", dwlFilePath);
                 RespondErrors(errors);
@@ -68,7 +68,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
             // The progress window is sent synchronously, so reaching this line means it has
             // returned; reading Result still blocks if the task is unfinished.
-            if (task.Result.ResultCode == TaskResultCode.Failed)
+            if (task.Result.ResultCode == TaskResultCode.Error)
             {
                 Log.ErrorFormat("Failed to open project file ({0})", dwlFilePath);
                 RespondErrors(task.Result.Errors);
@@ -82,7 +82,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
         {
             // Checks run in priority order: the first matching file-level error shows one message
             // and returns, so the user never sees more than one of these three.
-            if (errors.FindAllErrors(LoadProjectError.Domain, (int)LoadProjectError.Code.UnknownFileFormat).Count() > 0)
+            if (errors.FindAllErrors(LoadProjectError.Domain, (int)LoadProjectError.Code.InvalidFileFormat).Count() > 0)
             {
                 new OpenMessageBoxMessage()
                     .Do(x => x.MessageText = "The extend of selected file is different(*.dwl*).")
@@ -92,7 +92,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
                 return;
             }
 
-            if (errors.FindAllErrors(LoadProjectError.Domain, (int)LoadProjectError.Code.FileFormatMissMatch).Count() > 0)
+            if (errors.FindAllErrors(LoadProjectError.Domain, (int)LoadProjectError.Code.InvalidFileExtension).Count() > 0)
             {
                 new OpenMessageBoxMessage()
                     .Do(x => x.MessageText = "The format of selected file(*.dwl*) is different.")
@@ -102,7 +102,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
                 return;
             }
 
-            if (errors.FindAllErrors(LoadProjectError.Domain, (int)LoadProjectError.Code.FileIsImpossibleToLoad).Count() > 0)
+            if (errors.FindAllErrors(LoadProjectError.Domain, (int)LoadProjectError.Code.OpenError).Count() > 0)
             {
                 new OpenMessageBoxMessage()
                     .Do(x => x.MessageText = "Wireless Studio cannot open this file.")
@@ -114,15 +114,15 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
             // Device read errors do not return, so they can be reported together with the CPA or
             // spectrum message below.
-            var deviceErrors = errors.FindAllErrors(DeviceError.Domain, (int)DeviceError.Code.FailRead);
+            var deviceErrors = errors.FindAllErrors(DeviceError.Domain, (int)DeviceError.Code.RegionError);
             if (deviceErrors.Count() > 0)
             {
                 DeviceErrorUtility.RespondDeviceRegionErrors(deviceErrors);
             }
 
             // Either failure alone shows the single combined message about both sources.
-            if (FindError(errors, LoadProjectError.Code.FailLoadCpa) != null
-                || FindError(errors, LoadProjectError.Code.FailLoadSpectrum) != null)
+            if (FindError(errors, LoadProjectError.Code.CPARegionError) != null
+                || FindError(errors, LoadProjectError.Code.SPARegionError) != null)
             {
                 new OpenMessageBoxMessage()
                     .Do(x => x.MessageText = "Wireless Studio cannot read Channl plan adviser and Spectrum analyzer information because of file error.")

@@ -42,7 +42,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 			return message.Send().Result == MessageBoxResult.Yes;
 		}
 
-		public static bool Execute(ILoadSettingsScheme scheme, bool singleLoadSettings, string singleLoadSettingFileName = null)
+		public static bool Execute(ILoadSettingsScheme scheme, bool singleLoadSettings = false, string singleLoadSettingFileName = null)
 		{
 			ILoadSettingManager instance = Context.Instance.ModelLocator.GetInstance<ILoadSettingManager>();
 			IAbortableTask<ITaskResult> abortableTask = instance.ExecuteLoadSettings(scheme, singleLoadSettings);
@@ -76,12 +76,12 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 			messageSource.Cleanup();
 			// A user abort shows only the cancel notice and returns false; no news item is sent
 			// and no error guidance is shown.
-			if (abortableTask.Result.ResultCode == TaskResultCode.UserAbort)
+			if (abortableTask.Result.ResultCode == TaskResultCode.Aborted)
 			{
 				ShowInformationMessageBox("The process of loading settings is canceled.");
 				return false;
 			}
-			bool flag = abortableTask.Result.ResultCode == TaskResultCode.Success;
+			bool flag = abortableTask.Result.ResultCode == TaskResultCode.Complete;
 			// Region errors get their own response whether or not the load succeeded, before the
 			// outcome is decided.
 			RespondsRegionErrors(abortableTask.Result.Errors);
@@ -149,14 +149,14 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 		private static void RespondsPrepareErrors(IEnumerable<IError> errors, bool singleLoadSettings)
 		{
 			string text = null;
-			if (FindError(errors, LoadSettingError.Code.AccessError) != null)
+			if (FindError(errors, LoadSettingError.Code.SomeDevicesNotResponse) != null)
 			{
 				if (singleLoadSettings)
 				{
 					bool flag = false;
 					// The access error's additional info is used only when it is an IPAddress;
 					// anything else falls back to the wording that mentions base units.
-					IPAddress iPAddress = FindError(errors, LoadSettingError.Code.AccessError).AdditionalInfo as IPAddress;
+					IPAddress iPAddress = FindError(errors, LoadSettingError.Code.SomeDevicesNotResponse).AdditionalInfo as IPAddress;
 					if (iPAddress != null)
 					{
 						flag = IsRackMountReceiver(iPAddress);
@@ -170,7 +170,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 						text = "A receiver or a base unit does not response to Wireless Studio.\nThere is problem of ip address settings or a receiver, base unit is powered off.\nPlease change an ip address for it or edit an ip address for it.\nIt is possible to edit an ip address on \"Device information\" dialog.";
 					}
 				}
-				else if (Context.Instance.ModelLocator.GetInstance<IConfiguration>().Location != Location.Rack)
+				else if (Context.Instance.ModelLocator.GetInstance<IConfiguration>().Location != Location.Japan)
 				{
 					text = "Some receivers do not response to Wireless Studio.\nThere is problem of ip address settings or these receivers are powered off.\nPlease change an ip address for them or edit an ip address for them.\nIt is possible to edit an ip address on \"Device information\" dialog.";
 				}
@@ -179,7 +179,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 					text = "Some receivers or base units do not response to Wireless Studio.\nThere is problem of ip address settings or these receivers, base units are powered off.\nPlease change an ip address for them or edit an ip address for them.\nIt is possible to edit an ip address on \"Device information\" dialog.";
 				}
 			}
-			if (ErrorsContain(errors, LoadSettingError.Code.ConfigurationError))
+			if (ErrorsContain(errors, LoadSettingError.Code.ReceiverDestinationUnmatch))
 			{
 				// Adds a newline separator only when an earlier part already exists; appending to
 				// a null string simply starts the text.
@@ -196,7 +196,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 					text += "Some settings of \"Receiver Type\" do not accord with the receiver.";
 				}
 			}
-			if (ErrorsContain(errors, LoadSettingError.Code.ModelTypeError))
+			if (ErrorsContain(errors, LoadSettingError.Code.DeviceModelUnmatch))
 			{
 				if (text != null)
 				{
@@ -224,7 +224,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 		/// </summary>
 		private static bool RespondsLoadErrors(IEnumerable<IError> errors, bool singleLoadSettings)
 		{
-			if (ErrorsContain(errors, LoadSettingError.Code.LoadError))
+			if (ErrorsContain(errors, LoadSettingError.Code.LoadingSomeSettingsFailed))
 			{
 				if (singleLoadSettings)
 				{
@@ -267,7 +267,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
 		private static void RespondsRegionErrors(IEnumerable<IError> errors)
 		{
-			DeviceErrorUtility.RespondDeviceRegionErrors(errors.FindAllErrors(DeviceError.Code.DeviceRegionError));
+			DeviceErrorUtility.RespondDeviceRegionErrors(errors.FindAllErrors(DeviceError.Code.RegionError));
 		}
 
 		private static bool ErrorsAreOnlyRegionError(IEnumerable<IError> errors)
@@ -280,7 +280,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 			}
 			foreach (IError error in errors)
 			{
-				if (!error.Is(DeviceError.Code.DeviceRegionError))
+				if (!error.Is(DeviceError.Code.RegionError))
 				{
 					return false;
 				}

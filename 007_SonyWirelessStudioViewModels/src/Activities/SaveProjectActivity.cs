@@ -39,7 +39,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
             // A project with no file, or one whose file is in another format, cannot be written in
             // place, so it goes through Save As and its dialog.
-            if (projectFile == null || projectFile.Format != ProjectFileFormat.Documentation)
+            if (projectFile == null || projectFile.Format != ProjectFileFormat.Latest)
             {
                 return CanExecuteSaveAs() && ExecuteSaveAs(out saveResult);
             }
@@ -48,7 +48,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
             // Blocks the UI thread until saving ends, so the result can be read at once.
             task.WaitUntilDone();
 
-            if (task.Result.ResultCode == TaskResultCode.Failure)
+            if (task.Result.ResultCode == TaskResultCode.Error)
             {
                 Log.Error("Failed to save project");
             }
@@ -109,7 +109,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
             var task = projectManager.SaveProjectToFile(saveFileDialogMessage.FileName);
             task.WaitUntilDone();
 
-            if (task.Result.ResultCode == TaskResultCode.Failure)
+            if (task.Result.ResultCode == TaskResultCode.Error)
             {
                 Log.ErrorFormat("Failed to save project to file ({0})", saveFileDialogMessage.FileName);
             }

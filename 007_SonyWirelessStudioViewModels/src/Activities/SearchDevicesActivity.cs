@@ -45,7 +45,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
             });
 
             // Error response
-            if (task.Result.ResultCode == TaskResultCode.Failure)
+            if (task.Result.ResultCode == TaskResultCode.Error)
             {
                 // Only failures are reported; any other result code passes without a message.
                 DeviceErrorUtility.RespondErrors(task.Result.Errors);

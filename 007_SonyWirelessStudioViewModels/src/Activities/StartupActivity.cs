@@ -17,7 +17,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
             InitializeProject(null);
 
             // Resume online.
-            if (startupModeFromEXE == StartupModeFromEXE.ResumeOnline && RunningModeUtility.CheckIfRunningModeCanBeChangedToOnline())
+            if (startupModeFromEXE == StartupModeFromEXE.Online && RunningModeUtility.CheckIfRunningModeCanBeChangedToOnline())
             {
                 Context.Instance.ModelLocator.GetInstance<IRunningModeChanger>().Execute(RunningMode.Online);
             }
@@ -40,10 +40,10 @@ namespace Sony.WirelessStudio.ViewModels.Activities
 
             switch (startupModeFromDWL)
             {
-                case StartupModeFromDWL.StandardExecution:
+                case StartupModeFromDWL.LoadSettingsAndOnline:
                     LoadSettingsAndOnlineOnStartup(false);
                     break;
-                case StartupModeFromDWL.LoadTransmitterSetting:
+                case StartupModeFromDWL.LoadSettingsWithTXAndOnline:
                     LoadSettingsAndOnlineOnStartup(true);
                     break;
             }

@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
-using Sony.WirelessStudio.Fundamental.Messaging;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.ViewModels.DataSources;
@@ -429,8 +428,8 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                             var receiverChItem = ReceiverChannelRowItems[SelectedReceiverChannelIndex];
                             var chplanItem = ChannelPlanRowItems[SelectedChannelPlanIndex];
 
-                            // "DO2" plans are offered only to AX5R receivers.
-                            if (receiverChItem.Receiver.Model != DeviceModel.AX5R
+                            // "DO2" plans are offered only to DWR-R03D receivers.
+                            if (receiverChItem.Receiver.Model != DeviceModel.DWR_R03D
                                 && chplanItem.Channel.GroupMemo == "DO2")
                             {
                                 return false;
@@ -484,7 +483,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
         private void InitializeLists()
         {
-            var receivers = DeviceRepository.FindDevices(d => d.Type == DeviceType.RX);
+            var receivers = DeviceRepository.FindDevices(d => d.Type == DeviceType.DWR);
             var receiverChItems = new List<ReceiverChannelRowItem>();
             foreach (IReceiver receiver in receivers)
             {
@@ -493,7 +492,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 {
                     List<ICPAFormatItem> formatsList = null;
                     DataProvider.GetCPAFormatItemsBySimukeCode(
-                            (Byte)destinfo.Code, CPAChannelPlanMode.TX_Focus, out formatsList);
+                            (Byte)destinfo.Code, CPAChannelPlanMode.SonyPresetAny, out formatsList);
                     if (formatsList != null)
                     {
                         // All rows of one receiver share the maximum format frequency and the
@@ -896,8 +895,8 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 DeviceModel receiverModel = targetItem.Receiver.Model;
                 switch (receiverModel)
                 {   // check whether Band matches
-                    case DeviceModel.AXS:
-                    case DeviceModel.AX1R:
+                    case DeviceModel.DWR_R01D:
+                    case DeviceModel.DWR_R02D:
                         {
                             if (sameReceiverItem.AssignedChannel.Band.Code == planRowItem.Channel.Band.Code)
                             {
@@ -927,8 +926,8 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                             }
                         }
                         break;
-                    case DeviceModel.AXD:
-                    case DeviceModel.AX5R:
+                    case DeviceModel.DWR_R02DN:
+                    case DeviceModel.DWR_R03D:
                         {
                             if (MatchesBandBlocks(sameReceiverItem, planRowItem))
                             {
@@ -956,7 +955,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                             }
                         }
                         break;
-                    case DeviceModel.DO2:
+                    case DeviceModel.DWR_P01DN:
                         AssignChannel(planRowItem, targetItem);
                         succeeeded = true;
                         break;
@@ -1023,9 +1022,9 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                     {
                         tf = false;
                         var planItem = ChannelPlanRowItems[chplanIndex]; // 対象チャネルプラン
-                        // A plan whose group memo is "DO2" may only go to AX5R receivers. The same
+                        // A plan whose group memo is "DO2" may only go to DWR-R03D receivers. The same
                         // rule is applied in the command guard and in every assign path.
-                        if ( !( planItem.Channel.GroupMemo == "DO2" && rcvItem.Receiver.Model != DeviceModel.AX5R)
+                        if ( !( planItem.Channel.GroupMemo == "DO2" && rcvItem.Receiver.Model != DeviceModel.DWR_R03D)
                                 && planItem.RelatesTo( rcvItem.SimukeCode ) )
                         {
                             tf = true;
@@ -1056,19 +1055,19 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                         var planItem1 = ChannelPlanRowItems[ chplanIndex     ]; // 対象チャネルプラン その1
                         var planItem2 = ChannelPlanRowItems[ chplanIndex + 1 ]; // 対象チャネルプラン その2
 
-                        if ( !( planItem1.Channel.GroupMemo == "DO2" && rcvItem1.Receiver.Model != DeviceModel.AX5R)
-                                && !( planItem2.Channel.GroupMemo == "DO2" && rcvItem2.Receiver.Model != DeviceModel.AX5R)
+                        if ( !( planItem1.Channel.GroupMemo == "DO2" && rcvItem1.Receiver.Model != DeviceModel.DWR_R03D)
+                                && !( planItem2.Channel.GroupMemo == "DO2" && rcvItem2.Receiver.Model != DeviceModel.DWR_R03D)
                                 && planItem1.RelatesTo( rcvItem1.SimukeCode )
                                 && planItem2.RelatesTo( rcvItem2.SimukeCode ) )
                         {
                             // 対象受信機のモデルに応じて、アサイン可能なチャネルプランとするかの条件を加え、成立していれば tf に true
                             switch ( rcvItem1.Receiver.Model )
                             {
-                                case DeviceModel.AXS:
-                                case DeviceModel.AX1R:
-                                case DeviceModel.DO2:
-                                    // For AXS, AX1R and DO2 both plans of a pair must share a band
-                                    // code. AXD and AX5R accept any pair that relates to the
+                                case DeviceModel.DWR_R01D:
+                                case DeviceModel.DWR_R02D:
+                                case DeviceModel.DWR_P01DN:
+                                    // For DWR-R01D, DWR-R02D and DWR-P01DN both plans of a pair must share a band
+                                    // code. DWR-R02DN and DWR-R03D accept any pair that relates to the
                                     // destinations.
                                     if ( planItem1.Channel.Band.Code != planItem2.Channel.Band.Code )
                                     {
@@ -1076,8 +1075,8 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                                     }
                                     tf = true;
                                     break;
-                                case DeviceModel.AXD:
-                                case DeviceModel.AX5R:
+                                case DeviceModel.DWR_R02DN:
+                                case DeviceModel.DWR_R03D:
                                     tf = true;
                                     break;
                                 default:
@@ -1098,8 +1097,8 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
             #region フィルタ条件に基づく未割り当て受信機 - Channel Plan 自動割り当て処理
             // This is the fallback pass for rows the pairing pass left empty. Each empty row takes
-            // the first free plan: by destination for AXS/AX1R, or by a band code listed for the
-            // destination for AXD/AX5R/DO2.
+            // the first free plan: by destination for DWR-R01D/DWR-R02D, or by a band code listed for the
+            // destination for DWR-R02DN/DWR-R03D/DWR-P01DN.
             foreach (var item in ReceiverChannelRowItems)
             {
                 if (item.AssignedChannel == null)
@@ -1109,7 +1108,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
                     List<ICPAFormatItem> formatsList = null;
                     DataProvider.GetCPAFormatItemsBySimukeCode(
-                            (Byte)destCode, CPAChannelPlanMode.TX_Focus, out formatsList);
+                            (Byte)destCode, CPAChannelPlanMode.SonyPresetAny, out formatsList);
 
                     // formatsList is used without a null check here, unlike in InitializeLists.
                     var bandCodeCollection = formatsList.Select(formatItem => formatItem.BandCode).Distinct();
@@ -1121,7 +1120,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                             continue;
                         }
 
-                        if (item.Receiver.Model != DeviceModel.AX5R
+                        if (item.Receiver.Model != DeviceModel.DWR_R03D
                             && chplanItem.Channel.GroupMemo == "DO2")
                         {
                             continue;
@@ -1130,13 +1129,13 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                         var assignable = false;
                         switch (rcvModel)
                         {
-                            case DeviceModel.AXS:
-                            case DeviceModel.AX1R:
+                            case DeviceModel.DWR_R01D:
+                            case DeviceModel.DWR_R02D:
                                 assignable = chplanItem.Channel.RelatesTo(destCode);
                                 break;
-                            case DeviceModel.AXD:
-                            case DeviceModel.AX5R:
-                            case DeviceModel.DO2:
+                            case DeviceModel.DWR_R02DN:
+                            case DeviceModel.DWR_R03D:
+                            case DeviceModel.DWR_P01DN:
                                 assignable = bandCodeCollection.Contains((byte)chplanItem.Channel.Band.Code);
                                 break;
                             default:
@@ -1202,7 +1201,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
             List<ICPAFormatItem> formatsList = null;
             DataProvider.GetCPAFormatItemsBySimukeCode(
-                    (Byte)destCode, CPAChannelPlanMode.TX_Focus, out formatsList);
+                    (Byte)destCode, CPAChannelPlanMode.SonyPresetAny, out formatsList);
 
             var bandCodeCollection = formatsList.Select(item => item.BandCode).Distinct();
 
@@ -1213,7 +1212,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                     continue;
                 }
 
-                if (receiverChItem.Receiver.Model != DeviceModel.AX5R
+                if (receiverChItem.Receiver.Model != DeviceModel.DWR_R03D
                     && chplanItem.Channel.GroupMemo == "DO2")
                 {
                     continue;
@@ -1223,16 +1222,16 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 {
                     switch (rcvModel)
                     {
-                        case DeviceModel.AXS:
-                        case DeviceModel.AX1R:
+                        case DeviceModel.DWR_R01D:
+                        case DeviceModel.DWR_R02D:
                             if (chplanItem.Channel.RelatesTo(destCode))
                             {
                                 return chplanItem;
                             }
                             break;
-                        case DeviceModel.AXD:
-                        case DeviceModel.AX5R:
-                        case DeviceModel.DO2:
+                        case DeviceModel.DWR_R02DN:
+                        case DeviceModel.DWR_R03D:
+                        case DeviceModel.DWR_P01DN:
                             if (bandCodeCollection.Contains((byte)chplanItem.Channel.Band.Code))
                             {
                                 return chplanItem;
@@ -1421,10 +1420,10 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                              (Int32)chplanItem.Channel.Index,
                              sendToTX);
 
-                        // A single "QuadatoError" result from the GP/CH domain does not count as
+                        // A single "UnpairedWithTransmitter" result from the GP/CH domain does not count as
                         // a failure; any other non-success result sets isAnyError and shows the
                         // "Some settings are not applied" notice.
-                        if (task.Result.ResultCode != TaskResultCode.Succeeded)
+                        if (task.Result.ResultCode != TaskResultCode.Complete)
                         {
                             if (false == IsUnpairedWithTransmitter(task.Result))
                             {
@@ -1750,7 +1749,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
                     var bandBlockCode = receiver.BandBlock().Code;
                     BandCode[] bandCodes = null;
-                    // The band list is collected only for band block 255, or for the AXD blocks
+                    // The band list is collected only for band block 255, or for the DWR-R02DN blocks
                     // listed per location. The filter then matches plans by the bands that the
                     // channel's band property offers.
                     if (ChannelFilterShouldBeForJIRA2363(bandBlockCode)
@@ -1805,7 +1804,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
         )
             {
             bool retVal = false;
-            if (deviceModel == DeviceModel.AXD)
+            if (deviceModel == DeviceModel.DWR_R02DN)
             {
                 switch (location)
                 {
@@ -1821,7 +1820,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                             return true;
                         }
                         break;
-                    case Location.Usa:
+                    case Location.America:
                         var _bandBlockCode = (Byte)bandBlockCode;
                         if (_bandBlockCode == 40            //Band40
                             || _bandBlockCode == 44)        //Band44
@@ -1938,7 +1937,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 case Location.Europe:
                     addlBandBlockCode = 144;                            //Band144-P
                     break;
-                case Location.Usa:
+                case Location.America:
                     var _bandBlockCode = (Byte)receiverBandBlockCode;
                     if (_bandBlockCode == 40)                           //Band40-X
                     {   addlBandBlockCode = 57;      }                  //Band57-P
@@ -2064,7 +2063,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 if (errorInfo.Domain == GpChError.Domain)
                 {
                     var code = (GpChError.Code)errorInfo.Code;
-                    if (GpChError.Code.QuadatoError == code)
+                    if (GpChError.Code.UnpairedWithTransmitter == code)
                     {
                         retVal = true;
                     }

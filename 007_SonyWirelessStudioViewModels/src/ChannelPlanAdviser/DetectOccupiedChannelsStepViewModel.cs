@@ -179,7 +179,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
             this.RaisePropertyChanged("SelectedIntervalIndex");
 
-            this.innerDetectThresholdLevel = scanCondition.DetectThresholdLevel;
+            this.innerDetectThresholdLevel = (byte)scanCondition.DetectThresholdLevel;
             this.RaisePropertyChanged("DetectThresholdLevel");
 
             this.CPAGraphData = cpaGraphData;
@@ -193,7 +193,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
             this.InitializeBandAndReceiverList();
             this.SelectFirstScannableReceiver();
 
-            this.RFLevelUnit = RFLevelUnit.dBuV_m;
+            this.RFLevelUnit = RFLevelUnit.dBuVemf;
             this.RFUnitString = this.RFLevelUnit.ToString();
             var setting = Context.Instance.ModelLocator.GetInstance<IOtherSetting>();
             if (setting != null)
@@ -218,8 +218,8 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
             // Make scan result items for display, the same are retained in the spectrum analyzer project.
             var spectrumAnalyzerManager = Context.Instance.ModelLocator.GetInstance<ISpectrumAnalyzerManager>();
-            ISPAScanList scanListSpectrumAnalyzer = spectrumAnalyzerManager.GetScanList(SPAScanListType.SpectrumAnalyzer);
-            ISPAScanList scanListDataExchange = spectrumAnalyzerManager.GetScanList(SPAScanListType.DataExchange);
+            ISPAScanList scanListSpectrumAnalyzer = spectrumAnalyzerManager.GetScanList(SPAScanListType.Scan);
+            ISPAScanList scanListDataExchange = spectrumAnalyzerManager.GetScanList(SPAScanListType.File);
             List<ISPAScanItem> spectrumAnalyzerScanItems = scanListSpectrumAnalyzer.Items.ToList();
             List<ISPAScanItem> dataExchangeScanItems = scanListDataExchange.Items.ToList();
             foreach (var spItem in spectrumAnalyzerScanItems)
@@ -761,7 +761,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
         private IEnumerable<IReceiver> EnumerateReceivers()
         {
-            return this.DeviceRepository.FindDevices(x => x.Type == DeviceType.Receiver).OrderBy(x => x.IPAddress.ToString()).Select(x => x as IReceiver);
+            return this.DeviceRepository.FindDevices(x => x.Type == DeviceType.DWR).OrderBy(x => x.IPAddress.ToString()).Select(x => x as IReceiver);
         }
 
         private void UpdateReceivers()
@@ -1325,15 +1325,15 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
         {
             switch (receiver.Model)
             {
-                case DeviceModel.WHD3000R:
+                case DeviceModel.DWR_R03D:
                     return 0;
-                case DeviceModel.WHD6000R:
+                case DeviceModel.DWR_R02DN:
                     return 1;
-                case DeviceModel.WHD2000R:
+                case DeviceModel.DWR_R02D:
                     return 2;
-                case DeviceModel.WRR700R:
+                case DeviceModel.DWR_R01D:
                     return 3;
-                case DeviceModel.WMR600R:
+                case DeviceModel.DWR_P01DN:
                     return 4;
                 default:
                     return 5;
@@ -1354,7 +1354,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
             this.RepeatCount = scanCondition.RepeatCount;
             // Unlike the constructor, any interval other than 25 maps to index 1 here.
             this.SelectedIntervalIndex = scanCondition.FrequencyInterval == 25 ? 0 : 1;
-            if (this.RFLevelUnit == Fundamental.RFLevelUnit.dBm)
+            if (this.RFLevelUnit == RFLevelUnit.dBm)
             {
                 this.DetectThresholdLevel = scanCondition.DetectThresholdLevel - FixedValue.RFLeveldBmCoefficient;
             }
@@ -1393,7 +1393,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
             this.RepeatCount = scanCondition.RepeatCount;
             // Reverting always selects the 125 kHz interval and ignores the stored one.
             this.SelectedIntervalIndex = 1; // 125kHz
-            if (this.RFLevelUnit == Fundamental.RFLevelUnit.dBm)
+            if (this.RFLevelUnit == RFLevelUnit.dBm)
             {
                 this.DetectThresholdLevel = scanCondition.DetectThresholdLevel - FixedValue.RFLeveldBmCoefficient;
             }

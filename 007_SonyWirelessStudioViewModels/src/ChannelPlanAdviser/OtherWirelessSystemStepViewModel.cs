@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Messaging;
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
-using Sony.WirelessStudio.ViewCommon.Extension;
 using Sony.WirelessStudio.ViewModels.Messaging;
 using Sony.WirelessStudio.ViewModels.Utilities;
 

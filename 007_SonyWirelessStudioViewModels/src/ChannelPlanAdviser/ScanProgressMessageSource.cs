@@ -130,21 +130,21 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
             // stays on screen.
             switch (this.CurrentScanStatusType)
             {
-                case MultipleSpectrumChannelScanStatusType.SleepAllTransmitters:
+                case MultipleSpectrumChannelScanStatusType.SettingTXSleep:
                     this.Value = "Now set all transmitters to \"Sleep mode\".";
                     break;
-                case MultipleSpectrumChannelScanStatusType.RunAnalyze:
+                case MultipleSpectrumChannelScanStatusType.RunningSpectrumScan:
                     // The count shows the pass in progress, for example "(2/5)" after ScanTimes
                     // reports one finished pass.
                     this.Value = string.Format("Now running spectrum analyzer. ({0}/{1})", this.RepeatNumer, this.RepeatDenom);
                     break;
-                case MultipleSpectrumChannelScanStatusType.RestoreGroupChannel:
+                case MultipleSpectrumChannelScanStatusType.RestoringGpCh:
                     this.Value = "Now restoring GP/CH setting of all receivers.";
                     break;
-                case MultipleSpectrumChannelScanStatusType.RestorePowerSave:
+                case MultipleSpectrumChannelScanStatusType.RestoringTXPowerSave:
                     this.Value = "Now restoring power save setting of all transmitters.";
                     break;
-                case MultipleSpectrumChannelScanStatusType.ScanAborted:
+                case MultipleSpectrumChannelScanStatusType.AbortingSpectrumScan:
                     this.Value = "Scan sequence is aborted.";
                     break;
             }
@@ -171,7 +171,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
                         // Spectrum data acquisition counter.
                         this.RepeatNumer = status.ScanTimes + 1;
-                        // Value changes only while the current status is RunAnalyze; in other
+                        // Value changes only while the current status is RunningSpectrumScan; in other
                         // states only the stored counter moves.
                         this.Update();
                     });

@@ -412,11 +412,11 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
 
             // Sets all five flags together so exactly one radio button stays checked. These
             // private setters do not write PlanType back, so there is no recursion.
-            SetPresetDigitalStandardChecked(this.PlanType == PlanType.PRESET_DIGITAL_STANDARD);
-            SetPresetDigitalHighDensityChecked(this.PlanType == PlanType.PRESET_DIGITAL_HIGH_DENSITY);
-            SetPresetAnalogChecked(this.PlanType == PlanType.PRESET_ANALOG);
+            SetPresetDigitalStandardChecked(this.PlanType == PlanType.DigitalStandardPowerPlan);
+            SetPresetDigitalHighDensityChecked(this.PlanType == PlanType.DigitalHighDensityPowerPlan);
+            SetPresetAnalogChecked(this.PlanType == PlanType.AnalogPlan);
             SetLoadFromCPAFileChecked(this.PlanType == PlanType.LOAD_FROM_CPA_FILE);
-            SetUserDefineChecked(this.PlanType == PlanType.USER_DEFINE);
+            SetUserDefineChecked(this.PlanType == PlanType.UserDefinePlan);
 
             // The manager must hold the new type before InitializeListItems, because the rebuild
             // reads groups and CurrentPlanIsLikeUserDefine from it.
@@ -501,7 +501,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
                 // is ignored because another radio's true value drives the change.
                 if(SetPresetDigitalStandardChecked(value)) {
                     if(value) {
-                        this.PlanType = PlanType.PRESET_DIGITAL_STANDARD;
+                        this.PlanType = PlanType.DigitalStandardPowerPlan;
                     }
                 }
             }
@@ -532,7 +532,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
             set {
                 if(SetPresetDigitalHighDensityChecked(value)) {
                     if(value) {
-                        this.PlanType = PlanType.PRESET_DIGITAL_HIGH_DENSITY;
+                        this.PlanType = PlanType.DigitalHighDensityPowerPlan;
                     }
                 }
             }
@@ -563,7 +563,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
             set {
                 if(SetPresetAnalogChecked(value)) {
                     if(value) {
-                        this.PlanType = PlanType.PRESET_ANALOG;
+                        this.PlanType = PlanType.AnalogPlan;
                     }
                 }
             }
@@ -625,7 +625,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
             set {
                 if(SetUserDefineChecked(value)) {
                     if(value) {
-                        this.PlanType = PlanType.USER_DEFINE;
+                        this.PlanType = PlanType.UserDefinePlan;
                     }
                 }
             }
@@ -699,7 +699,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
                     var itemList = this.GetAllAvailableCPAFormatItems()
                         .OrderBy(item => item.Frequency)
                         .ThenBy(item => item.BandIndex).ToList();
-                    Boolean isUserDefine = this.PlanType == PlanType.USER_DEFINE;
+                    Boolean isUserDefine = this.PlanType == PlanType.UserDefinePlan;
 
                     // Show modal window of the channels summary
                     Messenger.Default.Send<OpenSummaryOfChannelsWindowMessage>(
@@ -792,13 +792,13 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
                 AvailableChannelsRowItem item = new AvailableChannelsRowItem();
                 // Group choice is locked for plans taken from a file; rows with no groups are also
                 // locked further down.
-                item.IsGpEnabled = (this.PlanType != PlanType.LOAD_FROM_CPA_FILE && this.PlanType != PlanType.USER_DEFINE);
+                item.IsGpEnabled = (this.PlanType != PlanType.LOAD_FROM_CPA_FILE && this.PlanType != PlanType.UserDefinePlan);
                 item.IsUserDefine = this.CPADataManager.CurrentPlanIsLikeUserDefine;
 
                 List<ICPAFormatItem> cpaFormatItems = new List<ICPAFormatItem>();
-                // MODE_ALL reads every item of the band, which is used only for the receiver-model
+                // SonyPresetAny reads every item of the band, which is used only for the receiver-model
                 // names and the band name.
-                DataProvider.GetCPAFormatItemsByBandCode(targetBand.BandCode, CPAChannelPlanMode.MODE_ALL, out cpaFormatItems);
+                DataProvider.GetCPAFormatItemsByBandCode(targetBand.BandCode, CPAChannelPlanMode.SonyPresetAny, out cpaFormatItems);
 
                 // シミュレーション機種リストを作成して表示
                 List<string> simulationList = new List<string>();
@@ -1037,7 +1037,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
             PlanType currentPlanType = this.PlanType;
 
             // After a file load the plan type is either User Define or Load from CPA File.
-            PlanType planType = targetPlanType == PlanType.USER_DEFINE ? PlanType.USER_DEFINE : PlanType.LOAD_FROM_CPA_FILE;
+            PlanType planType = targetPlanType == PlanType.UserDefinePlan ? PlanType.UserDefinePlan : PlanType.LOAD_FROM_CPA_FILE;
             if(planType != currentPlanType) {
                 this.PlanType = planType;
             } else {
@@ -1057,7 +1057,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser {
             base.RevertEdit();
 
             // Resets to Preset Digital Standard, which rebuilds only if the current type differs.
-            this.PlanType = PlanType.PRESET_DIGITAL_STANDARD;
+            this.PlanType = PlanType.DigitalStandardPowerPlan;
             UpdateUserDefineFileNameOnUI();
         }
 

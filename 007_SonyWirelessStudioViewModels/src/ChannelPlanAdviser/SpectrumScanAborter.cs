@@ -150,9 +150,9 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
             MultipleSpectrumChannelScanStatusType code = (MultipleSpectrumChannelScanStatusType)this.TaskStatus.Code;
 
             // It is impossible to abort while the settings are restored or after the scan is aborted.
-            if (code == MultipleSpectrumChannelScanStatusType.RestoreGroupChannel ||
-                code == MultipleSpectrumChannelScanStatusType.RestorePowerSave ||
-                code == MultipleSpectrumChannelScanStatusType.ScanAborted)
+            if (code == MultipleSpectrumChannelScanStatusType.RestoringGpCh ||
+                code == MultipleSpectrumChannelScanStatusType.RestoringTXPowerSave ||
+                code == MultipleSpectrumChannelScanStatusType.AbortingSpectrumScan)
             {
                 // Abort is impossible
                 this.CanAbort = false;

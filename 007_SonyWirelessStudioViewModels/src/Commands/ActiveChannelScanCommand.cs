@@ -3,6 +3,7 @@ using System.Windows;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.ViewModels.Activities;
 using Sony.WirelessStudio.ViewModels.Utilities;
 

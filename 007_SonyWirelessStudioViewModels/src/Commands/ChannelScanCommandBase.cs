@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.ViewModels.Utilities;
 
 namespace Sony.WirelessStudio.ViewModels.Commands

@@ -50,7 +50,7 @@ namespace Sony.WirelessStudio.ViewModels.Commands
         public override bool CanExecute(object parameter)
         {
             // The settings window may open only when the application runs in Main mode.
-            return _configuration.RunningMode == RunningMode.Main;
+            return _configuration.RunningMode == RunningMode.Offline;
         }
 
         /// <summary>

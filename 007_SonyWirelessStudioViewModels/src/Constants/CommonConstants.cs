@@ -21,5 +21,10 @@ namespace Sony.WirelessStudio.ViewModels.Constants
         public static readonly string NoData = @"NO DATA";
         public static readonly string NoFunction = @"NO FUNCTION";
         public static readonly string DefaultWindowTitle = @"Wireless Studio";
+
+        /// <summary>
+        /// The byte value that the device enums use for "no function".
+        /// </summary>
+        public const byte NoFunctionCastByte = 255;
     }
 }

@@ -40,7 +40,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// </summary>
         protected override AFOutputSourceItem CreateItemForNoFunction()
         {
-            return new AFOutputSourceItem(AFOutput.NoFunction);
+            return new AFOutputSourceItem(AFOutput.Unknown);
         }
 
         protected override AFOutput ValueFor(AFOutputSourceItem item)
@@ -75,7 +75,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 // NoFunction is checked before ToDisplayName so it always shows the shared
                 // no-function text.
-                if (Value == AFOutput.NoFunction) return CommonConstants.NoFunction;
+                if (Value == AFOutput.Unknown) return CommonConstants.NoFunction;
 
                 return Value.ToDisplayName();
             }

@@ -253,7 +253,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 var result = task.Result;
                 if (result != null)
                 {
-                    if (result.ResultCode == TaskResultCode.Failed)
+                    if (result.ResultCode == TaskResultCode.Error)
                     {
                         // any branch is not supported.
                         IError error = null;
@@ -281,10 +281,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 // An ArgumentException from any branch lookup stops the rest, so later branches
                 // get no error.
-                SetErrorToBranchIfPossible(error, this.AntAttProperty.Branch(ModelInterfaces.AntAttBranch.High));
-                SetErrorToBranchIfPossible(error, this.AntAttProperty.Branch(ModelInterfaces.AntAttBranch.Mid));
-                SetErrorToBranchIfPossible(error, this.AntAttProperty.Branch(ModelInterfaces.AntAttBranch.Low));
-                SetErrorToBranchIfPossible(error, this.AntAttProperty.Branch(ModelInterfaces.AntAttBranch.Parallel));
+                SetErrorToBranchIfPossible(error, this.AntAttProperty.Branch(ModelInterfaces.AntAttBranch.A));
+                SetErrorToBranchIfPossible(error, this.AntAttProperty.Branch(ModelInterfaces.AntAttBranch.B));
+                SetErrorToBranchIfPossible(error, this.AntAttProperty.Branch(ModelInterfaces.AntAttBranch.C));
+                SetErrorToBranchIfPossible(error, this.AntAttProperty.Branch(ModelInterfaces.AntAttBranch.D));
             }
             catch (ArgumentException)
             {

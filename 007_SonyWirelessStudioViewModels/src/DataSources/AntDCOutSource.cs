@@ -37,7 +37,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
     public class AntDCOutSourceNoFunctionItem : AntDCOutSourceItem
     {
         public AntDCOutSourceNoFunctionItem()
-            : base(AntDCOut.NoFunction)
+            : base(AntDCOut.Unknown)
         {
         }
 

@@ -100,13 +100,13 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 switch (_otherSetting.ATTDisplayMode)
                 {
                     // In ATT mode, negative input is ignored.
-                    case ATTDisplayMode.ATTMode:
+                    case ATTDisplayMode.ATT:
                         if (newValue < 0)
                         {
                             return;
                         }
                         break;
-                    case ATTDisplayMode.GainMode:
+                    case ATTDisplayMode.Gain:
                         // In gain mode, a positive number is rejected and a non-positive one is
                         // stored as its magnitude. For example, "-12dB" selects the item 12.
                         if (newValue > 0)
@@ -184,10 +184,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     // toward a lower stored index. Other modes do nothing.
                     switch (_otherSetting.ATTDisplayMode)
                     {
-                        case ATTDisplayMode.ATTMode:
+                        case ATTDisplayMode.ATT:
                             IncreaseValue();
                             break;
-                        case ATTDisplayMode.GainMode:
+                        case ATTDisplayMode.Gain:
                             DecreaseValue();
                             break;
                     }
@@ -204,10 +204,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     LogOP.Info("@OPERATION AttSource/Down");
                     switch (_otherSetting.ATTDisplayMode)
                     {
-                        case ATTDisplayMode.ATTMode:
+                        case ATTDisplayMode.ATT:
                             DecreaseValue();
                             break;
-                        case ATTDisplayMode.GainMode:
+                        case ATTDisplayMode.Gain:
                             IncreaseValue();
                             break;
                     }

@@ -1,5 +1,6 @@
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
+using Sony.WirelessStudio.ViewModels.Extensions;
 
 namespace Sony.WirelessStudio.ViewModels.DataSources
 {
@@ -27,7 +28,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         }
 
         public BCChargeModeSource(ISelectableDeviceProperty<BCChargeMode> deviceProperty)
-            : base(deviceProperty, forceDisplayNoData: true)
+            : base(deviceProperty, shouldUpdateItems: true)
         {
         }
 

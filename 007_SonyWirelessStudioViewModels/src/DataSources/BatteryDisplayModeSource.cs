@@ -1,5 +1,6 @@
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
+using Sony.WirelessStudio.ViewModels.Extensions;
 
 namespace Sony.WirelessStudio.ViewModels.DataSources
 {
@@ -31,7 +32,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         }
 
         public BatteryDisplayModeSource(ISelectableDeviceProperty<BatteryDisplayMode> deviceProperty)
-            : base(deviceProperty, forceDisplayNoData: true)
+            : base(deviceProperty, shouldUpdateItems: true)
         {
         }
 
@@ -41,12 +42,12 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         }
 
         /// <summary>
-        /// The "no data" entry uses BatteryDisplayMode.Invalid, so it never equals a real mode in
+        /// The "no data" entry uses BatteryDisplayMode.None, so it never equals a real mode in
         /// ItemIsForValue.
         /// </summary>
         protected override BatteryDisplayModeSourceItem CreateItemForNoData()
         {
-            return new BatteryDisplayModeSourceItem(BatteryDisplayMode.Invalid, CommonConstants.NoData);
+            return new BatteryDisplayModeSourceItem(BatteryDisplayMode.None, CommonConstants.NoData);
         }
 
         protected override bool ItemIsForValue(BatteryDisplayModeSourceItem item, BatteryDisplayMode value)

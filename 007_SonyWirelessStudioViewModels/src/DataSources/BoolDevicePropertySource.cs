@@ -1,4 +1,3 @@
-using Sony.WirelessStudio.Fundamental.Diagnostics;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
 using System.Collections.ObjectModel;

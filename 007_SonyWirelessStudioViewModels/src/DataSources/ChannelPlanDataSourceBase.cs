@@ -61,7 +61,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 var gpChDisplaySetting = this.GpChDisplaySetting;
                 // In Recommended mode, values not recommended are shown in parentheses; e.g. "A1"
                 // becomes "(A1)". Other modes show the bare name.
-                return (value) => gpChDisplaySetting.DisplayType == GpChDisplayType.Recommended && !value.IsRecommended ?
+                return (value) => gpChDisplaySetting.DisplayType == GpChDisplayType.OnlyRecommendedGpCh && !value.IsRecommended ?
                     "(" + value.Name + ")" : value.Name;
             }
             return (value) => value.Name;
@@ -73,7 +73,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 // In Recommended mode only recommended values are offered; any other mode offers
                 // all.
-                return this.DeviceProperty.AvailableValues.Where((value) => GpChDisplaySetting.DisplayType == GpChDisplayType.Recommended ? (value.IsRecommended == true) : true);
+                return this.DeviceProperty.AvailableValues.Where((value) => GpChDisplaySetting.DisplayType == GpChDisplayType.OnlyRecommendedGpCh ? (value.IsRecommended == true) : true);
             }
             return this.DeviceProperty.AvailableValues;
         }

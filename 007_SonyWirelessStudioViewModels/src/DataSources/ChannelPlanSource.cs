@@ -211,7 +211,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // a channel that is not recommended gives "(G1/3)".
             var basicLabel = this.GroupName + "/" + this.ChannelName;
             var currentChannel = this.GroupAndChannelProperty.Channel.Value;
-            if ((this.GpChDisplaySetting.DisplayType == GpChDisplayType.EXT_CHANNEL_PLAN) && !currentChannel.IsRecommended)
+            if ((this.GpChDisplaySetting.DisplayType == GpChDisplayType.OnlyRecommendedGpCh) && !currentChannel.IsRecommended)
             {
                 this.GroupAndChannel = "(" + basicLabel + ")";
                 return;
@@ -229,7 +229,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             var basicFrequency = FrequencyUtility.ToDisplayString(channel.Frequency);
             // Brackets the frequency under the same rule as the label, so the two always match.
-            if ((this.GpChDisplaySetting.DisplayType == GpChDisplayType.EXT_CHANNEL_PLAN) && !channel.IsRecommended)
+            if ((this.GpChDisplaySetting.DisplayType == GpChDisplayType.OnlyRecommendedGpCh) && !channel.IsRecommended)
             {
                 return "(" + basicFrequency + ")";
             }

@@ -18,7 +18,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get 
             {
-                if (Value == CodecMode.NotSupported)
+                if (Value == CodecMode.NoFunction)
                 {
                     return CommonConstants.NoFunction;
                 }
@@ -56,7 +56,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         }
 
         public CodecModeSource(ISelectableDeviceProperty<CodecMode> deviceProperty)
-            : base(deviceProperty, forceDisplayNoData: true)
+            : base(deviceProperty, shouldUpdateItems: true)
         {
         }
 
@@ -177,7 +177,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     // Blocks the calling thread until the device replies; here that is the UI
                     // thread inside the dispatcher callback.
                     task.WaitUntilDone();
-                    if (task.Result.ResultCode == TaskResultCode.Success)
+                    if (task.Result.ResultCode == TaskResultCode.Complete)
                     {
                         this.RaisePropertyChanged("Value");
 
@@ -227,11 +227,11 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         }
 
         /// <summary>
-        /// A property with no function shows a single NotSupported item.
+        /// A property with no function shows a single NoFunction item.
         /// </summary>
         protected override CodecModeSourceItem CreateItemForNoFunction()
         {
-            return new CodecModeSourceItem(CodecMode.NotSupported);
+            return new CodecModeSourceItem(CodecMode.NoFunction);
         }
 
         protected override CodecMode ValueFor(CodecModeSourceItem item)

@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using Sony.WirelessStudio.Fundamental.TaskSystem;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
 using Sony.WirelessStudio.ViewModels.Extensions;
@@ -87,19 +86,19 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
 
                 switch (ChangingValue)
                 {
-                    case CodecMode.MU:
+                    case CodecMode.Mode1:
                         message = "Change the receiver's codec mode and send the setting to the transmitter.\nHowever, if Cross Remote does not link, will change only the receiver's codec mode setting.\nAre you sure?";
                         break;
 
-                    case CodecMode.MUProMode:
+                    case CodecMode.Mode2:
                         message = "Change the receiver's codec mode and send the setting to the transmitter.\nHowever, if Cross Remote does not link, will change only the receiver's codec mode setting.\nAre you sure?";
                         break;
 
-                    case CodecMode.SU:
+                    case CodecMode.Mode3:
                         message = "Change the receiver's codec mode and send the setting to the transmitter.\nHowever, if Cross Remote does not link, will change only the receiver's codec mode setting.\nAre you sure?";
                         break;
 
-                    case CodecMode.SUProMode:
+                    case CodecMode.Mode4:
                         message = "Change the receiver's codec mode and send the setting to the transmitter.\nHowever, if Cross Remote does not link, will change only the receiver's codec mode setting.\nAre you sure?";
                         break;
 
@@ -194,11 +193,11 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             bool ret = false;
             // The int is truncated to a byte first, so for example 257 is sent as mode 1.
-            var task = CodecModeProperty.ChangeValue( (CodecMode)(int)((byte)value) );
+            var task = (CodecModeProperty as IDevicePropertyAsyncEditor<CodecMode>).ChangeValue( (CodecMode)(int)((byte)value), null );
 
             // This blocks the calling thread until the device task has finished.
             task.WaitUntilDone();
-            if (task.Result.ResultCode == TaskResultCode.OK)
+            if (task.Result.ResultCode == TaskResultCode.Complete)
             {
                 ret = true;
                 if (base.selectedIndex != value)
@@ -207,7 +206,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     RaisePropertyChanged( "SelectedIndex" );
                 }
             }
-            else if (task.Result.ResultCode == TaskResultCode.Failed)
+            else if (task.Result.ResultCode == TaskResultCode.Error)
             {
                 // On failure an error is added to the property's error bag, and the selection goes
                 // back to the property's current value.

@@ -3,6 +3,7 @@ using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
 using Sony.WirelessStudio.ViewModels.Utilities;
 using System.Runtime.CompilerServices;
+using Sony.WirelessStudio.Toolkit;
 
 namespace Sony.WirelessStudio.ViewModels.DataSources
 {

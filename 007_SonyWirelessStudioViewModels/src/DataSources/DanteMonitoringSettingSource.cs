@@ -96,7 +96,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 return;
             }
 
-            // Mapping: Exists means on and enabled; WaitingForChannelStart means off but enabled;
+            // Mapping: On means on and enabled; Off means off but enabled;
             // anything else means off and disabled.
             switch (_monitoringSettingProvider.Request( Channel ).Status)
             {
@@ -104,11 +104,11 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     danteStatus = false;
                     isEnable = false;
                     break;
-                case DanteMonitoringStatus.WaitingForChannelStart:
+                case DanteMonitoringStatus.Off:
                     danteStatus = false;
                     isEnable = true;
                     break;
-                case DanteMonitoringStatus.Exists:
+                case DanteMonitoringStatus.On:
                     danteStatus = true;
                     isEnable = true;
                     break;
@@ -139,7 +139,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             var result = await _monitoringSettingProvider.Request( Channel ).ChangeAsync();
             CheckDanteStatus();
 
-            if (result.Code == TaskResultCode.Failed)
+            if (result.Code == TaskResultCode.Error)
             {
                 var sendMessage = new OpenMessageBoxMessage().MakeSimpleError().MessageText( "Wireless Studio failed to change Dante audio \nmonitoring channel." );
                 sendMessage.Send();

@@ -1,8 +1,6 @@
 using GalaSoft.MvvmLight.Ioc;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
-using Sony.WirelessStudio.ViewModels.ViewData;
-using Sony.WirelessStudio.ViewCommon.Utilily;
 using Sony.WirelessStudio.ViewModels.Utilities;
 using Sony.WirelessStudio.ViewCommon;
 

@@ -100,7 +100,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
 
             set
             {
-                // A type missing from the list, such as RY_DT outside the USA, gives -1, so
+                // A type missing from the list, such as PB outside Japan, gives -1, so
                 // nothing is selected.
                 SelectedIndex = value.HasValue ? IndexOf( value.Value ) : -1;
             }
@@ -120,13 +120,13 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// <param name="location">The location.</param>
         private void MakeItems( Location location )
         {
-            Items.Add( new DeviceTypeSourceItem( DeviceType.TX ) );
-            Items.Add( new DeviceTypeSourceItem( DeviceType.RY ) );
-            Items.Add( new DeviceTypeSourceItem( DeviceType.RY_BC1 ) );
-            // RY_DT is offered only for the USA location, so the other lists have three items.
-            if (location == Location.USA)
+            Items.Add( new DeviceTypeSourceItem( DeviceType.DWR ) );
+            Items.Add( new DeviceTypeSourceItem( DeviceType.RMU ) );
+            Items.Add( new DeviceTypeSourceItem( DeviceType.BC ) );
+            // PB is offered only for the Japan location, so the other lists have three items.
+            if (location == Location.Japan)
             {
-                Items.Add( new DeviceTypeSourceItem( DeviceType.RY_DT ) );
+                Items.Add( new DeviceTypeSourceItem( DeviceType.PB ) );
             }
         }
 

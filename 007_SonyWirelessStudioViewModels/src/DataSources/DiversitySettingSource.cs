@@ -35,7 +35,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// Uses DiversitySetting.NoFunction itself, not the shared cast byte.
         /// </summary>
         public DiversitySettingSourceNoFunctionItem()
-            : base( ModelInterfaces.DiversitySetting.NoFunction )
+            : base( DiversitySetting.NoFunction )
         {
         }
 
@@ -52,7 +52,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
     /// <summary>
     /// DiversitySetting source.
     /// </summary>
-    /// <seealso cref="Sony.WirelessStudio.ViewModels.DataSources.DevicePropertyItemsSourceBase<ModelInterfaces.DiversitySetting, DiversitySettingSourceItem>" />
+    /// <seealso cref="Sony.WirelessStudio.ViewModels.DataSources.DevicePropertyItemsSourceBase<DiversitySetting, DiversitySettingSourceItem>" />
     public class DiversitySettingSource : DevicePropertyItemsSourceBase<DiversitySetting, DiversitySettingSourceItem>
     {
         /// <summary>

@@ -356,7 +356,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 if (t.Result != null)
                 {
                     OpenMessageBoxMessage cMessageMode;
-                    if (t.Result.ResultCode == TaskResultCode.Success)
+                    if (t.Result.ResultCode == TaskResultCode.Complete)
                     {
                         //The secure key was acquired.
                         cMessageMode = new OpenMessageBoxMessage(
@@ -387,7 +387,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                         // other than Cancel and Error, leaves messageText null and still opens the
                         // error box.
                         string messageText = null;
-                        if (t.Result.ResultCode == TaskResultCode.Cancel)
+                        if (t.Result.ResultCode == TaskResultCode.Aborted)
                         {
                             //The acquisition process had to terminate by canceling.
                             messageText = "The acquisition processing of the secure key was canceled.";

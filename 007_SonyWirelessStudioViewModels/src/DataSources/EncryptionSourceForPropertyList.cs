@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using Sony.WirelessStudio.Fundamental.TaskSystem;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
 using Sony.WirelessStudio.ViewModels.Extensions;
@@ -29,7 +28,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 throw new ArgumentNullException( "EncryptionProperty" );
             }
-            // Starts empty, and is set only when a Unify selection is confirmed.
+            // Starts empty, and is set only when a Password selection is confirmed.
             PasswordString = string.Empty;
         }
 
@@ -69,12 +68,12 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                         message = "Are you sure you want to stop encryption about selected channels?";
                         break;
 
-                    case EncryptionMode.Unify:
+                    case EncryptionMode.Password:
                         message = "Are you sure you want to unify the password of selected channels?";
                         break;
 
-                    case EncryptionMode.On:
-                    case EncryptionMode.OnWithAutoKeyExchange:
+                    case EncryptionMode.SecureKey:
+                    case EncryptionMode.Aes256:
                         message = "Are you sure you want to update secure key about selected channels?";
                         break;
 
@@ -92,8 +91,8 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     switch (ChangingValue)
                     {
                         case EncryptionMode.Off:
-                        case EncryptionMode.On:
-                        case EncryptionMode.OnWithAutoKeyExchange:
+                        case EncryptionMode.SecureKey:
+                        case EncryptionMode.Aes256:
                             if (base.selectedIndex != value)
                             {
                                 base.selectedIndex = value;
@@ -101,15 +100,15 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                             }
                             break;
 
-                        case EncryptionMode.Unify:
-                            // Unify also needs a password, so a second dialog asks for it. Closing
+                        case EncryptionMode.Password:
+                            // Password also needs a password, so a second dialog asks for it. Closing
                             // that dialog counts as a cancel.
                             var startOpenMessage = new OpenEncryptionPasswordWindowMessage( "Encryption - Password", string.Empty, false );
                             startOpenMessage.Send( OpenEncryptionPasswordWindowMessage.Token );
                             if (startOpenMessage.IsOK)
                             {
                                 PasswordString = startOpenMessage.PasswordString;
-                                // Unlike the other modes, Unify raises the change even when the
+                                // Unlike the other modes, Password raises the change even when the
                                 // index is the same, so the same choice can be made again.
                                 base.selectedIndex = value;
                                 RaisePropertyChanged( "SelectedIndex" );
@@ -180,7 +179,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             bool ret = false;
             var param = password;
             // Auto key exchange never passes a password to the device.
-            if (mode == EncryptionMode.OnWithAutoKeyExchange)
+            if (mode == EncryptionMode.Aes256)
             {
                 param = null;
             }
@@ -192,7 +191,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 task.WaitUntilDone();
                 if (task.Result != null)
                 {
-                    if (task.Result.ResultCode == TaskResultCode.OK)
+                    if (task.Result.ResultCode == TaskResultCode.Complete)
                     {
                         ret = true;
                         if (base.selectedIndex != ((int)mode) - 1)
@@ -201,7 +200,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                             RaisePropertyChanged( "SelectedIndex" );
                         }
                     }
-                    else if (task.Result.ResultCode == TaskResultCode.Failed)
+                    else if (task.Result.ResultCode == TaskResultCode.Error)
                     {
                         // On failure an error is added to the error bag, and the selection goes
                         // back to the property's current value.

@@ -38,7 +38,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// Creates a new instance of HPMonitorModeSourceItem class.
         /// </summary>
         public HPMonitorModeSourceNoFunctionItem()
-            : base(HPMonitorMode.NoFunction)
+            : base(HPMonitorMode.Unknown)
         { }
 
         /// <summary>

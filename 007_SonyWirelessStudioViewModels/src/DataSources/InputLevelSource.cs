@@ -75,9 +75,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             switch (inputLevelStatus)
             {
-                case InputLevelStatus.MicLevel:
+                case InputLevelStatus.MIC:
                     return "MIC";
-                case InputLevelStatus.LineLevel:
+                case InputLevelStatus.LINE_Plus4dBu:
                     return "LINE";
                 default:
                     // Any other status gets an empty label but still appears as a selectable

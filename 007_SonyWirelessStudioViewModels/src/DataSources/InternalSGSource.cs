@@ -95,7 +95,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             // Uses the NoData text in place of a display name, so that state shows the shared
             // placeholder.
-            return new InternalSGSourceItem(InternalSG.NoData,
+            return new InternalSGSourceItem(InternalSG.None,
                 CommonConstants.NoData);
         }
     }

@@ -6,17 +6,17 @@ using System.Linq;
 namespace Sony.WirelessStudio.ViewModels.DataSources
 {
     /// <summary>
-    /// Pick list of the four placement locations in fixed order: Front, Left, Right, Rear.
+    /// Pick list of the four regions in fixed order: Japan, America, Europe, China.
     /// Selection is tracked by index, with -1 meaning nothing is selected.
     /// </summary>
     public class LocationItemsSource : ViewModelBase
     {
         public LocationItemsSource()
         {
-            items.Add(new Item(Location.Front));
-            items.Add(new Item(Location.Left));
-            items.Add(new Item(Location.Right));
-            items.Add(new Item(Location.Rear));
+            items.Add(new Item(Location.Japan));
+            items.Add(new Item(Location.America));
+            items.Add(new Item(Location.Europe));
+            items.Add(new Item(Location.China));
         }
 
         public IEnumerable<Item> Items { get { return items; } }

@@ -66,10 +66,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 // Only these four device types show an address; any other type shows an empty
                 // string.
-                if(this.DeviceType == DeviceType.Transmitter          || 
-                   this.DeviceType == DeviceType.PortableTransmitter  || 
-                   this.DeviceType == DeviceType.Receiver             || 
-                   this.DeviceType == DeviceType.PortableBaseUnit)
+                if(this.DeviceType == DeviceType.RMU          || 
+                   this.DeviceType == DeviceType.BC  || 
+                   this.DeviceType == DeviceType.DWR             || 
+                   this.DeviceType == DeviceType.PB)
                 {
                     return this.IPAddress.ToString();
                 }
@@ -87,11 +87,11 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 // Only these two models have a subnet mask to show; each reads its own field, and
                 // every other model shows the fixed text.
-                if(this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if(this.DeviceType == DeviceType.DWR)
                 {
                     return this.SubnetMask.ToString();
                 }
-                else if (this.DeviceModel == DeviceModel.PADC10)
+                else if (this.DeviceType == DeviceType.BC)
                 {
                     return this.BCSubnetMask;
                 }
@@ -106,7 +106,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             get
             {
                 // This and the properties below return a real value only for the LP1S_BLC_2 model.
-                if (this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if (this.DeviceType == DeviceType.DWR)
                 {
                     return this.NetworkMode.ToDisplayName();
                 }
@@ -120,7 +120,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                if (this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if (this.DeviceType == DeviceType.DWR)
                 {
                     return this.IPMode.ToDisplayName();
                 }
@@ -134,7 +134,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                if (this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if (this.DeviceType == DeviceType.DWR)
                 {
                     // Uses the plain enum name, unlike IPModeString, which uses the display name.
                     return this.DanteMainIPMode.ToString();
@@ -149,7 +149,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                if (this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if (this.DeviceType == DeviceType.DWR)
                 {
                     return this.DanteMainIPAddress.ToString();
                 }
@@ -163,7 +163,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                if (this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if (this.DeviceType == DeviceType.DWR)
                 {
                     return this.DanteMainSubnetMask.ToString();
                 }
@@ -176,7 +176,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                if (this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if (this.DeviceType == DeviceType.DWR)
                 {
                     return this.DanteSubIPMode.ToString();
                 }
@@ -190,7 +190,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                if (this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if (this.DeviceType == DeviceType.DWR)
                 {
                     return this.DanteSubIPAddress.ToString();
                 }
@@ -204,7 +204,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                if (this.DeviceModel == DeviceModel.LP1S_BLC_2)
+                if (this.DeviceType == DeviceType.DWR)
                 {
                     return this.DanteSubSubnetMask.ToString();
                 }

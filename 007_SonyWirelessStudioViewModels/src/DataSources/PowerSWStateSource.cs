@@ -54,10 +54,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             switch (value)
             {
-                case PowerSWState.OFF:
+                case PowerSWState.Off:
                     // These fixed strings are not localized.
                     return "OFF";
-                case PowerSWState.ON:
+                case PowerSWState.On:
                     return "ON";
                 default:
                     // Any state other than OFF and ON shows as an empty string rather than NoData.

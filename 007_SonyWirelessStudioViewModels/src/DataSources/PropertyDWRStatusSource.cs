@@ -189,12 +189,12 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             }
             // Any other value, or a null setting, leaves both meters as they are. Each branch
             // clears the old meter before showing the new one, so both are never shown together.
-            if (this.DiversitySetting?.Value == DiversitySettingType.EXT_4DIVERSITY)
+            if (this.DiversitySetting?.Value == DiversitySettingType._1Ch4Diver)
             {
                 this.Is2DiverRFMeterVisible = false;
                 this.Is4DiverRFMeterVisible = true;
             }
-            else if (this.DiversitySetting?.Value == DiversitySettingType.EXT_2DIVERSITY)
+            else if (this.DiversitySetting?.Value == DiversitySettingType._2Ch2Diver)
             {
                 this.Is4DiverRFMeterVisible = false;
                 this.Is2DiverRFMeterVisible = true;
@@ -209,7 +209,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 return;
             }
-            this.IsThisViewVisible = this.DiversitySetting?.Value != DiversitySettingType.EXT_4DIVERSITY;
+            this.IsThisViewVisible = this.DiversitySetting?.Value != DiversitySettingType._1Ch4Diver;
         }
 
         private void UpdateRXSearchBlinkState(IDeviceProperty<RXSearch> rxSearchProperty)
@@ -219,9 +219,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 return;
             }
 
-            // ContainsClient guards keep a repeated EXT_ON from adding this client twice and an
+            // ContainsClient guards keep a repeated Search from adding this client twice and an
             // off state from removing it twice.
-            if (rxSearchProperty.Value == RXSearch.EXT_ON)
+            if (rxSearchProperty.Value == RXSearch.Search)
             {
                 if (!this.BlinkingTrigger.ContainsClient(this))
                 {

@@ -1,6 +1,5 @@
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
-using Sony.WirelessStudio.ViewModels.Interfaces;
 
 namespace Sony.WirelessStudio.ViewModels.DataSources
 {

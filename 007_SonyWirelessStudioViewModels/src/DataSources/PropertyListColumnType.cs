@@ -307,6 +307,22 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// <summary>
         /// The enum count.
         /// </summary>
-        PropertyListColumnTypeCount
+        PropertyListColumnTypeCount,
+
+        // Columns that the property list view's code names but that this list does not show; they come after
+        // the count, so no display index maps to them.
+        None,
+        UnbalOutAtt,
+        UnbalOutAttA,
+        UnbalOutAttB,
+        BAL_ATT,
+        Gain,
+        AttA,
+        AttB,
+        AttC,
+        AttD,
+        SlotNo,
+        DanteChannelLabel,
+        ChannelLabelTemporaryUse,
     }
 }

@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Threading;
 using log4net;
-using Sony.WirelessStudio.Fundamental.DeviceLib;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
 using Sony.WirelessStudio.ViewModels.DataSources.Ex;
@@ -98,9 +97,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             Toolkit.PropertyChangedEventHelper.ObserveWeakly(Receiver, Receiver_PropertyChanged);
 
             // At construction, the row of the second channel (index 1) is hidden when the receiver
-            // runs in ChannelAMono. DiversitySettingProperty_PropertyChanged applies the same rule
+            // runs in 1ch 4-diversity. DiversitySettingProperty_PropertyChanged applies the same rule
             // later, while the receiver is running.
-            if (ReceiverChannel.ChannelIndex == 1 && Receiver.DiversitySettingProperty?.Value == DiversitySetting.ChannelAMono)
+            if (ReceiverChannel.ChannelIndex == 1 && Receiver.DiversitySettingProperty?.Value == DiversitySetting._1Ch4Diver)
             {
                 IsInvisibleRowItem = true;
             }
@@ -1080,17 +1079,16 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 {
                     switch (DiversitySettingProperty.Value)
                     {
-                        // In ChannelAMono the second channel's row is hidden, and the C and D
-                        // antenna flags are re-raised. Switching to either two channel mode shows
-                        // the row again, but does not re-raise C and D.
-                        case DiversitySetting.ChannelAMono:
+                        // In 1ch 4-diversity the second channel's row is hidden, and the C and D
+                        // antenna flags are re-raised. Switching to 2ch 2-diversity shows the row
+                        // again, but does not re-raise C and D.
+                        case DiversitySetting._1Ch4Diver:
                             IsInvisibleRowItem = true;
                             RaisePropertyChanged(nameof(IsChangeableAntAttC));
                             RaisePropertyChanged(nameof(IsChangeableAntAttD));
                             break;
 
-                        case DiversitySetting.ChannelAChannelB:
-                        case DiversitySetting.ChannelAChannelBR:
+                        case DiversitySetting._2Ch2Diver:
                             IsInvisibleRowItem = false;
                             break;
                     }

@@ -241,12 +241,12 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             if (ParentReceiver?.Parent is IPortableBaseUnit)
             {
                 // for CMPL13-2594 and CMPL13-2619 bug
-                return Configuration.RunningMode == RunningMode.Tracking && ReceiverStatus != null && ReceiverStatus.Alive && ReceiverChannel.IsActive;
+                return Configuration.RunningMode == RunningMode.Online && ReceiverStatus != null && ReceiverStatus.Alive && ReceiverChannel.IsActive;
             }
             else
             {
                 // for UIT3-110
-                return Configuration.RunningMode == RunningMode.Tracking && ReceiverStatus != null && ReceiverStatus.Alive;
+                return Configuration.RunningMode == RunningMode.Online && ReceiverStatus != null && ReceiverStatus.Alive;
             }
         }
 

@@ -45,7 +45,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             // Auto is only the value attached to the placeholder item; its text is the no-function
             // marker.
-            return new ItemsSourceItem<QLSensitivity>(QLSensitivity.Auto, CommonConstants.NoFunction);
+            return new ItemsSourceItem<QLSensitivity>(QLSensitivity.NoFunction, CommonConstants.NoFunction);
         }
     }
 }

@@ -68,11 +68,11 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         }
 
         /// <summary>
-        /// <see cref="RunningMode.Norm"/> の場合は利用可能、<see cref="RunningMode.Scan"/> の場合は利用不可占
+        /// <see cref="RunningMode.Online"/> の場合は利用可能、<see cref="RunningMode.Scan"/> の場合は利用不可占
         /// </summary>
         public bool IsEnabled {
             // Scan mode disables editing even when the inner source is enabled.
-            get { return _config.RunningMode == RunningMode.Norm && _innerSource.IsEnabled; }
+            get { return _config.RunningMode == RunningMode.Online && _innerSource.IsEnabled; }
         }
 
         public override void Cleanup()

@@ -116,7 +116,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     // The diversity antenna is left unchanged when A and B are equal, so a tie
                     // does not flip the display.
                     if (RxStatus.RssiA != RxStatus.RssiB) {
-                        RxStatus.DiversitySel = RxStatus.RssiA > RxStatus.RssiB ? DiversitySel.AnteA : DiversitySel.AnteB;
+                        RxStatus.DiversitySel = RxStatus.RssiA > RxStatus.RssiB ? DiversitySel.ABranch : DiversitySel.BBranch;
                     }
 
                     // Re-fetching RxStatus raises the RxStatus-related notifications only when the
@@ -447,7 +447,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 IsAFEncryptionAlert = RxStatus.EncryptionUnmatch;
                 IsAFCodecUnmatch = RxStatus.CodecModeUnmatch;
-                IsAFMuting = (RxStatus.AFOutput == global::Sony.WirelessStudio.ModelInterfaces.AFOutput.Mute);
+                IsAFMuting = (RxStatus.AFOutput == AFOutput.Muting);
             }
         }
 
@@ -524,9 +524,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             RaisePropertyChanged("BatteryDisplayMode");
             RaisePropertyChanged("TransmitterName");
             RaisePropertyChanged("TransmitterType");
-            // The remaining time only matters to the view in RemainingTime mode, so it is only
+            // The remaining time only matters to the view in RemainTime mode, so it is only
             // announced then.
-            if (BatteryDisplayMode == BatteryDisplayMode.RemainingTime)
+            if (BatteryDisplayMode == BatteryDisplayMode.RemainTime)
             {
                 RaisePropertyChanged("BatteryRemainTimeValue");
             }
@@ -595,9 +595,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 if (IsReceiverChannelActive())
                 {
-                    return RxStatus?.DiversitySel ?? DiversitySel.Unknown;
+                    return RxStatus?.DiversitySel ?? DiversitySel.NoFunction;
                 }
-                return DiversitySel.Unknown;
+                return DiversitySel.NoFunction;
             }
         }
 
@@ -796,7 +796,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     return RmStatus?.LinkQuality ?? LinkQuality.None;
                 }
 
-                // When inactive, any reported level 1..5 is shown as Level5. Every other value
+                // When inactive, any reported level is shown as Level3. Every other value
                 // falls through to None.
                 if (RmStatus != null)
                 {
@@ -805,9 +805,8 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                         case LinkQuality.Level1:
                         case LinkQuality.Level2:
                         case LinkQuality.Level3:
-                        case LinkQuality.Level4:
-                        case LinkQuality.Level5:
-                            return LinkQuality.Level5;
+                        case LinkQuality.Level0:
+                            return LinkQuality.Level3;
                     }
                 }
 
@@ -838,7 +837,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// </summary>
         public AutoFreqChangeSetting AutoFreqChange
         {
-            get { return ReceiverStatus?.CommonStatus?.AutoFreqChangeSetting ?? AutoFreqChangeSetting.Unknown; }
+            get { return ReceiverStatus?.CommonStatus?.AutoFreqChangeSetting ?? AutoFreqChangeSetting.NoFunction; }
         }
 
         /// <summary>
@@ -846,7 +845,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// </summary>
         public AutoFreqChangeStatus AutoFreqChangeStatus
         {
-            get { return RxStatus?.AutoFreqChangeStatus ?? AutoFreqChangeStatus.Unknown; }
+            get { return RxStatus?.AutoFreqChangeStatus ?? AutoFreqChangeStatus.NoFunction; }
         }
 
         /// <summary>
@@ -1158,7 +1157,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             }
             else if (propertyName == "AFOutput")
             {
-                IsAFMuting = (RxStatus.AFOutput == global::Sony.WirelessStudio.ModelInterfaces.AFOutput.Mute);
+                IsAFMuting = (RxStatus.AFOutput == AFOutput.Muting);
             }
             else if (propertyName == "AutoFreqChangeStatus")
             {
@@ -1208,7 +1207,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             else if (propertyName == "BatteryDisplayMode")
             {
                 RaisePropertyChanged("BatteryDisplayMode");
-                if (BatteryDisplayMode == BatteryDisplayMode.RemainingTime)
+                if (BatteryDisplayMode == BatteryDisplayMode.RemainTime)
                 {
                     RaisePropertyChanged("BatteryRemainTimeValue");
                 }
@@ -1217,7 +1216,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                      propertyName == "TimeMinutes")
             {
                 // Either half of the packed time changes the single combined value.
-                if (BatteryDisplayMode == BatteryDisplayMode.RemainingTime)
+                if (BatteryDisplayMode == BatteryDisplayMode.RemainTime)
                 {
                     RaisePropertyChanged("BatteryRemainTimeValue");
                 }
@@ -1297,9 +1296,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 if (IsReceiverChannelActive())
                 {
-                    return ReceiverStatus?.CommonStatus?.OutputSwapState ?? OutputSwapState.Unknown;
+                    return ReceiverStatus?.CommonStatus?.OutputSwapState ?? OutputSwapState.NoFunction;
                 }
-                return OutputSwapState.Unknown;
+                return OutputSwapState.NoFunction;
             }
         }
 
@@ -1314,7 +1313,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
 
                 // A receiver with a swap colour type shows the channel's own output (index 1 gives
                 // OUT1, any other gives OUT2). Without one, the opposite label is shown.
-                if (GetOutputSwapColorType() != OutputSwapColorType.Device_Type_None)
+                if (GetOutputSwapColorType() != OutputSwapColorType.None)
                 {
                     // This needs a non-null ReceiverChannel. GetOutputSwapColorType dereferences
                     // it as well.
@@ -1353,7 +1352,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
 
                 // The dark text is paired with the coloured background. Gainsboro is used on the
                 // transparent background.
-                if (GetOutputSwapColorType() != OutputSwapColorType.Device_Type_None)
+                if (GetOutputSwapColorType() != OutputSwapColorType.None)
                 {
                     forground_color = System.Windows.Media.Colors.Black;
                 }
@@ -1376,7 +1375,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 System.Windows.Media.Color background_color = System.Windows.Media.Colors.Transparent;
                 OutputSwapColorType outputColor = GetOutputSwapColorType();
 
-                if (outputColor != OutputSwapColorType.Device_Type_None)
+                if (outputColor != OutputSwapColorType.None)
                 {
                     background_color = OutputChannelBackgroundColorDef[(int)outputColor];
                 }
@@ -1391,7 +1390,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// <returns>Output Swap color type.</returns>
         private OutputSwapColorType GetOutputSwapColorType()
         {
-            OutputSwapColorType outputColorType = OutputSwapColorType.Device_Type_None;
+            OutputSwapColorType outputColorType = OutputSwapColorType.None;
 
             // Only the receiver is null-checked. ReceiverChannel itself must be set.
             IReceiver receiver = ReceiverChannel.Receiver;
@@ -1416,7 +1415,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // The short-circuit evaluation guards the ReceiverChannel access:
             // IsReceiverChannelActive returns false when there is no channel or receiver.
             if ((IsReceiverChannelActive() == true) && ReceiverChannel.IsDisplayable &&
-                (OutputSwapState == OutputSwapState.Swapped))
+                (OutputSwapState == OutputSwapState.Swap))
             {
                 alert = true;
             }
@@ -1985,7 +1984,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             else
             {
                 // On but not synced on an active channel: the icon follows the blink phase.
-                if (WordSync == WordSync.On && WordSyncStatus == WordSyncStatus.NotSynced && IsReceiverChannelActive())
+                if (WordSync == WordSync.External && WordSyncStatus == WordSyncStatus.Unlock && IsReceiverChannelActive())
                 {
                     IsWordSyncVisible = visible;
                     IsBlinkingWordSync = true;
@@ -2029,7 +2028,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 // Auto frequency change uses the same latching scheme as word sync. It blinks only
                 // while searching.
-                if (AutoFreqChangeStatus == AutoFreqChangeStatus.Search && IsReceiverChannelActive())
+                if (AutoFreqChangeStatus == AutoFreqChangeStatus.ClientSearching && IsReceiverChannelActive())
                 {
                     IsAutoFreqChangeVisible = visible;
                     IsBlinkingAutoFreq = true;
@@ -2217,7 +2216,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 
                 return (PowerSaveProperty == null) ?
-                    TransmitterType.None :
+                    TransmitterType.Unknown :
                     TransmitterTypeSource.SelectedItem.Value.Code;
             }
         }
@@ -2275,10 +2274,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             if (Configuration.OnlineMode && !viewerManager.FreqEditing && ReceiverChannel != null && IsReceiverChannelActive() && ReceiverChannel.Status.RmStatus.IsLink)
             {
                 int slotNumber = ReceiverChannel.ChannelIndex;
-                GpChToTXStatusInfo? statusInfo = ReceiverChannel.Receiver.Command.GP_CH_TO_TX_STATUS(slotNumber);
-                // Only a Good status is evaluated. Any other status, or no reply at all, keeps the
+                GpChToTXStatusInfo? statusInfo = ReceiverChannel.Receiver.Command.get_GP_CH_TO_TX_STATUS(slotNumber);
+                // Only a finished (Idle) status is evaluated. Any other status, or no reply at all, keeps the
                 // previous state.
-                if (statusInfo.HasValue && statusInfo.Value.Status == TXStatus.Good)
+                if (statusInfo.HasValue && statusInfo.Value.Status == TXStatus.Idle)
                 {
                     if (statusInfo?.Result != null)
                     {
@@ -2287,15 +2286,15 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                             // Mismatch sets the flag, and Ok clears it. The GP, frequency and
                             // AF-running modes keep the previous value. Any other result also
                             // keeps it.
-                            case GpChToTXResult.Mismatch:
+                            case GpChToTXResult.BandUnmatch:
                                 bandUnmatchCurrentValue = true;
                                 break;
-                            case GpChToTXResult.GPMode:
-                            case GpChToTXResult.FreqMode:
-                            case GpChToTXResult.AF_Running:
+                            case GpChToTXResult.GpUnmatch:
+                            case GpChToTXResult.ChUnmatch:
+                            case GpChToTXResult.RMDissconnect:
                                 bandUnmatchCurrentValue = IsBandUnmatch;
                                 break;
-                            case GpChToTXResult.Ok:
+                            case GpChToTXResult.Complete:
                                 bandUnmatchCurrentValue = false;
                                 break;
                         }

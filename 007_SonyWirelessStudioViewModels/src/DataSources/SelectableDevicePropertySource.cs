@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Threading;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
+using Sony.WirelessStudio.ViewModels.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

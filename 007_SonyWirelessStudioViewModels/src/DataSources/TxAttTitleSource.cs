@@ -72,9 +72,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             switch (attDisplayMode)
             {
-                case ATTDisplayMode.ATTMode:
+                case ATTDisplayMode.ATT:
                     return "ATT";
-                case ATTDisplayMode.GainMode:
+                case ATTDisplayMode.Gain:
                     return "Gain";
                 default:
                     // An unknown mode gives an empty title.

@@ -7,7 +7,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
     /// <summary>
     /// Represents version info data and provides strings able to be displayed on UI.
     /// </summary>
-    public class VersionInfoItemsSource : ModelInterfaces.ViewModelBase
+    public class VersionInfoItemsSource : ViewModelBase
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="VersionInfoItemsSource"/> class of device data.
@@ -20,7 +20,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         public VersionInfoItemsSource(DeviceType deviceType, DeviceModel deviceModel, IPAddress iPAddress, string deviceName, string version) // new instance by device
         {
             // Device constructor. Channel-only fields are set to placeholders, and
-            // PowerSave.NotAvailable keeps the "NO DATA" guards in NameString and VersionString
+            // PowerSave.Active keeps the "NO DATA" guards in NameString and VersionString
             // from firing.
             DeviceType = deviceType;
             DeviceModel = deviceModel;
@@ -29,7 +29,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             VersionString = version;
             ChannelInfo = ChannelInfo.Unknown; // by device; considered unknown for temporary
             TransmitterTypeInfo = null; // by device data
-            PowerSave = PowerSave.NotAvailable; // by device data
+            PowerSave = PowerSave.Active; // by device data
             MetaSync = false; // by device data
         }
 
@@ -53,7 +53,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             PowerSave = powerSave;
             MetaSync = metaSync;
             DeviceType = DeviceType.Unknown; // not used
-            DeviceModel = DeviceModel.Undefined; // not used
+            DeviceModel = DeviceModel.Unknown; // not used
             // IPAddress.None rather than null, so the value is never null when it is read.
             IPAddress = System.Net.IPAddress.None; // not used
         }
@@ -114,10 +114,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 // Only these four device types expose an address. Every other type, including
                 // Unknown from the channel constructor, yields an empty string.
-                if ((DeviceType == DeviceType.Transmitter)
-                    || (DeviceType == DeviceType.PortableBaseUnitSerial)
-                    || (DeviceType == DeviceType.ExtenderUnit)
-                    || (DeviceType == DeviceType.WLANAccessPointLink))
+                if ((DeviceType == DeviceType.RMU)
+                    || (DeviceType == DeviceType.PB)
+                    || (DeviceType == DeviceType.BC)
+                    || (DeviceType == DeviceType.DWR))
                     return IPAddress.ToString();
                 return string.Empty;
             }
@@ -186,9 +186,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 // always show nothing. After that, an unknown or "No" power save, or meta sync
                 // off, shows "NO DATA". Otherwise the type name is shown, or empty when there is
                 // no type info.
-                if (DeviceType == DeviceType.Transmitter || DeviceType == DeviceType.PortableBaseUnitSerial)
+                if (DeviceType == DeviceType.RMU || DeviceType == DeviceType.PB)
                     return string.Empty;
-                if (PowerSave == PowerSave.Unknown || PowerSave == PowerSave.No)
+                if (PowerSave == PowerSave.Unknown || PowerSave == PowerSave.NoData)
                     return "NO DATA";
                 if (MetaSync == false)
                     return "NO DATA";
@@ -229,7 +229,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             {
                 // Workaround for CMPL13-2331 bug for META_SYNC OFF
                 // Workaround for CMPL13-2516 bug for POWER_SAVE/META_SYNC changed after TW mode connection
-                if (PowerSave == PowerSave.Unknown || PowerSave == PowerSave.No)
+                if (PowerSave == PowerSave.Unknown || PowerSave == PowerSave.NoData)
                     return "NO DATA";
                 // On transmitter, refer META_SYNC
                 if (DeviceType == DeviceType.Unknown && MetaSync == false)

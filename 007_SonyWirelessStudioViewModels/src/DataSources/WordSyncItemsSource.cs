@@ -5,9 +5,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
     /// <summary>
     /// List entry for a word sync value. The text comes from the enum's display name.
     /// </summary>
-    public class WordSyncSourceItem : ItemsSourceItemBase<ModelInterfaces.WordSync>
+    public class WordSyncSourceItem : ItemsSourceItemBase<WordSync>
     {
-        public WordSyncSourceItem(ModelInterfaces.WordSync value)
+        public WordSyncSourceItem(WordSync value)
             : base(value)
         {
         }
@@ -22,13 +22,13 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
     }
 
     /// <summary>
-    /// Entry for WordSync.NoFunction. It shows the shared no-function caption instead of the enum's
+    /// Entry for WordSync.Unknown. It shows the shared no-function caption instead of the enum's
     /// display name.
     /// </summary>
     public class WordSyncSourceNoFunctionItem : WordSyncSourceItem
     {
         public WordSyncSourceNoFunctionItem()
-            : base(ModelInterfaces.WordSync.NoFunction)
+            : base(WordSync.Unknown)
         {
         }
 
@@ -41,19 +41,19 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         }
     }
 
-    public class WordSyncItemsSource : DevicePropertyItemsSourceBase<ModelInterfaces.WordSync, WordSyncSourceItem>
+    public class WordSyncItemsSource : DevicePropertyItemsSourceBase<WordSync, WordSyncSourceItem>
     {
         /// <summary>
         /// Both device constructors cast to IDevicePropertyBag and use "as". A property of the
         /// wrong type reaches the base as null rather than throwing here.
         /// </summary>
         public WordSyncItemsSource(IReceiver receiver)
-            : this(((IDevicePropertyBag)receiver).GetProperty(ModelInterfaces.RXPropertyIDs.WordSync) as ISelectableDeviceProperty<ModelInterfaces.WordSync>)
+            : this(((IDevicePropertyBag)receiver).GetProperty(ModelInterfaces.RXPropertyIDs.WordSync) as ISelectableDeviceProperty<WordSync>)
         {
         }
 
         public WordSyncItemsSource(IPortableBaseUnit pbUnit)
-            : this(((IDevicePropertyBag)pbUnit).GetProperty(ModelInterfaces.PBPropertyIDs.WordSync) as ISelectableDeviceProperty<ModelInterfaces.WordSync>)
+            : this(((IDevicePropertyBag)pbUnit).GetProperty(ModelInterfaces.PBPropertyIDs.WordSync) as ISelectableDeviceProperty<WordSync>)
         {
         }
 
@@ -61,7 +61,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// The true flag is handed to the base unchanged. CreateItemForNoFunction below supplies
         /// the item the base uses for it.
         /// </summary>
-        public WordSyncItemsSource(ISelectableDeviceProperty<ModelInterfaces.WordSync> deviceProperty)
+        public WordSyncItemsSource(ISelectableDeviceProperty<WordSync> deviceProperty)
             : base(deviceProperty, true)
         {
         }
@@ -70,9 +70,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
         }
 
-        // @see DevicePropertyItemsSourceBase<ModelInterfaces.WordSync>
+        // @see DevicePropertyItemsSourceBase<WordSync>
 
-        protected override WordSyncSourceItem CreateItemFor(ModelInterfaces.WordSync value)
+        protected override WordSyncSourceItem CreateItemFor(WordSync value)
         {
             return new WordSyncSourceItem(value);
         }
@@ -82,7 +82,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             return new WordSyncSourceNoFunctionItem();
         }
 
-        protected override ModelInterfaces.WordSync ValueFor(WordSyncSourceItem item)
+        protected override WordSync ValueFor(WordSyncSourceItem item)
         {
             return item.Value;
         }
@@ -90,7 +90,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// <summary>
         /// Matches by enum equality, so each value should appear only once in the list.
         /// </summary>
-        protected override bool ItemIsForValue(WordSyncSourceItem item, ModelInterfaces.WordSync value)
+        protected override bool ItemIsForValue(WordSyncSourceItem item, WordSync value)
         {
             return item.Value == value;
         }

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Threading;
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ViewCommon.Resources;
 using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.ViewModels.Utilities;
 
@@ -53,16 +52,16 @@ namespace Sony.WirelessStudio.ViewModels.DataSources {
         private bool ShouldBlink {
             get {
                 // The indicator blinks only when word sync is selected and the status is unlocked.
-                return (WordSync == WordSync.WordSync && WordSyncStatus == WordSyncStatus.Unlocked);
+                return (WordSync == WordSync.External && WordSyncStatus == WordSyncStatus.Unlock);
             }
             }
 
         /// <summary>
-        /// A missing status reads as NoOutput, so the indicator does not blink.
+        /// A missing status reads as Unknown, so the indicator does not blink.
         /// </summary>
-        public WordSync WordSync { get { return CommonStatus?.WordSync ?? WordSync.NoOutput; } }
+        public WordSync WordSync { get { return CommonStatus?.WordSync ?? WordSync.Unknown; } }
 
-        public WordSyncStatus WordSyncStatus { get { return CommonStatus?.WordSyncStatus ?? WordSyncStatus.NoOutput; } }
+        public WordSyncStatus WordSyncStatus { get { return CommonStatus?.WordSyncStatus ?? WordSyncStatus.Unknown; } }
 
         public bool IsWordSyncVisible {
             get {

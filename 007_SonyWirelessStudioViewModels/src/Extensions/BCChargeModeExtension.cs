@@ -16,7 +16,7 @@ namespace Sony.WirelessStudio.ViewModels.Extensions
 			{
 				case BCChargeMode.Normal:
 					return "NORMAL";
-				case BCChargeMode.Storage:
+				case BCChargeMode.Slow:
 					return "STORAGE";
 				default:
 					return string.Empty;

@@ -18,7 +18,7 @@ namespace Sony.WirelessStudio.ViewModels.Extensions
 					return "ICON";
 				case BatteryDisplayMode.Percent:
 					return "PERCENT";
-				case BatteryDisplayMode.Time:
+				case BatteryDisplayMode.RemainTime:
 					return "TIME";
 				default:
 					return string.Empty;

@@ -8,13 +8,13 @@ namespace Sony.WirelessStudio.ViewModels.Extensions
 	internal static class DeviceModelExtension
 	{
 		/// <summary>
-		/// Only DWR_PA44 counts as a portable receiver.
+		/// Only DWR_P01DN counts as a portable receiver.
 		/// </summary>
 		public static bool IsForPortableReceiver(this DeviceModel @this)
 		{
 			switch (@this)
 			{
-				case DeviceModel.DWR_PA44:
+				case DeviceModel.DWR_P01DN:
 					return true;
 				default:
 					return false;

@@ -33,11 +33,11 @@ namespace Sony.WirelessStudio.ViewModels.Services
         }
 
         /// <summary>
-        /// Modal check for start-up use; it sends nothing unless the status is DanteDisabled.
+        /// Modal check for start-up use; it sends nothing unless the status is Unavailable.
         /// </summary>
         public void CheckDanteEngineState()
         {
-            if (_danteController.DanteSystemStatus == DanteSystemStatus.DanteDisabled)
+            if (_danteController.DanteSystemStatus == DanteSystemStatus.Unavailable)
             {
                 new OpenMessageBoxMessage()
                     .MakeSimpleError()
@@ -50,7 +50,7 @@ namespace Sony.WirelessStudio.ViewModels.Services
         {
             // Reads the controller's current status rather than e.Content, so the notice follows
             // whatever the status is by the time the handler runs.
-            if (_danteController.DanteSystemStatus == DanteSystemStatus.DanteDisabled)
+            if (_danteController.DanteSystemStatus == DanteSystemStatus.Unavailable)
             {
                 // The event may arrive on a background thread, and the message box must be opened
                 // on the UI thread.

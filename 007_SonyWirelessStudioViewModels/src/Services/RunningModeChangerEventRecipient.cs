@@ -126,7 +126,7 @@ namespace Sony.WirelessStudio.ViewModels.Services
                     // Blocks the UI thread until the task is done, so Result can be read after
                     // this line.
                     changeTask.WaitUntilDone();
-                    if (changeTask.Result.ResultCode == TaskResultCode.Failed)
+                    if (changeTask.Result.ResultCode == TaskResultCode.Error)
                     {
                         // Only Failed is reported; any other result code goes straight on to
                         // saving and capture.

@@ -1,4 +1,5 @@
 using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.Toolkit;
 
 namespace Sony.WirelessStudio.ViewModels.Utilities
 {
@@ -32,12 +33,28 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         /// </summary>
         public static string ToDisplayString(string value, bool isRecommended, GpChDisplayType displayType)
         {
-            if (displayType == GpChDisplayType.RecommendedOnly && !isRecommended)
+            if (displayType == GpChDisplayType.OnlyRecommendedGpCh && !isRecommended)
             {
                 return "(" + value + ")";
             }
 
             return value;
+        }
+
+        /// <summary>
+        /// The channel's name as the display type shows it.
+        /// </summary>
+        public static string ToDisplayString(this IChannelPlanChannel channel, GpChDisplayType displayType)
+        {
+            return ToDisplayString(channel.Name, channel.IsRecommended, displayType);
+        }
+
+        /// <summary>
+        /// The channel's frequency (MHz) as the display type shows it.
+        /// </summary>
+        public static string ToDisplayFrequency(this IChannelPlanChannel channel, GpChDisplayType displayType)
+        {
+            return ToDisplayString(channel.Frequency.ToDisplayString(), channel.IsRecommended, displayType);
         }
     }
 }

@@ -15,14 +15,14 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
             var interfaceSetting = Context.Instance.ModelLocator.GetInstance<IDanteNetworkConfigurationSetting>();
             switch (interfaceSetting.GetError())
             {
-                case DanteNetworkInterfaceSettingErrorReason.NetworkInterfaceError:
+                case DanteNetworkInterfaceSettingErrorReason.NonExistentInterface:
                     {
                         // show message regarding the network interface.
                         NetworkInterfaceUtility.ShowErrorMessageRelatedToNetworkInterface();
                         return false;
                     }
 
-                case DanteNetworkInterfaceSettingErrorReason.InterfacesAreInSameSubnet:
+                case DanteNetworkInterfaceSettingErrorReason.SameSubnet:
                     {
                         // show message for dante interface config error.
                         var mesasge = new OpenMessageBoxMessage().MakeSimpleError().MessageText(GetErrorMessageForSameSubnet());
@@ -30,7 +30,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
                         return false;
                     }
 
-                case DanteNetworkInterfaceSettingErrorReason.Noerror:
+                case DanteNetworkInterfaceSettingErrorReason.NoError:
                 default:
                     {
                         return true;

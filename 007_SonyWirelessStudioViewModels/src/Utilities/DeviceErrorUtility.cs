@@ -17,7 +17,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         /// </summary>
         public static bool RespondErrors(IEnumerable<IError> errors)
         {
-            var regionErrors = ErrorUtility.FindAllErrors(errors, DeviceError.Domain, (int)DeviceError.Code.NotFoundRegion);
+            var regionErrors = ErrorUtility.FindAllErrors(errors, DeviceError.Domain, (int)DeviceError.Code.RegionError);
             // Count() also runs the lazy sequence to completion.
             if (regionErrors.Count() > 0)
             {
@@ -43,14 +43,14 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
             // dialogs.
             var hasWarning = false;
 
-            var pbCfgChangedWarnings = ErrorUtility.FindAllErrors(errors, PBRegistrationError.Domain, (int)PBRegistrationError.Code.Warning);
+            var pbCfgChangedWarnings = ErrorUtility.FindAllErrors(errors, PBRegistrationError.Domain, (int)PBRegistrationError.Code.ConfigurationChanged);
             if (pbCfgChangedWarnings.Count() > 0)
             {
                 RespondPBConfigurationChangedInformations(pbCfgChangedWarnings);
                 hasWarning = true;
             }
 
-            var ipAddressConflictWarnings = ErrorUtility.FindAllErrors(errors, DeviceRegistrationError.Domain, (int)DeviceRegistrationError.Code.Warning);
+            var ipAddressConflictWarnings = ErrorUtility.FindAllErrors(errors, DeviceRegistrationError.Domain, (int)DeviceRegistrationError.Code.IPAddressConflicted);
             if (ipAddressConflictWarnings.Count() > 0)
             {
                 RespondIPAddressConflictWarnings(ipAddressConflictWarnings);
@@ -77,7 +77,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         public static void RespondDeviceRegionErrors(IEnumerable<IError> regionErrors)
         {
             // Guard for callers passing an arbitrary error list, since this method is public.
-            if (!regionErrors.Contains(DeviceError.Code.NotFoundRegion))
+            if (!regionErrors.Contains(DeviceError.Code.RegionError))
             {
                 return;
             }
@@ -167,19 +167,19 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
             string message;
             switch (errorInfo.DeviceType)
             {
-                case DeviceType.Receiver:
+                case DeviceType.DWR:
                     message = "receivers";
                     break;
 
-                case DeviceType.RmuDevice:
+                case DeviceType.RMU:
                     message = "RMU";
                     break;
 
-                case DeviceType.PortableBaseUnit:
+                case DeviceType.PB:
                     message = "portable base units";
                     break;
 
-                case DeviceType.BcDwx:
+                case DeviceType.BC:
                     message = "BC-DWX";
                     break;
 

@@ -11,13 +11,13 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         {
             switch (deviceType)
             {
-                case DeviceType.Receiver:
+                case DeviceType.DWR:
                     return "Receiver";
-                case DeviceType.DWL:
+                case DeviceType.RMU:
                     return "RMU";
-                case DeviceType.DWX:
+                case DeviceType.PB:
                     return "PB";
-                case DeviceType.DWX_BC:
+                case DeviceType.BC:
                     return "BC-DWX";
             }
 

@@ -2,6 +2,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
 {
     using System.Collections.Generic;
     using Sony.WirelessStudio.ModelInterfaces;
+    using Sony.WirelessStudio.ViewModels.Extensions;
 
     internal static class ErrorUtility
     {
@@ -26,7 +27,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         /// <summary>
         /// Returns the first match, or null if none is found, by the checks that use it.
         /// </summary>
-        public static IError FindError(IEnumerable<IError> errors, string domain, int code)
+        public static IError FindError(this IEnumerable<IError> errors, string domain, int code)
         {
             return errors.Find(x => x.Domain == domain && x.Code == code);
         }
@@ -35,7 +36,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         /// Always returns a new list, empty when nothing matches, never null; the input order is
         /// kept.
         /// </summary>
-        public static IEnumerable<IError> FindAllErrors(IEnumerable<IError> errors, string domain, int code)
+        public static IEnumerable<IError> FindAllErrors(this IEnumerable<IError> errors, string domain, int code)
         {
             var list = new List<IError>();
             foreach (var error in errors)
@@ -52,7 +53,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         /// <summary>
         /// Matches on both domain and code; the same code number in another domain does not count.
         /// </summary>
-        public static bool ErrorsContain(IEnumerable<IError> errors, string domain, int code)
+        public static bool ErrorsContain(this IEnumerable<IError> errors, string domain, int code)
         {
             return FindError(errors, domain, code) != null;
         }
@@ -62,19 +63,19 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
             return ErrorsContain(errors, CommonError.Domain, (int)errorCode);
         }
 
-        public static bool ErrorsContainConnectionError(IEnumerable<IError> errors)
+        public static bool ErrorsContainConnectionError(this IEnumerable<IError> errors)
         {
             return ErrorsContain(errors, CommonError.Domain, (int)CommonError.Code.ConnectionError);
         }
 
         public static bool ErrorsContainTimeout(IEnumerable<IError> errors)
         {
-            return ErrorsContain(errors, CommonError.Domain, (int)CommonError.Code.TimeOut);
+            return ErrorsContain(errors, CommonError.Domain, (int)CommonError.Code.Timeout);
         }
 
         public static bool ErrorsContainRegionError(IEnumerable<IError> errors)
         {
-            return ErrorsContain(errors, DeviceError.Domain, (int)DeviceError.Code.NotFoundRegion);
+            return ErrorsContain(errors, DeviceError.Domain, (int)DeviceError.Code.RegionError);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         /// <summary>
         /// Zero means the filter is off; other values are frequencies, e.g. 100 gives "100Hz".
         /// </summary>
-        public static string ToDisplayString(ushort value)
+        public static string ToDisplayString(this ushort value)
         {
             if (value == 0)
             {

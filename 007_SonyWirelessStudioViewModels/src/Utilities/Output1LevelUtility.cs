@@ -6,7 +6,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         /// The two levels -12 and -58 get a LINE or MIC label; every other value is shown as plain
         /// dBu, e.g. -30 gives "-30dBu".
         /// </summary>
-        public static string ToDisplayString(int value)
+        public static string ToDisplayString(this int value)
         {
             switch (value)
             {

@@ -11,10 +11,10 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         {
             switch (markType)
             {
-                case RFChartMarkType.Center:
+                case RFChartMarkType.Normal:
                     return "Mark";
 
-                case RFChartMarkType.All:
+                case RFChartMarkType.MarkAll:
                     return "Mark all";
 
                 default:

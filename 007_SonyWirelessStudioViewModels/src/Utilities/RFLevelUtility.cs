@@ -14,7 +14,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         {
             switch (unit)
             {
-                case RFLevelUnit.Dbm:
+                case RFLevelUnit.dBm:
                     // The result is an int, so a raw value below the coefficient gives a negative
                     // dBm level rather than wrapping.
                     return rawRFLevel - FixedValue.RFLeveldBmCoefficient;

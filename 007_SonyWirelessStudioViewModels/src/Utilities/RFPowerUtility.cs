@@ -35,7 +35,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
             return string.Format("{0} {1}mW", valuePart, rfPowerValue);
         }
 
-        public static string ToDisplayString(RFPowerInfo rfPowerInfo)
+        public static string ToDisplayString(this RFPowerInfo rfPowerInfo)
         {
             return ToDisplayString(rfPowerInfo.Mode, rfPowerInfo.Value);
         }

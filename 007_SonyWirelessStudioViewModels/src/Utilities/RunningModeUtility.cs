@@ -1,13 +1,8 @@
 using System.Windows;
 using Sony.WirelessStudio.Fundamental;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.RFAllocatableListChangeModeTrigger;
 using Sony.WirelessStudio.Toolkit;
-using Sony.WirelessStudio.Toolkit.Utilities;
 using Sony.WirelessStudio.ViewCommon;
-using Sony.WirelessStudio.ViewModels.Localized;
-using Sony.WirelessStudio.ViewModels.ModelResolver;
-using Sony.WirelessStudio.ViewModels.ViewModel.RFLineOutputSettingPage.GroupControlNetworkSettingPage;
 using Sony.WirelessStudio.ViewModels.Utilities;
 
 namespace Sony.WirelessStudio.ViewModels.Utilities

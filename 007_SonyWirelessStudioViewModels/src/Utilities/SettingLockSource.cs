@@ -1,4 +1,3 @@
-using Sony.WirelessStudio.ModelInterfaces.MasterSettingLock;
 using Sony.WirelessStudio.Toolkit;
 
 namespace Sony.WirelessStudio.ViewModels.Utilities

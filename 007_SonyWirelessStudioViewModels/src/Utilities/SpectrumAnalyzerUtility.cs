@@ -46,9 +46,9 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
             {
                 case Location.Japan:
                     return dwlncGeneral.SpectrumGraphScales_J;
-                case Location.US:
+                case Location.America:
                     return dwlncGeneral.SpectrumGraphScales_U;
-                case Location.CE:
+                case Location.Europe:
                     return dwlncGeneral.SpectrumGraphScales_CE;
                 case Location.China:
                     return dwlncGeneral.SpectrumGraphScales_CN;
@@ -72,9 +72,9 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
             {
                 case Location.Japan:
                     return dwlncGeneral.SpectrumGraphScaleIndex_J;
-                case Location.US:
+                case Location.America:
                     return dwlncGeneral.SpectrumGraphScaleIndex_U;
-                case Location.CE:
+                case Location.Europe:
                     return dwlncGeneral.SpectrumGraphScaleIndex_CE;
                 case Location.China:
                     return dwlncGeneral.SpectrumGraphScaleIndex_CN;

@@ -1,4 +1,3 @@
-using Sony.WirelessStudio.ModelInterfaces.SyncModel.Item.Device;
 using Sony.WirelessStudio.ViewModels.Utilities;
 
 namespace Sony.WirelessStudio.ViewModels.Utilities
@@ -13,7 +12,7 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
         {
             var minus = string.Empty;
             // Zero never gets a sign, so it shows as "0dB" in every mode.
-            if (value != 0 && displayMode == ModelInterfaces.ATTDisplayMode.Minus)
+            if (value != 0 && displayMode == ModelInterfaces.ATTDisplayMode.Gain)
             {
                 minus = "-";
             }

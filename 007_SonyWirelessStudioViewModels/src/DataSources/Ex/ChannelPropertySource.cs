@@ -1,5 +1,5 @@
 using System;
-using Sony.WirelessStudio.Fundamental;
+using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.ViewModels.Constants;
 using Sony.WirelessStudio.ViewModels.Utilities;
@@ -60,7 +60,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources.Ex
         {
             // Reads the global display setting once per value. Later changes to the setting do not
             // affect values that already exist.
-            return new ChannelPropertyValueSource(GpChDisplaySetting.DisplayType == GpChDisplayType.GpChDisplay)
+            return new ChannelPropertyValueSource(GpChDisplaySetting.DisplayType == GpChDisplayType.OnlyRecommendedGpCh)
             {
                 Value = value
             };
