@@ -36,6 +36,30 @@ namespace Sony.WirelessStudio.Views
             // reports Cancel.
             this.Result = CommonUserAction.Cancel;
 
+            // PasswordBoxes cannot be bound: they show the stored password and hand edits back.
+            this.DataContextChanged += (s, e) =>
+            {
+                if (e.NewValue is LockPasswordViewModel viewModel)
+                {
+                    this.pwdBoxAdmin.Password = viewModel.AdministratorPassword ?? string.Empty;
+                    this.pwdBoxConfirm.Password = viewModel.ConfirmPassword ?? string.Empty;
+                }
+            };
+            this.pwdBoxAdmin.PasswordChanged += (s, e) =>
+            {
+                if (this.DataContext is LockPasswordViewModel viewModel)
+                {
+                    viewModel.AdministratorPassword = this.pwdBoxAdmin.Password;
+                }
+            };
+            this.pwdBoxConfirm.PasswordChanged += (s, e) =>
+            {
+                if (this.DataContext is LockPasswordViewModel viewModel)
+                {
+                    viewModel.ConfirmPassword = this.pwdBoxConfirm.Password;
+                }
+            };
+
             // The registration is removed inside the handler, so one close message closes this
             // window once and the messenger keeps no reference to it afterwards.
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<CloseLockPasswordWindowMessage>(
@@ -58,7 +82,7 @@ namespace Sony.WirelessStudio.Views
             {
                 // Return runs the same OK action from either box; with no SettingLockViewModel as
                 // DataContext nothing happens.
-                var vm = this.DataContext as SettingLockViewModel;
+                var vm = this.DataContext as LockPasswordViewModel;
                 vm?.ExecSettingLockOK();
             }
             // Runs for every key, including Return, so Return is marked handled after the OK
@@ -75,7 +99,7 @@ namespace Sony.WirelessStudio.Views
         {
             if (e.Key == Key.Return)
             {
-                var vm = this.DataContext as SettingLockViewModel;
+                var vm = this.DataContext as LockPasswordViewModel;
                 vm?.ExecSettingLockOK();
             }
             // Return is then marked handled too, after the OK action.

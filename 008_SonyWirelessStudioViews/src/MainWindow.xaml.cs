@@ -531,7 +531,7 @@ namespace Sony.WirelessStudio.Views
         /// <param name="newMode">新表示モード</param>
         private void ChangeDisplayMode(MainDisplay newMode)
         {
-            if (newMode == MainDisplay.detail)
+            if (newMode == MainDisplay.Detail)
             {
                 bool parseErrorOccurred = false;
 

@@ -1,4 +1,3 @@
-using Sony.WirelessStudio.ViewCommon.Control;
 using Sony.WirelessStudio.ViewModels;
 using System.ComponentModel;
 using System.Windows;

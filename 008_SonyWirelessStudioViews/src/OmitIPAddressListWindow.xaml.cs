@@ -2,6 +2,7 @@ using System.Net;
 using System.Windows;
 using Sony.WirelessStudio.ViewModels;
 using Sony.WirelessStudio.ViewModels.Messaging;
+using Sony.WirelessStudio.Views.Utilities;
 using Messaging = GalaSoft.MvvmLight.Messaging;
 
 namespace Sony.WirelessStudio.Views

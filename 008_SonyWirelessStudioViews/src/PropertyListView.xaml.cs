@@ -14,7 +14,6 @@ using Sony.WirelessStudio.ViewModels.Messaging;
 
 using Sony.WirelessStudio.ViewModels;
 using Sony.WirelessStudio.ViewModels.DataSources;
-using Sony.WirelessStudio.Fundamental.Common;
 using Sony.WirelessStudio.Views.Utilities;
 using System.Text.RegularExpressions;
 
@@ -501,7 +500,7 @@ namespace Sony.WirelessStudio.Views
             DragStartColumnIndex = -1;
         }
 
-        private Object BeforeEditComboboxItem { get; set; } = null;
+        private object BeforeEditComboboxItem { get; set; } = null;
 
         /// <summary>
         /// Records the pre-edit drop-down value so CellEditEnding can skip commits that did not
@@ -602,14 +601,14 @@ namespace Sony.WirelessStudio.Views
                         }
                         break;
                     //数値を入力するようなテキストボックス
-                    case PropertyListColumnType.MainOutLevel:
-                    case PropertyListColumnType.BalOutAtt:
+                    case PropertyListColumnType.Output1Level:
+                    case PropertyListColumnType.UNBALOutATT:
                     case PropertyListColumnType.Gain:
                     case PropertyListColumnType.AttA:
                     case PropertyListColumnType.AttB:
                     case PropertyListColumnType.AttC:
                     case PropertyListColumnType.AttD:
-                    case PropertyListColumnType.Att:
+                    case PropertyListColumnType.ATT:
                     case PropertyListColumnType.LCF:
                         var ep = e.EditingElement as ContentPresenter;
                         var textbox = ep.ContentTemplate?.FindName(@"templateTextBox", ep) as TextBox;
@@ -620,7 +619,7 @@ namespace Sony.WirelessStudio.Views
                             return;
                         }
                         break;
-                    case PropertyListColumnType.ChannelLabel:
+                    case PropertyListColumnType.RXChannelLabel:
                     case PropertyListColumnType.SlotNo:
                     case PropertyListColumnType.DanteChannelLabel:
                     case PropertyListColumnType.ChannelLabelTemporaryUse:
@@ -630,7 +629,7 @@ namespace Sony.WirelessStudio.Views
             }
 
             // #45378対応
-            if (columnType == PropertyListColumnType.AF_OUTPUT_NET || columnType == PropertyListColumnType.BalOut)
+            if (columnType == PropertyListColumnType.Encryption || columnType == PropertyListColumnType.Codecmode)
             {
                 int editingRowIndex = e.Row.GetIndex();
                 // The view model may veto these two columns before any multi-row propagation.
@@ -884,7 +883,8 @@ namespace Sony.WirelessStudio.Views
                 var msg = new OpenMessageBoxMessage("Names must not begin or end with -(dash).",
                 "Dante ID",
                 MessageBoxButton.OK,
-                MessageBoxImage.Error
+                MessageBoxImage.Error,
+                MessageBoxResult.OK
                 );
                 Messenger.Default.Send<OpenMessageBoxMessage>(msg, OpenMessageBoxMessage.Token);
                 return false;
@@ -1801,7 +1801,8 @@ namespace Sony.WirelessStudio.Views
             var msg = new OpenMessageBoxMessage(errorMessage,
                 title,
                 MessageBoxButton.OK,
-                MessageBoxImage.Error
+                MessageBoxImage.Error,
+                MessageBoxResult.OK
                 );
             Messenger.Default.Send<OpenMessageBoxMessage>(msg, OpenMessageBoxMessage.Token);
         }
@@ -1824,7 +1825,7 @@ namespace Sony.WirelessStudio.Views
             if (GetDataGridRowIndex(sender as DependencyObject, out editingRowIndex))
             {
                 LogOP.InfoFormat("[MainOutLevel] Up click at {0}", MyViewModel.getReceiverChannelStr(editingRowIndex));
-                MyViewModel.ExecuteUpDownCommand(true, PropertyListColumnType.MainOutLevel, editingRowIndex, GetSelectedRowIndexList());
+                MyViewModel.ExecuteUpDownCommand(true, PropertyListColumnType.Output1Level, editingRowIndex, GetSelectedRowIndexList());
                 // The original value is refreshed after a step, so a following Return with the
                 // stepped text is treated as unchanged.
                 UpdateOrgStringValue(sender as RepeatButton);
@@ -1837,7 +1838,7 @@ namespace Sony.WirelessStudio.Views
             if (GetDataGridRowIndex(sender as DependencyObject, out editingRowIndex))
             {
                 LogOP.InfoFormat("[MainOutLevel] Down click at {0}", MyViewModel.getReceiverChannelStr(editingRowIndex));
-                MyViewModel.ExecuteUpDownCommand(false, PropertyListColumnType.MainOutLevel, editingRowIndex, GetSelectedRowIndexList());
+                MyViewModel.ExecuteUpDownCommand(false, PropertyListColumnType.Output1Level, editingRowIndex, GetSelectedRowIndexList());
                 UpdateOrgStringValue(sender as RepeatButton);
             }
         }
@@ -1848,7 +1849,7 @@ namespace Sony.WirelessStudio.Views
             if (GetDataGridRowIndex(sender as DependencyObject, out editingRowIndex))
             {
                 LogOP.InfoFormat("[BalOutAtt] Up click at {0}", MyViewModel.getReceiverChannelStr(editingRowIndex));
-                MyViewModel.ExecuteUpDownCommand(true, PropertyListColumnType.BalOutAtt, editingRowIndex, GetSelectedRowIndexList());
+                MyViewModel.ExecuteUpDownCommand(true, PropertyListColumnType.UNBALOutATT, editingRowIndex, GetSelectedRowIndexList());
                 UpdateOrgStringValue(sender as RepeatButton);
             }
         }
@@ -1859,7 +1860,7 @@ namespace Sony.WirelessStudio.Views
             if (GetDataGridRowIndex(sender as DependencyObject, out editingRowIndex))
             {
                 LogOP.InfoFormat("[BalOutAtt] Down click at {0}", MyViewModel.getReceiverChannelStr(editingRowIndex));
-                MyViewModel.ExecuteUpDownCommand(false, PropertyListColumnType.BalOutAtt, editingRowIndex, GetSelectedRowIndexList());
+                MyViewModel.ExecuteUpDownCommand(false, PropertyListColumnType.UNBALOutATT, editingRowIndex, GetSelectedRowIndexList());
                 UpdateOrgStringValue(sender as RepeatButton);
             }
         }
@@ -1870,7 +1871,7 @@ namespace Sony.WirelessStudio.Views
             if (GetDataGridRowIndex(sender as DependencyObject, out editingRowIndex))
             {
                 LogOP.InfoFormat("[ATT] Up click at {0}", MyViewModel.getReceiverChannelStr(editingRowIndex));
-                MyViewModel.ExecuteUpDownCommand(true, PropertyListColumnType.Att, editingRowIndex, GetSelectedRowIndexList());
+                MyViewModel.ExecuteUpDownCommand(true, PropertyListColumnType.ATT, editingRowIndex, GetSelectedRowIndexList());
                 UpdateOrgStringValue(sender as RepeatButton);
             }
         }
@@ -1881,7 +1882,7 @@ namespace Sony.WirelessStudio.Views
             if (GetDataGridRowIndex(sender as DependencyObject, out editingRowIndex))
             {
                 LogOP.InfoFormat("[ATT] Down click at {0}", MyViewModel.getReceiverChannelStr(editingRowIndex));
-                MyViewModel.ExecuteUpDownCommand(false, PropertyListColumnType.Att, editingRowIndex, GetSelectedRowIndexList());
+                MyViewModel.ExecuteUpDownCommand(false, PropertyListColumnType.ATT, editingRowIndex, GetSelectedRowIndexList());
                 UpdateOrgStringValue(sender as RepeatButton);
             }
         }

@@ -57,43 +57,43 @@ namespace Sony.WirelessStudio.Views
         case RFChartPlotType.QL:
           brushName = "ChartQLBrush";
           break;
-        case RFChartPlotType.DiversityAve:
+        case RFChartPlotType.RFDiversityAve:
           brushName = "ChartOverviewDiversityAveBrush";
           break;
-        case RFChartPlotType.DiversityMax:
+        case RFChartPlotType.RFDiversityMax:
           brushName = "ChartOverviewDiversityMaxBrush";
           break;
-        case RFChartPlotType.DiversityMin:
+        case RFChartPlotType.RFDiversityMin:
           brushName = "ChartOverviewDiversityMinBrush";
           break;
-        case RFChartPlotType.MaxA:
+        case RFChartPlotType.RFBranchAMax:
           brushName = "ChartIndividualMaxABranchBrush";
           break;
-        case RFChartPlotType.MaxB:
+        case RFChartPlotType.RFBranchBMax:
           brushName = "ChartIndividualMaxBBranchBrush";
           break;
-        case RFChartPlotType.MaxC:
+        case RFChartPlotType.RFBranchCMax:
           brushName = "ChartIndividualMaxCBranchBrush";
           break;
-        case RFChartPlotType.MaxD:
+        case RFChartPlotType.RFBranchDMax:
           brushName = "ChartIndividualMaxDBranchBrush";
           break;
-        case RFChartPlotType.MaxDiversity:
+        case RFChartPlotType.RFDiversityIndividualMax:
           brushName = "ChartIndividualMaxDiversityBrush";
           break;
-        case RFChartPlotType.MinA:
+        case RFChartPlotType.RFBranchAMin:
           brushName = "ChartIndividualMinABranchBrush";
           break;
-        case RFChartPlotType.MinB:
+        case RFChartPlotType.RFBranchBMin:
           brushName = "ChartIndividualMinBBranchBrush";
           break;
-        case RFChartPlotType.MinC:
+        case RFChartPlotType.RFBranchCMin:
           brushName = "ChartIndividualMinCBranchBrush";
           break;
-        case RFChartPlotType.MinD:
+        case RFChartPlotType.RFBranchDMin:
           brushName = "ChartIndividualMinDBranchBrush";
           break;
-        case RFChartPlotType.MinDiversity:
+        case RFChartPlotType.RFDiversityIndividualMin:
           brushName = "ChartIndividualMinDiversityBrush";
           break;
         case RFChartPlotType.AF:

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
 using Sony.WirelessStudio.Controls;
 using Sony.WirelessStudio.ViewModels;
-using Sony.WirelessStudio.Common;
 
 namespace Sony.WirelessStudio.Views
 {

@@ -1,11 +1,10 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
-using Sony.WirelessStudio.Controls.PopupView;
 using Sony.WirelessStudio.ViewCommon;
 using Sony.WirelessStudio.ViewModels;
-using PopupViewModel = Sony.WirelessStudio.ViewCommon.PopupViewModel;
 
 namespace Sony.WirelessStudio.Views
 {
@@ -55,6 +54,14 @@ namespace Sony.WirelessStudio.Views
         private void SimpleStatusControlsContainerView_Loaded(object sender, RoutedEventArgs e)
         {
             this.MyViewModel.OnContainerViewLoaded();
+        }
+
+        /// <summary>
+        /// The channels picked in the view become the selection the container view-model works on.
+        /// </summary>
+        private void SimpleStatusControlsContainerView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            this.MyViewModel.ContainerViewModel.OnSelectedItemsChanged(((ListBox)sender).SelectedItems.Cast<StatusViewerChannelViewModelSimple>().ToList());
         }
 
 		#region ウィンドウ表示完了時の処理

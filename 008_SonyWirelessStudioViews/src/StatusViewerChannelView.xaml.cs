@@ -8,14 +8,8 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Sony.WirelessStudio.Controls.Controls;
-using Sony.WirelessStudio.Fundamental.Logger;
-using Sony.WirelessStudio.Fundamental.Utility;
-using Sony.WirelessStudio.Fundamental.Constant;
 using Sony.WirelessStudio.ViewModels;
-using Sony.WirelessStudio.ViewModels.Util;
 using System.Windows.Interactivity;
-using Sony.WirelessStudio.Controls.Grids;
 
 namespace Sony.WirelessStudio.Views {
     /// <summary>

@@ -139,7 +139,7 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
             {
                 // Upper bound depends on the unit: 30 for dBµV, -83 for dBm. The view model is
                 // updated through txtThresholdLevel_TextChanged when the text changes.
-                int max = this.MyViewModel.RFLevelUnit == RFLevelUnit.MicroVoltsDb ? 30 : -83;
+                int max = this.MyViewModel.RFLevelUnit == RFLevelUnit.dBuVemf ? 30 : -83;
 
 
                 if (currentNumber < max)
@@ -164,7 +164,7 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
             {
                 // Lower bound by unit: 5 for dBµV, -108 for dBm, the same range enforced in
                 // txtThresholdLevel_LostFocus.
-                int min = this.MyViewModel.RFLevelUnit == RFLevelUnit.MicroVoltsDb ? 5 : -108;
+                int min = this.MyViewModel.RFLevelUnit == RFLevelUnit.dBuVemf ? 5 : -108;
                 if (currentNumber > min)
                 {
                     this.txtThresholdLevel.Text = (currentNumber - 1).ToString();
@@ -197,7 +197,7 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
                 // dBm thresholds are negative, so '-' is let through only in that unit. Its
                 // position is not checked; a stray '-' fails TryParse and is handled on lost
                 // focus.
-                if (this.MyViewModel.RFLevelUnit == RFLevelUnit.MicroVoltsDb)
+                if (this.MyViewModel.RFLevelUnit == RFLevelUnit.dBuVemf)
                 {
                     e.Handled = true;
                 }
@@ -333,12 +333,12 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
                 // While typing, only the bound that cannot be passed by typing more digits is
                 // enforced: above 30 for dBµV, below -108 for dBm. The other bound waits for
                 // LostFocus, so entries like "-9" on the way to "-95" are not forced.
-                if (this.MyViewModel.RFLevelUnit == RFLevelUnit.MicroVoltsDb && number > 30)
+                if (this.MyViewModel.RFLevelUnit == RFLevelUnit.dBuVemf && number > 30)
                 {
                     this.txtThresholdLevel.Text = "30";
                     this.MyViewModel.DetectThresholdLevel = 30;
                 }
-                else if (this.MyViewModel.RFLevelUnit == RFLevelUnit.DbM && number < -108)
+                else if (this.MyViewModel.RFLevelUnit == RFLevelUnit.dBm && number < -108)
                 {
                     this.txtThresholdLevel.Text = "-108";
                     this.MyViewModel.DetectThresholdLevel = -108;
@@ -368,7 +368,7 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
             int number = 0;
             if (int.TryParse(this.txtThresholdLevel.Text, out number))
             {
-                if (this.MyViewModel.RFLevelUnit == RFLevelUnit.MicroVoltsDb)
+                if (this.MyViewModel.RFLevelUnit == RFLevelUnit.dBuVemf)
                 {
                     if (number < 5)
                     {
@@ -379,7 +379,7 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
                         this.txtThresholdLevel.Text = "30";
                     }
                 }
-                else if (this.MyViewModel.RFLevelUnit == RFLevelUnit.DbM)
+                else if (this.MyViewModel.RFLevelUnit == RFLevelUnit.dBm)
                 {
                     if (number < -108)
                     {
@@ -398,11 +398,11 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
             {
                 // Unparseable text such as "" or "-" sets the view model to a unit default (5 dBµV
                 // or -83 dBm), but the text box itself is left unchanged.
-                if (this.MyViewModel.RFLevelUnit == RFLevelUnit.MicroVoltsDb)
+                if (this.MyViewModel.RFLevelUnit == RFLevelUnit.dBuVemf)
                 {
                     MyViewModel.DetectThresholdLevel = 5;
                 }
-                else if (this.MyViewModel.RFLevelUnit == RFLevelUnit.DbM)
+                else if (this.MyViewModel.RFLevelUnit == RFLevelUnit.dBm)
                 {
                     MyViewModel.DetectThresholdLevel = -83;
                 }
