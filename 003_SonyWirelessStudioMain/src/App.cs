@@ -27,6 +27,9 @@ using Sony.WirelessStudio.ViewModels.Services;
 using Sony.WirelessStudio.Views;
 using GalsaVo;
 
+// log4net reads its configuration (the "FileAppender" writing App.log) from the program's .config file.
+[assembly: log4net.Config.XmlConfigurator]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SonyWirelessStudio.Tests")]
 
 
 namespace Sony.WirelessStudio.Main
@@ -511,6 +514,7 @@ namespace Sony.WirelessStudio.Main
             if (XmlDeviceStatusUpdater != null) return;
             // The same path as DebugDirectoryPath plus "Devices".
             var filePath = AppDataDirectoryPath + Path.DirectorySeparatorChar + "Debug" + Path.DirectorySeparatorChar + "Devices";
+            Directory.CreateDirectory(filePath);
             XmlDeviceStatusUpdater = new XmlDeviceStatusUpdater(filePath, Dispatcher);
             XmlDeviceStatusUpdater.Start();
         }
@@ -527,6 +531,24 @@ namespace Sony.WirelessStudio.Main
 
         #region DebugCommandManager
         private CommandManager DebugCommandManager { get; set; }
+
+        /// <summary>
+        /// An enabled Developer.ini starts the debugging commands (the pipe and the Debug\cmd file) and
+        /// the XML status files; StatusViewer/StatusMeterDemo also feeds the receivers random demo status.
+        /// </summary>
+        private void StartDebuggingFacilities()
+        {
+            var developerConfiguration = ModelLocator.GetInstance<IDeveloperConfiguration>();
+            if (developerConfiguration.GetBool("StatusViewer", "StatusMeterDemo", false))
+            {
+                StartRandomDeviceStatusUpdater();
+            }
+            if (developerConfiguration.IsEnabled)
+            {
+                StartXmlDeviceStatusUpdater();
+                DebugCommandManager = new CommandManager(ModelLocator.GetInstance<IDeviceRepository>(), DebugDirectoryPath);
+            }
+        }
         #endregion
 
         #region Event Handlers
@@ -662,12 +684,12 @@ namespace Sony.WirelessStudio.Main
             }
 
             var dante = ModelLocator.GetInstance<IDanteController>();
-            if (dante.DanteSystemStatus == DanteSystemStatus.Operating)
+            if (dante.DanteSystemStatus == DanteSystemStatus.Available)
             {
                 ModelLocator.GetInstance<IDanteControllerSetup>().StartCheckingDanteFacilities();
             }
 
-            ModelLocator.GetInstance<IDanteNetworkConfigurationSetting>().TryApplyNetworkInterfaces();
+            ModelLocator.GetInstance<Models.IDanteNetworkConfigurationSetting>().TryApplyNetworkInterfaces();
         }
 
         protected override void OnExit(ExitEventArgs e)
@@ -745,7 +767,7 @@ namespace Sony.WirelessStudio.Main
         private void StartupSecondHalfFromDwl(string[] args, MainWindow mainWindow, StartupModeFromDWL startupModeFromDWL, string dwlFilePath)
         {
             StartupSecondHalf(args, mainWindow);
-            if (startupModeFromDWL == StartupModeFromDWL.StartAndSend || startupModeFromDWL == StartupModeFromDWL.Send)
+            if (startupModeFromDWL == StartupModeFromDWL.LoadSettingsAndOnline || startupModeFromDWL == StartupModeFromDWL.LoadSettingsWithTXAndOnline)
             {
                 // MessageLog
                 InitializeMessageLog();
@@ -777,6 +799,7 @@ namespace Sony.WirelessStudio.Main
             StartRunningModeChangerEventRecipient();
             InitializeRFChartGrapherManagerEventRecipient();
             ModelLocator.GetInstance<PBConfigurationChangeWatcher>().Start();
+            StartDebuggingFacilities();
             ModelLocator.GetInstance<DateDirectoryUpdater>().Start();
             InitializeAutoDeviceConnector();
             ModelLocator.GetInstance<DanteAlertUpdater>().Initialize();

@@ -12,6 +12,7 @@ using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.ViewModels;
 using Sony.WirelessStudio.ViewModels.Activities;
 using Sony.WirelessStudio.Views;
+using Sony.WirelessStudio.Views.Utilities;
 
 namespace Sony.WirelessStudio.Main
 {
@@ -95,7 +96,7 @@ namespace Sony.WirelessStudio.Main
                         },
                         () =>
                         {
-                            if (ModelLocator.GetInstance<IConfiguration>().RunningMode == RunningMode.Simulation)
+                            if (ModelLocator.GetInstance<IConfiguration>().RunningMode == RunningMode.ForceOffline)
                             {
                                 return false;
                             }

@@ -21,6 +21,7 @@ using Sony.WirelessStudio.ViewModels.Messaging;
 using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.Views;
 using Sony.WirelessStudio.Views.ChannelPlanAdviser;
+using Sony.WirelessStudio.Views.Utilities;
 using Xceed.Wpf.AvalonDock.Controls;
 using Application = System.Windows.Application;
 
@@ -318,7 +319,7 @@ namespace Sony.WirelessStudio.Main
                         {
                             switch (message.Device.Type)
                             {
-                                case DeviceType.DigitalWirelessReceiver:
+                                case DeviceType.DWR:
                                     window = new PropertyDWRWindow();
                                     var propertyDWRViewModel = new PropertyDWRViewModel(
                                         message.Device as IReceiver);
@@ -339,7 +340,7 @@ namespace Sony.WirelessStudio.Main
 
                                     break;
 
-                                case DeviceType.PortableBaseUnit:
+                                case DeviceType.PB:
                                     window = new PropertyPBWindow(message.InitialChTabIndex);
                                     window.DataContext = new PropertyPBViewModel(
                                         message.Device as IPortableBaseUnit,
@@ -711,11 +712,11 @@ namespace Sony.WirelessStudio.Main
                     // Cancel.
                     switch (window.Result)
                     {
-                        case SaveConfirmationResult.Yes:
-                            message.UserAction = SaveConfirmationUserAction.SaveAs;
+                        case SaveConfirmationResult.Save:
+                            message.UserAction = SaveConfirmationUserAction.Save;
                             break;
-                        case SaveConfirmationResult.No:
-                            message.UserAction = SaveConfirmationUserAction.DiscardAndContinue;
+                        case SaveConfirmationResult.DontSave:
+                            message.UserAction = SaveConfirmationUserAction.DontSave;
                             break;
                         default:
                             message.UserAction = SaveConfirmationUserAction.Cancel;
@@ -844,7 +845,7 @@ namespace Sony.WirelessStudio.Main
                         return;
                     }
 
-                    message.UserAction = CommonUserAction.Ok;
+                    message.UserAction = CommonUserAction.OK;
                 });
             #endregion
 
@@ -1197,7 +1198,7 @@ namespace Sony.WirelessStudio.Main
                 {
                     // Grapher の Recommended をクリア
                     Context.Instance.ModelLocator.GetInstance<IRecommendedGpChManager>().ClearRecommendedGpCh();
-                    Context.Instance.ModelLocator.GetInstance<IGpChDisplaySetting>().DisplayType = GpChDisplayType.System;
+                    Context.Instance.ModelLocator.GetInstance<IGpChDisplaySetting>().DisplayType = GpChDisplayType.AllGpCh;
                     Messenger.Default.Send(new UpdateCPADataOfSpectrumAnalyzerMessage(), UpdateCPADataOfSpectrumAnalyzerMessage.Token);
                 }
             }

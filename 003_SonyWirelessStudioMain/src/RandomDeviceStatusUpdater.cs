@@ -136,16 +136,16 @@ namespace Sony.WirelessStudio.Main
                             IReceiverStatus status = receiver.Status;
                             IReceiverCommonStatus commonStatus = status.CommonStatus;                            
 
-                            commonStatus.WordSync = Sony.WirelessStudio.ModelInterfaces.WordSync.OK;
-                            commonStatus.WordSyncStatus = Sony.WirelessStudio.ModelInterfaces.WordSyncStatus.Locked;
+                            commonStatus.WordSync = Sony.WirelessStudio.WordSync.Internal;
+                            commonStatus.WordSyncStatus = Sony.WirelessStudio.WordSyncStatus.Lock;
 
                             // Each receiver is assumed to have at least two channels;
                             // ChannelStatusAt(1) is called without a check.
                             IReceiverChannelRxStatus rx1 = status.ChannelStatusAt(0).RxStatus;
                             IReceiverChannelRxStatus rx2 = status.ChannelStatusAt(1).RxStatus;
 
-                            rx1.RFAlert = Sony.WirelessStudio.ModelInterfaces.RFAlert.RF2ALL;
-                            rx2.RFAlert = Sony.WirelessStudio.ModelInterfaces.RFAlert.RF3AL;
+                            rx1.RFAlert = Sony.WirelessStudio.RFAlert.Low;
+                            rx2.RFAlert = Sony.WirelessStudio.RFAlert.Over;
 
                             // Toggling on every tick makes these flags flip about 20 times per
                             // second.
@@ -156,8 +156,8 @@ namespace Sony.WirelessStudio.Main
 
                             // Random.Next(1, 5) yields 1 to 4 inclusive, cast directly to the
                             // enum.
-                            rx1.DiversitySel = (Sony.WirelessStudio.ModelInterfaces.DiversitySel)random.Next(1, 5);
-                            rx2.DiversitySel = Sony.WirelessStudio.ModelInterfaces.DiversitySel.A;
+                            rx1.DiversitySel = (Sony.WirelessStudio.DiversitySel)random.Next(1, 5);
+                            rx2.DiversitySel = Sony.WirelessStudio.DiversitySel.ABranch;
 
                             // Next(0, 100) yields 0 to 99, which always fits in a byte.
                             rx1.RssiA = (byte)random.Next(0, 100);
@@ -177,8 +177,8 @@ namespace Sony.WirelessStudio.Main
                             IReceiverChannelRmStatus rm1 = status.ChannelStatusAt(0).RmStatus;
                             IReceiverChannelRmStatus rm2 = status.ChannelStatusAt(1).RmStatus;
 
-                            rm1.LinkQuality = Sony.WirelessStudio.ModelInterfaces.LinkQuality.Bad;
-                            rm2.LinkQuality = Sony.WirelessStudio.ModelInterfaces.LinkQuality.Good;
+                            rm1.LinkQuality = Sony.WirelessStudio.LinkQuality.Level0;
+                            rm2.LinkQuality = Sony.WirelessStudio.LinkQuality.Level3;
 
                             IReceiverChannelMetadata meta1 = status.ChannelStatusAt(0).Metadata;
                             IReceiverChannelMetadata meta2 = status.ChannelStatusAt(1).Metadata;
@@ -187,8 +187,8 @@ namespace Sony.WirelessStudio.Main
                             meta2.TransmitterName = "DWT-2";
                             meta1.BatteryStatus = (byte)random.Next(0, 100);
                             meta2.BatteryStatus = (byte)random.Next(0, 100);
-                            meta1.RFPowerMode = Sony.WirelessStudio.ModelInterfaces.RFPower.Dynamic10mW;
-                            meta2.RFPowerMode = Sony.WirelessStudio.ModelInterfaces.RFPower.Dynamic50mW;
+                            meta1.RFPowerMode = Sony.WirelessStudio.RFPower.Low;
+                            meta2.RFPowerMode = Sony.WirelessStudio.RFPower.High;
                             meta1.MetaSync = true;
                             meta2.MetaSync = false;
                         }

@@ -168,7 +168,7 @@ namespace Sony.WirelessStudio.Main
 
             // Only receivers are updated from the file; other device types are skipped even if
             // their file changes.
-            if (device.Type == DeviceType.Receiver)
+            if (device.Type == DeviceType.DWR)
             {
                 var receiver = device as IReceiver;
                 using (var reader = new StreamReader(statusFilePath))

@@ -47,7 +47,7 @@ namespace Sony.WirelessStudio.Models
             _trigger.Pulled += this.AutoDeviceConnectTrigger_Pulled;
             // The trigger is armed only in Application mode; in other modes the
             // Configuration_PropertyChanged handler arms it later.
-            if (_configuration.RunningModeState == RunningModeState.Application)
+            if (_configuration.RunningModeState == RunningModeState.Online)
                 SetTriggerIfPossible();
         }
 
@@ -171,19 +171,19 @@ namespace Sony.WirelessStudio.Models
             {
                 switch (_configuration.RunningModeState)
                 {
-                    case RunningModeState.Shutdown:
+                    case RunningModeState.Offline:
                         // Shutdown also clears the detail text; NFC mode keeps it.
                         _status.DetailText = string.Empty;
                         AbortTask();
                         CancelTrigger();
                         break;
 
-                    case RunningModeState.NFC:
+                    case RunningModeState.ChangingOnlineToOffline:
                         AbortTask();
                         CancelTrigger();
                         break;
 
-                    case RunningModeState.Application:
+                    case RunningModeState.Online:
                         LogCurrentState();
                         SetTriggerIfPossible();
                         break;
@@ -199,11 +199,11 @@ namespace Sony.WirelessStudio.Models
             if (this.CanSetTrigger())
             {
                 _trigger.Set();
-                SetStatusBrief(AutoConnectStatusBrief.WaitForTrigger);
+                SetStatusBrief(AutoConnectStatusBrief.Idle);
             }
             else
             {
-                SetStatusBrief(AutoConnectStatusBrief.Off);
+                SetStatusBrief(AutoConnectStatusBrief.Disabled);
             }
         }
 
@@ -214,7 +214,7 @@ namespace Sony.WirelessStudio.Models
         {
             if (_enabled == false)
                 return false;
-            if (_configuration.RunningModeState != RunningModeState.Application)
+            if (_configuration.RunningModeState != RunningModeState.Online)
                 return false;
             // With a limited count, the trigger stops re-arming after CountMax pulls. For example,
             // a max of 3 allows three attempts.
@@ -231,7 +231,7 @@ namespace Sony.WirelessStudio.Models
         {
             Log.Info("");
             _trigger.Cancel();
-            SetStatusBrief(AutoConnectStatusBrief.Off);
+            SetStatusBrief(AutoConnectStatusBrief.Disabled);
         }
 
         /// <summary>
@@ -254,7 +254,7 @@ namespace Sony.WirelessStudio.Models
                     // タスク実行中は無視。
                     return;
 
-                if (_configuration.RunningModeState != RunningModeState.Application)
+                if (_configuration.RunningModeState != RunningModeState.Online)
                     return;
 
                 _task = new AutoConnectDevicesTask(_status, _suspended);

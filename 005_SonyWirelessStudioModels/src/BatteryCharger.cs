@@ -39,7 +39,7 @@ namespace Sony.WirelessStudio.Models
 		/// <exception cref="ArgumentNullException">引数は null。</exception>
 		public BatteryCharger( IPAddress ipAddress, IBatteryChargerStatus status, IBatteryChargerSlot[] slots, IEngine engine,
 							   IConfiguration configuration )
-			: base( DeviceType.BatteryCharger, ipAddress, status, engine, configuration )
+			: base( DeviceType.BC, ipAddress, status, engine, configuration )
 		{
 			// The base constructor runs before these checks, so it receives a status that may
 			// still be null.
@@ -139,7 +139,7 @@ namespace Sony.WirelessStudio.Models
 		/// <summary>
 		///     サポートしているアラートタイプ。
 		/// </summary>
-		private static readonly DeviceAlertType[] SupportedAlertTypes = { DeviceAlertType.DockOverHeatWarning, DeviceAlertType.HotSwapCableDisconnection };
+		private static readonly DeviceAlertType[] SupportedAlertTypes = { DeviceAlertType.Eeprom, DeviceAlertType.CommunicationTimeout };
 
 		#endregion
 

@@ -14,7 +14,7 @@ namespace Sony.WirelessStudio.Models
 		///     BatteryChargerBlueprint クラスの新しいインスタンスを初期化します。
 		/// </summary>
 		public BatteryChargerBlueprint()
-			: base( DeviceType.BatteryCharger )
+			: base( DeviceType.BC )
 		{
 		}
 
@@ -30,7 +30,7 @@ namespace Sony.WirelessStudio.Models
 		{
 			return new IDeviceModelInfo[]
 			{
-				new DeviceModelInfo( DeviceModel.BCDW, "BC-DWX1" )
+				new DeviceModelInfo( DeviceModel.BC_DWX1, "BC-DWX1" )
 			};
 		}
 

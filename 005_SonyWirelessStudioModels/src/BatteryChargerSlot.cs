@@ -132,9 +132,10 @@ namespace Sony.WirelessStudio.Models
         // 検出可能なアラートタイプ
         private static readonly DeviceAlertType[] SupportedAlertTypes = new DeviceAlertType[]
         {
-            DeviceAlertType.Temperature,
-            DeviceAlertType.ChargingTime,
-            DeviceAlertType.BatteryError,
+            DeviceAlertType.BCLowTemperature,
+            DeviceAlertType.BCHighTemperature,
+            DeviceAlertType.ChargingError,
+            DeviceAlertType.BCOverVoltage,
         };
 
         private WeakReference<IBatteryCharger> weakBatteryCharger = null;

@@ -46,6 +46,10 @@ namespace Sony.WirelessStudio.Models {
 			// false for every instance.
 			get;
 		}
+
+		public object AdditionalInfo( object key ) {
+			throw new NotSupportedException();
+		}
 	}
 
 	/// <summary>
@@ -91,6 +95,10 @@ namespace Sony.WirelessStudio.Models {
 		public Boolean IsRecommended {
 			// IsRecommended is never assigned here, so it is always false.
 			get;
+		}
+
+		public object AdditionalInfo( object key ) {
+			throw new NotSupportedException();
 		}
 	}
 
@@ -145,6 +153,10 @@ namespace Sony.WirelessStudio.Models {
 		public Boolean IsRecommended {
 			// IsRecommended is never assigned here, so it is always false.
 			get;
+		}
+
+		public object AdditionalInfo( object key ) {
+			throw new NotSupportedException();
 		}
 	}
 }

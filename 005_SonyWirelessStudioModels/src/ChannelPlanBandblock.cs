@@ -18,10 +18,10 @@ namespace Sony.WirelessStudio.Models
         #region IChannelPlanBandblock Members
 
         /// <summary>
-        /// Placeholder for no selection, using Unsettled and an empty name.
+        /// Placeholder for no selection, using Undefined and an empty name.
         /// </summary>
         public static readonly ChannelPlanBandBlock Empty = new ChannelPlanBandBlock(
-                       BandBlockCode.Unsettled, string.Empty);
+                       BandBlockCode.Undefined, string.Empty);
 
         #endregion
 

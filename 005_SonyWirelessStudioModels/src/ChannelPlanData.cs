@@ -43,5 +43,10 @@ namespace Sony.WirelessStudio.Models
                 }
             }
         }
+
+        public object AdditionalInfo(object key)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

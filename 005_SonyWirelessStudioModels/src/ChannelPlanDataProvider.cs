@@ -39,4 +39,9 @@ namespace Sony.WirelessStudio.Models
         List<ChannelPlanBandBlockInfo> AvailableBandBlockInfos { get; }
         IChannelPlanBandDataProvider BandDataProvider(byte bandBlockCode);
     }
+
+    internal interface IChannelPlanBandDataProvider
+    {
+        List<ChannelPlanBandInfo> AvailableBandInfos { get; }
+    }
 }

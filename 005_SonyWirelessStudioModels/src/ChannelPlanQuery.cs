@@ -77,9 +77,16 @@ namespace Sony.WirelessStudio.Models
 			}
 		}
 
+		/// <summary>
+		/// Executes the query and returns its rows.
+		/// </summary>
 		public IEnumerable<IChannelPlanItem> Lookup()
 		{
-			return null;
+			lock (this)
+			{
+				Execute();
+				return Result;
+			}
 		}
 
 		private string MakeQueryText()

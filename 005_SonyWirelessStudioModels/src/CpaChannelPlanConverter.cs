@@ -38,7 +38,18 @@ namespace Sony.WirelessStudio.Models {
 		#region API:ICPAChannelPlanDataProvider
 
 		/// <summary>
-		/// Only planMode None yields items, filtered as SonyPresetAny; every other mode returns an
+		/// Every item of the band, whatever the plan.
+		/// </summary>
+		public void GetCPAFormatItemsByBandCode(Byte bandCode, out List<ICPAFormatItem> cpaFormatItems) {
+			_internalProvider.GetCPAFormatItemsByBandCode(bandCode, out cpaFormatItems);
+		}
+
+		public void GetCPAFormatItemsBySimukeCode(Byte simukeCode, out List<ICPAFormatItem> cpaFormatItems) {
+			_internalProvider.GetCPAFormatItemsBySimukeCode(simukeCode, out cpaFormatItems);
+		}
+
+		/// <summary>
+		/// Only planMode SonyPresetAny yields items, filtered as such; every other mode returns an
 		/// empty list. The instance PlanMode is ignored here.
 		/// </summary>
 		public void GetCPAFormatItemsByBandCode(Byte bandCode, Sony.WirelessStudio.ModelInterfaces.CPAChannelPlanMode planMode, out List<ICPAFormatItem> cpaFormatItems) {
@@ -51,7 +62,7 @@ namespace Sony.WirelessStudio.Models {
 			}
 			else {
 				switch (planMode) {
-					case Sony.WirelessStudio.ModelInterfaces.CPAChannelPlanMode.None: {
+					case Sony.WirelessStudio.ModelInterfaces.CPAChannelPlanMode.SonyPresetAny: {
 							Predicate<ICPAFormatItem> planModeFilter = GetPlanModeFilter(CPAChannelPlanMode.SonyPresetAny); // データ自身がユーザ定義かどうかの判別なし。
 							cpaFormatItems = sourceCPAFormatItems.Where(item => planModeFilter(item)).ToList();
 							break;
@@ -64,7 +75,7 @@ namespace Sony.WirelessStudio.Models {
 			}
 		}
 		/// <summary>
-		/// Same rules as the band-code overload: only None yields items, and a null source becomes
+		/// Same rules as the band-code overload: only SonyPresetAny yields items, and a null source becomes
 		/// an empty list.
 		/// </summary>
 		public void GetCPAFormatItemsBySimukeCode(Byte simukeCode, Sony.WirelessStudio.ModelInterfaces.CPAChannelPlanMode planMode, out List<ICPAFormatItem> cpaFormatItems) { 
@@ -76,7 +87,7 @@ namespace Sony.WirelessStudio.Models {
 			}
 			else {
 				switch (planMode) {
-					case Sony.WirelessStudio.ModelInterfaces.CPAChannelPlanMode.None: {
+					case Sony.WirelessStudio.ModelInterfaces.CPAChannelPlanMode.SonyPresetAny: {
 							Predicate<ICPAFormatItem> planModeFilter = GetPlanModeFilter(CPAChannelPlanMode.SonyPresetAny); // データ自身がユーザ定義かどうかの判別なし。
 							cpaFormatItems = sourceCPAFormatItems.Where(item => planModeFilter(item)).ToList();
 							break;

@@ -20,7 +20,7 @@ namespace Sony.WirelessStudio.Models
 			// The flag records whether handlers were attached, so Cleanup only detaches what
 			// Initialize attached. If Dante is not Enabled here, no events are handled even if it
 			// becomes enabled later.
-			_handlingEvents = _danteController.DanteSystemStatus == DanteSystemStatus.Enabled;
+			_handlingEvents = _danteController.DanteSystemStatus == DanteSystemStatus.Available;
 
 			if (_handlingEvents)
 			{
@@ -48,14 +48,14 @@ namespace Sony.WirelessStudio.Models
 			{
 				if (_danteController.DVSAvailability == DanteVSAvailability.Unavailable)
 				{
-					_appAlertEditor.TurnOn(DeviceAlertType.DanteVirtualSoundCardBanner);
+					_appAlertEditor.TurnOn(DeviceAlertType.DanteVSDisabled);
 				}
 			}
 			else
 			{
 				// Offline uses Remove rather than TurnOff, so nothing about the banner is left
 				// behind while offline.
-				_appAlertEditor.Remove(DeviceAlertType.DanteVirtualSoundCardBanner);
+				_appAlertEditor.Remove(DeviceAlertType.DanteVSDisabled);
 			}
 		}
 
@@ -64,13 +64,10 @@ namespace Sony.WirelessStudio.Models
 			switch (e.Content)
 			{
 				case DanteVSAvailability.Available:
-					_appAlertEditor.TurnOff(DeviceAlertType.DanteVirtualSoundCardBanner);
-					// A message is sent only on this transition. Unknown and NotInstalled leave
+					_appAlertEditor.TurnOff(DeviceAlertType.DanteVSDisabled);
+					// A message is sent only on this transition. NotInstalled leaves
 					// the banner as it is.
 					ServiceLocator.GetInstance<INewsMessenger>().SendNow(MessageLogEventType.DanteNoDVS);
-					break;
-
-				case DanteVSAvailability.Unknown:
 					break;
 
 				case DanteVSAvailability.Unavailable:
@@ -78,7 +75,7 @@ namespace Sony.WirelessStudio.Models
 					// handler raises it later if the state still applies.
 					if (_danteController.Online)
 					{
-						_appAlertEditor.TurnOn(DeviceAlertType.DanteVirtualSoundCardBanner);
+						_appAlertEditor.TurnOn(DeviceAlertType.DanteVSDisabled);
 					}
 					break;
 

@@ -326,7 +326,7 @@ namespace Sony.WirelessStudio.Models
 		/// </summary>
 		private bool GetNewEnabled()
 		{
-			if (_danteController.DanteSystemStatus != DanteSystemStatus.Enabled)
+			if (_danteController.DanteSystemStatus != DanteSystemStatus.Available)
 				return false;
 
 			if (!_danteController.Online)

@@ -73,8 +73,8 @@ namespace Sony.WirelessStudio.Models
 
 		private void SetFacilityStatus(DanteFacilityKind kind, ServiceController service)
 		{
-			// Any state other than Running, including pending states, counts as Stopped.
-			SetFacilityStatus(kind, (service.Status == ServiceControllerStatus.Running) ? DanteFacilityStatus.Running : DanteFacilityStatus.Stopped);
+			// Any state other than Running, including pending states, counts as Installed (not running).
+			SetFacilityStatus(kind, (service.Status == ServiceControllerStatus.Running) ? DanteFacilityStatus.Running : DanteFacilityStatus.Installed);
 		}
 
 		public void StartChecking(Action completion)

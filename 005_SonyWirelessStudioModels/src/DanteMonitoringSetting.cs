@@ -92,16 +92,16 @@ namespace Sony.WirelessStudio.Models
 
         private DanteMonitoringStatus GetCurrentStatus()
         {
-            // Checked before the link state, so channel B reports Unavailable with antenna A even
+            // Checked before the link state, so channel B reports Disabled in 1ch 4-diversity even
             // while Dante is enabled.
-            if (_receiverChannelIndex == (int)ChannelType.B && _diversitySettingProperty.Value == DiversitySetting.AntennaA)
+            if (_receiverChannelIndex == (int)ChannelType.B && _diversitySettingProperty.Value == DiversitySetting._1Ch4Diver)
             {
-                return DanteMonitoringStatus.Unavailable;
+                return DanteMonitoringStatus.Disabled;
             }
             DeviceDanteState danteState = _deviceDanteSetting.State;
             if (!danteState.Enabled)
             {
-                return DanteMonitoringStatus.Unavailable;
+                return DanteMonitoringStatus.Disabled;
             }
 
             switch (danteState.MonitoredChannelIndex)
@@ -148,4 +148,14 @@ namespace Sony.WirelessStudio.Models
 
   }
 
+    /// <summary>
+    /// Channel indexes of a receiver as Dante monitoring counts them; Diversity stands for both
+    /// channels of one device together.
+    /// </summary>
+    internal enum ChannelType
+    {
+        A = 0,
+        B = 1,
+        Diversity = 2,
+    }
 }

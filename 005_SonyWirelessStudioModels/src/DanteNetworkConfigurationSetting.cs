@@ -88,7 +88,7 @@ namespace Sony.WirelessStudio.Models
 
         private void UpdateEnabled()
         {
-            Enabled = (_danteController.DanteSystemStatus == DanteSystemStatus.On);
+            Enabled = (_danteController.DanteSystemStatus == DanteSystemStatus.Available);
         }
 
         public DanteNetworkInterfaceSettingType NetworkInterfaceSettingType
@@ -145,7 +145,7 @@ namespace Sony.WirelessStudio.Models
             }
 
             reason = GetError(netifSetting as IDanteNetworkInterfaceSetting);
-            return (reason == DanteNetworkInterfaceSettingErrorReason.None);
+            return (reason == DanteNetworkInterfaceSettingErrorReason.NoError);
         }
 
         public void Commit(Sony.WirelessStudio.ModelInterfaces.IDanteNetworkInterfaceSetting netifSetting)
@@ -203,7 +203,7 @@ namespace Sony.WirelessStudio.Models
         {
             if (!Enabled)
             {
-                return DanteNetworkInterfaceSettingErrorReason.None;
+                return DanteNetworkInterfaceSettingErrorReason.NoError;
             }
 
             return GetError(GetNetworkInterfaceSetting(NetworkInterfaceSettingType) as IDanteNetworkInterfaceSetting);
@@ -213,7 +213,7 @@ namespace Sony.WirelessStudio.Models
         {
             if (!Enabled)
             {
-                return DanteNetworkInterfaceSettingErrorReason.None;
+                return DanteNetworkInterfaceSettingErrorReason.NoError;
             }
 
             // Interfaces that are no longer present are replaced with None before validation. This
@@ -221,10 +221,10 @@ namespace Sony.WirelessStudio.Models
             netifSetting.ReconcileNetworkInterfaces();
 
             // The shared-subnet check includes the duplicate-id check, so picking the same
-            // interface twice is also reported as NetworkInterfacesFromSameSubnet.
+            // interface twice is also reported as SameSubnet.
             if (NetworkInterfacesHaveIPAddressesInSameSubnet(netifSetting.NetworkInterfaces))
             {
-                return DanteNetworkInterfaceSettingErrorReason.NetworkInterfacesFromSameSubnet;
+                return DanteNetworkInterfaceSettingErrorReason.SameSubnet;
             }
 
             return netifSetting.GetError();
@@ -239,7 +239,7 @@ namespace Sony.WirelessStudio.Models
 
         private void TryApplyNetworkInterfaces(DanteSystemStatus danteSystemStatus)
         {
-            if (danteSystemStatus != DanteSystemStatus.On)
+            if (danteSystemStatus != DanteSystemStatus.Available)
             {
                 return;
             }
@@ -302,7 +302,7 @@ namespace Sony.WirelessStudio.Models
         private DanteNetworkInterface[] GetCurrentNetworkInterfaces()
         {
             IDanteNetworkInterfaceSetting netifSetting = GetNetworkInterfaceSetting(NetworkInterfaceSettingType) as IDanteNetworkInterfaceSetting;
-            if (GetError(netifSetting) == DanteNetworkInterfaceSettingErrorReason.None)
+            if (GetError(netifSetting) == DanteNetworkInterfaceSettingErrorReason.NoError)
             {
                 INetworkInterface[] netifs = netifSetting.NetworkInterfaces;
                 if (netifs is DanteNetworkInterface[])

@@ -692,6 +692,16 @@ namespace Sony.WirelessStudio.Models
 
         private Dictionary<string, IDeviceProperty> Properties { get; }
 
+        /// <summary>
+        /// A property is supported when it is cached or CreateProperty knows its ID.
+        /// </summary>
+        public bool SupportsProperty(string propertyID)
+        {
+            lock (this) {
+                return Properties.ContainsKey(propertyID) || (CreateProperty(propertyID) != null);
+            }
+        }
+
         #endregion
 
 
@@ -812,14 +822,14 @@ namespace Sony.WirelessStudio.Models
                 case nameof(IConfiguration.RunningMode):
                     // Only a switch into the coordinated role is copied here. Leaving that role is
                     // handled through InternalRunningMode.
-                    if (Configuration.RunningMode == RunningMode.CoordinatedPullingRole) {
-                        Status.RunningMode = RunningMode.CoordinatedPullingRole;
+                    if (Configuration.RunningMode == RunningMode.Online) {
+                        Status.RunningMode = RunningMode.Online;
                     }
 
                     break;
                 case nameof(IConfiguration.InternalRunningMode):
-                    if (Configuration.InternalRunningMode != RunningMode.CoordinatedPullingRole) {
-                        Status.RunningMode = RunningMode.NormalMode;
+                    if (Configuration.InternalRunningMode != RunningMode.Online) {
+                        Status.RunningMode = RunningMode.Offline;
                     }
 
                     break;
@@ -848,7 +858,7 @@ namespace Sony.WirelessStudio.Models
                 case nameof(this.Status.RunningMode):
                     // Leaving the coordinated role marks the device not alive, which in turn
                     // clears FirstPollingExecuted through the Alive case.
-                    if (Status.RunningMode != RunningMode.CoordinatedPullingRole) {
+                    if (Status.RunningMode != RunningMode.Online) {
                         Status.Alive = false;
                     }
                     break;

@@ -109,7 +109,7 @@ namespace Sony.WirelessStudio.Models
     {
       this.TryToAddAlertInformation(device as IDeviceAlertInformationProvider);
 
-      if (device.Type == DeviceType.WirelessUnit)
+      if (device.Type == DeviceType.DWR)
       {
         var receiver = device as IReceiver;
 
@@ -120,7 +120,7 @@ namespace Sony.WirelessStudio.Models
           this.TryToAddAlertInformation(channel as IDeviceAlertInformationProvider);
         }
       }
-      else if (device.Type == DeviceType.BatteryCharger)
+      else if (device.Type == DeviceType.BC)
       {
         var batteryCharger = device as IBatteryCharger;
 
@@ -175,7 +175,7 @@ namespace Sony.WirelessStudio.Models
     {
       this.TryToRemoveAlertInformation(device as IDeviceAlertInformationProvider);
 
-      if (device.Type == DeviceType.WirelessUnit)
+      if (device.Type == DeviceType.DWR)
       {
         var receiver = device as IReceiver;
 
@@ -186,7 +186,7 @@ namespace Sony.WirelessStudio.Models
           this.TryToRemoveAlertInformation(channel as IDeviceAlertInformationProvider);
         }
       }
-      else if (device.Type == DeviceType.BatteryCharger)
+      else if (device.Type == DeviceType.BC)
       {
         var batteryCharger = device as IBatteryCharger;
 
@@ -203,7 +203,7 @@ namespace Sony.WirelessStudio.Models
     {
       // The search takes every device below the new root as well, so alerts of nested devices are
       // added too.
-      var devices = e.Device.Find(true, x => true);
+      var devices = TreeNodeUtility.Find(e.Device, true, x => true);
 
       foreach (var device in devices)
       {

@@ -121,8 +121,8 @@ namespace Sony.WirelessStudio.Models
 
 			// RFOff is removed first because the loop below would otherwise only turn it on or off
 			// based on the alert status.
-			if (this.SupportedAlertTypes.Contains(DeviceAlertType.RFOff)) {
-				this.AlertInformation.Remove(DeviceAlertType.RFOff);
+			if (this.SupportedAlertTypes.Contains(DeviceAlertType.CommunicationTimeout)) {
+				this.AlertInformation.Remove(DeviceAlertType.CommunicationTimeout);
 			}
 
 			foreach (DeviceAlertType type in this.SupportedAlertTypes) {
@@ -170,12 +170,12 @@ namespace Sony.WirelessStudio.Models
 						else {
 							// In any other running mode, losing the device changes nothing here.
 							if (this.Configuration.RunningMode == RunningMode.Online || this.Configuration.RunningMode == RunningMode.Offline) {
-								foreach (DeviceAlertType type in this.SupportedAlertTypes.Where(type => type != DeviceAlertType.RFOff)) {
+								foreach (DeviceAlertType type in this.SupportedAlertTypes.Where(type => type != DeviceAlertType.CommunicationTimeout)) {
 									this.AlertInformation.Remove(type);
 								}
 
-								if (this.SupportedAlertTypes.Contains(DeviceAlertType.RFOff)) {
-									this.AlertInformation.TurnOn(DeviceAlertType.RFOff);
+								if (this.SupportedAlertTypes.Contains(DeviceAlertType.CommunicationTimeout)) {
+									this.AlertInformation.TurnOn(DeviceAlertType.CommunicationTimeout);
 								}
 							}
 						}
@@ -186,9 +186,9 @@ namespace Sony.WirelessStudio.Models
 						// alive, unless the device is an auto-connect target; the cast assumes the
 						// sender also implements the internal status interface.
 						if (!status.IsRunningConnectTask && !status.Alive &&
-							this.SupportedAlertTypes.Contains(DeviceAlertType.RFOff) &&
+							this.SupportedAlertTypes.Contains(DeviceAlertType.CommunicationTimeout) &&
 							!(status as Internal.IDeviceStatus).IsAutoConnectTarget) {
-							this.AlertInformation.TurnOn(DeviceAlertType.RFOff);
+							this.AlertInformation.TurnOn(DeviceAlertType.CommunicationTimeout);
 						}
 						return;
 					}

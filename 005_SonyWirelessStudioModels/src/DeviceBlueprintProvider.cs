@@ -46,16 +46,16 @@ namespace Sony.WirelessStudio.Models
             // Changer maps to the portable base unit blueprint and Transmitter to the remote
             // control unit blueprint. Other types are rejected.
             switch (deviceType) {
-            case DeviceType.Receiver:
+            case DeviceType.DWR:
                 blueprint = new ReceiverBlueprint(false);
                 break;
-            case DeviceType.Transmitter:
+            case DeviceType.RMU:
                 blueprint = new RemoteControlUnitBlueprint();
                 break;
-            case DeviceType.Changer:
+            case DeviceType.PB:
                 blueprint = new PortableBaseUnitBlueprint();
                 break;
-            case DeviceType.BatteryCharger:
+            case DeviceType.BC:
                 blueprint = new BatteryChargerBlueprint();
                 break;
             default:

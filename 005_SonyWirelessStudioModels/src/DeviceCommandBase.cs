@@ -95,7 +95,7 @@ namespace Sony.WirelessStudio.Models
 					return ResultConstants.NonError;
 				}
 
-				return CreateResult( DeviceIOError.Code.CommandNotRecognized );
+				return CreateResult( DeviceIOError.Code.Nak );
 			}
 			return new Result<IError>(
 				ErrorConstants.ConnectionError

@@ -9,6 +9,7 @@ using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.Toolkit;
+using IDevice = Sony.WirelessStudio.ModelInterfaces.IDevice;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -108,6 +109,22 @@ namespace Sony.WirelessStudio.Models
         }
 
         /// <summary>
+        /// Can execution for several devices: online, no task running, and one of them can connect.
+        /// </summary>
+        public bool CanExecute(IEnumerable<IDevice> targetDevices)
+        {
+            if (targetDevices == null)
+            {
+                throw new ArgumentNullException("targetDevices");
+            }
+
+            lock (this)
+            {
+                return Configuration.OnlineMode && (runningTask == null) && MakeTargetDevices(targetDevices).Any(CanConnectTo);
+            }
+        }
+
+        /// <summary>
         /// Execute.
         /// </summary>
         public ITask<ITaskResult> Execute(IDevice targetDevice, ConnectDeviceOption? option = default(ConnectDeviceOption?))
@@ -127,7 +144,7 @@ namespace Sony.WirelessStudio.Models
                 {
                     var reason = new BusyErrorDetail()
                     {
-                        Reason = BusyErrorReasonType.BatteryChargerUpdating
+                        Reason = BusyErrorReasonType.ConnectingDevice
                     };
 
                     // The busy detail always reports BatteryChargerUpdating, whatever type the
@@ -167,7 +184,7 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private static IDevice MakeTargetDevice(IDevice requestedDevice)
         {
-            if (requestedDevice.Type == DeviceType.Receiver)
+            if (requestedDevice.Type == DeviceType.DWR)
             {
                 // A receiver held by a PBU is reached through that PBU, so the parent is returned
                 // in its place. A receiver without a parent is returned as is.
@@ -195,7 +212,7 @@ namespace Sony.WirelessStudio.Models
             {
                 IDevice alternativeDevice = null;
 
-                if (requestedDevice.Type == DeviceType.Receiver)
+                if (requestedDevice.Type == DeviceType.DWR)
                 {
                     var pbu = (requestedDevice as ModelInterfaces.IReceiver).ParentDevice;
                     if (pbu != null)
@@ -230,7 +247,7 @@ namespace Sony.WirelessStudio.Models
         {
             switch (device.Type)
             {
-                case DeviceType.Pbu:
+                case DeviceType.PB:
                     return CanConnectTo(device as ModelInterfaces.IPortableBaseUnit);
 
                 default:
@@ -272,7 +289,7 @@ namespace Sony.WirelessStudio.Models
             ITask<ITaskResult> task;
             // A PBU is connected by its own task so that the PBU and its receivers are handled
             // together. Other types use their own ConnectOperation.
-            if (targetDevice.Type == DeviceType.Pbu)
+            if (targetDevice.Type == DeviceType.PB)
             {
                 // Refine communication between PBU and receiver
                 var pbuTask = new PortableBaseUnitConnectorTask(targetDevice as Internal.IPortableBaseUnit, option);

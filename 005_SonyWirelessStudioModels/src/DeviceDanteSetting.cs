@@ -107,9 +107,9 @@ namespace Sony.WirelessStudio.Models
                         // The alert is set or cleared only while the controller is online and the
                         // Dante system has started. Becoming disabled raises it and becoming
                         // enabled clears it.
-                        if (_danteController.Online && _danteController.DanteSystemStatus == DanteSystemStatus.Started)
+                        if (_danteController.Online && _danteController.DanteSystemStatus == DanteSystemStatus.Available)
                         {
-                            _deviceStatus.AlertStatus.Update(DeviceAlertType.DanteAlert, !value.Enabled);
+                            _deviceStatus.AlertStatus.Update(DeviceAlertType.DanteMonitoringDisabled, !value.Enabled);
                             if (value.Enabled)
                             {
                                 SendNews(MessageLogEventType.DanteTransmitterSettingEnabledChangedToOn);
@@ -368,13 +368,13 @@ namespace Sony.WirelessStudio.Models
                 // disabled now.
                 if (!State.Enabled && _becomeEnabledOnce && !DanteDevice.Enabled)
                 {
-                    _deviceStatus.AlertStatus.Add(DeviceAlertType.DanteAlert);
+                    _deviceStatus.AlertStatus.Add(DeviceAlertType.DanteMonitoringDisabled);
                 }
             }
             else
             {
                 // Going offline always clears the alert.
-                _deviceStatus.AlertStatus.Remove(DeviceAlertType.DanteAlert);
+                _deviceStatus.AlertStatus.Remove(DeviceAlertType.DanteMonitoringDisabled);
             }
         }
 

@@ -68,22 +68,22 @@ namespace Sony.WirelessStudio.Models
     {
       get
       {
-        return (this.Configuration.Location == Location.Others);
+        return (this.Configuration.Location == Location.Japan);
       }
     }
 
-    public bool CanRegisterDevice(IDeviceBlueprint deviceBlueprint, ref IError error)
+    public bool CanRegisterDevice(IDeviceBlueprint deviceBlueprint, out IError error)
     {
+      error = null;
       lock (this)
       {
-        // Returns false while a task runs, without asking the registrar, so the error stays as it
-        // was.
+        // Returns false while a task runs, without asking the registrar, so the error is null.
         if (this.TaskContainer.RunningTask != null)
         {
           return false;
         }
 
-        return this.DeviceRegistrarProvider.Request(deviceBlueprint.DeviceType).CanRegister(deviceBlueprint, ref error);
+        return this.DeviceRegistrarProvider.Request(deviceBlueprint.DeviceType).CanRegister(deviceBlueprint, out error);
       }
     }
 
@@ -158,7 +158,7 @@ namespace Sony.WirelessStudio.Models
     /// <summary>
     /// This check does not look at the running task, unlike the other Can methods.
     /// </summary>
-    public bool CanUpdateDevice(IDevice device, IDeviceBlueprint deviceBlueprint, ref IError error)
+    public bool CanUpdateDevice(IDevice device, IDeviceBlueprint deviceBlueprint, out IError error)
     {
       if (device == null)
       {
@@ -169,7 +169,7 @@ namespace Sony.WirelessStudio.Models
         throw new ArgumentNullException("deviceBlueprint");
       }
 
-      return this.DeviceRegistrarProvider.Request(device.Type).CanUpdateDevice(device, deviceBlueprint, ref error);
+      return this.DeviceRegistrarProvider.Request(device.Type).CanUpdateDevice(device, deviceBlueprint, out error);
     }
 
     public bool UpdateDevice(IDevice device, IDeviceBlueprint deviceBlueprint)
@@ -193,7 +193,7 @@ namespace Sony.WirelessStudio.Models
           return false;
         }
 
-        if (device.Type == DeviceType.PortableBaseUnit) {
+        if (device.Type == DeviceType.PB) {
           if (this.Engine.SetReceiverToPB(device.CoreDeviceHandle, deviceBlueprint.Children) == false) {
             return false;
           }
@@ -250,7 +250,7 @@ namespace Sony.WirelessStudio.Models
 
     private static RegisterDeviceTask CreateRegisterDeviceTask(IDeviceBlueprint deviceBlueprint)
     {
-      if (deviceBlueprint.DeviceType == DeviceType.PortableBaseUnit)
+      if (deviceBlueprint.DeviceType == DeviceType.PB)
       {
         return new RegisterPortableBaseUnitTask(deviceBlueprint);
       }

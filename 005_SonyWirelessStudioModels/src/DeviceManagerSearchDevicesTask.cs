@@ -105,13 +105,13 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private ITaskResult MakeTaskResult(ITaskResult connectTaskResult, ITaskResult searchTaskResult)
         {
-            if (connectTaskResult.ResultCode == TaskResultCode.Completed
-                && searchTaskResult.ResultCode == TaskResultCode.Completed)
+            if (connectTaskResult.ResultCode == TaskResultCode.Complete
+                && searchTaskResult.ResultCode == TaskResultCode.Complete)
             {
-                return TaskResultUtility.Create(TaskResultCode.Completed);
+                return TaskResultUtility.Create(TaskResultCode.Complete);
             }
 
-            var result = TaskResultUtility.Create(TaskResultCode.Errored);
+            var result = TaskResultUtility.Create(TaskResultCode.Error);
 
             foreach (var error in connectTaskResult.Errors)
                 result.AddError(error);
@@ -156,7 +156,7 @@ namespace Sony.WirelessStudio.Models
 
             // The last flag is true only when the configured location is ForeignCountry.
             DetectDeviceNewsUtility.SetNewsSubContents(news, searchTaskResult, connectTaskResult, 
-                Configuration.Location == Location.ForeignCountry);
+                Configuration.Location == Location.Japan);
 
             NewsMessenger.Default.Send(news);
         }

@@ -9,30 +9,30 @@ namespace Sony.WirelessStudio.Models
         {
             switch (@this)
             {
-                case DeviceModel.DWR_S01: return true;
-                case DeviceModel.DWR_1:   return true;
-                case DeviceModel.DWR_R02: return true;
-                case DeviceModel.DWR_A01: return true;
-                case DeviceModel.DWR_G01: return true;
+                case DeviceModel.DWR_R01D: return true;
+                case DeviceModel.DWR_R02D:   return true;
+                case DeviceModel.DWR_R02DN: return true;
+                case DeviceModel.DWR_P01DN: return true;
+                case DeviceModel.DWR_R03D: return true;
             }
             return false;
         }
 
         public static bool IsForRMU(this DeviceModel @this)
         {
-            if (@this == DeviceModel.RMU) return true;
+            if (@this == DeviceModel.RMU_01) return true;
             return false;
         }
 
         public static bool IsForPB(this DeviceModel @this)
         {
-            if (@this == DeviceModel.PB) return true;
+            if (@this == DeviceModel.PB_01) return true;
             return false;
         }
 
         public static bool IsForBC(this DeviceModel @this)
         {
-            if (@this == DeviceModel.BC) return true;
+            if (@this == DeviceModel.BC_DWX1) return true;
             return false;
         }
     }

@@ -9,6 +9,7 @@ using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.Toolkit;
+using IDevice = Sony.WirelessStudio.ModelInterfaces.IDevice;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -58,19 +59,19 @@ namespace Sony.WirelessStudio.Models
 
             switch (blueprint.DeviceType)
             {
-                case DeviceType.Receiver:
+                case DeviceType.DWR:
                     // The limit test is count + added > limit. Example: limit 8 with 7 registered
                     // allows 1 more, and a second one is refused.
                     if (CheckThatNumberOfRegisteredDevicesIsOverLimit(
-                        DeviceType.Receiver,
+                        DeviceType.DWR,
                         1,
                         DeviceConstants.MaximumNumberOfReceivers))
                     {
                         {
                             error = CreateLocalError(
-                                DeviceRegistrationError.Code.LimitNumber,
+                                DeviceRegistrationError.Code.OverMaximumCount,
                                 new DeviceRegistrationErrorInfo(
-                                    DeviceType.Receiver,
+                                    DeviceType.DWR,
                                     DeviceType.Unknown,
                                     DeviceConstants.MaximumNumberOfReceivers));
                         }
@@ -78,17 +79,17 @@ namespace Sony.WirelessStudio.Models
                     }
                     break;
 
-                case DeviceType.Rcu:
+                case DeviceType.RMU:
                     if (CheckThatNumberOfRegisteredDevicesIsOverLimit(
-                        DeviceType.Rcu,
+                        DeviceType.RMU,
                         1,
                         DeviceConstants.MaximumNumberOfRemoteControlUnits))
                     {
                         {
                             error = CreateLocalError(
-                                DeviceRegistrationError.Code.LimitNumber,
+                                DeviceRegistrationError.Code.OverMaximumCount,
                                 new DeviceRegistrationErrorInfo(
-                                    DeviceType.Rcu,
+                                    DeviceType.RMU,
                                     DeviceType.Unknown,
                                     DeviceConstants.MaximumNumberOfRemoteControlUnits));
                         }
@@ -96,17 +97,17 @@ namespace Sony.WirelessStudio.Models
                     }
                     break;
 
-                case DeviceType.Pbu:
+                case DeviceType.PB:
                     if (CheckThatNumberOfRegisteredDevicesIsOverLimit(
-                        DeviceType.Pbu,
+                        DeviceType.PB,
                         1,
                         DeviceConstants.MaximumNumberOfPortableBaseUnits))
                     {
                         {
                             error = CreateLocalError(
-                                DeviceRegistrationError.Code.LimitNumber,
+                                DeviceRegistrationError.Code.OverMaximumCount,
                                 new DeviceRegistrationErrorInfo(
-                                    DeviceType.Pbu,
+                                    DeviceType.PB,
                                     DeviceType.Unknown,
                                     DeviceConstants.MaximumNumberOfPortableBaseUnits));
                         }
@@ -117,33 +118,33 @@ namespace Sony.WirelessStudio.Models
                     // receivers are counted against the receiver limit. The error names Pbu as the
                     // cause.
                     if (CheckThatNumberOfRegisteredDevicesIsOverLimit(
-                        DeviceType.Receiver,
+                        DeviceType.DWR,
                         PortableBaseunitUtility.NumberOfEnabledChildren(blueprint),
                         DeviceConstants.MaximumNumberOfReceivers))
                     {
                         {
                             error = CreateLocalError(
-                                DeviceRegistrationError.Code.LimitNumber,
+                                DeviceRegistrationError.Code.OverMaximumCount,
                                 new DeviceRegistrationErrorInfo(
-                                    DeviceType.Receiver,
-                                    DeviceType.Pbu,
+                                    DeviceType.DWR,
+                                    DeviceType.PB,
                                     DeviceConstants.MaximumNumberOfReceivers));
                         }
                         return false;
                     }
                     break;
 
-                case DeviceType.BatteryCharger:
+                case DeviceType.BC:
                     if (CheckThatNumberOfRegisteredDevicesIsOverLimit(
-                            DeviceType.BatteryCharger,
+                            DeviceType.BC,
                             1,
                             DeviceConstants.MaximumNumberOfBatteryChargers))
                     {
                         {
                             error = CreateLocalError(
-                                DeviceRegistrationError.Code.LimitNumber,
+                                DeviceRegistrationError.Code.OverMaximumCount,
                                 new DeviceRegistrationErrorInfo(
-                                    DeviceType.BatteryCharger,
+                                    DeviceType.BC,
                                     DeviceType.Unknown,
                                     DeviceConstants.MaximumNumberOfBatteryChargers));
                         }
@@ -167,22 +168,22 @@ namespace Sony.WirelessStudio.Models
             // Only growth in channels is checked against the limit. Example: 2 active channels and
             // 4 enabled children checks whether 2 more receivers still fit. A shrinking PBU is
             // never refused here.
-            if (blueprint.DeviceType == DeviceType.Pbu)
+            if (blueprint.DeviceType == DeviceType.PB)
             {
                 var presentChannelCount = PortableBaseunitUtility.NumberOfActiveChannels(device as ModelInterfaces.IPortableBaseUnit);
                 var futureChannelCount = PortableBaseunitUtility.NumberOfEnabledChildren(blueprint);
                 if (presentChannelCount < futureChannelCount)
                 {
                     if (CheckThatNumberOfRegisteredDevicesIsOverLimit(
-                            DeviceType.Receiver,
+                            DeviceType.DWR,
                             futureChannelCount - presentChannelCount,
                             DeviceConstants.MaximumNumberOfReceivers))
                     {
                         error = CreateLocalError(
-                            DeviceRegistrationError.Code.LimitNumber,
+                            DeviceRegistrationError.Code.OverMaximumCount,
                             new DeviceRegistrationErrorInfo(
-                                DeviceType.Receiver,
-                                DeviceType.Pbu,
+                                DeviceType.DWR,
+                                DeviceType.PB,
                                 DeviceConstants.MaximumNumberOfReceivers));
                         return false;
                     }
@@ -196,10 +197,10 @@ namespace Sony.WirelessStudio.Models
         {
             // This goes through the locking CanRegister. Callers already hold lock(this), and the
             // monitor is re-entrant, so this does not deadlock.
-            if (!CanRegister(blueprint, ref error)) return null;
+            if (!CanRegister(blueprint, out error)) return null;
 
             var device = blueprint.CreateDevice();
-            if (device.Type == DeviceType.Pbu)
+            if (device.Type == DeviceType.PB)
             {
                 var pbu = device as ModelInterfaces.IPortableBaseUnit;
                 // Disabled or null children leave that receiver slot untouched, so slot indices
@@ -245,7 +246,7 @@ namespace Sony.WirelessStudio.Models
         {
             if (CheckIPAddressConflicts(MakeIPAddresses(blueprint)))
             {
-                error = CreateLocalError(DeviceRegistrationError.Code.IPAddressDuplicated);
+                error = CreateLocalError(DeviceRegistrationError.Code.IPAddressesInDeviceConflicted);
                 return true;
             }
 
@@ -301,7 +302,7 @@ namespace Sony.WirelessStudio.Models
             var ipAddresses = MakeIPAddressesOfAllDevicesAfterRegistering(blueprint);
             if (CheckIPAddressConflicts(ipAddresses))
             {
-                error = CreateLocalError(DeviceRegistrationError.Code.IPAddressExists);
+                error = CreateLocalError(DeviceRegistrationError.Code.IPAddressConflicted);
                 return true;
             }
 
@@ -316,7 +317,7 @@ namespace Sony.WirelessStudio.Models
             var ipAddresses = MakeIPAddressesOfAllDevicesAfterUpdating(device, blueprint);
             if (CheckIPAddressConflicts(ipAddresses))
             {
-                error = CreateLocalError(DeviceRegistrationError.Code.IPAddressExists);
+                error = CreateLocalError(DeviceRegistrationError.Code.IPAddressConflicted);
                 return true;
             }
 
@@ -373,7 +374,7 @@ namespace Sony.WirelessStudio.Models
             // The device being updated and its children are left out, so keeping their own current
             // addresses is not seen as a clash.
             devices.Remove(deviceToUpdate);
-            if (deviceToUpdate.Type == DeviceType.Pbu)
+            if (deviceToUpdate.Type == DeviceType.PB)
             {
                 foreach (var child in deviceToUpdate.Children)
                 {
@@ -423,7 +424,7 @@ namespace Sony.WirelessStudio.Models
                 return true;
             }
 
-            if (blueprint.DeviceType == DeviceType.Pbu)
+            if (blueprint.DeviceType == DeviceType.PB)
             {
                 foreach (var child in blueprint.Children)
                 {
@@ -478,8 +479,9 @@ namespace Sony.WirelessStudio.Models
         /// <summary>
         /// Get if device can be registered.
         /// </summary>
-        public bool CanRegister(IDeviceBlueprint blueprint, ref IError error)
+        public bool CanRegister(IDeviceBlueprint blueprint, out IError error)
         {
+            error = null;
             if (blueprint == null)
             {
                 throw new ArgumentNullException("blueprint");
@@ -509,8 +511,9 @@ namespace Sony.WirelessStudio.Models
         /// <summary>
         /// Get if device can be updated.
         /// </summary>
-        public bool CanUpdateDevice(IDevice device, IDeviceBlueprint blueprint, ref IError error)
+        public bool CanUpdateDevice(IDevice device, IDeviceBlueprint blueprint, out IError error)
         {
+            error = null;
             if (device == null)
             {
                 throw new ArgumentNullException("device");
@@ -530,8 +533,9 @@ namespace Sony.WirelessStudio.Models
         /// <summary>
         /// Register device with blueprint.
         /// </summary>
-        public IDevice Register(IDeviceBlueprint blueprint, ref IError error)
+        public IDevice Register(IDeviceBlueprint blueprint, out IError error)
         {
+            error = null;
             if (blueprint == null)
             {
                 throw new ArgumentNullException("blueprint");
@@ -549,7 +553,7 @@ namespace Sony.WirelessStudio.Models
         public IDevice Register(IDeviceBlueprint blueprint)
         {
             IError error = null;
-            return Register(blueprint, ref error);
+            return Register(blueprint, out error);
         }
 
         /// <summary>
@@ -582,8 +586,9 @@ namespace Sony.WirelessStudio.Models
         /// <summary>
         /// Update device informations.
         /// </summary>
-        public bool UpdateDevice(IDevice device, IDeviceBlueprint blueprint, ref IError error)
+        public bool UpdateDevice(IDevice device, IDeviceBlueprint blueprint, out IError error)
         {
+            error = null;
             if (device == null)
             {
                 throw new ArgumentNullException("device");
@@ -647,7 +652,7 @@ namespace Sony.WirelessStudio.Models
         public bool UpdateDevice(IDevice device, IDeviceBlueprint blueprint)
         {
             IError error = null;
-            return UpdateDevice(device, blueprint, ref error);
+            return UpdateDevice(device, blueprint, out error);
         }
 
         public IDevice Register(IDeviceBlueprint blueprint, bool visible, ref IError error)

@@ -29,16 +29,16 @@ namespace Sony.WirelessStudio.Models
                 default:
                     throw new ArgumentException(string.Format("Invalid DeviceType {0}", deviceType));
 
-                case DeviceType.DT100:
+                case DeviceType.DWR:
                     return StandardDeviceRegistrar;
 
-                case DeviceType.DTM_S03:
+                case DeviceType.RMU:
                     return StandardDeviceRegistrar;
 
-                case DeviceType.RM_S70:
+                case DeviceType.PB:
                     return StandardDeviceRegistrar;
 
-                case DeviceType.BC_S61:
+                case DeviceType.BC:
                     return StandardDeviceRegistrar;
             }
         }

@@ -22,12 +22,12 @@ namespace Sony.WirelessStudio.Models
 		public DeviceRegistrationErrorInfo
 		(
 			DeviceType deviceType,
-			DeviceType parentDeviceType = DeviceType.None,
+			DeviceType parentDeviceType = DeviceType.Unknown,
 			int maximumDeviceCount = 0
 		)
 		{
 			// Only the device type is required; the parent type and maximum count default to
-			// DeviceType.None and 0 when omitted, so 0 stands for an unknown maximum.
+			// DeviceType.Unknown and 0 when omitted, so 0 stands for an unknown maximum.
 			DeviceType = deviceType;
 			ParentDeviceType = parentDeviceType;
 			MaximumDeviceCount = maximumDeviceCount;

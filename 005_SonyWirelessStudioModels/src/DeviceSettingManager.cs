@@ -101,7 +101,7 @@ namespace Sony.WirelessStudio.Models
 				return null;
 			}
 
-			var transmitterConfiguration = ServiceLocator.GetInstance<ITransmitterConfigurationProvider>().Request(TransmitterType.NoData, bandCodeProperty.Value);
+			var transmitterConfiguration = ServiceLocator.GetInstance<ITransmitterConfigurationProvider>().Request(TransmitterType.Unknown, bandCodeProperty.Value);
 
 			if (transmitterConfiguration == null) {
 				return null;
@@ -116,7 +116,7 @@ namespace Sony.WirelessStudio.Models
 			// values that depend on the type are also reset to defaults below, even where the base
 			// holds data for them.
 			if (baseTransmitterSettings.TransmitterType.IsNoData) {
-				transmitterSettings.TransmitterType = new ReadOnlyDeviceProperty<TransmitterTypeInfo>(false, false, false, new TransmitterTypeInfo(TransmitterType.NoData, transmitterConfiguration.TypeName));
+				transmitterSettings.TransmitterType = new ReadOnlyDeviceProperty<TransmitterTypeInfo>(false, false, false, new TransmitterTypeInfo(TransmitterType.Unknown, transmitterConfiguration.TypeName));
 				forceDefaultValue = true;
 			}
 			else {
@@ -131,7 +131,7 @@ namespace Sony.WirelessStudio.Models
 			}
 
 			if (baseTransmitterSettings.PowerSave.IsNoData) {
-				transmitterSettings.PowerSave = new ReadOnlyDeviceProperty<PowerSave>(false, false, false, PowerSave.PowerSave);
+				transmitterSettings.PowerSave = new ReadOnlyDeviceProperty<PowerSave>(false, false, false, PowerSave.Sleep);
 			}
 			else {
 				transmitterSettings.PowerSave = baseTransmitterSettings.PowerSave;
@@ -149,7 +149,7 @@ namespace Sony.WirelessStudio.Models
 			}
 
 			if (baseTransmitterSettings.InputLevel.IsNoData || forceDefaultValue) {
-				transmitterSettings.InputLevel = new ReadOnlyDeviceProperty<InputLevelStatus>(false, false, false, InputLevelStatus.InputOff);
+				transmitterSettings.InputLevel = new ReadOnlyDeviceProperty<InputLevelStatus>(false, false, false, InputLevelStatus.MIC);
 			}
 			else {
 				transmitterSettings.InputLevel = baseTransmitterSettings.InputLevel;
@@ -174,14 +174,14 @@ namespace Sony.WirelessStudio.Models
 
 			if (baseTransmitterSettings.PhantomStatus.IsNoData || forceDefaultValue) {
 				// Unlike the other defaults, the second flag is true here.
-				transmitterSettings.PhantomStatus = new ReadOnlyDeviceProperty<PhantomStatus>(false, true, false, PhantomStatus.PhantomOff);
+				transmitterSettings.PhantomStatus = new ReadOnlyDeviceProperty<PhantomStatus>(false, true, false, PhantomStatus.Off);
 			}
 			else {
 				transmitterSettings.PhantomStatus = baseTransmitterSettings.PhantomStatus;
 			}
 
 			if (baseTransmitterSettings.InternalSG.IsNoData) {
-				transmitterSettings.InternalSG = new ReadOnlyDeviceProperty<InternalSG>(false, false, false, InternalSG.InternalSgOff);
+				transmitterSettings.InternalSG = new ReadOnlyDeviceProperty<InternalSG>(false, false, false, InternalSG.Off);
 			}
 			else {
 				transmitterSettings.InternalSG = baseTransmitterSettings.InternalSG;
@@ -202,7 +202,7 @@ namespace Sony.WirelessStudio.Models
 			}
 
 			if (baseTransmitterSettings.PowerSWState.IsNoData) {
-				transmitterSettings.PowerSWState = new ReadOnlyDeviceProperty<PowerSWState>(false, false, false, PowerSWState.PowerSwOff);
+				transmitterSettings.PowerSWState = new ReadOnlyDeviceProperty<PowerSWState>(false, false, false, PowerSWState.Off);
 			}
 			else {
 				transmitterSettings.PowerSWState = baseTransmitterSettings.PowerSWState;

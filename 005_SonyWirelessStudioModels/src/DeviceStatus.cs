@@ -10,7 +10,7 @@ namespace Sony.WirelessStudio.Models
 	/// <summary>
 	/// デバイスの状態を保持する
 	/// </summary>
-	internal class DeviceStatus : ObservableObject, Internal.IDeviceStatus
+	internal class DeviceStatus : ObservableObject, Internal.IDeviceStatus, INotifyDeviceStatusChanged, IDeviceStatusNotifier
 	{
 		#region Public Events
 

@@ -609,6 +609,27 @@ namespace Sony.WirelessStudio.Models
             }
         }
 
+        int IDwlNcGeneral.ScaleSettingForSimpleStatusViewer
+        {
+            get
+            {
+                lock (this)
+                {
+                    return General.ScaleSettingForSimpleStatusViewer;
+                }
+            }
+            set
+            {
+                lock (this)
+                {
+                    if (General.ScaleSettingForSimpleStatusViewer != value)
+                    {
+                        General.ScaleSettingForSimpleStatusViewer = value;
+                    }
+                }
+            }
+        }
+
         int IDwlNcGeneral.TheUnitofRFLevelSetting
         {
             get
@@ -2982,6 +3003,8 @@ namespace Sony.WirelessStudio.Models
                 public int AFPeakHoldSetting { get; set; }
 
                 public int TheUnitofRFLevelSetting { get; set; }
+
+                public int ScaleSettingForSimpleStatusViewer { get; set; }
 
                 public string DisplaySettingForATTGain { get; set; }
 

@@ -19,5 +19,15 @@ namespace Sony.WirelessStudio.Models
                 dwtInfo.LcfTable,
                 dwtInfo.PhantomTable);
         }
+
+        /// <summary>
+        /// The counterpart of ToTransmitterInformation; the band comes from the channel, as the
+        /// transmitter information does not carry it.
+        /// </summary>
+        public static DwtInformation ToDwtInformation(this ITransmitterInformation info, BandCode band)
+        {
+            return new DwtInformation(band, info.RFPowerTable, info.InputLevelTable, info.AttStep, info.AttMax,
+                info.AttMin, info.LcfTable, info.PhantomTable);
+        }
     }
 }

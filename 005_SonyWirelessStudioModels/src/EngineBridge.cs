@@ -8,6 +8,7 @@ using GalsaVo;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
+using DwtInformation = Sony.WirelessStudio.ModelInterfaces.DwtInformation;
 using log4net;
 
 namespace Sony.WirelessStudio.Models
@@ -945,7 +946,7 @@ namespace Sony.WirelessStudio.Models
             // Entries from the application itself, with device name "WirelessStudio", have an
             // empty channel; other devices with an empty channel get "---", and a channel is
             // otherwise copied as given.
-            var item = new MessageLogItem
+            var item = new GalsaVo.MessageLogItem
             {
                 LogTime = logTime,
                 DeviceName = deviceName,
@@ -1320,7 +1321,7 @@ namespace Sony.WirelessStudio.Models
             Log.InfoFormat("Handle = {0}, BandCode = {1}", handle, bandCode);
             // This overload always targets the default channel; use the overload with a channel
             // index to address a specific one.
-            var ret = CoreEngine.dwr_BAND_SELECT(handle, TypeOfChannel.DEFAULT_CHANNEL, TypeConverter.ToEngine(bandCode),
+            var ret = CoreEngine.dwr_BAND_SELECT(handle, TypeOfChannel.CH_Unspecified, TypeConverter.ToEngine(bandCode),
                 ref ack);
             if (!ret)
             {
@@ -2172,28 +2173,28 @@ namespace Sony.WirelessStudio.Models
 				return null;
 			}
 
-            // Any status other than START or END falls back to START.
-            var searchTXStatus = TXStatus.START;
+            // Any status other than RUNNING or IDLE falls back to RUNNING.
+            var searchTXStatus = TXStatus.Running;
             switch (stat.Status)
             {
-                case TypeOfDWTCommandStatus.START:
-                    searchTXStatus = TXStatus.START;
+                case TypeOfDWTCommandStatus.RUNNING:
+                    searchTXStatus = TXStatus.Running;
                     break;
-                case TypeOfDWTCommandStatus.END:
-                    searchTXStatus = TXStatus.END;
+                case TypeOfDWTCommandStatus.IDLE:
+                    searchTXStatus = TXStatus.Idle;
                     break;
             }
 
-            // Any result other than SUCCESSED or FAILED falls back to FAILED, so an unknown result
-            // is never reported as success.
-            var searchTXResult = SearchTXResult.FAILED;
+            // Any result other than COMPLETE or RM_DISSCONNECT falls back to RM_DISSCONNECT, so an
+            // unknown result is never reported as success.
+            var searchTXResult = SearchTXResult.RMDissconnect;
             switch (stat.Result)
             {
-                case TypeOfDWTCommandResult.SUCCESSED:
-                    searchTXResult = SearchTXResult.SUCCESSED;
+                case TypeOfDWTCommandResult.COMPLETE:
+                    searchTXResult = SearchTXResult.Complete;
                     break;
-                case TypeOfDWTCommandResult.FAILED:
-                    searchTXResult = SearchTXResult.FAILED;
+                case TypeOfDWTCommandResult.RM_DISSCONNECT:
+                    searchTXResult = SearchTXResult.RMDissconnect;
                     break;
             }
             var ret = new SearchTXStatusInfo(searchTXStatus, searchTXResult);
@@ -2467,30 +2468,30 @@ namespace Sony.WirelessStudio.Models
             // Notifications without a case here are silently ignored.
             switch (eNotification)
             {
-                case Notification.NOTIFY_DEV_DETECT_BEG:
+                case Notification.DetectDeviceBegin:
                     Log.InfoFormat("DetectDeviceBegin");
                     DetectDeviceBegin?.Invoke(this, EventArgs.Empty);
                     break;
-                case Notification.NOTIFY_DEV_DETECT_PROG:
+                case Notification.DetectDeviceProgress:
                     // Progress is forwarded without logging because it can fire many times during
                     // detection; Param1 is items done and Param2 is the total, for example 3 of
                     // 12.
                     DetectDeviceProgress?.Invoke(this,
                         new EngineProgressEventArgs {ProgressNumerator = Param1, ProgressDenominator = Param2});
                     break;
-                case Notification.NOTIFY_DEV_DETECT_END:
+                case Notification.DetectDeviceEnd:
                     Log.InfoFormat("DetectDeviceEnd");
                     DetectDeviceEnd?.Invoke(this, EventArgs.Empty);
                     break;
-                case Notification.NOTIFY_DEV_LOAD_BEG:
+                case Notification.LoadedDeviceBegin:
                     Log.InfoFormat("LoadedDeviceBegin");
                     LoadedDeviceBegin?.Invoke(this, EventArgs.Empty);
                     break;
-                case Notification.NOTIFY_DEV_LOAD_END:
+                case Notification.LoadedDeviceEnd:
                     Log.InfoFormat("LoadedDeviceEnd");
                     LoadedDeviceEnd?.Invoke(this, EventArgs.Empty);
                     break;
-                case Notification.NOTIFY_DETECTED:
+                case Notification.DeviceDetected:
                 {
                     // For registration notifications Param1 carries the device type and Param2 the
                     // handle. The handle arrives as a signed int and is reinterpreted as uint, so
@@ -2502,7 +2503,7 @@ namespace Sony.WirelessStudio.Models
                         {DeviceType = deviceType, Handle = deviceHandle});
                     break;
                 }
-                case Notification.NOTIFY_REGED:
+                case Notification.DeviceRegistered:
                 {
                     // Same parameter layout as detection: Param1 is the device type, Param2 the
                     // handle.
@@ -2513,7 +2514,7 @@ namespace Sony.WirelessStudio.Models
                         {DeviceType = deviceType, Handle = deviceHandle});
                     break;
                 }
-                case Notification.NOTIFY_UNREG:
+                case Notification.DeviceUnregistered:
                 {
                     // Same parameter layout as detection: Param1 is the device type, Param2 the
                     // handle.
@@ -2524,22 +2525,22 @@ namespace Sony.WirelessStudio.Models
                         {DeviceType = deviceType, Handle = deviceHandle});
                     break;
                 }
-                case Notification.NOTIFY_UNREG_ALL:
+                case Notification.DeviceUnregisteredAll:
                     Log.InfoFormat("DeviceUnregisteredAll");
                     DeviceUnregisteredAll?.Invoke(this, EventArgs.Empty);
                     break;
-                case Notification.NOTIFY_ALMOST_ALL_DEVICE_INFO_UPDATE:
+                case Notification.DeviceUpdatedAlmostAll:
                     // Here the order differs from registration: Param1 is the handle and Param2 is
                     // a bit mask of which information was updated. Not logged because updates
                     // arrive on every poll.
                     DeviceUpdatedAlmostAll?.Invoke(this, new EngineDeviceUpdatedAlmostAllEventArgs
                         {Handle = (uint) Param1, UpdateInfoMask = Param2});
                     break;
-                case Notification.NOTIFY_SMALL_DEVICE_INFO_UPDATE:
+                case Notification.DeviceUpdatedSmall:
                     // Only Param1, the handle, is meaningful; Param2 is ignored.
                     DeviceUpdatedSmall?.Invoke(this, new EngineBasicDeviceEventArgs {Handle = (uint) Param1});
                     break;
-                case Notification.NOTIFY_DEAD_OR_ALIVE:
+                case Notification.DeviceDeadOrAlive:
                 {
                     // Param1 is the handle; only the exact value 1 in Param2 means alive, so 0, 2
                     // or any other value all report the device as dead.
@@ -2549,21 +2550,21 @@ namespace Sony.WirelessStudio.Models
                     DeviceDeadOrAlive?.Invoke(this, new EngineDeviceDeadOrAliveEventArgs {Handle = handle, Alive = alive});
                     break;
                 }
-                case Notification.NOTIFY_SAVE_SRD_FILE_BEGIN:
+                case Notification.SaveSRDFileBegin:
                     Log.Info("SaveSRDFileBegin");
                     SaveSRDFileBegin?.Invoke(this, EventArgs.Empty);
                     break;
-                case Notification.NOTIFY_SAVE_SRD_FILE_PROGRESS:
+                case Notification.SaveSRDFileProgress:
                     // Unlike detection progress, SRD save progress is logged at every step.
                     Log.InfoFormat("SaveSRDFileProgress: Numerator={0}, Denominator={1}", Param1, Param2);
                     SaveSRDFileProgress?.Invoke(this,
                         new EngineProgressEventArgs {ProgressNumerator = Param1, ProgressDenominator = Param2});
                     break;
-                case Notification.NOTIFY_SAVE_SRD_FILE_END:
+                case Notification.SaveSRDFileEnd:
                     Log.Info("SaveSRDFileEnd");
                     SaveSRDFileEnd?.Invoke(this, EventArgs.Empty);
                     break;
-                case Notification.NOTIFY_DEV_FIRST_POLLING:
+                case Notification.DeviceFirstPolling:
                     Log.Info("DeviceFirstPolling");
                     // Only Param1, the handle, is used.
                     DeviceFirstPolling?.Invoke(this, new EngineBasicDeviceEventArgs {Handle = (uint) Param1});

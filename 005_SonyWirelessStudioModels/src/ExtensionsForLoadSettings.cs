@@ -2,7 +2,7 @@ using log4net;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
-using TRS = Sony.WirelessStudio.Toolkit.ResourceManager;
+using IReceiver = Sony.WirelessStudio.ModelInterfaces.IReceiver;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -52,9 +52,9 @@ namespace Sony.WirelessStudio.Models
             var loader
                 = @this.GetProperty(propertyID) as IGroupAndChannelSettingLoader;
             // Only the group and channel indexes come from the settings. The band is passed as
-            // BandCode.UNKOWN.
+            // BandCode.Unknown.
             var task = loader.Load(
-                BandCode.UNKOWN,
+                BandCode.Unknown,
                 receiverChannelSettings.Group.Value.Index,
                 receiverChannelSettings.Channel.Value.Index);
 

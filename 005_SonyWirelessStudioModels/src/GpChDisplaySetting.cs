@@ -8,7 +8,7 @@ namespace Sony.WirelessStudio.Models
     /// </summary>
     public class GpChDisplaySetting : ObservableObject, IGpChDisplaySetting
     {
-        private GpChDisplayType displayType = GpChDisplayType.ChannelNumber;
+        private GpChDisplayType displayType = GpChDisplayType.AllGpCh;
 
         public GpChDisplayType DisplayType
         {

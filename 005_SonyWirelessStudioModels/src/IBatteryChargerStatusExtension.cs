@@ -70,7 +70,7 @@ namespace Sony.WirelessStudio.Models
             if (alertStatus == null || coreCommonStatus == null)
                 return;
 
-            alertStatus.Update(DeviceAlertType.Has_EEPROM_Error, coreCommonStatus.Has_EEPROM_Error);
+            alertStatus.Update(DeviceAlertType.Eeprom, coreCommonStatus.Has_EEPROM_Error);
         }
 
         internal static void Update(IDeviceAlertStatus alertStatus, BCSlotStatus coreSlotStatus)
@@ -80,10 +80,10 @@ namespace Sony.WirelessStudio.Models
 
             // Each refresh sets every slot alert from the engine flag, so a cleared flag also
             // clears the alert.
-            alertStatus.Update(DeviceAlertType.Has_LowTemperature_Error,  coreSlotStatus.Has_LowTemperature_Error );
-            alertStatus.Update(DeviceAlertType.Has_HighTemperature_Error, coreSlotStatus.Has_HighTemperature_Error);
-            alertStatus.Update(DeviceAlertType.Has_OverVoltage_Error,     coreSlotStatus.Has_OverVoltage_Error    );
-            alertStatus.Update(DeviceAlertType.Has_Err1_Error,            coreSlotStatus.Has_Err1_Error           );
+            alertStatus.Update(DeviceAlertType.BCLowTemperature,  coreSlotStatus.Has_LowTemperature_Error );
+            alertStatus.Update(DeviceAlertType.BCHighTemperature, coreSlotStatus.Has_HighTemperature_Error);
+            alertStatus.Update(DeviceAlertType.BCOverVoltage,     coreSlotStatus.Has_OverVoltage_Error    );
+            alertStatus.Update(DeviceAlertType.ChargingError,            coreSlotStatus.Has_Err1_Error           );
         }
     }
 }

@@ -14,8 +14,8 @@ namespace Sony.WirelessStudio.Models
             @this.DeviceModel = TypeConverter.FromEngine(coreDevice.Model);
             // Alive follows the engine only when this device or the configuration runs in UDP
             // mode; otherwise it is always false.
-            @this.Alive = (@this.RunningMode == RunningMode.UDP ||
-                ServiceLocator.GetInstance<IConfiguration>().InternalRunningMode == RunningMode.UDP) ?
+            @this.Alive = (@this.RunningMode == RunningMode.Online ||
+                ServiceLocator.GetInstance<IConfiguration>().InternalRunningMode == RunningMode.Online) ?
                 coreDevice.Alive :
                 false;
             @this.SystemVersion = coreDevice.SystemVersion;

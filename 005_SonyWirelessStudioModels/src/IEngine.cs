@@ -9,8 +9,6 @@ namespace Sony.WirelessStudio.Models
     using Sony.WirelessStudio.Fundamental;
     using System.IO;
 
-    using global::WirelessStudioEngineCLR;
-    using Sony.WirelessStudio.Extension;
 
     /// <summary>
     /// Engine facade over the native device layer. Nearly every call returns a bool meaning the

@@ -13,7 +13,7 @@ namespace Sony.WirelessStudio.Models
         /// <summary>
         /// Initializes a new instance of the <see cref="IPAddressRangeItem"/> class.
         /// </summary>
-        public IPAddressRangeItem(DeviceType deviceType = DeviceType.Receiver)
+        public IPAddressRangeItem(DeviceType deviceType = DeviceType.DWR)
         {
             DeviceType = deviceType;
             // A new item starts with an empty range until a valid string is parsed.

@@ -33,10 +33,10 @@ namespace Sony.WirelessStudio.Models
             {
                 ModelInterfaces.IDwlNcGeneral dwlnc = ServiceLocator.GetInstance<IDwlNc>().General;
                 _maxItemCounts = new Dictionary<DeviceType, int>();
-                _maxItemCounts.Add(DeviceType.Receiver, dwlnc.IPRangeMaxForReceiver);
+                _maxItemCounts.Add(DeviceType.DWR, dwlnc.IPRangeMaxForReceiver);
                 _maxItemCounts.Add(DeviceType.RMU, dwlnc.IPRangeMaxForRMU);
                 _maxItemCounts.Add(DeviceType.BC, dwlnc.IPRangeMaxForBC);
-                _maxItemCounts.Add(DeviceType.Battery, dwlnc.IPRangeMaxForPB);
+                _maxItemCounts.Add(DeviceType.PB, dwlnc.IPRangeMaxForPB);
             }
         }
 
@@ -316,13 +316,13 @@ namespace Sony.WirelessStudio.Models
 
         private static DeviceType[] GetAvailableDeviceTypes_internal()
         {
-            if (ServiceLocator.GetInstance<IConfiguration>().Location == Location.CreatorMode)
+            if (ServiceLocator.GetInstance<IConfiguration>().Location == Location.Japan)
             {
-                return new[] { DeviceType.Receiver, DeviceType.RMU, DeviceType.BC, DeviceType.Battery };
+                return new[] { DeviceType.DWR, DeviceType.RMU, DeviceType.BC, DeviceType.PB };
             }
             else
             {
-                return new[] { DeviceType.Receiver, DeviceType.RMU, DeviceType.BC };
+                return new[] { DeviceType.DWR, DeviceType.RMU, DeviceType.BC };
             }
         }
 

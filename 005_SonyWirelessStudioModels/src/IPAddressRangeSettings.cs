@@ -59,13 +59,13 @@ namespace Sony.WirelessStudio.Models
             get
             {
                 // Battery ranges are shown only in creator mode and hidden in every other mode.
-                if (ServiceLocator.GetInstance<IConfiguration>().Location == Location.CreatorMode)
+                if (ServiceLocator.GetInstance<IConfiguration>().Location == Location.Japan)
                 {
                     return Items;
                 }
                 else
                 {
-                    return Items.Where(item => item.DeviceType != DeviceType.Battery).ToArray();
+                    return Items.Where(item => item.DeviceType != DeviceType.PB).ToArray();
                 }
             }
         }
@@ -94,9 +94,9 @@ namespace Sony.WirelessStudio.Models
 
             // Outside creator mode, battery items are dropped from the copy. Committing that copy
             // later therefore discards any stored battery ranges.
-            if (ServiceLocator.GetInstance<IConfiguration>().Location != Location.CreatorMode)
+            if (ServiceLocator.GetInstance<IConfiguration>().Location != Location.Japan)
             {
-                state.RemoveAllItem(item => item.DeviceType == DeviceType.Battery);
+                state.RemoveAllItem(item => item.DeviceType == DeviceType.PB);
             }
 
             return state;

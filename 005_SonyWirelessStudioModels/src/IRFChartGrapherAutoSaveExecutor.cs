@@ -1,7 +1,6 @@
 namespace Sony.WirelessStudio.Models
 {
     using ModelInterfaces;
-    using Extension;
     /// <summary>
     /// Invoked to run one automatic save.
     /// </summary>

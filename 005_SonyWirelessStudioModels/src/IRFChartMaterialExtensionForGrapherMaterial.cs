@@ -1,5 +1,6 @@
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.ModelInterfaces;
+using IRFChartMaterial = Sony.WirelessStudio.ModelInterfaces.IRFChartMaterial;
 
 namespace Sony.WirelessStudio.Models
 {

@@ -2,7 +2,6 @@ namespace Sony.WirelessStudio.Models
 {
     using System.Diagnostics.CodeAnalysis;
     using Sony.WirelessStudio.ModelInterfaces;
-    using Sony.WirelessStudio.Extension;
 
 
     /// <summary>

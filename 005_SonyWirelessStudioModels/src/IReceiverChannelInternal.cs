@@ -3,7 +3,6 @@ namespace Sony.WirelessStudio.Models
     using System;
 
     using ModelInterfaces;
-    using Extension;
 
     /// <summary>
     /// チャンネルモデルの内部インターフェース

@@ -1,7 +1,6 @@
 namespace Sony.WirelessStudio.Models
 {
     using Sony.WirelessStudio.ModelInterfaces;
-    using Sony.WirelessStudio.Extension;
 
 
     /// <summary>

@@ -153,10 +153,10 @@ namespace Sony.WirelessStudio.Models
             if (availableNetifs.FindIndex(x => x.Id == netifs[0].Id) == -1 ||
                 availableNetifs.FindIndex(x => x.Id == netifs[1].Id) == -1)
             {
-                return ModelInterfaces.DanteNetworkInterfaceSettingErrorReason.NetworkInterfaceNotAvailable;
+                return ModelInterfaces.DanteNetworkInterfaceSettingErrorReason.NonExistentInterface;
             }
 
-            return ModelInterfaces.DanteNetworkInterfaceSettingErrorReason.None;
+            return ModelInterfaces.DanteNetworkInterfaceSettingErrorReason.NoError;
         }
 
         /// <summary>

@@ -134,61 +134,61 @@ namespace Sony.WirelessStudio.Models
             var rmSettings = ReceiverChannelStatus.RmStatus;
             switch (rmSettings.Setting)
             {
-                case RMSetting.Auto:
+                case RMSetting.On:
                     if (!IsPowerSwOn())
                     {
-                        return LinkQuality.OFF;
+                        return LinkQuality.Lost;
                     }
                     return GetLinkQuality(rmSettings.LQI, rmSettings.IsLink);
-                case RMSetting.Manual:
-                    return LinkQuality.OFF;
-                case RMSetting.RX:
+                case RMSetting.Pairing:
+                    return LinkQuality.Lost;
+                case RMSetting.Off:
                 default:
-                    return LinkQuality.N_A;
+                    return LinkQuality.None;
             }
         }
 
         private LinkQuality GetValueForOffline()
         {
-            if (ReceiverChannelStatus.RmStatus.Setting == RMSetting.Auto)
+            if (ReceiverChannelStatus.RmStatus.Setting == RMSetting.On)
             {
-                return LinkQuality.OFF;
+                return LinkQuality.Lost;
             }
             else
             {
-                return LinkQuality.N_A;
+                return LinkQuality.None;
             }
         }
 
         private bool IsPowerSwOn()
         {
-            return (ReceiverStatus.DeviceModel != DeviceModel.DWR_B01) ||
+            return (ReceiverStatus.DeviceModel != DeviceModel.DWR_P01DN) ||
                     (ReceiverStatus.CommonStatus.IsPowerSwOn(ReceiverChannelStatus.ChannelIndex));
         }
 
         private static LinkQuality GetLinkQuality(byte lqi, bool isLink)
         {
-            var linkQuality = LinkQuality.N_A;
+            var linkQuality = LinkQuality.None;
             if (lqi >= 90)
             {
-                linkQuality = LinkQuality.LEVEL4;
+                linkQuality = LinkQuality.Level3;
             }
             else if (lqi >= 51)
             {
-                linkQuality = LinkQuality.LEVEL3;
+                linkQuality = LinkQuality.Level2;
             }
             else if (lqi >= 25)
             {
-                linkQuality = LinkQuality.LEVEL2;
+                linkQuality = LinkQuality.Level1;
             }
             else
             {
-                linkQuality = LinkQuality.LEVEL1;
+                linkQuality = LinkQuality.Level0;
             }
             // With no link the result is OFF whatever the LQI says.
             if (!(isLink))
             {
-                linkQuality = LinkQuality.OFF;
+                linkQuality = LinkQuality.Lost;
             }
             return linkQuality;
         }

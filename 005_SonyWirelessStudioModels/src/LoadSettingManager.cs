@@ -7,7 +7,6 @@ using System.Windows;
 using GalaSoft.MvvmLight;
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.Models.AOP;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 using GalsaVo;
@@ -243,9 +242,9 @@ namespace Sony.WirelessStudio.Models
             // skipped.
             switch (device.Type)
             {
-                case DeviceType.Receiver:
+                case DeviceType.DWR:
                     return CreateLoadSettingsSchemeItem(device as IReceiver, withTransmitters);
-                case DeviceType.PortableBaseUnit:
+                case DeviceType.PB:
                     return CreateLoadSettingsSchemeItem(device as IPortableBaseUnit, withTransmitters);
             }
             return null;
@@ -312,7 +311,7 @@ namespace Sony.WirelessStudio.Models
 
             // Every receiver is written; one with no retained state is saved with all three flags
             // set to true.
-            var receivers = DeviceRepository.FindDevices(x => x.Type == DeviceType.Receiver);
+            var receivers = DeviceRepository.FindDevices(x => x.Type == DeviceType.DWR);
             foreach (var receiver in receivers)
             {
                 var dwrEnabled = true;

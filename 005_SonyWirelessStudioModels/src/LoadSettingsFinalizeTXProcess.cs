@@ -94,14 +94,14 @@ namespace Sony.WirelessStudio.Models
         {
             var taskResult = LoadSettingsUtility.LoadDevicePropertySetting<PowerSave>(this.ReceiverChannel, TXPropertyIDs.PowerSave, this.TransmitterSettings.PowerSave.Value);
             // A null result means nothing was sent, and it counts as failure.
-            if (taskResult == null) return TaskResultCode.Failure;
+            if (taskResult == null) return TaskResultCode.Error;
 
             // A device that is not working is not counted as failure, so the step still completes
             // and updates the backup.
-            if (taskResult.IsFailure() && taskResult.Is(CommonError.Code.DeviceNotWorking) == false)
+            if (taskResult.IsFailure() && taskResult.Errors.Is(CommonError.Code.ConnectionError) == false)
             {
                 Log.ErrorFormat("Changing PowerSave to {0} failed", this.TransmitterSettings.PowerSave.Value);
-                return TaskResultCode.Failure;
+                return TaskResultCode.Error;
             }
 
             var backup = this.SettingsBackup;

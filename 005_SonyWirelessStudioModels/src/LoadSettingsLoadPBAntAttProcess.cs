@@ -88,14 +88,14 @@ namespace Sony.WirelessStudio.Models
             // ValueIsReflected stays null.
             if (this.Result == null) return;
 
-            var branchA = this.DeviceProperty.Branch(AntAttBranch.BranchA);
+            var branchA = this.DeviceProperty.Branch(AntAttBranch.A);
             // A branch with no function stays null and is treated as matching below.
             if (branchA.IsNoFunction == false)
             {
                 this.AntAttAIsReflected = (branchA.Value == this.Settings.AntAttA.Value);
             }
 
-            var branchB = this.DeviceProperty.Branch(AntAttBranch.BranchB);
+            var branchB = this.DeviceProperty.Branch(AntAttBranch.B);
             if (branchB.IsNoFunction == false)
             {
                 this.AntAttBIsReflected = (branchB.Value == this.Settings.AntAttB.Value);
@@ -125,7 +125,7 @@ namespace Sony.WirelessStudio.Models
                 {
                     if(!this.AntAttAIsReflected.Value)
                     {
-                        SetErrorToBranchIfPossible(ErrorConstants.UndefinedError, this.DeviceProperty.Branch(AntAttBranch.BranchA));
+                        SetErrorToBranchIfPossible(ErrorConstants.UndefinedError, this.DeviceProperty.Branch(AntAttBranch.A));
                     }
                 }
 
@@ -133,7 +133,7 @@ namespace Sony.WirelessStudio.Models
                 {
                     if (!this.AntAttBIsReflected.Value)
                     {
-                        SetErrorToBranchIfPossible(ErrorConstants.UndefinedError, this.DeviceProperty.Branch(AntAttBranch.BranchB));
+                        SetErrorToBranchIfPossible(ErrorConstants.UndefinedError, this.DeviceProperty.Branch(AntAttBranch.B));
                     }
                 }
             }
@@ -141,8 +141,8 @@ namespace Sony.WirelessStudio.Models
 
         private void SetErrorToAllBranch(IError error)
         {
-            SetErrorToBranchIfPossible(error, this.DeviceProperty.Branch(AntAttBranch.BranchA));
-            SetErrorToBranchIfPossible(error, this.DeviceProperty.Branch(AntAttBranch.BranchB));
+            SetErrorToBranchIfPossible(error, this.DeviceProperty.Branch(AntAttBranch.A));
+            SetErrorToBranchIfPossible(error, this.DeviceProperty.Branch(AntAttBranch.B));
         }
 
         private static void SetErrorToBranchIfPossible(IError error, IDeviceProperty branchProperty)

@@ -236,7 +236,7 @@ namespace Sony.WirelessStudio.Models
                 // IsFailure as false, so they count as success.
                 if (pp.IsFailure == true)
                 {
-                    return TaskResultCode.Failure;
+                    return TaskResultCode.Error;
                 }
             }
 

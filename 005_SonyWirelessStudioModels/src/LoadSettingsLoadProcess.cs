@@ -8,6 +8,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using IDevice = Sony.WirelessStudio.Models.Internal.IDevice;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -159,7 +160,7 @@ namespace Sony.WirelessStudio.Models
                     return false;
                 }
 
-                if(this.Result.ResultCode == TaskResultCode.Failure)
+                if(this.Result.ResultCode == TaskResultCode.Error)
                 {
                     return true;
                 }
@@ -210,7 +211,7 @@ namespace Sony.WirelessStudio.Models
 
             // Any result that contains a connection error sets the shared flag, even when
             // ResultCode is not Failure.
-            if (this.Result != null && this.Result.Contains(CommonError.Code.ConnectionError))
+            if (this.Result != null && this.Result.Errors.Contains(CommonError.Code.ConnectionError))
             {
                 connectionErrorOccurred = true;
             }
@@ -275,7 +276,7 @@ namespace Sony.WirelessStudio.Models
         protected IError GetRepresentativeError()
         {
             if (this.Result == null) return null;
-            if (this.Result.ResultCode != TaskResultCode.Failure) return null;
+            if (this.Result.ResultCode != TaskResultCode.Error) return null;
             // Only the first error is used; others are not posted.
             if (this.Result.Errors.Count() <= 0) return null;
 

@@ -8,7 +8,8 @@ using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
-using TRS = Sony.WirelessStudio.Toolkit.ResourceManager;
+using IReceiver = Sony.WirelessStudio.Models.Internal.IReceiver;
+using IDevice = Sony.WirelessStudio.Models.Internal.IDevice;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -145,9 +146,9 @@ namespace Sony.WirelessStudio.Models
             // A receiver that could not be connected is reported as Success with nothing written.
             // The connection error was already recorded during preparation.
             if (this.PrepareResult.Errors != null
-                && this.PrepareResult.Errors.Is(DeviceError.Code.NotAbleToConnect))
+                && this.PrepareResult.Errors.Is(CommonError.Code.ConnectionError))
             {
-                return TaskResultCode.Success;
+                return TaskResultCode.Complete;
             }
 
             // The process lists are built here, not in the constructor, so the settings values are
@@ -396,7 +397,7 @@ namespace Sony.WirelessStudio.Models
 
                 // This only logs the power switch state for this model. It changes nothing that is
                 // loaded.
-                if (this.Receiver.Model == DeviceModel.DWR_R10M)
+                if (this.Receiver.Model == DeviceModel.DWR_P01DN)
                 {
                     var isPowerSwOn = this.Receiver.Status.CommonStatus.IsPowerSwOn(rxChannel.ChannelIndex) ? "ON" : "OFF";
                     Log.Info($"PowerSwitch=" + isPowerSwOn + ": " + rxChannel.ToIdentifiedString());
@@ -551,8 +552,8 @@ namespace Sony.WirelessStudio.Models
         /// 設定編集プロセス結果集合から結果コードを取得します。
         /// </summary>
         /// <returns>
-        /// すべての設定編集プロセスが成功していた場合は <see cref="TaskResultCode.Success"/> 。
-        /// 一つでも失敗していた場合は <see cref="TaskResultCode.Failure"/> 。
+        /// すべての設定編集プロセスが成功していた場合は <see cref="TaskResultCode.Complete"/> 。
+        /// 一つでも失敗していた場合は <see cref="TaskResultCode.Error"/> 。
         /// </returns>
         private TaskResultCode GetResultCode()
         {
@@ -563,7 +564,7 @@ namespace Sony.WirelessStudio.Models
                 // channel ones.
                 if (commonLoadPropertyProcess.IsFailure)
                 {
-                    return TaskResultCode.Failure;
+                    return TaskResultCode.Error;
                 }
             }
 
@@ -574,12 +575,12 @@ namespace Sony.WirelessStudio.Models
                 {
                     if (loadPropertyProcess.IsFailure)
                     {
-                        return TaskResultCode.Failure;
+                        return TaskResultCode.Error;
                     }
                 }
             }
 
-            return TaskResultCode.Success;
+            return TaskResultCode.Complete;
         }
 
         /// <summary>

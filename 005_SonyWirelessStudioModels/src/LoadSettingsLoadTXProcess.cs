@@ -86,7 +86,7 @@ namespace Sony.WirelessStudio.Models
             // true.
             if (!this.TXPrepareResult.DwtCheck.HasValue || !this.TXPrepareResult.DwtCheck.Value)
             {
-                return TaskResultCode.Failure;
+                return TaskResultCode.Error;
             }
 
             // 03 リンク
@@ -106,7 +106,7 @@ namespace Sony.WirelessStudio.Models
                     Log.ErrorFormat("Changing PowerSave to Active failed. {0}", this.ReceiverChannel.ToLogString());
                 }
 
-                if (this.IsAborted) return TaskResultCode.Cancel;
+                if (this.IsAborted) return TaskResultCode.Aborted;
 
                 Thread.Sleep(CommandInterval);
             }
@@ -115,32 +115,32 @@ namespace Sony.WirelessStudio.Models
             // 2000 ms), because the later settings are sent through the retuned link.
             results.Add(TuneGpChOfTransmitterToReceiver(linkedWithTransmitter));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(500);
 
             results.Add(TuneCodecModeOfTransmitterToReceiver(linkedWithTransmitter));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(2000);
 
             results.Add(LoadDeviceProperty(this.ReceiverChannel, TXPropertyIDs.Lcf, this.TransmitterSettings.Lcf.Value, linkedWithTransmitter, this.SettingsBackup));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             results.Add(LoadDeviceProperty(this.ReceiverChannel, TXPropertyIDs.InputLevel, this.TransmitterSettings.InputLevel.Value, linkedWithTransmitter, this.SettingsBackup));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             // Attenuation applies only to manual input level; otherwise it is counted as complete
             // without being sent.
             LoadDevicePropertyResult attStatusResult;
-            if (InputLevelStatus.Manual == this.TransmitterSettings.InputLevel.Value)
+            if (InputLevelStatus.MIC == this.TransmitterSettings.InputLevel.Value)
             {
                 attStatusResult = LoadDeviceProperty(this.ReceiverChannel, TXPropertyIDs.AttStatus, this.TransmitterSettings.AttStatus.Value, linkedWithTransmitter, this.SettingsBackup);
             }
@@ -150,49 +150,49 @@ namespace Sony.WirelessStudio.Models
             }
             results.Add(attStatusResult);
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             results.Add(LoadDeviceProperty(this.ReceiverChannel, TXPropertyIDs.PhantomStatus, this.TransmitterSettings.PhantomStatus.Value, linkedWithTransmitter, this.SettingsBackup));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             results.Add(LoadDeviceProperty(this.ReceiverChannel, TXPropertyIDs.TransmitterName, this.TransmitterSettings.TransmitterName.Value, linkedWithTransmitter, this.SettingsBackup));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             results.Add(LoadDeviceProperty(this.ReceiverChannel, TXPropertyIDs.InternalSG, this.TransmitterSettings.InternalSG.Value, linkedWithTransmitter, this.SettingsBackup));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             results.Add(LoadDeviceProperty(this.ReceiverChannel, TXPropertyIDs.Lock, this.TransmitterSettings.Lock.Value, linkedWithTransmitter, this.SettingsBackup));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             results.Add(LoadBatteryDisplay(this.ReceiverChannel, this.TransmitterSettings.BatteryDisplay.Value, linkedWithTransmitter, this.SettingsBackup));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             results.Add(LoadDeviceProperty(this.ReceiverChannel, TXPropertyIDs.RFPower, this.TransmitterSettings.RFPower.Value, linkedWithTransmitter, this.SettingsBackup));
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(CommandInterval);
 
             results.Add(LoadEncryption());
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             Thread.Sleep(2000);
 
@@ -203,14 +203,14 @@ namespace Sony.WirelessStudio.Models
                 if (linkedWithTransmitter)
                 {
                     var result = LoadSettingsUtility.LoadDevicePropertySetting(this.ReceiverChannel, TXPropertyIDs.PowerSave, PowerSave.Sleep);
-                    if (result.IsFailure() && !result.Is(CommonError.Code.ValueUnchangeable))
+                    if (result.IsFailure() && !result.Errors.Is(CommonError.Code.Busy))
                     {
                         Log.Error("Changing PowerSave to Sleep failed");
                     }
                 }
             }
 
-            if (this.IsAborted) return TaskResultCode.Cancel;
+            if (this.IsAborted) return TaskResultCode.Aborted;
 
             // Errors are written to the channel only after every command has run, so a cancelled
             // run records none of them.
@@ -220,12 +220,12 @@ namespace Sony.WirelessStudio.Models
             }
 
             //すべて成功(または非対応)の場合のみ Success とする。
-            if (!results.Exists(x => (x.Detail.Code != TaskResultCode.Success &&
-                                      x.Detail.Code != TaskResultCode.NotSupported)))
+            if (!results.Exists(x => (x.Detail.Code != TaskResultCode.Complete &&
+                                      x.Detail.Code != TaskResultCode.Ignored)))
             {
-                return TaskResultCode.Success;
+                return TaskResultCode.Complete;
             }
-            return TaskResultCode.Failure;
+            return TaskResultCode.Error;
         }    //InternalExecute
 
 #region IAbortable
@@ -325,13 +325,13 @@ namespace Sony.WirelessStudio.Models
             {
                 mode = property.Value;
                 // The password is passed only for On; all other modes send null.
-                password = mode == EncryptionMode.On ? property.Password : null;
+                password = mode == EncryptionMode.Password ? property.Password : null;
             }
             else
             {
                 var settings = this.ReceiverSettings.ChannelSettingsAt(this.ReceiverChannel.ChannelIndex);
                 mode = settings.EncryptionMode.Value;
-                password = mode == EncryptionMode.On ? settings.EncryptionPassword.Value : null;
+                password = mode == EncryptionMode.Password ? settings.EncryptionPassword.Value : null;
             }
 
             var result = (ITaskResult)null;
@@ -339,7 +339,7 @@ namespace Sony.WirelessStudio.Models
             switch (mode)
             {
                 case EncryptionMode.Off:
-                case EncryptionMode.On:
+                case EncryptionMode.Password:
                     // For a single load, Off and On are not sent and the step is reported as
                     // complete.
                     if (this.SingleLoadSettings) // 単体のときはSettingファイル上の暗号化を適用しない
@@ -354,8 +354,8 @@ namespace Sony.WirelessStudio.Models
                     }
                     break;
 
-                case EncryptionMode.ManualKey:
-                case EncryptionMode.AutoKey:
+                case EncryptionMode.SecureKey:
+                case EncryptionMode.Aes256:
                     {
                         // Key modes are always sent, even for a single load, and never with a
                         // password.
@@ -383,7 +383,7 @@ namespace Sony.WirelessStudio.Models
 
                 // The backup records the value read back from the device, and only after a
                 // successful load.
-                if (result.Detail.Code == TaskResultCode.Success && settingsBackup != null)
+                if (result.Detail.Code == TaskResultCode.Complete && settingsBackup != null)
                 {
                     settingsBackup.Set(propertyID, devicePropertyBag.GetProperty(propertyID));
                 }

@@ -4,12 +4,12 @@ using System.Threading;
 using log4net;
 using Sony.WirelessStudio.Fundamental;
 using Sony.WirelessStudio.Models.Internal;
-using Sony.WirelessStudio.Models.Misc;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
 using LogUtility = Sony.WirelessStudio.Models.Utilities.LogUtility;
 using IPortableBaseUnit = Sony.WirelessStudio.Models.Internal.IPortableBaseUnit;
+using IReceiver = Sony.WirelessStudio.Models.Internal.IReceiver;
 
 namespace Sony.WirelessStudio.Models
 {

@@ -66,29 +66,29 @@ namespace Sony.WirelessStudio.Models
             if (!this.TXPrepareResult.DwtInformationCheck.HasValue)
             {
                 Log.Debug("DwtInformation not checked");
-                return TaskResultCode.Failure;
+                return TaskResultCode.Error;
             }
 
-            // DwtCheck is true only when the receiver is in RC mode and the earlier information
+            // DwtCheck is true only when the receiver is in remote-control mode and the earlier information
             // check passed; the load step returns Failure unless this is set to true.
-            this.TXPrepareResult.DwtCheck = ((this.ReceiverChannel.Status.RmStatus.Setting == RMSetting.RC) && this.TXPrepareResult.DwtInformationCheck.Value);
+            this.TXPrepareResult.DwtCheck = ((this.ReceiverChannel.Status.RmStatus.Setting == RMSetting.On) && this.TXPrepareResult.DwtInformationCheck.Value);
             if (!this.TXPrepareResult.DwtCheck.Value)
             {
                 Log.Debug("DwtCheck=false");
                 this.ReceiverChannel.AddErrorToProperty(TXPropertyIDs.TransmitterType, ErrorConstants.UndefinedError);
-                return TaskResultCode.Failure;
+                return TaskResultCode.Error;
             }
 
             // LinkCheck is set only on this path or the path below; the load step reads
             // LinkCheck.Value without a null check, so it must be set before that step runs.
-            if (this.ReceiverChannel.Status.RmStatus.Setting == RMSetting.RC && this.ReceiverChannel.Status.RmStatus.IsLink)
+            if (this.ReceiverChannel.Status.RmStatus.Setting == RMSetting.On && this.ReceiverChannel.Status.RmStatus.IsLink)
             {
                 // In a batch load the transmitter is put to sleep here, and the load step wakes it
-                // again; ValueUnchangeable is not logged as an error.
+                // again; Busy is not logged as an error.
                 if (!this.SingleLoadSettings)
                 {
                     var result = LoadSettingsUtility.LoadDevicePropertySetting(this.ReceiverChannel, TXPropertyIDs.PowerSave, PowerSave.Sleep);
-                    if (result.IsFailure() && !result.Is(CommonError.Code.ValueUnchangeable))
+                    if (result.IsFailure() && !result.Errors.Is(CommonError.Code.Busy))
                     {
                         Log.Error("Changing PowerSave to Sleep failed");
                     }
@@ -99,13 +99,13 @@ namespace Sony.WirelessStudio.Models
 
                 // Leaves a short gap before the next command goes to the device.
                 Thread.Sleep(CommandInterval);
-                return TaskResultCode.Success;
+                return TaskResultCode.Complete;
             }
             else
             {
                 this.TXPrepareResult.LinkCheck = false;
                 Log.Debug("LinkCheck=false");
-                return TaskResultCode.Failure;
+                return TaskResultCode.Error;
             }
 
             #endregion チェック

@@ -10,6 +10,7 @@ namespace Sony.WirelessStudio.Models
     using Sony.WirelessStudio.Models.Internal;
     using Sony.WirelessStudio.Models.Utilities;
     using Sony.WirelessStudio.Toolkit;
+    using IDevice = Sony.WirelessStudio.Models.Internal.IDevice;
 
     /// <summary>
     /// Prepares one device for loading: optional backup, connection and model checks, then error
@@ -60,8 +61,8 @@ namespace Sony.WirelessStudio.Models
         public override void Execute()
         {
             Log.InfoFormat("Enter {0}", this.Device);
-            // A backup is taken only when the device did not start in receiver mode.
-            if (this.OriginalRunningMode != RunningMode.Receiver)
+            // A backup is taken only when the device did not start online.
+            if (this.OriginalRunningMode != RunningMode.Online)
             {
                 this.BackupSettings();
             }
@@ -88,7 +89,7 @@ namespace Sony.WirelessStudio.Models
             task.WaitUntilDone();
             // Only Success counts as a good connection; every other result code sets DeviceCheck
             // to false.
-            this.DeviceInfo.PrepareResult.DeviceCheck = task.Result.ResultCode == TaskResultCode.Success;
+            this.DeviceInfo.PrepareResult.DeviceCheck = task.Result.ResultCode == TaskResultCode.Complete;
             return task.Result;
         }
 

@@ -1,5 +1,6 @@
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.ModelInterfaces;
+using IDevice = Sony.WirelessStudio.Models.Internal.IDevice;
 
 namespace Sony.WirelessStudio.Models
 {

@@ -14,7 +14,7 @@ namespace Sony.WirelessStudio.Models
         {
             // The number of transmitter results is fixed here from the receiver's channel count,
             // one result per channel.
-            var numberOfChannels = this.Receiver.NumberOfChannels;
+            var numberOfChannels = Receiver.NumberOfChannels;
 
             this.TXPrepareResults = new LoadSettingsTXPrepareResult[numberOfChannels];
             for (var i = 0; i < numberOfChannels; ++i)

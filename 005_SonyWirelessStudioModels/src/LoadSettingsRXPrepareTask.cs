@@ -6,7 +6,7 @@ using log4net;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
-using TRS = Sony.WirelessStudio.Toolkit.ResourceManager;
+using IReceiver = Sony.WirelessStudio.Models.Internal.IReceiver;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -84,7 +84,7 @@ namespace Sony.WirelessStudio.Models
             this.RXPrepareResult.Errors = result.Errors.ToArray();
             // A receiver that cannot be connected is still marked as passing the device check. The
             // load process then skips it and reports success.
-            if (this.RXPrepareResult.Errors.Is(DeviceError.Code.NotAbleToConnect))
+            if (this.RXPrepareResult.Errors.Is(CommonError.Code.ConnectionError))
             {
                 this.RXPrepareResult.DeviceCheck = true;
             }
@@ -204,7 +204,7 @@ namespace Sony.WirelessStudio.Models
             var rxChannel = this.Receiver.ChannelAt(channelIndex);
 
             // レシーバー/トランスミッターから最新のDWT情報情報を取得する
-            if (rxChannel.UpdateTransmitterInformationsForOnline(true).Is(CommonError.Code.HardwareTypeMismatch))
+            if (rxChannel.UpdateTransmitterInformationsForOnline(true).Is(CommonError.Code.UndefinedError))
             {
                 this.DeviceInfo.PrepareResult.DeviceCheck = false;
                 return;
@@ -360,5 +360,16 @@ namespace Sony.WirelessStudio.Models
         }
 
         private static readonly ILog Log = LogUtility.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+    }
+
+    /// <summary>
+    /// Phantom power tables of the transmitter types (PHANTOM_TABLE of the device-config files).
+    /// </summary>
+    internal enum PHANTOM
+    {
+        WHITE1 = 0,
+        WHITE5 = 1,
+        WHITE6 = 2,
+        BLACK1 = 3,
     }
 }

@@ -3,6 +3,7 @@ namespace Sony.WirelessStudio.Models
     using System;
     using System.Collections.Generic;
     using Sony.WirelessStudio.ModelInterfaces;
+    using IReceiver = Sony.WirelessStudio.Models.Internal.IReceiver;
 
     /// <summary>
     /// 機器情報更新用(子機) クラス

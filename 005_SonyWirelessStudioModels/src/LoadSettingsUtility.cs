@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.WirelessSuite;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Utilities;
 using ModelInterfaces = Sony.WirelessStudio.ModelInterfaces;
@@ -116,9 +115,9 @@ namespace Sony.WirelessStudio.Models
 
         internal static void SetErrorToBagIfNecessary(this IDevicePropertyBag devicePropertyBag, string propertyID, ModelInterfaces.ITaskResult result)
         {
-            // Only IllegalOperation results that carry errors are recorded, and only the first
+            // Only Error results that carry errors are recorded, and only the first
             // error is added.
-            if ((result.ResultCode == TaskResultCode.IllegalOperation)&&(result.Errors.Count() > 0))
+            if ((result.ResultCode == TaskResultCode.Error)&&(result.Errors.Count() > 0))
             {
                 var error = result.Errors.ElementAt(0);
 
@@ -137,7 +136,7 @@ namespace Sony.WirelessStudio.Models
 
         internal static bool ContainsError(this LoadDevicePropertyResult result, CommonError.Code errorCode)
         {
-            return result.Detail.Contains(errorCode);
+            return result.Detail.Errors.Contains(errorCode);
         }
 
         /// <summary>

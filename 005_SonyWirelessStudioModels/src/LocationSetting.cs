@@ -57,9 +57,9 @@ namespace Sony.WirelessStudio.Models
 		/// </summary>
 		void ILocationSetting.LoadLocation()
 		{
-			// A stored NotSet is shown as Europe, but nothing is saved here. The stored value
-			// stays NotSet until the Location setter is used.
-			if (this.DwlNc.General.Location == Location.NotSet)
+			// A stored Unknown is shown as Europe, but nothing is saved here. The stored value
+			// stays Unknown until the Location setter is used.
+			if (this.DwlNc.General.Location == Location.Unknown)
 			{
 				this.Location = Location.Europe;
 			}

@@ -388,7 +388,7 @@ namespace Sony.WirelessStudio.Models
                         SortUnsolvedProblemRowDataList();
 
                         // Add UI display data.
-                        if (CurrentDisplayMode == MessageLogDisplayModeType.Unsolved)
+                        if (CurrentDisplayMode == MessageLogDisplayModeType.UnsolvedProblems)
                         {
                             // In unsolved mode the display list holds one row per alert with no
                             // sub-rows, so the group index equals the display index and the list
@@ -431,7 +431,7 @@ namespace Sony.WirelessStudio.Models
                         }
 
                         // Requested Redraw
-                        if (CurrentDisplayMode == MessageLogDisplayModeType.Unsolved && removedRow != null)
+                        if (CurrentDisplayMode == MessageLogDisplayModeType.UnsolvedProblems && removedRow != null)
                         {
                             // The Remove carries no index, only the row object, so the view must
                             // locate the row itself.
@@ -475,7 +475,7 @@ namespace Sony.WirelessStudio.Models
                 }
 
                 // Requested redraw
-                if (CurrentDisplayMode == MessageLogDisplayModeType.Unsolved && oldData != null)
+                if (CurrentDisplayMode == MessageLogDisplayModeType.UnsolvedProblems && oldData != null)
                 {
                     // The Replace event has no index, so the view finds the old row by reference.
                     RowDataCollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, newData, oldData));
@@ -536,7 +536,7 @@ namespace Sony.WirelessStudio.Models
                 // An unlisted column type leaves the list in insertion order.
                 switch (EventLogSortRule.ColumnType)
                 {
-                    case MessageLogColumnType.Time:
+                    case MessageLogColumnType.DateTime:
                         {
                             // The sorted result is a new list assigned back to the property, so
                             // earlier references to the old list no longer see later changes. Ties
@@ -555,7 +555,7 @@ namespace Sony.WirelessStudio.Models
                                 .ToList();
                         }
                         break;
-                    case MessageLogColumnType.EventDescription:
+                    case MessageLogColumnType.Event:
                         {
                             // Sorts on the main row text only; sub-messages move with their group
                             // and keep their own order.
@@ -574,7 +574,7 @@ namespace Sony.WirelessStudio.Models
             {
                 switch (UnsolevedProblemSortRule.ColumnType)
                 {
-                    case MessageLogColumnType.Time:
+                    case MessageLogColumnType.DateTime:
                         {
                             // Same ordering rules as SortEventLogRowDataList, applied to the
                             // unsolved list.
@@ -590,7 +590,7 @@ namespace Sony.WirelessStudio.Models
                                 .ToList();
                         }
                         break;
-                    case MessageLogColumnType.EventDescription:
+                    case MessageLogColumnType.Event:
                         {
                             UnsolvedProblemsRowDataList =
                                 (UnsolevedProblemSortRule.SortDirection == ListSortDirection.Ascending ? UnsolvedProblemsRowDataList.OrderBy(item => item.EventString).ThenBy(item => item.DateTime) : UnsolvedProblemsRowDataList.OrderByDescending(item => item.EventString).ThenBy(item => item.DateTime))

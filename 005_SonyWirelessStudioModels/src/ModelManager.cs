@@ -7,6 +7,9 @@ using Sony.WirelessStudio.Toolkit;
 using System;
 using System.IO;
 using System.Reflection;
+using IDeviceRegistrar = Sony.WirelessStudio.ModelInterfaces.IDeviceRegistrar;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SonyWirelessStudio.Tests")]
 
 namespace Sony.WirelessStudio.Models
 {
@@ -419,11 +422,11 @@ namespace Sony.WirelessStudio.Models
             });
 
             // ICPADataManager
-            serviceRegistry.Register<WirelessStudio.Models.Internal.ICPADataManager>(() =>
+            serviceRegistry.Register<WirelessStudio.Models.ICPADataManager>(() =>
             {
                 // Two interfaces share the name ICPADataManager in different namespaces; both are
                 // registered and both delegate to the single CPADataManager registration.
-                return (WirelessStudio.Models.Internal.ICPADataManager)serviceRegistry.GetInstance<CPADataManager>();
+                return (WirelessStudio.Models.ICPADataManager)serviceRegistry.GetInstance<CPADataManager>();
             });
 
             // WirelessStudio.ModelInterfaces.ICPADataManager
@@ -667,7 +670,7 @@ namespace Sony.WirelessStudio.Models
 
             // The three Dante controller interfaces are registered before DanteController itself;
             // this is fine because every factory looks up the concrete type only when called.
-            serviceRegistry.Register<Sony.WirelessStudio.Models.Internal.IDanteController>(() =>
+            serviceRegistry.Register<Sony.WirelessStudio.Models.IDanteController>(() =>
             {
                 return serviceRegistry.GetInstance<DanteController>();
             });
@@ -766,10 +769,10 @@ namespace Sony.WirelessStudio.Models
                 case Location.Europe:
                     relativeChannelPlanDbPath = dwlNcGeneral.ChpDB2;
                     break;
-                case Location.UnitedStates:
+                case Location.America:
                     relativeChannelPlanDbPath = dwlNcGeneral.ChpDB3;
                     break;
-                case Location.General:
+                case Location.China:
                     relativeChannelPlanDbPath = dwlNcGeneral.ChpDB4;
                     break;
                 default:
@@ -799,10 +802,10 @@ namespace Sony.WirelessStudio.Models
                 case Location.Europe:
                     relativeCPADatabasePath = dwlNcGeneral.CpaDB2;
                     break;
-                case Location.UnitedStates:
+                case Location.America:
                     relativeCPADatabasePath = dwlNcGeneral.CpaDB3;
                     break;
-                case Location.General:
+                case Location.China:
                     relativeCPADatabasePath = dwlNcGeneral.CpaDB4;
                     break;
                 default:

@@ -127,9 +127,9 @@ namespace Sony.WirelessStudio.Models
         {
             get
             {
-                // Editing is allowed only in AirSync mode; Configuration_PropertyChanged raises
+                // Editing is allowed only offline; Configuration_PropertyChanged raises
                 // CanEdit when RunningMode changes.
-                return _configuration.RunningMode == RunningMode.AirSync;
+                return _configuration.RunningMode == RunningMode.Offline;
             }
         }
         #endregion

@@ -146,7 +146,7 @@ namespace Sony.WirelessStudio.Models
 		private void ExecBackupConfig()
 		{
 			//デバイスの情報が情報が変更確認に必要なのは、オンラインモードのみ
-			if (this.Configuration.RunningMode == Sony.WirelessStudio.ModelInterfaces.RunningMode.OnlineMode)
+			if (this.Configuration.RunningMode == Sony.WirelessStudio.ModelInterfaces.RunningMode.Online)
 			{
 				this.BackupConfig = CreateCurrentConfig();
 				DumpConfig(this.BackupConfig, "Exec BackupConfig");
@@ -190,7 +190,7 @@ namespace Sony.WirelessStudio.Models
 		{
 			var pbConfig = new PBConfig();
 
-			var pbList = this.DeviceRepository.FindRootDevices(DeviceType.PowerBox);
+			var pbList = this.DeviceRepository.FindRootDevices(DeviceType.PB);
 			// NumberOfPB is taken from the same sequence that fills PBUnits, so for a fresh config
 			// it equals PBUnits.Count.
 			pbConfig.NumberOfPB = pbList.Count();

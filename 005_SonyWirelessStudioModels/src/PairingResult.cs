@@ -17,8 +17,8 @@ namespace Sony.WirelessStudio.Models
 		public PairingResult()
 		{
 			// A new result starts in the same Null state that Reset returns it to.
-			code = PairingResultCode.Null;
-			extraCode = PairingResultExtraCode.Null;
+			code = PairingResultCode.NotFinished;
+			extraCode = PairingResultExtraCode.None;
 		}
 
 
@@ -78,8 +78,8 @@ namespace Sony.WirelessStudio.Models
 			{
 				// The properties take the same lock again, which the monitor allows, so another
 				// thread never sees a state where only one of the two codes has been reset.
-				Code = PairingResultCode.Null;
-				ExtraCode = PairingResultExtraCode.Null;
+				Code = PairingResultCode.NotFinished;
+				ExtraCode = PairingResultExtraCode.None;
 			}
 		}
 

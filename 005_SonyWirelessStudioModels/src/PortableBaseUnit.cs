@@ -16,10 +16,10 @@ namespace Sony.WirelessStudio.Models
 {
     internal class PortableBaseUnit : Device, IPortableBaseUnit, Internal.IPortableBaseUnit, IUserDataAttachable
     {
-        private static readonly DeviceAlertType[] SupportedAlertTypes = { DeviceAlertType.Mute };
+        private static readonly DeviceAlertType[] SupportedAlertTypes = { DeviceAlertType.CommunicationTimeout };
 
         public PortableBaseUnit(IPAddress ipAddress, IPortableBaseUnitStatus status, IEngine engine, IConfiguration configuration)
-            : base(DeviceType.PortableBaseUnit, ipAddress, status, engine, configuration, NumberOfChannels)
+            : base(DeviceType.PB, ipAddress, status, engine, configuration, NumberOfChannels)
         {
             if (status == null) { throw new ArgumentNullException("status"); }
             Status = status;
@@ -48,7 +48,7 @@ namespace Sony.WirelessStudio.Models
         protected override bool CanSetModel(DeviceModel model)
         {
             // PB01 is the only model this unit accepts.
-            if (model == DeviceModel.PB01)
+            if (model == DeviceModel.PB_01)
             {
                 return true;
             }
@@ -370,7 +370,7 @@ namespace Sony.WirelessStudio.Models
     public class PortableBaseUnitBlueprint : DeviceBlueprint
     {
         public PortableBaseUnitBlueprint()
-            : base(DeviceType.PortableBaseUnit)
+            : base(DeviceType.PB)
         {
         }
 
@@ -449,7 +449,7 @@ namespace Sony.WirelessStudio.Models
         protected override IDeviceModelInfo[] CreateAvailableDeviceModelInfos()
         {
             return new IDeviceModelInfo[]{
-                new DeviceModelInfo(DeviceModel.PB01, "PB-01")
+                new DeviceModelInfo(DeviceModel.PB_01, "PB-01")
             };
         }
 

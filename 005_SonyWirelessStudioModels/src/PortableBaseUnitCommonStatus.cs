@@ -18,7 +18,7 @@ namespace Sony.WirelessStudio.Models
         AntAtt antAttA = AntAtt.Unknown;
         AntAtt antAttB =  AntAtt.Unknown;
         AntDCOut antDCOut = AntDCOut.Unknown;
-        AnalogOutputLevel analogOutputLevel = AnalogOutputLevel.Unknown;
+        AnalogOutputLevel analogOutputLevel = AnalogOutputLevel.NoFunction;
         AesEbuLvl aesEbuLvl = AesEbuLvl.Unknown;
         WordSync wordSync = WordSync.Unknown;
         HPMonitorMode hpMonitorMode = HPMonitorMode.Unknown;
@@ -33,7 +33,7 @@ namespace Sony.WirelessStudio.Models
         /// state.
         /// </summary>
         byte hpMonitorSetting;
-        QLSensitivity qlSensitivity = QLSensitivity.Unknown;
+        QLSensitivity qlSensitivity = QLSensitivity.NoFunction;
 
         /// <summary>
         /// Common Alert情報です。

@@ -182,9 +182,9 @@ namespace Sony.WirelessStudio.Models
                 return false;
             }
 
-            if (DeviceRegistrationUtility.CheckThatNumberOfRegisteredDevicesIsOverLimit(DeviceType.PortableBaseUnit, 1, DeviceConstants.MaximumNumberOfPortableBaseUnits))
+            if (DeviceRegistrationUtility.CheckThatNumberOfRegisteredDevicesIsOverLimit(DeviceType.PB, 1, DeviceConstants.MaximumNumberOfPortableBaseUnits))
             {
-                errors.Add(CreateLocalError(DeviceRegistrationError.Code.DeviceCountOver, new DeviceRegistrationErrorInfo(DeviceType.PortableBaseUnit, DeviceType.Unknown, DeviceConstants.MaximumNumberOfPortableBaseUnits)));
+                errors.Add(CreateLocalError(DeviceRegistrationError.Code.OverMaximumCount, new DeviceRegistrationErrorInfo(DeviceType.PB, DeviceType.Unknown, DeviceConstants.MaximumNumberOfPortableBaseUnits)));
                 return false;
             }
 
@@ -247,7 +247,7 @@ namespace Sony.WirelessStudio.Models
 
             if (!registerAble)
             {
-                errors.Add(CreateLocalError(DeviceRegistrationError.Code.DeviceCountOver, new DeviceRegistrationErrorInfo(DeviceType.Receiver, DeviceType.PortableBaseUnit, DeviceConstants.MaximumNumberOfReceivers)));
+                errors.Add(CreateLocalError(DeviceRegistrationError.Code.OverMaximumCount, new DeviceRegistrationErrorInfo(DeviceType.DWR, DeviceType.PB, DeviceConstants.MaximumNumberOfReceivers)));
             }
 
             return registerAble;
@@ -358,7 +358,7 @@ namespace Sony.WirelessStudio.Models
             ReceiverInfo[] receiverInfos)
         {
             int receiverCount = receiverInfos.Length;
-            int current = DeviceRegistrationUtility.NumberOfRegisteredDevices(DeviceType.Receiver);
+            int current = DeviceRegistrationUtility.NumberOfRegisteredDevices(DeviceType.DWR);
             int additional = 0;
 
             for (int offset = 0; offset < receiverCount; offset++)
@@ -412,7 +412,7 @@ namespace Sony.WirelessStudio.Models
 
             if (ipAddresses.Count > 0)
             {
-                errors.Add(CreateLocalError(DeviceRegistrationError.Code.IPAddressOmittedError));
+                errors.Add(CreateLocalError(DeviceRegistrationError.Code.IPAddressOmitted));
             }
         }
 
@@ -445,7 +445,7 @@ namespace Sony.WirelessStudio.Models
 
             if (conflictIPAddresses.Count > 0)
             {
-                errors.Add(CreateLocalError(DeviceRegistrationError.Code.ConflictIPAddressError, conflictIPAddresses.ToArray()));
+                errors.Add(CreateLocalError(DeviceRegistrationError.Code.IPAddressConflicted, conflictIPAddresses.ToArray()));
             }
         }
 
@@ -550,7 +550,7 @@ namespace Sony.WirelessStudio.Models
             {
                 if (device.IPAddress.Equals(ipAddress))
                 {
-                    errors.Add(CreateLocalError(DeviceRegistrationError.Code.ConflictIPAddressError));
+                    errors.Add(CreateLocalError(DeviceRegistrationError.Code.IPAddressConflicted));
                     return false;
                 }
             }
@@ -708,7 +708,7 @@ namespace Sony.WirelessStudio.Models
                 foreach (var device in devices)
                 {
                     var hit = TreeNodeUtility.Find(device, true, x => string.Equals(ipAddress, x.IPAddress.ToString()));
-                    if (hit.Count > 0)
+                    if (hit.Count() > 0)
                     {
                         receiverInfo.IPAddressConflict = true;
                         break;
@@ -725,7 +725,7 @@ namespace Sony.WirelessStudio.Models
             int receiverCount = receiverInfos.Length;
             // Receivers already in this unit are not counted, so keeping the same receivers never
             // uses the quota twice.
-            int current = DeviceRepository.FindDevices(x => x.Type == DeviceType.Receiver && x.ParentDevice != portableBaseUnit).Count();
+            int current = DeviceRepository.FindDevices(x => x.Type == DeviceType.DWR && x.ParentDevice != portableBaseUnit).Count();
             int additional = 0;
 
             for (int offset = 0; offset < receiverCount; offset++)
@@ -792,7 +792,7 @@ namespace Sony.WirelessStudio.Models
             //----------------------------------------
             var newChildReceivers = new List<IReceiver>();
             // Each new receiver is built from a child of a new unit blueprint at the same offset.
-            var receiverBlueprint = DeviceBlueprintProvider.CreateDeviceBlueprint(DeviceType.PortableBaseUnit);
+            var receiverBlueprint = DeviceBlueprintProvider.CreateDeviceBlueprint(DeviceType.PB);
 
             for (int offset = 0; offset < receiverCount; offset++)
             {

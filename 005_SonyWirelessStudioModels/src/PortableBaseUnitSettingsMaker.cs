@@ -40,8 +40,8 @@ namespace Sony.WirelessStudio.Models
 
             // Branches A and B come from one AntAtt property and are copied one after the other,
             // so the two values may come from different updates if the device changes in between.
-            pbSettings.AntAttA = new ReadOnlyDeviceProperty<byte>(antAttr.Branch(AntAttBranch.AntAtt_A));
-            pbSettings.AntAttB = new ReadOnlyDeviceProperty<byte>(antAttr.Branch(AntAttBranch.AntAtt_B));
+            pbSettings.AntAttA = new ReadOnlyDeviceProperty<byte>(antAttr.Branch(AntAttBranch.A));
+            pbSettings.AntAttB = new ReadOnlyDeviceProperty<byte>(antAttr.Branch(AntAttBranch.B));
 
             pbSettings.AntDCOut = new ReadOnlyDeviceProperty<AntDCOut>(this.PortableBaseUnit.GetProperty(PBPropertyIDs.AntDCOut) as  IDeviceProperty<AntDCOut>);
 

@@ -6,18 +6,18 @@ namespace Sony.WirelessStudio.Models
     {
         /// <summary>
         /// Maps the engine version to the project file format; any other version, including ones
-        /// added later, maps to Invalid.
+        /// added later, maps to Unknown.
         /// </summary>
         public static ModelInterfaces.ProjectFileFormat ToProjectFileFormat(this DWLVersion @this)
         {
             switch (@this)
             {
-                case DWLVersion.DWL_ALPHA:  // 1
-                    return ModelInterfaces.ProjectFileFormat.Format20;
-                case DWLVersion.DWL_BETA:   // 2
-                    return ModelInterfaces.ProjectFileFormat.Format40;
+                case DWLVersion.DWL2:  // 1
+                    return ModelInterfaces.ProjectFileFormat.DWL2;
+                case DWLVersion.DWL3:   // 2
+                    return ModelInterfaces.ProjectFileFormat.DWL3;
             }
-            return ModelInterfaces.ProjectFileFormat.Invalid;
+            return ModelInterfaces.ProjectFileFormat.Unknown;
         }
     }
 }

@@ -169,10 +169,10 @@ namespace Sony.WirelessStudio.Models {
                     }
 
                     //DynaGateが所属するオンラインdeviceを全て検索する
-                    var accessPoints = this.DeviceRepository.FindDevices( x => x.Type == DeviceType.AccessPoint );
+                    var accessPoints = this.DeviceRepository.FindDevices( x => x.Type == DeviceType.DWR );
 
                     // The foreach casts each found device to IReceiver, so a device of type
-                    // AccessPoint that does not implement IReceiver throws InvalidCastException
+                    // DWR that does not implement IReceiver throws InvalidCastException
                     // here.
                     foreach ( IReceiver accessPoint in accessPoints ) {
 
@@ -187,9 +187,9 @@ namespace Sony.WirelessStudio.Models {
                             if ( dynagateChannel.Status.Metadata.MetaSync ) {
                                 continue;
                             }
-                            // Any unsynced channel with PowerSave not Off makes the whole check
+                            // Any unsynced channel with PowerSave not Active makes the whole check
                             // true at once; channels of later access points are then not examined.
-                            if ( ( dynagateChannel.Status.Metadata.PowerSave != PowerSave.Off )
+                            if ( ( dynagateChannel.Status.Metadata.PowerSave != PowerSave.Active )
                                 || ( dynagateChannel.Status.Metadata.MetaSync ) ) {
                                 return true;
                             }
@@ -286,9 +286,9 @@ namespace Sony.WirelessStudio.Models {
         /// <param name="filePath"></param>
         /// <param name="errors"></param>
         /// <returns></returns>
-        public bool CheckFileCanBeLoaded( string filePath, ref IError[] errors ) {
-            // On failure errors is replaced by a one-element array; on success it is left as the
-            // caller passed it.
+        public bool CheckFileCanBeLoaded( string filePath, out IError[] errors ) {
+            // On failure errors is a one-element array; on success it is null.
+            errors = null;
             if ( !FileExtensionIsValid( filePath ) ) {
                 Log.ErrorFormat( "InvalidFileExtension {0}" , filePath );
                 errors = new[]{ CreateError( LoadProjectError.Code.InvalidFileExtension ) };
@@ -329,9 +329,9 @@ namespace Sony.WirelessStudio.Models {
         
         public bool CheckUnknownTransmitterTypeExists( string filePath )
         {
-            // The unknown-transmitter scan runs only for files the engine reports as Ver_2x; any
+            // The unknown-transmitter scan runs only for files the engine reports as DWL2; any
             // other version returns false without scanning.
-            if( (GalsaVo.DWLVersion)Engine.GetDWLVersionFromFile( filePath )== GalsaVo.DWLVersion.Ver_2x ){
+            if( (GalsaVo.DWLVersion)Engine.GetDWLVersionFromFile( filePath )== GalsaVo.DWLVersion.DWL2 ){
                 if( Engine.CheckUnknownTransmitterTypesExist( filePath )){
                     return true;
                 }

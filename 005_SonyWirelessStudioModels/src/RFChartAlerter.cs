@@ -6,6 +6,8 @@ namespace Sony.WirelessStudio.Models
     using Sony.WirelessStudio.Models.Internal;
     using Sony.WirelessStudio.ModelInterfaces;
     using IRFChartAlert = Sony.WirelessStudio.ModelInterfaces.IRFChartAlert;
+    using IRFChartContent = Sony.WirelessStudio.Models.Internal.IRFChartContent;
+    using IReceiver = Sony.WirelessStudio.ModelInterfaces.IReceiver;
 
     /// <summary>
     /// Collects chart alerts while a capture is active; each alert goes into Alerts, and only
@@ -201,9 +203,9 @@ namespace Sony.WirelessStudio.Models
                 return;
             }
 
-            // From this source only temperature-limit alerts are taken; other types are ignored
-            // here.
-            if (e.Content.Type != DeviceAlertType.TempLimit)  // Is temp. limit alert?
+            // From this source only communication-timeout alerts are taken; other types are
+            // ignored here.
+            if (e.Content.Type != DeviceAlertType.CommunicationTimeout)  // Is communication timeout alert?
             {
                 return;
             }
@@ -321,14 +323,14 @@ namespace Sony.WirelessStudio.Models
         {
             switch (deviceAlertType)
             {
-                case DeviceAlertType.TempLimit:
-                    return RFChartAlertType.TempLimit;
-                case DeviceAlertType.TodSw:
-                    return RFChartAlertType.TodSw;
-                case DeviceAlertType.Xlr2Pin1:
-                    return RFChartAlertType.Xlr2Pin1;
-                case DeviceAlertType.Xlr1Pin1:
-                    return RFChartAlertType.Xlr1Pin1;
+                case DeviceAlertType.CommunicationTimeout:
+                    return RFChartAlertType.CommunicationTimeout;
+                case DeviceAlertType.RFLow:
+                    return RFChartAlertType.RFLow;
+                case DeviceAlertType.QLLow:
+                    return RFChartAlertType.QLLow;
+                case DeviceAlertType.RFOver:
+                    return RFChartAlertType.RFOver;
             }
             // Any other device alert type has no chart alert and is skipped.
             return null;  // [!] Don not support.
@@ -522,7 +524,7 @@ namespace Sony.WirelessStudio.Models
             var currentSampleTime = firstSampleTime.Value;
             for (int i = 0; i < dummyAlertCount; i++)
             {
-                this.AddAlert(RFChartAlertType.Xlr1Pin1, currentSampleTime.DateTime);
+                this.AddAlert(RFChartAlertType.RFLow, currentSampleTime.DateTime);
                 currentSampleTime = currentSampleTime.NextTime();
             }
         }

@@ -63,7 +63,7 @@ namespace Sony.WirelessStudio.Models
             if (srdFormatData.CountData == 0)
             {
                 var creationTime = new RFChartTime(File.GetCreationTime(this.FilePath));
-                var startTime = new RFChartTime(srdFormatData.TimeFrom);
+                var startTime = new RFChartTime((DateTime)srdFormatData.TimeFrom);
                 // Nothing is added when the file was created at or before the start time.
                 if (startTime < creationTime)
                 {

@@ -1,5 +1,7 @@
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
+using IRFChartMaterial = Sony.WirelessStudio.ModelInterfaces.IRFChartMaterial;
+using IRFChartGrapherSaveSetting = Sony.WirelessStudio.ModelInterfaces.IRFChartGrapherSaveSetting;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Tasks;
@@ -122,11 +124,11 @@ namespace Sony.WirelessStudio.Models
 
                 // The whole batch is refused if it would pass the limit, so no partial open
                 // happens: with limit 4, 2 open and 3 requested, 5 > 4 returns
-                // CannotOpenFilesSimultaneously.
+                // OpenFilesUpperLimitOver.
                 if (this.MaterialsSource.Materials.Count + filePaths.Length > RFChartAnalyzerConstants.MaxNumberOfFiles)
                 {
                     var result = TaskResultUtility.Create(
-                        ErrorUtility.CreateError(RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.CannotOpenFilesSimultaneously
+                        ErrorUtility.CreateError(RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.OpenFilesUpperLimitOver
                         ));
 
                     return new PseudoTask<ITaskResult>(result);

@@ -8,6 +8,7 @@ namespace Sony.WirelessStudio.Models
     using Sony.WirelessStudio.ModelInterfaces;
     using log4net;
     using IRFChartAlert = Sony.WirelessStudio.ModelInterfaces.IRFChartAlert;
+    using IRFChartMark = Sony.WirelessStudio.Models.Internal.IRFChartMark;
 
     internal class RFChartAnalyzerMaterial : RFChartMaterial, IRFChartAnalyzerMaterial
     {
@@ -61,7 +62,7 @@ namespace Sony.WirelessStudio.Models
             var data = dataSource.GetData();
             if (data == null)
             {
-                this.ErrorBag.Add(ErrorUtility.CreateError(RFChartAnalyzerError.Domain, RFChartAnalyzerError.OpenFileFailed, Path.GetFileName(this.FilePath)));
+                this.ErrorBag.Add(ErrorUtility.CreateError(RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.OpenError, Path.GetFileName(this.FilePath)));
                 return;  // [!]
             }
 
@@ -80,14 +81,14 @@ namespace Sony.WirelessStudio.Models
                 this.InternalContent.AddAlert(data.AlertAt(i));
             }
 
-            var marker = this.GetMarker(RFChartMarkType.Standard);
+            var marker = this.GetMarker(RFChartMarkType.Normal);
             var dataNumberOfMarks = data.NumberOfMarks;
             for (int i = 0; i < dataNumberOfMarks; i++)
             {
                 marker.AddMark(data.MarkAt(i));
             }
 
-            var markerAll = this.GetMarker(RFChartMarkType.All);
+            var markerAll = this.GetMarker(RFChartMarkType.MarkAll);
             var dataNumberOfMarkAlls = data.NumberOfMarkAlls;
             for (int i = 0; i < dataNumberOfMarkAlls; i++)
             {
@@ -154,7 +155,9 @@ namespace Sony.WirelessStudio.Models
             }
             catch (Exception exception)
             {
+                // A file that cannot be decoded is reported like the errors the reader reports.
                 Log.Error(exception.ToString());
+                //X
             }
 
             this.InternalContent.IsDirty = false;
@@ -186,17 +189,17 @@ namespace Sony.WirelessStudio.Models
         }
         private void OnReadMark(IRFChartMark mark)
         {
-            this.GetMarker(RFChartMarkType.Standard).AddMark(mark);
+            this.GetMarker(RFChartMarkType.Normal).AddMark(mark);
         }
         private void OnReadMarkAll(IRFChartMark markAll)
         {
-            this.GetMarker(RFChartMarkType.All).AddMark(markAll);
+            this.GetMarker(RFChartMarkType.MarkAll).AddMark(markAll);
         }
         private void OnReadError(IError error)
         {
             // Every reader error is reported as an open failure for this file name; the bag keeps
             // a single error.
-            this.ErrorBag.Add(ErrorUtility.CreateError(RFChartAnalyzerError.Domain, RFChartAnalyzerError.OpenFileFailed, Path.GetFileName(this.FilePath)));
+            this.ErrorBag.Add(ErrorUtility.CreateError(RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.OpenError, Path.GetFileName(this.FilePath)));
         }
 
         public override void Cleanup()

@@ -39,7 +39,7 @@ namespace Sony.WirelessStudio.Models
             // paths.
             if ( this.FileExists( filePath ) )
             {
-                return ErrorUtility.CreateError(RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.AlreadyOpened, Path.GetFileName(filePath));
+                return ErrorUtility.CreateError(RFChartAnalyzerError.Domain, (int)RFChartAnalyzerError.Code.FileAlreadyLoaded, Path.GetFileName(filePath));
             }
 
             var openMaterial = new RFChartAnalyzerMaterial( filePath );

@@ -6,6 +6,8 @@ using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Utilities;
 using IRFChartMark = Sony.WirelessStudio.Models.Internal.IRFChartMark;
+using IRFChartContent = Sony.WirelessStudio.Models.Internal.IRFChartContent;
+using IRFChartAlert = Sony.WirelessStudio.Models.Internal.IRFChartAlert;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -154,7 +156,7 @@ namespace Sony.WirelessStudio.Models
 								courseStartTime.DateTime),
 							recordedAlertRecs.Concat(ToCSV(EnumerateAlerts(content,
 								courseStartTime.DateTime, endTime.DateTime))),
-							EnumerateMarks(content, RFChartMarkType.Mark,
+							EnumerateMarks(content, RFChartMarkType.Normal,
 								recordedMarkRecs, startTime.DateTime, endTime.DateTime),
 							EnumerateMarks(content, RFChartMarkType.MarkAll,
 								recordedMarkAllRecs, startTime.DateTime, endTime.DateTime));
@@ -172,7 +174,7 @@ namespace Sony.WirelessStudio.Models
 						tempPath,
 						ToCSV(EnumerateSamples(content, 0, sampleCount), startTime.DateTime),
 						ToCSV(EnumerateAlerts(content, startTime.DateTime, endTime.DateTime)),
-						EnumerateMarks(content, RFChartMarkType.Mark,
+						EnumerateMarks(content, RFChartMarkType.Normal,
 							startTime.DateTime, endTime.DateTime).Select(x => ToCSV(x)),
 						EnumerateMarks(content, RFChartMarkType.MarkAll,
 							startTime.DateTime, endTime.DateTime).Select(x => ToCSV(x)));

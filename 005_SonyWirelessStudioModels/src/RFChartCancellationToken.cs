@@ -1,4 +1,3 @@
-using Sony.WirelessStudio.ModelInterfaces.Events;
 
 namespace Sony.WirelessStudio.Models
 {

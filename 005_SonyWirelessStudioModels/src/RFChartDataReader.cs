@@ -118,7 +118,7 @@ namespace Sony.WirelessStudio.Models
 
         private void OnReadMarkAll(SRDMark markAll)
         {
-            ReadMarkAllHandler?.Invoke(ToInternalFormat(markAll, ModelInterfaces.RFChartMarkType.All));
+            ReadMarkAllHandler?.Invoke(ToInternalFormat(markAll, ModelInterfaces.RFChartMarkType.MarkAll));
         }
 
         private void ClearHandlers()

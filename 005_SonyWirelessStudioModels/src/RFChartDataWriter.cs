@@ -155,7 +155,7 @@ namespace Sony.WirelessStudio.Models
                 case RFChartMarkType.Normal:
                     writer.WriteMark(ToSRDFormat(mark));
                     break;
-                case RFChartMarkType.All:
+                case RFChartMarkType.MarkAll:
                     writer.WriteMarkAll(ToSRDFormat(mark));
                     break;
                 default:

@@ -67,8 +67,8 @@ namespace Sony.WirelessStudio.Models
         private bool batteryIsOn;
         private bool rfRemoteIsOn;
         /// <summary>
-        /// The default enum value stays in effect until GetDwlNc runs. After that, only Mode12h and
-        /// Mode24h are produced.
+        /// The default enum value stays in effect until GetDwlNc runs. After that, only Absolute and
+        /// Relative are produced.
         /// </summary>
         private RFChartTimeMode timeMode;
         private bool alertAndAlertListIsOn;
@@ -414,15 +414,15 @@ namespace Sony.WirelessStudio.Models
                 AlertAndAlertListIsOn = true;
             }
 
-            // Clear means Mode12h and set means Mode24h. The TimeMode setter writes the same
+            // Clear means Absolute and set means Relative. The TimeMode setter writes the same
             // mapping back.
             if ((displaySettingValue & 0x00000010u) == 0)  // 12h
             {
-                TimeMode = RFChartTimeMode.Mode12h;
+                TimeMode = RFChartTimeMode.Absolute;
             }
             else  // 24h
             {
-                TimeMode = RFChartTimeMode.Mode24h;
+                TimeMode = RFChartTimeMode.Relative;
             }
 
             if ((displaySettingValue & 0x00000020u) == 0)  // Off
@@ -658,7 +658,7 @@ namespace Sony.WirelessStudio.Models
         public RFChartRFLevelViewMode RFLevelViewMode
         {
             // This is derived, not stored: Overview whenever IsDetailRFLevel is false, otherwise
-            // DetailMin or DetailMax by IsIndividualMin. The two flags are read one after the
+            // DetailIndividualMin or DetailIndividualMax by IsIndividualMin. The two flags are read one after the
             // other, not as a pair.
             get
             {
@@ -669,9 +669,9 @@ namespace Sony.WirelessStudio.Models
                     if (IsDetailRFLevel)
                     {
                         if (IsIndividualMin)
-                            return RFChartRFLevelViewMode.DetailMin;
+                            return RFChartRFLevelViewMode.DetailIndividualMin;
                         else
-                            return RFChartRFLevelViewMode.DetailMax;
+                            return RFChartRFLevelViewMode.DetailIndividualMax;
                     }
                     else
                         return RFChartRFLevelViewMode.Overview;
@@ -1303,9 +1303,9 @@ namespace Sony.WirelessStudio.Models
                         timeMode = value;
                         RaisePropertyChanged("TimeMode");
 
-                        // Only Mode12h is stored as 0. Any other enum value is stored as 1 and
-                        // will be read back as Mode24h.
-                        if (timeMode == RFChartTimeMode.Mode12h)
+                        // Only Absolute is stored as 0. Any other enum value is stored as 1 and
+                        // will be read back as Relative.
+                        if (timeMode == RFChartTimeMode.Absolute)
                         {
                             PutDwlNc_Time(0);
                         }

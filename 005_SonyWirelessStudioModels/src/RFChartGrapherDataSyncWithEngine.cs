@@ -255,7 +255,7 @@ namespace Sony.WirelessStudio.Models
 
             // The first argument picks the Next mark list; any other type uses the Auto list.
             bool result = this.Engine.gr_SetMark(
-                ( markType == RFChartMarkType.Next ? true : false ),    // is Next Time
+                ( markType == RFChartMarkType.MarkAll ? true : false ),    // is Mark All
                 receiver.CoreDeviceHandle,
                 receiverChannel.ChannelIndex,
                 coreMarks
@@ -291,8 +291,8 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private void SetMarksToEngine()
         {
-            this.SetMarksToEngine(RFChartMarkType.Auto);
-            this.SetMarksToEngine(RFChartMarkType.Next);
+            this.SetMarksToEngine(RFChartMarkType.Normal);
+            this.SetMarksToEngine(RFChartMarkType.MarkAll);
         }
 
         #endregion

@@ -1,11 +1,11 @@
 using log4net;
-using Sony.WirelessStudio.Communication;
-using Sony.WirelessStudio.EngineProxies;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
+using IRFChartMaterial = Sony.WirelessStudio.ModelInterfaces.IRFChartMaterial;
+using IRFChartContent = Sony.WirelessStudio.ModelInterfaces.IRFChartContent;
 using Sony.WirelessStudio.Toolkit;
 using System;
 using System.Collections.Generic;
@@ -115,7 +115,7 @@ namespace Sony.WirelessStudio.Models
         lock (this)
         {
           // 普通の動作モードじゃないときはキャプチャは無理。
-          if (this.Configuration.RunningMode != RunningMode.Normal)
+          if (this.Configuration.RunningMode != RunningMode.Online)
           {
             return false;
           }
@@ -169,7 +169,7 @@ namespace Sony.WirelessStudio.Models
         lock (this)
         {
           // 普通の動作モード以外はキャプチャは無理。
-          if (this.Configuration.RunningMode != RunningMode.Normal)
+          if (this.Configuration.RunningMode != RunningMode.Online)
           {
             return false;
           }
@@ -545,9 +545,9 @@ namespace Sony.WirelessStudio.Models
     {
       if (e.PropertyName == nameof(this.Configuration.RunningMode))
       {
-        // Leaving Normal mode stops any capture in progress, since capture is only allowed in
-        // Normal mode.
-        if (this.Configuration.RunningMode != RunningMode.Normal)
+        // Leaving Online mode stops any capture in progress, since capture is only allowed in
+        // Online mode.
+        if (this.Configuration.RunningMode != RunningMode.Online)
         {
           this.StopCapture();
         }

@@ -1,12 +1,8 @@
 using GalaSoft.MvvmLight;
 
-using Sony.WirelessStudio.FundamentalApi;
-using Sony.WirelessStudio.LoggingApi;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Internal;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Toolkit;
-using Sony.WirelessStudio.ToolkitApi;
 
 namespace Sony.WirelessStudio.Models
 {

@@ -31,6 +31,19 @@ namespace Sony.WirelessStudio.Models
 		#region IRFChartMarkAllManager, Internal.IRFChartMarkAllManager
 
 		/// <summary>
+		/// A mark for all contents can be added as soon as one content can take a mark.
+		/// </summary>
+		public bool CanAddMark()
+		{
+			lock (this)
+			{
+				return MaterialsSource.Materials
+					.Select(x => (x as Internal.IRFChartMaterial)?.GetMarker(RFChartMarkType.MarkAll))
+					.Any(x => x?.CanAddMark() ?? false);
+			}
+		}
+
+		/// <summary>
 		/// Returns true only if every material's MarkAll marker accepts the time. An empty source
 		/// returns true. A material of the wrong type throws here, while the other methods skip it.
 		/// </summary>

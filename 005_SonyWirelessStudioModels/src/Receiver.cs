@@ -31,7 +31,10 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private static readonly DeviceAlertType[] SupportedAlertTypes = new DeviceAlertType[]
         {
-            DeviceAlertType.LinkQuarityLow,
+            DeviceAlertType.CommunicationTimeout,
+            DeviceAlertType.WordSyncLost, DeviceAlertType.FANOutOfOrder, DeviceAlertType.HeadphoneLeftOverload,
+            DeviceAlertType.HeadphoneRightOverload, DeviceAlertType.HeadphoneBothOverload,
+            DeviceAlertType.AntDCOutOvercurrent, DeviceAlertType.CpuEeprom, DeviceAlertType.RFEeprom,
         };
 
         /// <summary>
@@ -39,8 +42,8 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private static Dictionary<ModelInterfaces.IReceiver, int> OutputSwapColorTypeMap = new Dictionary<ModelInterfaces.IReceiver, int>();
         private static List<int> UnmappedOutputSwapColorTypes = new List<int>();
-        private static Object SyncOutputSwapColorType = new object();
-        private static IProject CurrentProject = null;
+        private static object SyncOutputSwapColorType = new object();
+        private static ModelInterfaces.IProject CurrentProject = null;
 
         #endregion
         /// <summary>
@@ -76,7 +79,7 @@ namespace Sony.WirelessStudio.Models
             IConfiguration configuration,
             IChannelPlanDataProvider channelPlanDataProvider
         )
-        : base(DeviceType.Receiver, ipAddress, receiverStatus, engine, configuration)
+        : base(DeviceType.DWR, ipAddress, receiverStatus, engine, configuration)
         {
             if (receiverStatus == null)
             {
@@ -233,7 +236,7 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private void InitializeDeviceModel()
         {
-            this.Model = DeviceModel.Default;
+            this.Model = DeviceModel.Unknown;
         }
 
         /// <summary>
@@ -281,7 +284,7 @@ namespace Sony.WirelessStudio.Models
             // Channel index 1 is hidden when diversity is off and shown otherwise. The receiver
             // therefore needs at least two channels, and the entry must be an
             // IReceiverChannelInternal, or the cast yields null and the assignment throws.
-            if (this.DiversitySettingProperty.Value == DiversitySetting.Off)
+            if (this.DiversitySettingProperty.Value == DiversitySetting._2Ch2Diver)
             {
                 ((this.Channels[1]) as IReceiverChannelInternal).IsDisplayable = false;
             }
@@ -478,8 +481,8 @@ namespace Sony.WirelessStudio.Models
             {
                 return false;
             }
-            return ((commonStatus.OutputSwap == OutputSwap.On) &&
-                    (commonStatus.OutputSwapState == OutputSwapState.On));
+            return ((commonStatus.OutputSwap == OutputSwap.Swap) &&
+                    (commonStatus.OutputSwapState == OutputSwapState.Swap));
         }
 
 
@@ -551,11 +554,11 @@ namespace Sony.WirelessStudio.Models
         {
             switch (model)
             {
-                case DeviceModel.DWR21D:
-                case DeviceModel.DWR22:
-                case DeviceModel.DWR23:
-                case DeviceModel.DWR21D_DTV:
-                case DeviceModel.DWR22D:
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
+                case DeviceModel.DWR_P01DN:
                     return true;
 
                 default:
@@ -596,7 +599,7 @@ namespace Sony.WirelessStudio.Models
             var parentDevice = this.ParentDevice;
             // Mounted is true only when the parent exists and is a transmitter. Any other parent,
             // or none, clears it.
-            this.Status.IsMounted = (parentDevice != null && parentDevice.Type == DeviceType.Transmitter);
+            this.Status.IsMounted = (parentDevice != null && parentDevice.Type == DeviceType.PB);
         }
 
         /// <summary>

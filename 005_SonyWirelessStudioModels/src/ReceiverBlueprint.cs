@@ -16,7 +16,7 @@ namespace Sony.WirelessStudio.Models {
         /// </summary>
         /// <param name="channelPlanDataProvider">チャンネルプランデータプロバイダ。</param>
         public ReceiverBlueprint(bool isMountable, IChannelPlanDataProvider channelPlanDataProvider)
-            : base(DeviceType.RECEIVER) {
+            : base(DeviceType.DWR) {
             if (channelPlanDataProvider == null) {
                 throw new ArgumentNullException("channelPlanDataProvider");
             }

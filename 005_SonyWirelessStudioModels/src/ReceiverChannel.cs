@@ -7,13 +7,13 @@ using Sony.WirelessStudio.Models.DeviceOperations;
 using Sony.WirelessStudio.Models.DeviceProperties;
 using Sony.WirelessStudio.Models.DeviceProperties.Ex;
 using Sony.WirelessStudio.Models.Internal;
-using Sony.WirelessStudio.Models.ReceiverOperations;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.Toolkit;
 using IReceiver = Sony.WirelessStudio.ModelInterfaces.IReceiver;
 using IReceiverChannelStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverChannelStatus;
 using ReceiverBandProperty = Sony.WirelessStudio.Models.DeviceProperties.ReceiverBandProperty;
 using UptimeProperty = Sony.WirelessStudio.Models.DeviceProperties.UptimeProperty;
+using IReceiverStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverStatus;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -30,7 +30,8 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private static readonly DeviceAlertType[] SupportedAlertTypes = new[]
             {
-                DeviceAlertType.LinkQuality, DeviceAlertType.AntennaAlarm
+                DeviceAlertType.RFLow, DeviceAlertType.QLLow, DeviceAlertType.RFOver, DeviceAlertType.AFPeak,
+                DeviceAlertType.TransmitterBatteryLow, DeviceAlertType.EncryptionUnmatch, DeviceAlertType.CodecModeUnmatch
             };
 
         #region Constructors
@@ -116,7 +117,7 @@ namespace Sony.WirelessStudio.Models
 
             // Offline transmitter data is pushed to the engine only when the receiver is not in Rx
             // mode. In Rx mode the online updater below supplies the data instead.
-            if (this.ReceiverStatus.RunningMode != RunningMode.Rx)
+            if (this.ReceiverStatus.RunningMode != RunningMode.Online)
             {
                 //------------------------------------------------------------------------------------
                 //■TransmitterInformationOffline情報の更新
@@ -394,7 +395,7 @@ namespace Sony.WirelessStudio.Models
                     {
                         return false;
                     }
-                    if (receiver.Model != DeviceModel.UR4D)
+                    if (receiver.Model != DeviceModel.DWR_P01DN)
                     {
                         return true;
                     }
@@ -471,7 +472,7 @@ namespace Sony.WirelessStudio.Models
 
         /// <summary>
         /// URX400 and URX200531MHz keep one band for the whole receiver, so it comes from the
-        /// common status. Other models keep a band per channel. The result is BandCode.InvalidValue
+        /// common status. Other models keep a band per channel. The result is BandCode.Unknown
         /// when the receiver is gone.
         /// </summary>
         public BandCode GetProperBandCode()
@@ -482,13 +483,13 @@ namespace Sony.WirelessStudio.Models
 
                 if (receiver == null)
                 {
-                    return BandCode.InvalidValue;
+                    return BandCode.Unknown;
                 }
 
                 var deviceModel = receiver.Status.DeviceModel;
 
-                if (deviceModel == DeviceModel.URX400 ||
-                    deviceModel == DeviceModel.URX200531MHz)
+                if (deviceModel == DeviceModel.DWR_R01D ||
+                    deviceModel == DeviceModel.DWR_R02D)
                 {
                     return receiver.Status.CommonStatus.BandCode;
                 }
@@ -1055,7 +1056,7 @@ namespace Sony.WirelessStudio.Models
             {
                 if (!this.ReceiverStatus.Alive)
                 {
-                    this.Status.RxStatus.ScanMode = ScanMode.Cancel;
+                    this.Status.RxStatus.ScanMode = ScanMode.Stop;
                 }
 
                 RaisePropertyChanged("IsActive");
@@ -1092,7 +1093,7 @@ namespace Sony.WirelessStudio.Models
             {
                 // On switching to Tx mode, the channel's AF level is reset to the negated invalid
                 // constant, stored as a byte.
-                if (this.Configuration.RunningMode == RunningMode.Tx)
+                if (this.Configuration.RunningMode == RunningMode.Offline)
                 {
                     this.Status.RxStatus.AFLevel = (byte)(AFLevelConstants.InvalidValue * -1);
                 }

@@ -123,9 +123,9 @@ namespace Sony.WirelessStudio.Models
             // device repository 上のレシーバーを探す
             // それらレシーバーが持つ全てのチューナーチャンネルを receiver 毎に得る
             // 得たチューナーチャンネルを全て r に追加する
-            foreach (var found in deviceRepository.FindDevices(device => device.Type == DeviceType.Receiver))
+            foreach (var found in deviceRepository.FindDevices(device => device.Type == DeviceType.DWR))
             {
-                // The filter admits only DeviceType.Receiver, and the cast assumes every such
+                // The filter admits only DeviceType.DWR, and the cast assumes every such
                 // device implements IReceiver; any other type would make receiver null and throw
                 // on the next line.
                 var receiver = found as IReceiver;

@@ -118,7 +118,7 @@ namespace Sony.WirelessStudio.Models
             }
 
             // Skip set password if mode is CBC.
-            if (encryptionMode != EncryptionMode.CBC)
+            if (encryptionMode != EncryptionMode.Off)
             {
                 result = encryption.ChangePassword(password).Result;
             }

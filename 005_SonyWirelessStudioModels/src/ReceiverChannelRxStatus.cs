@@ -24,8 +24,8 @@ namespace Sony.WirelessStudio.Models
         /// The enum-typed fields start at their Invalid member, so the user interface can tell "not
         /// yet reported" apart from a real device value until the first update overwrites them.
         /// </summary>
-        private ScanMode scanMode = ScanMode.Invalid;
-        private DiversitySel diversitySel = DiversitySel.Invalid;
+        private ScanMode scanMode = ScanMode.NoFunction;
+        private DiversitySel diversitySel = DiversitySel.NoFunction;
         private byte rssiSel = 0;
         private byte rssiA = 0;
         private byte rssiB = 0;
@@ -40,9 +40,9 @@ namespace Sony.WirelessStudio.Models
         private byte afLevel = (byte)(AFLevelConstants.InvalidValue * -1);
         private byte _GP;
         private ushort _CH;
-        private EncryptionMode encryptionMode = EncryptionMode.Invalid;
+        private EncryptionMode encryptionMode = EncryptionMode.NoFunction;
         private string password;
-        private AnalogOutputLevel analogOutputLevel = AnalogOutputLevel.Invalid;
+        private AnalogOutputLevel analogOutputLevel = AnalogOutputLevel.NoFunction;
         private byte afPeakLevel = 0;
         private byte rssiDiverMaxHold = 0;
         private byte rssiDiverMinHold = 0;
@@ -55,17 +55,16 @@ namespace Sony.WirelessStudio.Models
         private byte rssiDMaxHold = 0;
         private byte rssiDMinHold = 0;
         private string rmuIPAddress;
-        private UnbalOutAtt unbalOutAtt = UnbalOutAtt.Invalid;
-        private GroundLift groundLift = GroundLift.Invalid;
+        private UnbalOutAtt unbalOutAtt = UnbalOutAtt.NoFunction;
+        private GroundLift groundLift = GroundLift.NoFunction;
         private byte maskedRXAlert = 0;
-        private CodecMode codecMode = CodecMode.Invalid;
-        private BandCode bandCode = BandCode.Invalid;
+        private CodecMode codecMode = CodecMode.NoFunction;
+        private BandCode bandCode = BandCode.Unknown;
         private byte afOutputSetting = 0;
         /// <summary>
-        /// Defaults to the combined Master and Ch2 flags rather than a single value, so AFOutput is
-        /// a flag set and comparisons against it must compare the whole combination.
+        /// Unknown until the device reports its AF output.
         /// </summary>
-        private AFOutput afOutput = AFOutput.Master | AFOutput.Ch2;
+        private AFOutput afOutput = AFOutput.Unknown;
         private Output1Level output1Level;
         private AutoFreqChangeStatus autoFreqChangeStatus;
         private bool encryptionUnmatch = false;

@@ -347,7 +347,7 @@ namespace Sony.WirelessStudio.Models
             // True maps to Remote and false to Local, and the availability flags are copied across
             // unchanged, so a no-data property still produces either Remote or Local from its raw
             // value.
-            settings.RMSetting = new ReadOnlyDeviceProperty<RMSetting>(source.IsEnabled, source.IsNoFunction, source.IsNoData, source.Value ? RMSetting.Remote : RMSetting.Local);
+            settings.RMSetting = new ReadOnlyDeviceProperty<RMSetting>(source.IsEnabled, source.IsNoFunction, source.IsNoData, source.Value ? RMSetting.On : RMSetting.Off);
         }
 
         /// <summary>

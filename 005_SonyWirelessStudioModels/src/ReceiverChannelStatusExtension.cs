@@ -8,12 +8,12 @@ namespace Sony.WirelessStudio.Models
         {
             // Paired means the RM setting is Rx and the link is up.
             var rmStatus = @this.RmStatus;
-            return rmStatus.Setting == RMSetting.Rx && rmStatus.IsLink;
+            return rmStatus.Setting == RMSetting.On && rmStatus.IsLink;
         }
 
         public static bool IsBeingPairedWithTransmitter(this IReceiverChannelStatus @this)
         {
-            return @this.RmStatus.Setting == RMSetting.Scan;
+            return @this.RmStatus.Setting == RMSetting.Pairing;
         }
 
         /// <summary>

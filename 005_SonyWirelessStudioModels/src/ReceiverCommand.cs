@@ -202,9 +202,9 @@ namespace Sony.WirelessStudio.Models
         /// <summary>
         /// Which engine call runs depends only on the command. SecureKey is the only case that
         /// sends the secureKey bytes; the three RF-remote cases ignore secureKey, so it may be null
-        /// for them. UseRFRemote and UseRFRemoteAES256 share one engine method and differ only in
-        /// its flag (false, then true). UseRFRemote_AES256 calls a separate AES256 method with the
-        /// flag false. Keep these mappings when renaming or adding enum members, since the names
+        /// for them. UseRFRemote and RFRemoteCancel share one engine method and differ only in
+        /// its cancel flag (false, then true). UseRFRemoteAes256 calls a separate AES256 method with
+        /// the flag false. Keep these mappings when renaming or adding enum members, since the names
         /// alone do not show them.
         /// </summary>
         bool IReceiverCommand.SECURE_KEY(int channelIndex, SecureKeyCommand command, byte[] secureKey)
@@ -212,16 +212,16 @@ namespace Sony.WirelessStudio.Models
             var coreDeviceHandle = this.CoreDeviceHandle;
             switch (command)
             {
-                case SecureKeyCommand.SecureKey:
+                case SecureKeyCommand.DirectSet:
                     return Engine.dwr_SECURE_KEY(coreDeviceHandle, channelIndex, secureKey);
 
                 case SecureKeyCommand.UseRFRemote:
                     return Engine.dwr_SECURE_KEY_USE_RF_REMOTE(coreDeviceHandle, channelIndex, false);
 
-                case SecureKeyCommand.UseRFRemoteAES256:
+                case SecureKeyCommand.RFRemoteCancel:
                     return Engine.dwr_SECURE_KEY_USE_RF_REMOTE(coreDeviceHandle, channelIndex, true);
 
-                case SecureKeyCommand.UseRFRemote_AES256:
+                case SecureKeyCommand.UseRFRemoteAes256:
                     return Engine.dwr_SECURE_KEY_USE_RF_REMOTE_AES256(coreDeviceHandle, channelIndex, false);
             }
 

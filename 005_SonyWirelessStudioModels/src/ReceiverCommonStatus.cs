@@ -55,25 +55,25 @@ namespace Sony.WirelessStudio.Models
 		private byte antAttV2_b = Byte.MinValue;
 		private byte antAttV2_c = Byte.MinValue;
 		private byte antAttV2_d = Byte.MinValue;
-		private DiversitySetting diversitySetting = DiversitySetting.Unknown;
-		private MonitoringMode monitoringMode = MonitoringMode.Unknown;
-		private SuboutSelect suboutSelect = SuboutSelect.Unknown;
+		private DiversitySetting diversitySetting = DiversitySetting.NoFunction;
+		private MonitoringMode monitoringMode = MonitoringMode.NoFunction;
+		private SuboutSelect suboutSelect = SuboutSelect.NoFunction;
 		private OutputSwap outputSwap = OutputSwap.Unknown;
-		private RXSettingLock rxSettingLock = RXSettingLock.Unknown;
-		private NetworkMode networkMode = NetworkMode.Unknown;
-		private IPMode rxIPMode = IPMode.Unknown;
+		private RXSettingLock rxSettingLock = RXSettingLock.NoFunction;
+		private NetworkMode networkMode = NetworkMode.NoFunction;
+		private IPMode rxIPMode = IPMode.NoFunction;
 		/// <summary>
 		/// Address fields start as null until the receiver reports them. Callers must allow for
 		/// null before formatting or comparing them.
 		/// </summary>
 		private IPAddress rxIPAddress = null;
 		private IPAddress rxSubnetMask = null;
-		private IPMode danteIPMode = IPMode.Unknown;
+		private IPMode danteIPMode = IPMode.NoFunction;
 		private IPAddress danteIPAddress = null;
 		private IPAddress danteSubnetMask = null;
-		private AutoFreqChangeSetting autoFreqChangeSetting = AutoFreqChangeSetting.Unknown;
+		private AutoFreqChangeSetting autoFreqChangeSetting = AutoFreqChangeSetting.NoFunction;
 		private DanteIDMode danteIDMode = DanteIDMode.Unknown;
-		private OutputSwapState outputSwapState = OutputSwapState.Unknown;
+		private OutputSwapState outputSwapState = OutputSwapState.NoFunction;
 		private IPMode redundantIPMode;
 		private IPAddress redundantIPAddress = null;
 		private IPAddress redundantSubnetMask = null;

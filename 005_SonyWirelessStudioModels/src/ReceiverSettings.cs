@@ -1,6 +1,5 @@
 using System;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Handler;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using log4net;

@@ -94,7 +94,7 @@ namespace Sony.WirelessStudio.Models
                 rfRemoteProperty.IsEnabled,
                 rfRemoteProperty.IsNoFunction,
                 rfRemoteProperty.IsNoData,
-                rfRemoteProperty.Value ? RMSetting.ON : RMSetting.OFF
+                rfRemoteProperty.Value ? RMSetting.On : RMSetting.Off
             );
 
             return true;

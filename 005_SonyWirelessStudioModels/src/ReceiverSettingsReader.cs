@@ -237,8 +237,8 @@ namespace Sony.WirelessStudio.Models
             // holding zero, so the UI can still bind to all four branches.
             if (supportAntAttV2)
             {
-                // The ANT_ATT_C/D only valid when diversity is MANUAL
-                if (diversitySettingProperty.Value == DiversitySetting.Manual)
+                // The ANT_ATT_C/D only valid in 1ch 4-diversity
+                if (diversitySettingProperty.Value == DiversitySetting._1Ch4Diver)
                 {
                     // Passing true here always takes the raw coded value with no conversion.
                     // AntAttV1ToDecibel is never applied to C and D, because this line only runs

@@ -28,7 +28,7 @@ namespace Sony.WirelessStudio.Models
                 SUB_FLAG = receiverSettings.SubFlag,
                 RECEIVER_NAME = receiverSettings.ReceiverName.Value,
                 //その他
-                WORD_SYNC_SETTING = receiverSettings.WordSync.IsNoFunction ? TypeOfWordSyncSource.Error : receiverSettings.WordSync.Value.ToEngine(),
+                WORD_SYNC_SETTING = receiverSettings.WordSync.IsNoFunction ? TypeOfWordSyncSource.Unknown : receiverSettings.WordSync.Value.ToEngine(),
             };
 
             // Models that support the V2 attenuation scheme take the stored values as they are.
@@ -45,9 +45,9 @@ namespace Sony.WirelessStudio.Models
                 sdwr.ANT_ATT_a = (byte) AntAttUtility.DecibelToAntAttV1(receiverSettings.AntAttA.Value);
                 sdwr.ANT_ATT_b = (byte)AntAttUtility.DecibelToAntAttV1(receiverSettings.AntAttB.Value);
             }
-            sdwr.ANT_DC_OUT = receiverSettings.AntDCOut.IsNoFunction ? TypeOfAntDcOut.DcOff : receiverSettings.AntDCOut.Value.ToEngine();
+            sdwr.ANT_DC_OUT = receiverSettings.AntDCOut.IsNoFunction ? TypeOfAntDcOut.OFF : receiverSettings.AntDCOut.Value.ToEngine();
 
-            sdwr.BAND_CODE = receiverSettings.Band.IsNoFunction ? TypeOfBandCode.NoFunction : receiverSettings.Band.Value.Code.ToEngine();
+            sdwr.BAND_CODE = receiverSettings.Band.IsNoFunction ? TypeOfBandCode.Unknown : receiverSettings.Band.Value.Code.ToEngine();
 
             sdwr.DELAY_ADJUST = receiverSettings.DelayAdjust.Value;
             // When alerts are unsupported, every alert flag is written as off.
@@ -60,8 +60,8 @@ namespace Sony.WirelessStudio.Models
                 SetAlertFunctionSettings(sdwr, receiverSettings.AlertFunctionSetting.Value);
             }
             
-            sdwr.BAND_BLOCK_CODE = receiverSettings.BandBlock.IsNoFunction ? TypeOfBandBlockCode.NoFunction : receiverSettings.BandBlock.Value.Code.ToEngine();
-            sdwr.QL_Sensitivity = receiverSettings.QLSensitivity.IsNoFunction ? TypeOfQL_Sensitivity.Positive : receiverSettings.QLSensitivity.Value.ToEngine();
+            sdwr.BAND_BLOCK_CODE = receiverSettings.BandBlock.IsNoFunction ? TypeOfBandBlockCode.Unknown : receiverSettings.BandBlock.Value.Code.ToEngine();
+            sdwr.QL_Sensitivity = receiverSettings.QLSensitivity.IsNoFunction ? TypeOfQL_Sensitivity.HIGH : receiverSettings.QLSensitivity.Value.ToEngine();
 
             // When Dante ID is unsupported, the field is not touched and keeps whatever the new
             // SDWR was created with.
@@ -81,13 +81,13 @@ namespace Sony.WirelessStudio.Models
                 sdwr.ANT_ATT_c = 0;
                 sdwr.ANT_ATT_d = 0;
             }
-            sdwr.DIVERSITY_SETTING = receiverSettings.DiversitySetting.IsNoFunction ? TypeOfDiversitySetting.A : receiverSettings.DiversitySetting.Value.ToEngine();
+            sdwr.DIVERSITY_SETTING = receiverSettings.DiversitySetting.IsNoFunction ? TypeOfDiversitySetting._2_ANTENNA : receiverSettings.DiversitySetting.Value.ToEngine();
 
-            sdwr.MONITORING_MODE = receiverSettings.MonitoringMode.IsNoFunction ? TypeOfMonitoringMode.On : receiverSettings.MonitoringMode.Value.ToEngine();
-            sdwr.SUBOUT_SELECT = receiverSettings.SuboutSelect.IsNoFunction ? TypeOfSuboutSelect.Channel1 : receiverSettings.SuboutSelect.Value.ToEngine();
-            sdwr.RX_SETTING_LOCK = receiverSettings.RXSettingLock.IsNoFunction ? TypeOfSettingLock.Off : receiverSettings.RXSettingLock.Value.ToEngine();
-            sdwr.OUTPUT_SWAP = receiverSettings.OutputSwap.IsNoFunction ? TypeOfOutputSwap.NotSwap : receiverSettings.OutputSwap.Value.ToEngine();
-            sdwr.DANTE_ID_MODE = receiverSettings.DanteIDMode.IsNoFunction ? TypeOfDanteIdMode.ManualMode : receiverSettings.DanteIDMode.Value.ToEngine();
+            sdwr.MONITORING_MODE = receiverSettings.MonitoringMode.IsNoFunction ? TypeOfMonitoringMode._1div2 : receiverSettings.MonitoringMode.Value.ToEngine();
+            sdwr.SUBOUT_SELECT = receiverSettings.SuboutSelect.IsNoFunction ? TypeOfSuboutSelect.AES_EBU : receiverSettings.SuboutSelect.Value.ToEngine();
+            sdwr.RX_SETTING_LOCK = receiverSettings.RXSettingLock.IsNoFunction ? TypeOfSettingLock.UNLOCK : receiverSettings.RXSettingLock.Value.ToEngine();
+            sdwr.OUTPUT_SWAP = receiverSettings.OutputSwap.IsNoFunction ? TypeOfOutputSwap.OFF : receiverSettings.OutputSwap.Value.ToEngine();
+            sdwr.DANTE_ID_MODE = receiverSettings.DanteIDMode.IsNoFunction ? TypeOfDanteIdMode.FREE_ID : receiverSettings.DanteIDMode.Value.ToEngine();
 
             // Channel index 0 fills CH1 and index 1 fills CH2.
             WriteChannelSettings(sdwr.CH1, receiverSettings.ChannelSettingsAt(0));
@@ -111,10 +111,10 @@ namespace Sony.WirelessStudio.Models
             sdwrChannel.ENCRYPTION_MODE = channelSettings.EncryptionMode.Value.ToEngine();
             sdwrChannel.PASSWORD = channelSettings.EncryptionPassword.Value;
             sdwrChannel.ANALOG_OUTPUT_LEVEL = channelSettings.AnalogOutputLevel.Value.ToEngine();
-            sdwrChannel.UNBAL_Out = channelSettings.UnbalOutAtt.IsNoFunction ? TypeOfUnbalOutAtt.Not_Support : channelSettings.UnbalOutAtt.Value.ToUnbalOutAtt().ToEngine();
-            sdwrChannel.Grand_Lift = channelSettings.GroundLift.IsNoFunction ? TypeOfGroundLift.Off : channelSettings.GroundLift.Value.ToEngine();
-            sdwrChannel.Codec = channelSettings.CodecMode.IsNoFunction ? TypeOfCodecMode.AF : channelSettings.CodecMode.Value.ToEngine();
-            sdwrChannel.BAND_CODE = channelSettings.Band.IsNoFunction ? TypeOfBandCode.NoFunction : channelSettings.Band.Value.Code.ToEngine();
+            sdwrChannel.UNBAL_Out = channelSettings.UnbalOutAtt.IsNoFunction ? TypeOfUnbalOutAtt.Unknown : Utilities.UnbalOutAttUtility.ToUnbalOutAtt(channelSettings.UnbalOutAtt.Value).ToEngine();
+            sdwrChannel.Grand_Lift = channelSettings.GroundLift.IsNoFunction ? TypeOfGroundLift.GROUND : channelSettings.GroundLift.Value.ToEngine();
+            sdwrChannel.Codec = channelSettings.CodecMode.IsNoFunction ? TypeOfCodecMode.MODE1 : channelSettings.CodecMode.Value.ToEngine();
+            sdwrChannel.BAND_CODE = channelSettings.Band.IsNoFunction ? TypeOfBandCode.Unknown : channelSettings.Band.Value.Code.ToEngine();
             sdwrChannel.AF_Output = AFOutputCoder.Encode(channelSettings.AFOutput.Value);
             // When Output1 level is unsupported, the raw byte 0x00 is written. Otherwise the
             // display value is mapped to the raw level.

@@ -4,6 +4,7 @@ using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Utilities;
+using IReceiverChannelStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverChannelStatus;
 
 namespace Sony.WirelessStudio.Models
 {

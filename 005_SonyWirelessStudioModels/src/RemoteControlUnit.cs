@@ -13,11 +13,11 @@ namespace Sony.WirelessStudio.Models
         /// Only the running-time alert applies to this device type.
         /// </summary>
         private static readonly DeviceAlertType[] SupportedAlertTypes = new DeviceAlertType[]
-        { DeviceAlertType.DeviceRunningTime };
+        { DeviceAlertType.CommunicationTimeout };
 
         public RemoteControlUnit(IPAddress ipAddress, IRemoteControlUnitStatus status,
             IEngine engine, IConfiguration configuration)
-            : base(DeviceType.RemoteControlUnit, ipAddress, status, engine, configuration)
+            : base(DeviceType.RMU, ipAddress, status, engine, configuration)
         {
             if (status == null)
             {
@@ -50,7 +50,7 @@ namespace Sony.WirelessStudio.Models
             switch (model)
             {
                 // Only Rmu01 can be set; every other model returns false.
-                case DeviceModel.Rmu01: return true;
+                case DeviceModel.RMU_01: return true;
             }
 
             return false;
@@ -91,7 +91,7 @@ namespace Sony.WirelessStudio.Models
         /// <see cref="RemoteControlUnitBlueprint"/>の新しいインスタンスを初期化します。
         /// </summary>
         public RemoteControlUnitBlueprint()
-            : base(DeviceType.RemoteControlUnit)
+            : base(DeviceType.RMU)
         {
         }
 
@@ -103,7 +103,7 @@ namespace Sony.WirelessStudio.Models
             // モデル追加時に new を忘れないように注意
             return new IDeviceModelInfo[]
             {
-                new DeviceModelInfo(DeviceModel.Rmu01, "RMU-01"),
+                new DeviceModelInfo(DeviceModel.RMU_01, "RMU-01"),
             };
         }
 

@@ -126,9 +126,9 @@ namespace Sony.WirelessStudio.Models
 
 		private static bool GetEditable(IConfiguration configuration)
 		{
-			// Only AssistantMode allows editing. Every other running mode makes the setting
+			// Only Offline allows editing. Every other running mode makes the setting
 			// read-only.
-			return configuration.RunningMode == RunningMode.AssistantMode;
+			return configuration.RunningMode == RunningMode.Offline;
 		}
 
 		private bool GetEditable()

@@ -227,7 +227,7 @@ namespace Sony.WirelessStudio.Models
 
 			// ToOffline marks the switch as in progress for anyone reading the state while the
 			// engine is stopping.
-			Configuration.RunningModeState = RunningModeState.ToOffline;
+			Configuration.RunningModeState = RunningModeState.ChangingOnlineToOffline;
 
 			Configuration.RunningMode = RunningMode.Offline;
 			Configuration.InternalRunningMode = RunningMode.Offline;

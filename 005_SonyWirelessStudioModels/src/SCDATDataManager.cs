@@ -72,7 +72,7 @@ namespace Sony.WirelessStudio.Models
             {
                 // A file saved for another region is rejected as a whole and no partial results
                 // are returned.
-                if (this.Location != (ModelInterfaces.Location)scdatData.Location)
+                if (this.Location != (Location)scdatData.Location)
                 {
                     isMatchedLocation = false;
                     return null;
@@ -112,7 +112,7 @@ namespace Sony.WirelessStudio.Models
         {
             // The file is always stamped with the current region, which is what LoadFromSCDATFile
             // later compares against.
-            GalsaVo.SCDATFormatData scdatData = new GalsaVo.SCDATFormatData(this.Location);
+            GalsaVo.SCDATFormatData scdatData = new GalsaVo.SCDATFormatData((GalsaVo.TypeOfLocation)this.Location);
             foreach (ScanResult scanResult in scanResults)
             {
                 // Frequencies are cast to uint, so a negative frequency wraps to a large value

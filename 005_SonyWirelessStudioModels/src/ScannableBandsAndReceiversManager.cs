@@ -71,7 +71,7 @@ namespace Sony.WirelessStudio.Models
 
             // Receivers already in the repository are registered before the first build. Devices
             // added later arrive through RootDeviceAdded.
-            foreach (IReceiver receiver in deviceRepository.FindDevices(d => d.Type == DeviceType.Receiver))
+            foreach (IReceiver receiver in deviceRepository.FindDevices(d => d.Type == DeviceType.DWR))
             {
                 this.AllReceivers.Add(receiver);
                 // Each receiver is watched for Alive changes, and its Destination property for
@@ -588,7 +588,7 @@ namespace Sony.WirelessStudio.Models
 
             // Only in running mode are pairs whose receiver went offline removed from the active
             // scan selection. Pairs with a null receiver are kept.
-            if (this.Configuration.RunningModeState == RunningModeState.Running)
+            if (this.Configuration.RunningModeState == RunningModeState.Online)
             {
                 var oldScanReceiverAndBandPairs = this.SpectrumScanParameterForAnalyzer.ScanReceiverAndBandPairs;
                 var newScanReceiverAndBandPairs = oldScanReceiverAndBandPairs.ToList();

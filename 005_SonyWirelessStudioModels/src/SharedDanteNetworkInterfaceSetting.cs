@@ -69,9 +69,9 @@ namespace Sony.WirelessStudio.Models
 
         protected override DanteNetworkInterface[] GetAvailableNetworkInterfaces()
         {
-            // Until the controller reports Joined_Group there are no candidates at all, not even
+            // Until the controller reports Available there are no candidates at all, not even
             // None.
-            if (_danteController.DanteSystemStatus != DanteSystemStatus.Joined_Group)
+            if (_danteController.DanteSystemStatus != DanteSystemStatus.Available)
             {
                 return new DanteNetworkInterface[0];
             }
@@ -92,7 +92,7 @@ namespace Sony.WirelessStudio.Models
 
         public override DanteNetworkInterfaceSettingErrorReason GetError()
         {
-            return DanteNetworkInterfaceSettingErrorReason.None;
+            return DanteNetworkInterfaceSettingErrorReason.NoError;
         }
 
         public override void Commit()

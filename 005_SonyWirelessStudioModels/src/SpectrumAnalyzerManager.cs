@@ -26,7 +26,7 @@ namespace Sony.WirelessStudio.Models {
             this._scanItemIndexes = new List<int>();
             this._scanlist = new SPAScanList();
             this._filelist = new SPAScanList();
-            this._cpaDataManager = SWSU.ServiceLocator.GetInstance<SWSL.ICPADataManager>();
+            this._cpaDataManager = ServiceLocator.GetInstance<ICPADataManager>();
 
             // Fills one slot per layer so the get and set methods can index without growing the
             // list; every layer starts at item 0.
@@ -50,7 +50,7 @@ namespace Sony.WirelessStudio.Models {
         private List<int> _scanItemIndexes;
         private SPAScanList _scanlist;
         private SPAScanList _filelist;
-        private SWSL.ICPADataManager _cpaDataManager;
+        private ICPADataManager _cpaDataManager;
         
         public int TopLayerIndex
         {
@@ -93,10 +93,10 @@ namespace Sony.WirelessStudio.Models {
 
         public SWSL.ISPAScanList GetScanList(SWSL.SPAScanListType type) {
             switch (type) {
-                case SWSL.SPAScanListType.ScanList:
+                case SWSL.SPAScanListType.Scan:
                     return this._scanlist;
 
-                case SWSL.SPAScanListType.FileList:
+                case SWSL.SPAScanListType.File:
                     return this._filelist;
 
                 default:
@@ -125,7 +125,7 @@ namespace Sony.WirelessStudio.Models {
         public void ClearData() {
             this._scanlist.Clear();
             this._filelist.Clear();
-            SWSU.ServiceLocator.GetInstance<SWSL.ISpectrumScanParameterForAnalyzer>().Reset();
+            ServiceLocator.GetInstance<ISpectrumScanParameterForAnalyzer>().Reset();
             this.DataCleared?.Invoke(this, EventArgs.Empty);
         }
 
@@ -149,7 +149,7 @@ namespace Sony.WirelessStudio.Models {
             graphData.GuardBands[0] = SWST.FrequencyUtility.ConvertToMHz(ac.GuardTV);
             graphData.GuardBands[1] = SWST.FrequencyUtility.ConvertToMHz(ac.GuardOther);
             graphData.GuardBands[2] = SWST.FrequencyUtility.ConvertToMHz(ac.GuardScan);
-            graphData.DetectThresholdLevel[0] = this._cpaDataManager.GetScanCondition().DetectThresholdLevel;
+            graphData.DetectThresholdLevel[0] = (byte)this._cpaDataManager.GetScanCondition().DetectThresholdLevel;
             return graphData;
         }
 
@@ -177,7 +177,7 @@ namespace Sony.WirelessStudio.Models {
             // Lazy query; Contains below runs it again for every channel, so its cost grows with
             // channels times records.
             var unavailableFrequencies = unavailableRecords
-                .Select(record => new { freq = record.Frequency })
+                .Select(record => new { freq = (double)record.Frequency })
                 .OrderBy(a => a.freq)
                 .Select(a => a.freq)
                 .Distinct();
@@ -193,8 +193,8 @@ namespace Sony.WirelessStudio.Models {
         }
 
         private IEnumerable<TVChannelItem> EnumerableCPAActiveTVChannels() {
-            var database = SWSU.ServiceLocator.GetInstance<SWSL.ITVChannelDatabase>();
-            var config = SWSU.ServiceLocator.GetInstance<SWSL.IConfiguration>();
+            var database = ServiceLocator.GetInstance<SWSL.ITVChannelDatabase>();
+            var config = ServiceLocator.GetInstance<SWSL.IConfiguration>();
             var tvItems = database.Lookup(config.Location);
             foreach (var tvChannel in this._cpaDataManager.GetTVChannels()) {
                 TVChannelItem item;
@@ -230,8 +230,8 @@ namespace Sony.WirelessStudio.Models {
                 throw new ArgumentException("Invalid type", nameof(obj));
             }
             SonyWS.DWL2CommonSPASetting spaSetting = (obj as SonyWS.DWL2MiscData).COMMON.SpectrumAnalyzerSetting;
-            var scanParam = SWSU.ServiceLocator.GetInstance<SWSL.ISpectrumScanParameterForAnalyzer>();
-            spaSetting.Location = SWSU.TypeConverter.ToEngine(SWSU.ServiceLocator.GetInstance<SWSL.IConfiguration>().Location);
+            var scanParam = ServiceLocator.GetInstance<SWSL.ISpectrumScanParameterForAnalyzer>();
+            spaSetting.Location = SWSU.TypeConverter.ToEngine(ServiceLocator.GetInstance<SWSL.IConfiguration>().Location);
             // The engine codes are inverted: 0 means continuous or peak hold on, 1 means off.
             spaSetting.ScanCondition_ScanMode = scanParam.IsContinuous ? 0 : 1;
             spaSetting.ScanCondition_RepeatCount = scanParam.RepeatCount;
@@ -264,11 +264,11 @@ namespace Sony.WirelessStudio.Models {
             SonyWS.DWL2CommonSPASetting spaSetting = mscData.COMMON.SpectrumAnalyzerSetting;
             var engineLocation = SWSU.TypeConverter.FromEngine(spaSetting.Location);
             // A project saved for another location is rejected before any state changes.
-            if (engineLocation != SWSU.ServiceLocator.GetInstance<SWSL.IConfiguration>().Location) {
+            if (engineLocation != ServiceLocator.GetInstance<SWSL.IConfiguration>().Location) {
                 Log.Error($"Region error: {engineLocation}");
-                return new SWSL.Error(SWSL.LoadProjectError.Domain, (int)SWSL.LoadProjectError.InvalidRegionCode);
+                return new SWSL.Error(SWSL.LoadProjectError.Domain, (int)SWSL.LoadProjectError.Code.SPARegionError);
             }
-            var scanParam = SWSU.ServiceLocator.GetInstance<SWSL.ISpectrumScanParameterForAnalyzer>();
+            var scanParam = ServiceLocator.GetInstance<SWSL.ISpectrumScanParameterForAnalyzer>();
             scanParam.IsContinuous = (spaSetting.ScanCondition_ScanMode == 0);
             // Narrowing casts keep only the low byte of out-of-range stored values.
             scanParam.RepeatCount = (byte)spaSetting.ScanCondition_RepeatCount;
@@ -320,7 +320,7 @@ namespace Sony.WirelessStudio.Models {
         }
 
         private static void SaveBandsAndReceivers(SonyWS.DWL2CommonSPASetting spaSetting, SWSL.ISpectrumScanParameterForAnalyzer scanParam) {
-            var scannableBandAndReceivers = SWSU.ServiceLocator.GetInstance<SWSL.IScannableBandsAndReceiversManager>().GetScannableBandsAndReceivers();
+            var scannableBandAndReceivers = ServiceLocator.GetInstance<SWSL.IScannableBandsAndReceiversManager>().GetScannableBandsAndReceivers();
 
             // NOTE: マルチバンドスキャンフローにて対象外とした周波数の場合、
             //       ScanReceiverAndBandPairsはユーザー選択として成立していないためここで対象外。
@@ -379,7 +379,7 @@ namespace Sony.WirelessStudio.Models {
             // UIからのフロー（保存データなし）においても、count = 0とはならない（≒正常動作）
             // ここでitemCountが0の場合は例外的に呼及ばれた場合とし、例外処理とはしない
             if (itemCount > 0) {
-                var scannableBandsAndReceivers = SWSU.ServiceLocator.GetInstance<SWSL.IScannableBandsAndReceiversManager>().GetScannableBandsAndReceivers();
+                var scannableBandsAndReceivers = ServiceLocator.GetInstance<SWSL.IScannableBandsAndReceiversManager>().GetScannableBandsAndReceivers();
                 for (int i = 0; i < itemCount; i++) {
                     SonyWS.DWL2CommonSPABandAndReceiver bandAndReceiver = spaSetting.GetAtBandAndReceiver(i);
                     BandCode band = SWSU.TypeConverter.FromEngine(bandAndReceiver.BandCode);

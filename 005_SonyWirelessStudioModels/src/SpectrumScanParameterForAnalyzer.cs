@@ -320,7 +320,7 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private IReceiver GetReceiverToScan(BandCode bandCode)
         {
-            IEnumerable<IDevice> receivers = this.DeviceRepository.FindDevices(d => d.Type == DeviceType.Receiver);
+            IEnumerable<IDevice> receivers = this.DeviceRepository.FindDevices(d => d.Type == DeviceType.DWR);
             if (this.Configuration.OnlineMode)
             {
                 receivers = receivers.Where(r => r.Alive);
@@ -369,24 +369,24 @@ namespace Sony.WirelessStudio.Models
 
         private int GetReceiverModelPriority(IReceiver receiver)
         {
-            // Unknown models rank after every listed model; for example a DWR2110 (4) is preferred
-            // over an unknown model (5).
+            // Models that scan faster rank first; unknown models rank after every listed model, for
+            // example a P01DN (4) is preferred over an unknown model (5).
             const int unknownPriority = 5;
             switch (receiver.Model)
             {
-                case DeviceModel.DWX3000:
+                case DeviceModel.DWR_R03D:
                     return 0;
 
-                case DeviceModel.DWR2000:
+                case DeviceModel.DWR_R02D:
                     return 1;
 
-                case DeviceModel.DWR2020:
+                case DeviceModel.DWR_R01D:
                     return 2;
 
-                case DeviceModel.DWR2100:
+                case DeviceModel.DWR_R02DN:
                     return 3;
 
-                case DeviceModel.DWR2110:
+                case DeviceModel.DWR_P01DN:
                     return 4;
 
                 default:
@@ -410,7 +410,7 @@ namespace Sony.WirelessStudio.Models
         public void Reset()
         {
             this.FrequencyInterval = 125;
-            this.ScanPriority = ScanPriorityType.QuickScan;
+            this.ScanPriority = ScanPriorityType.MultipleReceiver;
             this.IsContinuous = false;
             this.RepeatCount = 1;
             this.IsPeakHoldOn = true;

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Reflection;
 using System.Collections.Generic;
 using Sony.WirelessStudio.Models.Internal;
+using IReceiver = Sony.WirelessStudio.ModelInterfaces.IReceiver;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -205,7 +206,7 @@ namespace Sony.WirelessStudio.Models
 
                         var result = scanUnit.Execute(Receiver, ReceiverChannel, ScanStatus);
 
-                        if (result.ResultCode == TaskResultCode.Failure)
+                        if (result.ResultCode == TaskResultCode.Error)
                         {
                             // Errors are added to the list without locking InternalErrors, even
                             // though the Errors getter does lock it.
@@ -299,7 +300,7 @@ namespace Sony.WirelessStudio.Models
                     if (value != null)
                     {
                         if (receiverChannel.ChangeValueSync(RXPropertyIDs.ReceiverBand, value.Value, ChangeDevicePropertyOption)
-                            .ResultCode == TaskResultCode.Failure)
+                            .ResultCode == TaskResultCode.Error)
                         {
                             Log.ErrorFormat("ReceiverBand: ChannelIndex = {0}, Value = {1}",
                                 receiverChannel.ChannelIndex, value.Value);
@@ -321,7 +322,7 @@ namespace Sony.WirelessStudio.Models
                             .ChangeData(groupValue.Value, channelValue.Value, false, ChangeDevicePropertyOption);
                         TaskExtension.WaitUntilDone(task);
 
-                        if (task.Result.ResultCode == TaskResultCode.Failure)
+                        if (task.Result.ResultCode == TaskResultCode.Error)
                         {
                             Log.ErrorFormat("GPCH: ChannelIndex = {0}, GP = {1}, CH = {2}", 
                                 receiverChannel.ChannelIndex, groupValue.Value, channelValue.Value);
@@ -338,7 +339,7 @@ namespace Sony.WirelessStudio.Models
                         // Runs without the spectrum-scan option, so it uses the default wait
                         // behaviour.
                         if (receiverChannel.ChangeValueSync(RXPropertyIDs.CodecMode, value.Value)
-                            .ResultCode == TaskResultCode.Failure)
+                            .ResultCode == TaskResultCode.Error)
                         {
                             Log.ErrorFormat("CodecMode: ChannelIndex = {0}, Value = {1}",
                                 receiverChannel.ChannelIndex, value.Value);
@@ -405,7 +406,7 @@ namespace Sony.WirelessStudio.Models
                 if (receiver.GetProperty(RXPropertyIDs.BandBlock).IsEnabled == true)
                 {
                     if (receiver.ChangeValueSync(RXPropertyIDs.BandBlock, bandBlockBackup.Value, ChangeDevicePropertyOption)
-                        .ResultCode == TaskResultCode.Failure)
+                        .ResultCode == TaskResultCode.Error)
                     {
                         Log.ErrorFormat("BandBlock: Value = {0}", bandBlockBackup.Value);
                     }
@@ -418,7 +419,7 @@ namespace Sony.WirelessStudio.Models
                 if (receiver.GetProperty(RXPropertyIDs.UtilityBand).IsEnabled == true)
                 {
                     if (receiver.ChangeValueSync(RXPropertyIDs.UtilityBand, utilityBandBackup.Value, ChangeDevicePropertyOption)
-                        .ResultCode == TaskResultCode.Failure)
+                        .ResultCode == TaskResultCode.Error)
                     {
                         Log.ErrorFormat("UtilityBand: Value = {0}", utilityBandBackup.Value);
                     }

@@ -163,7 +163,7 @@ namespace Sony.WirelessStudio.Models
         {
             // With no group units this value is returned unchanged, so an empty band reports
             // UndefinedError, not Complete.
-            var taskResult = TaskResultConstants.UndefinedError;
+            ITaskResult taskResult = TaskResultConstants.UndefinedError;
 
             foreach (var group in GroupUnits)
             {
@@ -332,7 +332,7 @@ namespace Sony.WirelessStudio.Models
                     // ISpectrumChannelScanResultのスキャン結果コードを確認する
                     scanStatus.UpdateScanResult(result.Detail as ISpectrumChannelScanResult);
                     break;
-                case TaskResultCode.Failure:
+                case TaskResultCode.Error:
                     Log.ErrorFormat("{0}, ChannelIndex = {1}", receiverChannel.Receiver?.IPAddress, receiverChannel.ChannelIndex);
                     break;
             }
@@ -372,7 +372,7 @@ namespace Sony.WirelessStudio.Models
                             var scanResult = spectrumScanTask.GetScanResult();
                             // A page change only raises StopRequested; the task itself is aborted
                             // on the next loop tick.
-                            if (scanResult.Code == ChannelScanResultCode.ChannelScanResultPageChangedBeyondtable)
+                            if (scanResult.Code == ChannelScanResultCode.Canceled)
                             {
                                 // ページ切り替え中はスキャンを中止する必要がある
                                 scanStatus.StopRequested = true;

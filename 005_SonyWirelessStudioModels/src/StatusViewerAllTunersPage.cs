@@ -170,9 +170,9 @@ namespace Sony.WirelessStudio.Models
             {
                 return;
             }
-            // Valueプロパティが変更された、かつ Valueが DiversitySetting.Enable の場合に、
+            // Valueプロパティが変更された、かつ Valueが DiversitySetting._1Ch4Diver の場合に、
             // 当該レシーバのチャンネル 0 と 1 のスケールが異なっていたら、チャンネル 0 と 1 のスケールを同期させる。以下は同期させる。
-            if (e.PropertyName == "Value" && p.Value == DiversitySetting.Enable)
+            if (e.PropertyName == "Value" && p.Value == DiversitySetting._1Ch4Diver)
             {
                 var receiver = this.FindReceiverFor(p);
                 if (receiver != null)

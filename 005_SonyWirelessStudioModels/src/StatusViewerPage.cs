@@ -134,7 +134,7 @@ namespace Sony.WirelessStudio.Models
                 // A Diversity receiver needs two adjacent empty slots: the selected channel goes
                 // in the first and the receiver's channel 1 goes in the second. A null receiver or
                 // property counts as not Diversity.
-                bool isReceiver4ANTENNAMode = (receiverChannel.Receiver?.DiversitySettingProperty?.Value == DiversitySetting.Diversity);
+                bool isReceiver4ANTENNAMode = (receiverChannel.Receiver?.DiversitySettingProperty?.Value == DiversitySetting._1Ch4Diver);
                 for (; end > firstIndex; ++firstIndex)
                 {
                     var next = Channels[firstIndex];
@@ -274,7 +274,7 @@ namespace Sony.WirelessStudio.Models
                     {
                         removeTarget.Add(visibleChannel);
 
-                        bool isReceiver4ANTENNAMode = (receiverChannel.Receiver?.DiversitySettingProperty?.Value == DiversitySetting.Diversity);
+                        bool isReceiver4ANTENNAMode = (receiverChannel.Receiver?.DiversitySettingProperty?.Value == DiversitySetting._1Ch4Diver);
                         if (isReceiver4ANTENNAMode)
                         {
                             var invisible2Ch = receiverChannel.Receiver.ChannelAt(1);
@@ -299,7 +299,7 @@ namespace Sony.WirelessStudio.Models
         {
             // 受信機以外の場合は、ステータスビューワー上に表示は無い。
 
-            if (null == item.Device || DeviceType.Receiver != item.Device.Type)
+            if (null == item.Device || DeviceType.DWR != item.Device.Type)
             {
                 return null;
             }
@@ -830,7 +830,7 @@ namespace Sony.WirelessStudio.Models
                         continue;
                     }
 
-                    if (ch.Receiver?.DiversitySettingProperty?.Value == DiversitySetting.Diversity)
+                    if (ch.Receiver?.DiversitySettingProperty?.Value == DiversitySetting._1Ch4Diver)
                     {
                         for (; end > firstIndex; ++firstIndex)
                         {
@@ -985,11 +985,11 @@ namespace Sony.WirelessStudio.Models
 
                 // Only the ANTENNA and Diversity values trigger a relayout; any other value is
                 // ignored.
-                if (receiver.DiversitySettingProperty.Value == DiversitySetting.ANTENNA)
+                if (receiver.DiversitySettingProperty.Value == DiversitySetting._2Ch2Diver)
                 {
                     OnReceiver4ANTENNAto2ANTENNA(receiver);
                 }
-                else if (receiver.DiversitySettingProperty.Value == DiversitySetting.Diversity)
+                else if (receiver.DiversitySettingProperty.Value == DiversitySetting._1Ch4Diver)
                 {
                     OnReceiver2ANTENNAto4ANTENNA(receiver);
                 }

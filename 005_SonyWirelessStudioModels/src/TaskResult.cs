@@ -14,7 +14,7 @@ namespace Sony.WirelessStudio.Models
         /// <summary>
         /// Starts as Success; only an explicit set changes it, adding errors does not.
         /// </summary>
-        private TaskResultCode                        code            = TaskResultCode.Success;
+        private TaskResultCode                        code            = TaskResultCode.Complete;
         private List<IError>                          errors          = new List<IError>();
         private object                                detail          = null;
         private List<ITaskResult>                     subTaskResults  = new List<ITaskResult>();

@@ -125,7 +125,7 @@ namespace Sony.WirelessStudio.Models
                     }
 
                     var transmitterType = TransmitterTypeForName(typeName);
-                    if (transmitterType == TransmitterType.Undefined)
+                    if (transmitterType == TransmitterType.Unknown)
                     {
                         Log.DebugFormat("Unknown transmitter type: File={0}, TypeName={1}", fileName, typeName);
                         continue;
@@ -236,7 +236,7 @@ namespace Sony.WirelessStudio.Models
                 case "DWT-B03R" : return TransmitterType.Dwb03r;
                 case "DWT-B30"  : return TransmitterType.Dwb30;
                 case "DWT-P30"  : return TransmitterType.Dwp30;
-                default         : return TransmitterType.Undefined;
+                default         : return TransmitterType.Unknown;
             }
         }
     }

@@ -100,8 +100,8 @@ namespace Sony.WirelessStudio.Models
         private bool CurrentTransmitterInformationIsFactoryPreset()
         {
             var information = TransmitterInformationBag.TransmitterInformation;
-            // The RT03 comparison is enabled only for the ULXF1 model.
-            var enableRT03 = ReceiverStatus.DeviceModel == ModelInterfaces.DeviceModel.ULXF1;
+            // The RT03 comparison is enabled only for the DWR-R01D model.
+            var enableRT03 = ReceiverStatus.DeviceModel == DeviceModel.DWR_R01D;
 
             return TransmitterInformation.FactoryPreset.EqualsEx(information as TransmitterInformation, enableRT03);
         }

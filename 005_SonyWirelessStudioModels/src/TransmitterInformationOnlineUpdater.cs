@@ -98,7 +98,7 @@ namespace Sony.WirelessStudio.Models
         private Timer UpdateTimer { get; }
 
         /// <summary>   待機時間[msec]を取得する。 </summary>
-        private double WaitInterval => ReceiverStatus.DeviceModel == ModelInterfaces.DeviceModel.ULXF1 ? 500d : 1d;
+        private double WaitInterval => ReceiverStatus.DeviceModel == DeviceModel.DWR_R01D ? 500d : 1d;
 
 
         public override void Update()
@@ -128,7 +128,7 @@ namespace Sony.WirelessStudio.Models
 
             // Combines the current information with the current transmitter type and band into the
             // form stored for file output.
-            ModelInterfaces.ITransmitterInformation info = Utilities.TransmitterInformationUtility.GetTransmitterInformationForFile(
+            ITransmitterInformation info = Utilities.TransmitterInformationUtility.GetTransmitterInformationForFile(
                 TransmitterInformationBag.TransmitterInformation,
                 TransmitterTypeProperty.Value.Code,
                 BandProperty.Value.Code);

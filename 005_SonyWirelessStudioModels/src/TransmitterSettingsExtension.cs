@@ -1,5 +1,4 @@
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.TransmitterProperties;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -129,8 +128,8 @@ namespace Sony.WirelessStudio.Models
                 // The status is rebuilt with the nonsense flag flipped when the error state and
                 // the flag agree. For example, LEVEL_ERROR with IsNonsense true becomes false, and
                 // a non-error level with IsNonsense false becomes true.
-                if ((settings.InputLevel.Value == InputLevelStatus.LEVEL_ERROR) && (attStatusProperty.IsNonsense) ||
-                    (settings.InputLevel.Value != InputLevelStatus.LEVEL_ERROR) && (!attStatusProperty.IsNonsense))
+                if ((settings.InputLevel.Value == InputLevelStatus.MIC) && (attStatusProperty.IsNonsense) ||
+                    (settings.InputLevel.Value != InputLevelStatus.MIC) && (!attStatusProperty.IsNonsense))
                 {
                     settings.AttStatus = new ReadOnlyAttStatusProperty(
                         attStatusProperty.IsEnabled, attStatusProperty.IsNoFunction, attStatusProperty.IsNoData, attStatusProperty.Value,

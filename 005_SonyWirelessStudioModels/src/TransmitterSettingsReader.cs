@@ -127,7 +127,7 @@ namespace Sony.WirelessStudio.Models
         
         private static void ReadInternalSG(TransmitterSettings transmitterSettings, SDWT settingDWT)
         {
-            transmitterSettings.InternalSG = new ReadOnlyDeviceProperty<InternalSG>(false, false, false, settingDWT.Internal_SG ? InternalSG.Enabled : InternalSG.Disabled);
+            transmitterSettings.InternalSG = new ReadOnlyDeviceProperty<InternalSG>(false, false, false, settingDWT.Internal_SG ? InternalSG._1kHz : InternalSG.Off);
         }
 
         private static void ReadLock(TransmitterSettings transmitterSettings, SDWT settingDWT)

@@ -2,6 +2,7 @@ using System;
 using Sony.WirelessStudio.ModelInterfaces;
 using GalsaVo;
 using Sony.WirelessStudio.Models.Utilities;
+using DwtInformation = Sony.WirelessStudio.ModelInterfaces.DwtInformation;
 
 namespace Sony.WirelessStudio.Models
 {
@@ -41,16 +42,16 @@ namespace Sony.WirelessStudio.Models
             coreTransmitterSettings.Time_minutes = time.Minute;
 
             // Only ON maps to true; every other state is saved as false.
-            coreTransmitterSettings.Internal_SG = (transmitterSettings.InternalSG.Value == InternalSG.ON) ? true : false;
+            coreTransmitterSettings.Internal_SG = (transmitterSettings.InternalSG.Value == InternalSG._1kHz) ? true : false;
             coreTransmitterSettings.Lock = TypeConverter.ToEngine(transmitterSettings.Lock.Value);
-            coreTransmitterSettings.Power_SW_State = (transmitterSettings.PowerSWState.Value == PowerSWState.ON) ? true : false;
+            coreTransmitterSettings.Power_SW_State = (transmitterSettings.PowerSWState.Value == PowerSWState.On) ? true : false;
 
             BatteryDisplayMode batteryDisplayMode = transmitterSettings.BatteryDisplay.Value;
-            // Unknown is never saved; it is stored as Off so the file always carries a concrete
+            // None is never saved; it is stored as Icon so the file always carries a concrete
             // display mode.
-            if (BatteryDisplayMode.Unknown == batteryDisplayMode)
+            if (BatteryDisplayMode.None == batteryDisplayMode)
             {
-                batteryDisplayMode = BatteryDisplayMode.Off;
+                batteryDisplayMode = BatteryDisplayMode.Icon;
             }
             coreTransmitterSettings.BatteryDisplay = TypeConverter.ToEngine(batteryDisplayMode);
 
@@ -69,7 +70,7 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private static void SetDwtInformation(DwtInformation dwtInfo, GalsaVo.DwtInformation coreDwtInfo)
         {
-            coreDwtInfo.BAND_CODE = TypeConverter.ToEngine(dwtInfo.Band);
+            coreDwtInfo.BAND_CODE = TypeConverter.ToEngine(dwtInfo.BandCode);
             // The RF power table is copied into a new array of the same length, so the saved
             // structure does not share the model's array; an empty table gives an empty array, not
             // null.

@@ -13,7 +13,25 @@ namespace Sony.WirelessStudio.Models
         public static bool SupportsBatteryDisplay(this TransmitterType transmitterType)
         {
             // Only the HH transmitter type reports support; every other type returns false.
-            return (transmitterType == ModelInterfaces.TransmitterType.HHTransmitterType);
+            return (transmitterType == TransmitterType.DWM30);
+        }
+
+        /// <summary>
+        /// The same type, taking a regional (E) variant for its base type.
+        /// </summary>
+        public static bool NearlyEquals(this TransmitterType transmitterType, TransmitterType other)
+        {
+            return ToBaseType(transmitterType) == ToBaseType(other);
+        }
+
+        private static TransmitterType ToBaseType(TransmitterType transmitterType)
+        {
+            switch (transmitterType)
+            {
+                case TransmitterType.Dwtb01e: return TransmitterType.Dwtb01;
+                case TransmitterType.Dwtp01e: return TransmitterType.Dwtp01;
+                default: return transmitterType;
+            }
         }
     }
 }

@@ -29,6 +29,10 @@ namespace Sony.WirelessStudio.Main.Debugging
             IpcCommandServer = new IpcCommandServer();
             CommandProcessor.AddCommandRetriever(IpcCommandServer);
             IpcCommandServer.Start();
+
+            CommandFileReader = new CommandFileReader(debugDirectory);
+            CommandProcessor.AddCommandRetriever(CommandFileReader);
+            CommandFileReader.Start();
         }
 
         public void Cleanup()

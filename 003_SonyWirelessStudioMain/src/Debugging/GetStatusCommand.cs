@@ -25,6 +25,7 @@ namespace Sony.WirelessStudio.Main.Debugging
 
             DeviceStatusProcessInfo processInfo = new DeviceStatusProcessInfo(DeviceStatusProcessType.Get);
             Process(args[0], args[1], processInfo);
+            Log.InfoFormat("getstatus {0} {1} = {2}", args[0], args[1], processInfo.Value);
         }
     }
 }

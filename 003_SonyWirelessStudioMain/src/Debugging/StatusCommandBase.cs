@@ -35,17 +35,17 @@ namespace Sony.WirelessStudio.Main.Debugging
 
             switch (pickedDevice.Type)
             {
-                case DeviceType.ItcReceiver:
+                case DeviceType.DWR:
                     {
                         IReceiverStatus status = (pickedDevice as IReceiver).Status;
                         status.Process(path, processInfo);
                         break;
                     }
-                case DeviceType.ItcMic:
+                case DeviceType.RMU:
                     break;
-                case DeviceType.IfbMonitor:
+                case DeviceType.PB:
                     break;
-                case DeviceType.Ier1000:
+                case DeviceType.BC:
                     break;
                 default:
                     Log.DebugFormat("unknown device type: {0}", pickedDevice.Type);

@@ -38,7 +38,7 @@ namespace Sony.WirelessStudio.Models.Constants
                 new TaskResult
                 {
                     ResultCode = TaskResultCode.Error
-                }.Do(x => x.AddError(ErrorUtility.CreateCommonError(CommonError.Code.Undefined))));
+                }.Do(x => x.AddError(ErrorUtility.CreateCommonError(CommonError.Code.UndefinedError))));
         public static readonly PseudoTask<ITaskResult> ConnectionErrorTask =
             new PseudoTask<ITaskResult>(
                 new TaskResult

@@ -16,8 +16,8 @@ namespace Sony.WirelessStudio.Models.Constants
         /// Holds the same domain and Undefined code as UndefinedError below, so the two are told
         /// apart only by reference.
         /// </summary>
-        public static readonly ReadOnlyTaskResult UnspecifiedError = new ReadOnlyTaskResult(TaskResultCode.Error, new[] { new Error(CommonError.Domain, (int)CommonError.Code.Undefined) });
-        public static readonly ReadOnlyTaskResult UndefinedError = new ReadOnlyTaskResult(TaskResultCode.Error, new[] { new Error(CommonError.Domain, (int)CommonError.Code.Undefined) });
+        public static readonly ReadOnlyTaskResult UnspecifiedError = new ReadOnlyTaskResult(TaskResultCode.Error, new[] { new Error(CommonError.Domain, (int)CommonError.Code.UndefinedError) });
+        public static readonly ReadOnlyTaskResult UndefinedError = new ReadOnlyTaskResult(TaskResultCode.Error, new[] { new Error(CommonError.Domain, (int)CommonError.Code.UndefinedError) });
         /// <summary>
         /// Carries one CommonError ConnectionError entry so callers can branch on the code.
         /// </summary>

@@ -183,7 +183,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
                         Log.Warn("IDENTIFICATION: {0}");
                         // A false return from the command is reported as a connection error
                         // result, not as an exception.
-                        return TaskResultUtility.Create(CommonError.Code.Connection);
+                        return TaskResultUtility.Create(CommonError.Code.ConnectionError);
                     }
 
                     return TaskResultConstants.Complete;
@@ -216,7 +216,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
         /// <returns>使用可能ならtrue</returns>
         private bool CheckEnabled()
         {
-            if (this.Status.RunningMode != RunningMode.Normal)
+            if (this.Status.RunningMode != RunningMode.Online)
             {
                 return false;
             }

@@ -77,7 +77,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 			// Both Invalid and Off disable scanning. Every other setting value enables it.
 			switch (setting)
 			{
-			case AutoFreqChangeSetting.Invalid:
+			case AutoFreqChangeSetting.NoFunction:
 			case AutoFreqChangeSetting.Off:
 				return false;
 			default:

@@ -130,7 +130,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
         /// <returns>使用可能ならtrue</returns>
         protected override bool CheckEnabled()
         {
-            return this.DeviceStatus.RunningMode == RunningMode.Normal && this.DeviceStatus.Alive;    
+            return this.DeviceStatus.RunningMode == RunningMode.Online && this.DeviceStatus.Alive;    
         }
 
         /// <summary>

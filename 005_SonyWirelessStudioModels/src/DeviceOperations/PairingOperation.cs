@@ -86,7 +86,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
                 return true;
             }
 
-            if (pairingResult.Code == PairingResultCode.PairingInProgress)
+            if (pairingResult.Code == PairingResultCode.NotFinished)
             {
                 return false;
             }

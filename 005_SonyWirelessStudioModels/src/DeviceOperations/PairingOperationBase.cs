@@ -138,7 +138,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 			}
 
 			// Only DWT6 requires the channel power switch to be on for pairing.
-			if (ReceiverStatus.DeviceModel == DeviceModel.DWT6)
+			if (ReceiverStatus.DeviceModel == DeviceModel.DWR_P01DN)
 			{
 				if (!ReceiverStatus.CommonStatus.IsPowerSwOn(ReceiverChannelStatus.ChannelIndex))
 				{

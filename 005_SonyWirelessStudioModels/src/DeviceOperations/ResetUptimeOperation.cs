@@ -87,20 +87,20 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 					// Wait until the new value is come to the receiver channel status.
 					if (WaitUntilStatusReflected(receiverChannelStatus.Metadata, taskStatus) == WaitResult.Done)
 					{
-						result.ResultCode = TaskResultCode.Success;
+						result.ResultCode = TaskResultCode.Complete;
 						return result;
 					}
 					// The abort is checked both before and after the pause, so a user abort is
 					// noticed within one poll or one sleep and not only at the next attempt.
 					if (taskStatus.Aborted)
 					{
-						result.ResultCode = TaskResultCode.UserAbortion; // Abotion
+						result.ResultCode = TaskResultCode.Aborted; // Abotion
 						return result;
 					}
 					Thread.Sleep(1500);
 					if (taskStatus.Aborted)
 					{
-						result.ResultCode = TaskResultCode.UserAbortion; // Abortion
+						result.ResultCode = TaskResultCode.Aborted; // Abortion
 						return result;
 					}
 				}
@@ -109,7 +109,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 				Log.Error("Timeout");
 				//Timeout
 				IError error = ErrorUtility.CreateCommonError(CommonError.Code.ConnectionError);
-				result.ResultCode = TaskResultCode.Failed;
+				result.ResultCode = TaskResultCode.Error;
 				result.AddError(error);
 				errorBagEditor?.Add(error);
 				return result;
@@ -146,7 +146,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 		/// <returns>A boolean value that represents True/False</returns>
 		protected override bool CheckEnabled()
 		{
-			if (ReceiverStatus.RunningMode != RunningMode.Operation)
+			if (ReceiverStatus.RunningMode != RunningMode.Online)
 			{
 				return false;
 			}
@@ -170,8 +170,8 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 			if (RMVersionUtility.SupportsWSVer5(version))
 			{
 				var otherRemoteSetting = ReceiverChannelStatus.Metadata.OtherRemoteSetting;
-				// On version 5 transmitters, a settings flag version below 3 disables the reset.
-				if (otherRemoteSetting.FlgVersion < 3)
+				// On version 5 transmitters, a settings flag version below Support2 disables the reset.
+				if (otherRemoteSetting.FlgVersion < OtherRemoteSetting.FlgVersionType.Support2)
 				{
 					return false;
 				}
@@ -180,13 +180,11 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 				// Any display mode not listed below, including values added later, falls to false.
 				switch (batteryDisplayMode)
 				{
-				case BatteryDisplayMode.AutoSetup:
-				case BatteryDisplayMode.MXproShot:
+				case BatteryDisplayMode.RemainTime:
+				case BatteryDisplayMode.Percent:
 					return true;
-				case BatteryDisplayMode.WAUser:
-				case BatteryDisplayMode.AdvancedHQ:
-				case BatteryDisplayMode.AdvancedHQplus:
-				case BatteryDisplayMode.AdvancedPackBuilder:
+				case BatteryDisplayMode.Icon:
+				case BatteryDisplayMode.None:
 					return false;
 				default:
 					return false;
@@ -199,7 +197,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 				// On version 3 transmitters an older settings flag version allows the reset
 				// without checking the display mode, which is the opposite of the version 5
 				// branch.
-				if (otherRemoteSetting.FlgVersion < 3)
+				if (otherRemoteSetting.FlgVersion < OtherRemoteSetting.FlgVersionType.Support2)
 				{
 					return true;
 				}
@@ -207,13 +205,11 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 				= ReceiverChannelStatus.Metadata.BatteryDisplayMode;
 				switch (batteryDisplayMode)
 				{
-				case BatteryDisplayMode.AutoSetup:
-				case BatteryDisplayMode.MXproShot:
+				case BatteryDisplayMode.RemainTime:
+				case BatteryDisplayMode.Percent:
 					return true;
-				case BatteryDisplayMode.WAUser:
-				case BatteryDisplayMode.AdvancedHQ:
-				case BatteryDisplayMode.AdvancedHQplus:
-				case BatteryDisplayMode.AdvancedPackBuilder:
+				case BatteryDisplayMode.Icon:
+				case BatteryDisplayMode.None:
 					return false;
 				default:
 					return false;

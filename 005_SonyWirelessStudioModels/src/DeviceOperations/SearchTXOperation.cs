@@ -103,7 +103,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 			{
 				return false;
 			}
-			if (ReceiverStatus.RunningMode != RunningMode.Operation)
+			if (ReceiverStatus.RunningMode != RunningMode.Online)
 			{
 				return false;
 			}

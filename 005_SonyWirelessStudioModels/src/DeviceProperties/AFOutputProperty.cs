@@ -7,9 +7,7 @@ using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Toolkit;
-using Sony.WirelessStudio.Toolkit.PropertyCallback;
 using log4net;
-using Sony.WirelessStudio.Toolkit.Extensions.System.Collections.Generic;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
@@ -382,7 +380,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override AFOutput InvalidValue()
         {
-            return AFOutput.Invalid;
+            return AFOutput.Unknown;
         }
 
         protected override bool ValueIsCurrentValue(AFOutput value)
@@ -405,7 +403,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             int index = 0;
             foreach (var availableValue in availableValues)
             {
-                if (availableValue == AFOutput.On)
+                if (availableValue == AFOutput.Unmuting)
                 {
                     break;
                 }
@@ -433,8 +431,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return newAvailableValues;
             }
 
-            newAvailableValues.Add(AFOutput.Off);
-            newAvailableValues.Add(AFOutput.On);
+            newAvailableValues.Add(AFOutput.Muting);
+            newAvailableValues.Add(AFOutput.Unmuting);
             return newAvailableValues;
         }
 

@@ -15,7 +15,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckEnabled()
         {
-            if (this.DeviceStatus.RunningMode != RunningMode.Normal)
+            if (this.DeviceStatus.RunningMode != RunningMode.Online)
             {
                 return false;
             }

@@ -4,7 +4,6 @@ using log4net.Core;
 using Sony.WirelessStudio.Models;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Extensions;
-using Sony.WirelessStudio.Models.Messages;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
@@ -218,7 +217,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // Only the SRMS20 model has this function; every other model reports IsNoFunction as
             // true.
-            return DeviceStatus.DeviceModel != DeviceModel.SRMS20;
+            return DeviceStatus.DeviceModel != DeviceModel.PB_01;
         }
 
         /// <summary>
@@ -234,9 +233,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return result;
             }
 
-            result.Add(AesEbuLvl.Level0);
-            result.Add(AesEbuLvl.Level5);
-            result.Add(AesEbuLvl.Level20);
+            result.Add(AesEbuLvl._36dBFS_LINEAR);
+            result.Add(AesEbuLvl._20dBFS_LINEAR);
+            result.Add(AesEbuLvl._20dBFS_STEREO_LIMITER);
             return result;
         }
 
@@ -245,7 +244,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override AesEbuLvl InvalidValue()
         {
-            return AesEbuLvl.Undefined;
+            return AesEbuLvl.Unknown;
         }
 
         /// <summary>
@@ -271,7 +270,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <returns>現在値のインデックスです。</returns>
         protected override int AdjustCurrentValue(IReadOnlyList<AesEbuLvl> availableValues)
         {
-            var index = availableValues.FindIndex(x => x == AesEbuLvl.Level0);
+            var index = availableValues.FindIndex(x => x == AesEbuLvl._36dBFS_LINEAR);
 
             // The list is empty when the function is not supported, so no Level0 is found and -1
             // is returned without touching the status.
@@ -283,7 +282,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // When the value read from Status needs correcting, it is reset to Level0, and the
             // status object is overwritten as well as the index being returned. With the list
             // Level0, Level5, Level20 this returns index 0.
-            PortableBaseUnitStatus.CommonStatus.AesEbuLvl = AesEbuLvl.Level0;
+            PortableBaseUnitStatus.CommonStatus.AesEbuLvl = AesEbuLvl._36dBFS_LINEAR;
 
             return index;
         }

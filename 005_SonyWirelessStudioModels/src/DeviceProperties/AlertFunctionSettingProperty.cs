@@ -119,7 +119,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			if (IsNoFunction)
 				return false;
 
-			if (DeviceStatus.DeviceModel == DeviceModel.R01D)
+			if (DeviceStatus.DeviceModel == DeviceModel.DWR_R01D)
 				return CheckEnabledForR01D();
 			return CheckEnabledForStandardModels();
 		}
@@ -161,10 +161,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 		{
 			switch (deviceModel)
 			{
-				case DeviceModel.R01D:
-				case DeviceModel.R12:
-				case DeviceModel.R57:
-				case DeviceModel.R58:
+				case DeviceModel.DWR_R01D:
+				case DeviceModel.DWR_R02D:
+				case DeviceModel.DWR_R02DN:
+				case DeviceModel.DWR_R03D:
 					return true;
 				default:
 					return false;
@@ -265,7 +265,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 				return;
 			}
 
-			if (ReceiverStatus.DeviceModel == DeviceModel.R01D)
+			if (ReceiverStatus.DeviceModel == DeviceModel.DWR_R01D)
 				UpdateValueSourceForR01D(baseValue);
 			else
 				UpdateValueSourceForStandardModels(baseValue);
@@ -278,15 +278,15 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			{
 				// R01D is unreachable here because UpdateValueSource routes it to the R01D branch,
 				// which delegates back here only for firmware 1.20 or later.
-				case DeviceModel.R01D:
-				case DeviceModel.R12:
+				case DeviceModel.DWR_R01D:
+				case DeviceModel.DWR_R02D:
 					// R01D and R12 have no codec-mode-mismatch alert, so that field is forced to
 					// Unknown, matching what ValueIsValid requires for these models.
 					if (alertFunctionSetting.CodecModeUnmatch != AlertFunctionSetting.Data.Unknown)
 						alertFunctionSetting.CodecModeUnmatch = AlertFunctionSetting.Data.Unknown;
 					break;
-				case DeviceModel.R57:
-				case DeviceModel.R58:
+				case DeviceModel.DWR_R02DN:
+				case DeviceModel.DWR_R03D:
 					// R57 and R58 must hold a concrete codec-mode value; a missing one defaults to
 					// Off so that ValueIsValid accepts the stored setting.
 					if (alertFunctionSetting.CodecModeUnmatch == AlertFunctionSetting.Data.Unknown)
@@ -312,8 +312,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 		{
 			switch (DeviceStatus.DeviceModel)
 			{
-				case DeviceModel.R01D:
-				case DeviceModel.R12:
+				case DeviceModel.DWR_R01D:
+				case DeviceModel.DWR_R02D:
 					return
 						value.RFLow != AlertFunctionSetting.Data.Unknown &&
 						value.RFOver != AlertFunctionSetting.Data.Unknown &&
@@ -323,8 +323,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 						value.EncryptionUnmatch != AlertFunctionSetting.Data.Unknown &&
 						value.ExternalWordSync != AlertFunctionSetting.Data.Unknown &&
 						value.CodecModeUnmatch == AlertFunctionSetting.Data.Unknown;
-				case DeviceModel.R57:
-				case DeviceModel.R58:
+				case DeviceModel.DWR_R02DN:
+				case DeviceModel.DWR_R03D:
 					return
 						value.RFLow != AlertFunctionSetting.Data.Unknown &&
 						value.RFOver != AlertFunctionSetting.Data.Unknown &&

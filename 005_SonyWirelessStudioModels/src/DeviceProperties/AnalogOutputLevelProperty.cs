@@ -160,7 +160,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             var dm = ReceiverStatus.DeviceModel;
             // Both the model check and the mode check must pass; online, the device must also be
             // alive.
-            return (dm == DeviceModel.BLX_RX || dm == DeviceModel.DWR_R01D || dm == DeviceModel.DWR_R02D) && CheckEnabledForAvailableDeviceModels();
+            return (dm == DeviceModel.DWR_R02DN || dm == DeviceModel.DWR_R01D || dm == DeviceModel.DWR_R02D) && CheckEnabledForAvailableDeviceModels();
         }
 
         private bool CheckEnabledForAvailableDeviceModels()
@@ -187,7 +187,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 return true;
             }
-            if (dm == DeviceModel.BLX_RX || dm == DeviceModel.DWR_R01D || dm == DeviceModel.DWR_R02D)
+            if (dm == DeviceModel.DWR_R02DN || dm == DeviceModel.DWR_R01D || dm == DeviceModel.DWR_R02D)
             {
                 return false;
             }
@@ -220,14 +220,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override int AdjustCurrentValue(IReadOnlyList<AnalogOutputLevel> availableValues)
         {
             // Example: with the list [Level1, Level2] this yields index 0.
-            int num = EnumerableExtension.FindIndex(availableValues, (AnalogOutputLevel x) => x == AnalogOutputLevel.Level1);
+            int num = EnumerableExtension.FindIndex(availableValues, (AnalogOutputLevel x) => x == AnalogOutputLevel.Mic);
             if (num == -1)
             {
                 return -1;
             }
             // Writing the status raises the level property change, which marks the value dirty
             // again.
-            ReceiverChannelStatus.RxStatus.AnalogOutputLevel = AnalogOutputLevel.Level1;
+            ReceiverChannelStatus.RxStatus.AnalogOutputLevel = AnalogOutputLevel.Mic;
             return num;
         }
 
@@ -238,8 +238,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 return list;
             }
-            list.Add(AnalogOutputLevel.Level1);
-            list.Add(AnalogOutputLevel.Level2);
+            list.Add(AnalogOutputLevel.Mic);
+            list.Add(AnalogOutputLevel.Line);
             return list;
         }
 

@@ -101,10 +101,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			{
 				// In configuration mode the receiver does not need to be alive to edit the
 				// setting.
-				case RunningMode.Configuration:
+				case RunningMode.Offline:
 					return true;
 
-				case RunningMode.Operation:
+				case RunningMode.Online:
 					if (!this.ReceiverStatus.Alive)
 						return false;
 					return true;
@@ -122,11 +122,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			// Branches A and B exist on every model. Any other branch is supported only on Ursa4.
 			switch (this.Branch)
 			{
-				case AntAttBranch.BranchA:
-				case AntAttBranch.BranchB:
+				case AntAttBranch.A:
+				case AntAttBranch.B:
 					return false;
 			}
-			if (this.DeviceStatus.DeviceModel == DeviceModel.Ursa4)
+			if (this.DeviceStatus.DeviceModel == DeviceModel.DWR_R03D)
 				return false;
 
 			return true;
@@ -164,9 +164,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			{
 				// V1 devices have only three fixed steps, converted to the same byte scale as the
 				// V2 values.
-				availables.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt.AntAtt0db));
-				availables.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt.AntAtt10db));
-				availables.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt.AntAtt20db));
+				availables.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt._0dB));
+				availables.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt._5dB));
+				availables.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt._10dB));
 			}
 			return availables;
 		}
@@ -252,15 +252,15 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 		{
 			switch (this.Branch)
 			{
-				case AntAttBranch.BranchA:
-				case AntAttBranch.BranchB:
+				case AntAttBranch.A:
+				case AntAttBranch.B:
 					return false;
 			}
 
 			// Only Ursa4 branches C and D are blocked, and only while diversity is fixed to branch
 			// A.
-			return this.DeviceStatus.DeviceModel == DeviceModel.Ursa4 &&
-				this.DiversitySettingProperty.Value == DiversitySetting.SelectBranchA;
+			return this.DeviceStatus.DeviceModel == DeviceModel.DWR_R03D &&
+				this.DiversitySettingProperty.Value == DiversitySetting._2Ch2Diver;
 		}
 
 		private void MakeIsBlockedByOtherPropertyDirty()
@@ -359,12 +359,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			{
 				// Each branch listens to both the V1 and V2 status fields. Only the field matching
 				// this branch marks the value dirty.
-				case nameof(ReceiverStatus.AntAttA):
-				case nameof(ReceiverStatus.AntAttB):
-				case nameof(ReceiverStatus.AntAttV2_a):
-				case nameof(ReceiverStatus.AntAttV2_b):
-				case nameof(ReceiverStatus.AntAttV2_c):
-				case nameof(ReceiverStatus.AntAttV2_d):
+				case nameof(ReceiverStatus.CommonStatus.AntAttA):
+				case nameof(ReceiverStatus.CommonStatus.AntAttB):
+				case nameof(ReceiverStatus.CommonStatus.AntAttV2_a):
+				case nameof(ReceiverStatus.CommonStatus.AntAttV2_b):
+				case nameof(ReceiverStatus.CommonStatus.AntAttV2_c):
+				case nameof(ReceiverStatus.CommonStatus.AntAttV2_d):
 					return true;
 
 				default:
@@ -377,25 +377,25 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 		{
 			switch (propertyName)
 			{
-				case nameof(ReceiverStatus.AntAttA):
-				case nameof(ReceiverStatus.AntAttV2_a):
-					if (this.Branch == AntAttBranch.BranchA)
+				case nameof(ReceiverStatus.CommonStatus.AntAttA):
+				case nameof(ReceiverStatus.CommonStatus.AntAttV2_a):
+					if (this.Branch == AntAttBranch.A)
 						this.MakeValueDirty();
 					break;
 
-				case nameof(ReceiverStatus.AntAttB):
-				case nameof(ReceiverStatus.AntAttV2_b):
-					if (this.Branch == AntAttBranch.BranchB)
+				case nameof(ReceiverStatus.CommonStatus.AntAttB):
+				case nameof(ReceiverStatus.CommonStatus.AntAttV2_b):
+					if (this.Branch == AntAttBranch.B)
 						this.MakeValueDirty();
 					break;
 
-				case nameof(ReceiverStatus.AntAttV2_c):
-					if (this.Branch == AntAttBranch.BranchC)
+				case nameof(ReceiverStatus.CommonStatus.AntAttV2_c):
+					if (this.Branch == AntAttBranch.C)
 						this.MakeValueDirty();
 					break;
 
-				case nameof(ReceiverStatus.AntAttV2_d):
-					if (this.Branch == AntAttBranch.BranchD)
+				case nameof(ReceiverStatus.CommonStatus.AntAttV2_d):
+					if (this.Branch == AntAttBranch.D)
 						this.MakeValueDirty();
 					break;
 			}

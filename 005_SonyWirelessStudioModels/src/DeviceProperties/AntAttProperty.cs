@@ -270,7 +270,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
       // V2 models take all four branches in dB; older models take only two values converted with
       // DecibelToAntAttV1. C2_Transmitter sends branch A twice, so its B value never reaches the
       // device.
-      return AntAttUtility.SupportsAntAttV2(deviceModel) ? receiverCommand.ANT_ATT_V2(branchAValue, branchBValue, branchCValue, branchDValue) : (deviceModel == DeviceModel.C2_Transmitter ? receiverCommand.ANT_ATT(AntAttUtility.DecibelToAntAttV1(branchAValue), AntAttUtility.DecibelToAntAttV1(branchAValue)) : receiverCommand.ANT_ATT(AntAttUtility.DecibelToAntAttV1(branchAValue), AntAttUtility.DecibelToAntAttV1(branchBValue)));
+      return AntAttUtility.SupportsAntAttV2(deviceModel) ? receiverCommand.ANT_ATT_V2(branchAValue, branchBValue, branchCValue, branchDValue) : (deviceModel == DeviceModel.DWR_P01DN ? receiverCommand.ANT_ATT(AntAttUtility.DecibelToAntAttV1(branchAValue), AntAttUtility.DecibelToAntAttV1(branchAValue)) : receiverCommand.ANT_ATT(AntAttUtility.DecibelToAntAttV1(branchAValue), AntAttUtility.DecibelToAntAttV1(branchBValue)));
     }
 
     private byte[] GetAllBranchValues(AntAttBranch branch, byte value)
@@ -281,7 +281,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
       byte num4;
       // With diversity off, C and D come from the device's last reported status rather than the
       // branch properties, so an edit to A or B resends the receiver's own C and D values.
-      if (DiversitySettingProperty.Value == DiversitySetting.Off)
+      if (DiversitySettingProperty.Value == DiversitySetting._2Ch2Diver)
       {
         num3 = ReceiverStatus.CommonStatus.AntAttV2_c;
         num4 = ReceiverStatus.CommonStatus.AntAttV2_d;
@@ -310,7 +310,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
       }
       // On C2_Transmitter the A and B branches are mirrored: setting A to 6 also sets B to 6, and
       // setting B copies into A. C and D are never mirrored.
-      if (DeviceStatus.DeviceModel == DeviceModel.C2_Transmitter)
+      if (DeviceStatus.DeviceModel == DeviceModel.DWR_P01DN)
       {
         switch (branch)
         {
@@ -339,7 +339,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
       };
       // Only V2 models with diversity off substitute the reported C and D. Otherwise the loaded c
       // and d are sent as given, and on non-V2 models they are dropped by SendWriteCommand.
-      if (AntAttUtility.SupportsAntAttV2(ReceiverStatus.DeviceModel) && diversitySetting == DiversitySetting.Off)
+      if (AntAttUtility.SupportsAntAttV2(ReceiverStatus.DeviceModel) && diversitySetting == DiversitySetting._2Ch2Diver)
       {
         antAttSet.C = ReceiverStatus.CommonStatus.AntAttV2_c;
         antAttSet.D = ReceiverStatus.CommonStatus.AntAttV2_d;

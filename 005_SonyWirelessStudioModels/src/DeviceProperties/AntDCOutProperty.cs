@@ -8,8 +8,6 @@ using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 
 using Sony.WirelessStudio.ModelInterfaces;
-using DeviceModelExtension = global::Sony.WirelessStudio.ModelInterfaces.DeviceModelExtension;
-using TransmitterChannelExtension = global::Sony.WirelessStudio.ModelInterfaces.TransmitterChannelExtension;
 
 
 namespace Sony.WirelessStudio.Models.DeviceProperties {
@@ -146,10 +144,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 			// Enabled only for the listed models; any other model is disabled even if
 			// CheckNoFunction reports the function as present.
 			switch (this.ReceiverStatus.DeviceModel) {
-				case DeviceModel.UR1M2:
-				case DeviceModel.UR3M2:
-				case DeviceModel.UR4M2:
-				case DeviceModel.ULXF8:
+				case DeviceModel.DWR_R01D:
+				case DeviceModel.DWR_R02D:
+				case DeviceModel.DWR_R02DN:
+				case DeviceModel.DWR_R03D:
 					return this.CheckEnabledForStandardModel();
 				default:
 					return false;
@@ -177,7 +175,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 			if (!deviceModel.IsForDWR())
 				return true;
 			
-			if (deviceModel == DeviceModel.VAXV35)
+			if (deviceModel == DeviceModel.DWR_P01DN)
 				return true;
 			
 			return false;
@@ -199,7 +197,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 
 		/// <inheritdoc/>
 		protected override AntDCOut InvalidValue() {
-			return AntDCOut.Invalid;
+			return AntDCOut.Unknown;
 		}
 
 		/// <inheritdoc/>
@@ -213,7 +211,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 			// and -1 is returned. With the standard list the result is 1.
 			int targetIndex = 0;
 			foreach (AntDCOut candidate in availableValues) {
-				if (candidate == AntDCOut.FixedVoltage)
+				if (candidate == AntDCOut.Plus9V)
 					break;
 				
 				targetIndex++;
@@ -236,8 +234,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 				return availableValues;
 			
 			availableValues.Add(AntDCOut.Off);
-			availableValues.Add(AntDCOut.FixedVoltage);
-			availableValues.Add(AntDCOut.BatteryVoltage);
+			availableValues.Add(AntDCOut.Plus9V);
+			availableValues.Add(AntDCOut.Plus12V);
 			
 			return availableValues;
 		}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.Models.DeviceProperties.Interfaces;
 using Sony.WirelessStudio.Models.DeviceProperties.Utilities;
 using Sony.WirelessStudio.Models.DeviceProperties.Utilities.Ex;
 using Sony.WirelessStudio.Models.Extensions;
@@ -15,7 +14,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// Input attenuation of a transmitter channel. The choices come from the transmitter's
     /// min/max/step, and editing needs the input switch to be on.
     /// </summary>
-    internal class AttStatusProperty : StandardSelectableDevicePropertyBase<int>, IAttStatusProperty
+    internal class AttStatusProperty : StandardSelectableDevicePropertyBase<int>, IAttStatusProperty, IDevicePropertySettingLoader<int>
     {
         /// <summary>
         /// Same sentinel as AttStatusPropertyValueSource.GetInvalidValue, so a value from the
@@ -166,9 +165,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // Models not listed here can never edit attenuation.
             switch(ReceiverStatus.DeviceModel)
             {
-                case DeviceModel.DWX_P01:
-                case DeviceModel.DWT_P01:
-                case DeviceModel.DWT_R01C:
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R03D:
                 case DeviceModel.DWR_R02DN:
                 {
                     return CheckEnabled_Standard();
@@ -192,7 +191,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // decides.
             if(!ReceiverStatus.OnlineMode)
             {
-                if(InputLevelProperty.Value != InputLevelStatus.INPUT_SW_ON)
+                if(InputLevelProperty.Value != InputLevelStatus.MIC)
                 {
                     return false;
                 }
@@ -218,7 +217,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     return false;
                 }
 
-                if(InputLevelProperty.Value != InputLevelStatus.INPUT_SW_ON)
+                if(InputLevelProperty.Value != InputLevelStatus.MIC)
                 {
                     return false;
                 }
@@ -231,7 +230,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             if(!ReceiverStatus.OnlineMode)
             {
-                if(InputLevelProperty.Value != InputLevelStatus.INPUT_SW_ON)
+                if(InputLevelProperty.Value != InputLevelStatus.MIC)
                 {
                     return false;
                 }
@@ -255,7 +254,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     return false;
                 }
 
-                if(InputLevelProperty.Value != InputLevelStatus.INPUT_SW_ON)
+                if(InputLevelProperty.Value != InputLevelStatus.MIC)
                 {
                     return false;
                 }
@@ -389,7 +388,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // The setting applies only when the input level is known, supported and the switch is
             // on.
-            if(((!InputLevelProperty.IsNoData) && (!InputLevelProperty.IsNoFunction)) && (InputLevelProperty.Value == InputLevelStatus.INPUT_SW_ON))
+            if(((!InputLevelProperty.IsNoData) && (!InputLevelProperty.IsNoFunction)) && (InputLevelProperty.Value == InputLevelStatus.MIC))
             {
                 return false;
             }
@@ -421,7 +420,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             IChangeDevicePropertyTask changeDevicePropertyTask = null;
             switch(ReceiverStatus.RunningMode)
             {
-                case RunningMode.OfflineRF:
+                case RunningMode.Offline:
                 {
                     changeDevicePropertyTask = new SimpleOfflineChangeDevicePropertyTask(PropertyID, () =>
                     {
@@ -438,7 +437,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     break;
                 }
 
-                case RunningMode.OnlineRF:
+                case RunningMode.Online:
                 {
                     // Online, the value is not written locally. Success is checked by whether the
                     // metadata reported back from the device matches the value.

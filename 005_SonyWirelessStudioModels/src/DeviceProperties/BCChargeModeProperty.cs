@@ -16,7 +16,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// </summary>
     internal partial class BCChargeModeProperty
         : ObservableObject
-        , ISelectableDeviceProperty<BCChargeMode>
+        , ISelectableDeviceProperty<BCChargeMode>, IDevicePropertyEditor<BCChargeMode>, IInitialize, GalaSoft.MvvmLight.ICleanup
     {
         #region 定数
         private static readonly ILog Log = LogUtility.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
@@ -165,7 +165,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         public void SetValue(BCChargeMode value)
         {
             // NoData marks a missing value and is never sent to the device.
-            if (value == BCChargeMode.NoData)
+            if (value == BCChargeMode.Unknown)
             {
                 Log.ErrorFormat("Not available : [{0}]", value);
                 return;
@@ -197,7 +197,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         private void InitializeValue()
         {
             // A missing mode is replaced locally with Normal; nothing is sent to the device here.
-            if (Status.CommonStatus.ChargeMode == BCChargeMode.NoData)
+            if (Status.CommonStatus.ChargeMode == BCChargeMode.Unknown)
             {
                 Status.CommonStatus.ChargeMode = BCChargeMode.Normal;
             }
@@ -208,6 +208,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         #endregion
 
         #region プライベートメソッド
+        /// <summary>
+        /// Every charge mode the charger knows; Unknown only marks missing data.
+        /// </summary>
+        private static IEnumerable<BCChargeMode> CreateAvailableValues()
+        {
+            return new[] { BCChargeMode.Normal, BCChargeMode.Slow };
+        }
+
         private void UpdateEnabled()
         {
             IsEnabled = CheckEnabled();

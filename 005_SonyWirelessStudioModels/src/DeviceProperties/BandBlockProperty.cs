@@ -17,6 +17,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// バンド+ブロックのプロパティです。
     /// </summary>
     internal class BandBlockProperty : DevicePropertyBase,
+        ISelectableDeviceProperty<IChannelPlanBandBlock>, ISelectableDeviceProperty<BandBlockInfo>, IDeviceProperty<BandBlockCode>,
+        IDevicePropertyEditor<BandBlockCode>, IDevicePropertyAsyncEditor<BandBlockCode>, IDevicePropertyAsyncEditor<BandBlockInfo>,
         IDevicePropertySettingLoader<BandBlockCode>,
         IDevicePropertySettingLoader<BandBlockInfo>,
         IChannelPlanDataContextProvider<IChannelPlanBandDataContext>,
@@ -427,11 +429,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
 
             // ARX-2では自動制約ありで無効。
-            if (this.ReceiverStatus.DeviceModel == DeviceModel.ARX2)
+            if (this.ReceiverStatus.DeviceModel == DeviceModel.DWR_R02DN)
             {
                 var autoFreqChange = this.ReceiverStatus.CommonStatus.AutoFreqChangeSetting;
-                if (autoFreqChange == AutoFreqChangeSetting.BandRestriction ||
-                    autoFreqChange == AutoFreqChangeSetting.BandAndBlockRestriction)
+                if (autoFreqChange == AutoFreqChangeSetting.Client ||
+                    autoFreqChange == AutoFreqChangeSetting.Host)
                 {
                     return false;
                 }
@@ -450,8 +452,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // having no function.
             switch (this.ReceiverStatus.DeviceModel)
             {
-                case DeviceModel.ARX2:
-                case DeviceModel.DAW_ARX:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return false;
                 default:
                     return true;
@@ -774,7 +776,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
 
             // DAW-ARXでなければfalse。
-            if (this.ReceiverStatus.DeviceModel != DeviceModel.DAW_ARX)
+            if (this.ReceiverStatus.DeviceModel != DeviceModel.DWR_R03D)
             {
                 return false;
             }

@@ -1,6 +1,5 @@
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
-    using Sony.WirelessStudio.Log;
     using Sony.WirelessStudio.ModelInterfaces;
     using Sony.WirelessStudio.Models.Constants;
     using Sony.WirelessStudio.Models.Tasks;

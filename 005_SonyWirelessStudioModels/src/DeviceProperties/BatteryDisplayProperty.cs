@@ -3,8 +3,6 @@ using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Extensions;
-using Sony.WirelessStudio.Models.MessagePasser;
-using Sony.WirelessStudio.Models.ReceiverMessages;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Tasks.Utilities;
 using Sony.WirelessStudio.Models.Utilities;
@@ -28,7 +26,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
      *         || ((OnlineMode == true)
      *          && (Alive == true)
      *          && ((MetaSync == false)
-     *           || (OtherRemoteSetting.FlgVersion < 3)))
+     *           || (OtherRemoteSetting.FlgVersion < OtherRemoteSetting.FlgVersionType.Support2)))
      *
      * OnChanged    TransmitterType == changed
      * OnChanged    OnlineMode == changed
@@ -227,12 +225,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// Checks run in the order of the rule at the top; offline a PPA176 transmitter is always
+        /// Checks run in the order of the rule at the top; offline a DWM-30 transmitter is always
         /// enabled whatever the link state.
         /// </summary>
         protected override bool CheckEnabled()
         {
-            if (TransmitterTypeProperty.Value.Code != TransmitterType.PPA176)
+            if (TransmitterTypeProperty.Value.Code != TransmitterType.DWM30)
             {
                 return false;
             }
@@ -264,7 +262,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return false;
             }
 
-            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion < 3)
+            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion < OtherRemoteSetting.FlgVersionType.Support2)
             {
                 return false;
             }
@@ -278,7 +276,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override bool CheckNoData()
         {
-            if (TransmitterTypeProperty.Value.Code != TransmitterType.PPA176)
+            if (TransmitterTypeProperty.Value.Code != TransmitterType.DWM30)
             {
                 return true;
             }
@@ -300,7 +298,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return true;
             }
 
-            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion < 3)
+            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion < OtherRemoteSetting.FlgVersionType.Support2)
             {
                 return true;
             }
@@ -328,16 +326,16 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return result;
             }
 
-            result.Add(BatteryDisplayMode.Off);
-            result.Add(BatteryDisplayMode.Time);
-            result.Add(BatteryDisplayMode.Remain);
+            result.Add(BatteryDisplayMode.Icon);
+            result.Add(BatteryDisplayMode.Percent);
+            result.Add(BatteryDisplayMode.RemainTime);
 
             return result;
         }
 
         protected override BatteryDisplayMode InvalidValue()
         {
-            return BatteryDisplayMode.Undefined;
+            return BatteryDisplayMode.None;
         }
 
         protected override bool ValueIsCurrentValue(BatteryDisplayMode value)
@@ -446,14 +444,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // Other property names are ignored early so unrelated changes do not trigger a full
             // update and notification.
-            if (e.PropertyName != nameof (IDeviceProperty.Value))
+            if (e.PropertyName != nameof (TransmitterTypeProperty.Value))
             {
                 return;
             }
 
             UpdateAndRaiseAllProperties(() =>
             {
-                if (e.PropertyName == nameof (IDeviceProperty.Value))
+                if (e.PropertyName == nameof (TransmitterTypeProperty.Value))
                 {
                     MakeIsEnabledDirty();
                     MakeIsNoDataDirty();

@@ -19,7 +19,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         , ICodecModeProperty
         , ISelectableDeviceProperty<CodecMode>
         , IDevicePropertySettingLoader<CodecMode>
-        , IDevicePropertyLoadChecker
+        , IDevicePropertyLoadChecker, IDevicePropertyEditor<CodecMode>, IDevicePropertyAsyncEditor<CodecMode>
     {
         // ********************************************************
         // private static fields
@@ -270,7 +270,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override CodecMode InvalidValue()
         {
-            return CodecMode.Invalid;
+            return CodecMode.NoFunction;
         }
 
         protected override bool ValueIsCurrentValue(CodecMode value)
@@ -410,17 +410,17 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 default:
                     break;
 
-                case RMLinkMode.Single:
+                case RMLinkMode.ST:
                     // Single link: the paired transmitter alone must meet the 3.04 firmware rule.
-                    if (rmStatus.Setting == RMSetting.LINK && rmStatus.IsLink && RMVersionUtility.SupportsWSVer3_04(rmStatus.PairingTXVersion))
+                    if (rmStatus.Setting == RMSetting.On && rmStatus.IsLink && RMVersionUtility.SupportsWSVer3_04(rmStatus.PairingTXVersion))
                     {
                         return true;
                     }
                     break;
 
-                case RMLinkMode.Double:
+                case RMLinkMode.NT:
                     // Double link: both the paired transmitter and the linked unit must meet it.
-                    if (rmStatus.Setting == RMSetting.LINK && rmStatus.IsLink && RMVersionUtility.SupportsWSVer3_04(rmStatus.PairingTXVersion) && RMVersionUtility.SupportsWSVer3_04(rmStatus.LinkRmuVersion))
+                    if (rmStatus.Setting == RMSetting.On && rmStatus.IsLink && RMVersionUtility.SupportsWSVer3_04(rmStatus.PairingTXVersion) && RMVersionUtility.SupportsWSVer3_04(rmStatus.LinkRmuVersion))
                     {
                         return true;
                     }
@@ -437,16 +437,16 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 default:
                     break;
 
-                case RMLinkMode.Single:
-                    if (rmStatus.Setting == RMSetting.LINK && rmStatus.IsLink && RMVersionUtility.SupportsWSVer5(rmStatus.PairingTXVersion))
+                case RMLinkMode.ST:
+                    if (rmStatus.Setting == RMSetting.On && rmStatus.IsLink && RMVersionUtility.SupportsWSVer5(rmStatus.PairingTXVersion))
                     {
                         return true;
                     }
                     break;
 
-                case RMLinkMode.Double:
+                case RMLinkMode.NT:
                     // Mode 4 needs version 5 support on every linked unit in the path.
-                    if (rmStatus.Setting == RMSetting.LINK && rmStatus.IsLink && RMVersionUtility.SupportsWSVer5(rmStatus.PairingTXVersion) && RMVersionUtility.SupportsWSVer5(rmStatus.LinkRmuVersion))
+                    if (rmStatus.Setting == RMSetting.On && rmStatus.IsLink && RMVersionUtility.SupportsWSVer5(rmStatus.PairingTXVersion) && RMVersionUtility.SupportsWSVer5(rmStatus.LinkRmuVersion))
                     {
                         return true;
                     }
@@ -467,13 +467,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 default:
                     break;
 
-                case DeviceModel.R02DN:
+                case DeviceModel.DWR_R02DN:
                     return new R02DNTrait(this.ReceiverStatus, this.ReceiverChannelStatus);
 
-                case DeviceModel.P01DN:
+                case DeviceModel.DWR_P01DN:
                     return new P01DNTrait(this.ReceiverStatus, this.ReceiverChannelStatus);
 
-                case DeviceModel.R03D:
+                case DeviceModel.DWR_R03D:
                     return new R03DTrait(this.ReceiverStatus, this.ReceiverChannelStatus);
             }
 

@@ -4,9 +4,9 @@ using System.ComponentModel;
 using log4net;
 
 using Sony.WirelessStudio.Models.DeviceProperties.Utilities.Ex;
-using Sony.WirelessStudio.Models.Properties;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.Toolkit;
 
 using RXPropertyIDs = Sony.WirelessStudio.ModelInterfaces.RXPropertyIDs;
 
@@ -57,7 +57,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override bool CheckNoFunction()
         {
             // Only the RX02H supports this setting; every other model reports no function.
-            if (ReceiverStatus.DeviceModel == DeviceModel.RX02H)
+            if (ReceiverStatus.DeviceModel == DeviceModel.DWR_R03D)
             {
                 return false;
             }
@@ -81,8 +81,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // offered.
             if (!IsNoFunction)
             {
-                candidates.Add(DanteIDMode.SixteenChannel);
-                candidates.Add(DanteIDMode.EightChannel);
+                candidates.Add(DanteIDMode.YamahaID);
+                candidates.Add(DanteIDMode.FreeID);
             }
 
             return candidates;

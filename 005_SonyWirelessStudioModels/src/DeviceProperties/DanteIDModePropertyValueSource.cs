@@ -38,7 +38,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         public DanteIDMode GetInvalidValue()
         {
             // NoData is the marker for an invalid or missing value.
-            return DanteIDMode.NoData;
+            return DanteIDMode.Unknown;
         }
 
         /// <inheritdoc/>
@@ -55,6 +55,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             ReceiverStatus.CommonStatus.DanteIDMode = value;
 
             return CommonResult.Succeeded;
+        }
+
+        /// <inheritdoc/>
+        public CommonResult SendValueToRemove(DanteIDMode value)
+        {
+            // The engine has no command for this setting, so the value is kept locally, as SetValue does.
+            return SetLocalValue(value);
         }
     }
 }

@@ -2,7 +2,6 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 {
     using System;
 
-    using Sony.WirelessStudio.Log;
     using Sony.WirelessStudio.ModelInterfaces;
     using Sony.WirelessStudio.Models.Constants;
     using Sony.WirelessStudio.Models.Tasks;
@@ -12,7 +11,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// Receiver audio-network ID, editable online or offline and loadable from saved settings only
     /// while online.
     /// </summary>
-    internal class DanteIDProperty : ReceiverPropertyBase, IDevicePropertyEditor<string>, IDevicePropertySettingLoader<string>
+    internal class DanteIDProperty : ReceiverPropertyBase, IDeviceProperty<string>, IDevicePropertyEditor<string>, IDevicePropertySettingLoader<string>, IDevicePropertyAsyncEditor<string>
     {
         public DanteIDProperty(IConfiguration configuration, IReceiverCommand receiverCommand, IReceiverStatus receiverStatus)
             : base(configuration, receiverCommand, receiverStatus)
@@ -102,7 +101,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             switch (this.DeviceStatus.RunningMode)
             {
-                case RunningMode.OFFLINE:
+                case RunningMode.Offline:
                     return new SimpleOfflineChangeDevicePropertyTask(
                         RXPropertyIDs.DanteID,
                         () =>
@@ -118,7 +117,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                             return true;
                         });
 
-                case RunningMode.ONLINE:
+                case RunningMode.Online:
                     // Online, the status is not written here; success is judged by the status
                     // coming to equal the requested value.
                     return new SimpleOnlineChangeDevicePropertyTask(
@@ -135,18 +134,18 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckEnabled()
         {
-            if (this.ReceiverStatus.DeviceModel != DeviceModel.RXALL)
+            if (this.ReceiverStatus.DeviceModel != DeviceModel.DWR_R03D)
             {
                 return false;
             }
 
-            if (this.ReceiverStatus.CommonStatus.DanteIDMode == DanteIDMode.OFF)
+            if (this.ReceiverStatus.CommonStatus.DanteIDMode == DanteIDMode.YamahaID)
             {
                 return false;
             }
 
             // Offline mode is enabled without the receiver being alive; online it must be alive.
-            if (this.DeviceStatus.RunningMode == RunningMode.OFFLINE)
+            if (this.DeviceStatus.RunningMode == RunningMode.Offline)
             {
                 return true;
             }
@@ -164,7 +163,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override bool CheckNoFunction()
         {
-            if (this.ReceiverStatus.DeviceModel != DeviceModel.RXALL)
+            if (this.ReceiverStatus.DeviceModel != DeviceModel.DWR_R03D)
             {
                 return true;
             }

@@ -32,7 +32,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool ShouldHandleReceiverCommonStatusPropertyChanged(string propertyName)
         {
-            return propertyName == RawPropertyNames.DanteIPMode;
+            return propertyName == nameof(ModelInterfaces.IReceiverCommonStatus.DanteIPMode);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override void OnReceiverCommonStatusPropertyChanged(string propertyName)
         {
-            if (propertyName == RawPropertyNames.DanteIPMode)
+            if (propertyName == nameof(ModelInterfaces.IReceiverCommonStatus.DanteIPMode))
             {
                 MakeValueDirty();
             }

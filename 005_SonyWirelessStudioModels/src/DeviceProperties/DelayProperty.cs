@@ -12,7 +12,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// </summary>
     internal class DelayProperty
         : ObservableObject
-        , IDeviceProperty<DelayInfo>
+        , IDeviceProperty<DelayInfo>, IInitialize, GalaSoft.MvvmLight.ICleanup
     {
         #region コンストラクタ
         /// <summary>
@@ -193,7 +193,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             int oppositeAnalogDelay = oppositeDelaySample.AnalogDelayMilliSecond;
 
             // The P01DN variant also takes the power switch state of both channels.
-            if (receiverStatus.DeviceModel == DeviceModel.P01DN)
+            if (receiverStatus.DeviceModel == DeviceModel.DWR_P01DN)
             {
                 return DelayUtility.MakeChannelDelayInfo_P01DN(
                     delayAdjust,
@@ -240,19 +240,19 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 case "0.01":
                 case "0.02":
                 case "0.03":
-                    return CodecMode.CodecA;
+                    return CodecMode.Mode1;
 
                 case "0.04":
-                    return CodecMode.CodecB;
+                    return CodecMode.Mode2;
 
                 case "0.05":
-                    return CodecMode.CodecC;
+                    return CodecMode.Mode3;
 
                 case "0.06":
-                    return CodecMode.CodecD;
+                    return CodecMode.Mode4;
             }
 
-            return CodecMode.CodecA;
+            return CodecMode.Mode1;
         }
 
         private static CodecMode CodecModeFromRXStatus(IReceiverChannelRxStatus rxStatus, DeviceModel deviceModel)
@@ -261,16 +261,16 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // give NoData.
             switch (deviceModel)
             {
-                case DeviceModel.RX1:
-                case DeviceModel.RX1H:
-                    return CodecMode.CodecA;
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                    return CodecMode.Mode1;
 
-                case DeviceModel.P01DN:
-                case DeviceModel.RX02:
-                case DeviceModel.RX02H:
+                case DeviceModel.DWR_P01DN:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return rxStatus.CodecMode;
             }
-            return CodecMode.NoData;
+            return CodecMode.NoFunction;
         }
 
         #endregion

@@ -5,10 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using log4net;
-using Sony.WirelessStudio.Common.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Ex;
-using Sony.WirelessStudio.Models.ChannelPlans;
 using Sony.WirelessStudio.Models.DeviceProperties.Ex;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.Toolkit;
@@ -257,7 +254,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			// Returns an index into ChannelPlanSimukeInfos, which lines up with
 			// InternalAvailableValues because CreateAvailableValues copies it in the same order;
 			// -1 only when the list is empty.
-			if (this.Configuration.Location == Location.TP)
+			if (this.Configuration.Location == Location.China)
 			{
 				// At this location the entry with code 6 is preferred as the default, if the
 				// channel plan lists it; otherwise the entry with the lowest Index wins.
@@ -287,7 +284,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			// Only while the receiver is idle is a fallback or default value pushed back to the
 			// device; in other modes only the local value changes. The command result is not
 			// checked here.
-			if (this.ReceiverStatus.RunningMode == RunningMode.Idle)
+			if (this.ReceiverStatus.RunningMode == RunningMode.Online)
 			{
 				this.ReceiverCommand.DESTINATION(newValue.Code);
 			}
@@ -474,7 +471,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 		protected override bool CheckEnabled()
 		{
 			// The setting is read-only while the receiver is in test mode.
-			return this.ReceiverStatus.RunningMode != RunningMode.Test;
+			return this.ReceiverStatus.RunningMode != RunningMode.Online;
 		}
 
 		protected override void RaiseAllPropertiesChanged(string[] changedPropertyNames)

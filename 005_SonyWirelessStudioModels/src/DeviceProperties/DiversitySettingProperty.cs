@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Sony.WirelessStudio.Models.Constants;
-using Sony.WirelessStudio.Models.Classifications;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 
@@ -130,13 +129,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             if (ReceiverStatus.Alive == false) return false;
             // Editing is blocked while a channel scan is in progress, and also in AT1_ATE2 output
             // swap or Auto/Manual auto frequency change.
-            if ((ReceiverStatus as Internal.IReceiverStatus).ChannelScanState != ChannelScanState.Ready) return false;
-            if (ReceiverStatus.CommonStatus.OutputSwap == OutputSwap.AT1_ATE2) return false;
+            if ((ReceiverStatus as Internal.IReceiverStatus).ChannelScanState != ChannelScanState.Stopped) return false;
+            if (ReceiverStatus.CommonStatus.OutputSwap == OutputSwap.Swap) return false;
 
             switch (ReceiverStatus.CommonStatus.AutoFreqChangeSetting)
             {
-                case AutoFreqChangeSetting.Auto:
-                case AutoFreqChangeSetting.Manual:
+                case AutoFreqChangeSetting.Client:
+                case AutoFreqChangeSetting.Host:
                     return false;
             }
             return true;
@@ -163,8 +162,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             List<DiversitySetting> values = new List<DiversitySetting>();
             // Unsupported models get an empty list, leaving no value available.
             if (IsNoFunction) return values;
-            values.Add(DiversitySetting.Off);
-            values.Add(DiversitySetting.On);
+            values.Add(DiversitySetting._2Ch2Diver);
+            values.Add(DiversitySetting._1Ch4Diver);
             return values;
         }
 
@@ -190,12 +189,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override int AdjustCurrentValue(IReadOnlyList<DiversitySetting> availableValues)
         {
-            int index = EnumerableExtension.FindIndex(availableValues, (x) => { return x == DiversitySetting.Off; });
+            int index = EnumerableExtension.FindIndex(availableValues, (x) => { return x == DiversitySetting._2Ch2Diver; });
             if (index == -1)
             {
                 return -1;
             }
-            ReceiverStatus.CommonStatus.DiversitySetting = DiversitySetting.Off;
+            ReceiverStatus.CommonStatus.DiversitySetting = DiversitySetting._2Ch2Diver;
             return index;
         }
 
@@ -203,10 +202,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (propertyName)
             {
-                case RawPropertyNames.RunningMode:
-                case RawPropertyNames.DeviceModel:
-                case RawPropertyNames.Alive:
-                case RawPropertyNames.ChannelScanState:
+                case nameof(ModelInterfaces.IDeviceStatus.RunningMode):
+                case nameof(ModelInterfaces.IDeviceStatus.DeviceModel):
+                case nameof(ModelInterfaces.IDeviceStatus.Alive):
+                case nameof(Internal.IReceiverStatus.ChannelScanState):
                     return true;
                 default:
                     return false;
@@ -217,18 +216,18 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch(propertyName)
             {
-                case RawPropertyNames.RunningMode:
+                case nameof(ModelInterfaces.IDeviceStatus.RunningMode):
                     MakeIsEnabledDirty();
                     return;
                 // A model change affects both support and enablement.
-                case RawPropertyNames.DeviceModel:
+                case nameof(ModelInterfaces.IDeviceStatus.DeviceModel):
                     MakeIsEnabledDirty();
                     MakeIsNoFunctionDirty();
                     return;
-                case RawPropertyNames.Alive:
+                case nameof(ModelInterfaces.IDeviceStatus.Alive):
                     MakeIsEnabledDirty();
                     return;
-                case RawPropertyNames.ChannelScanState:
+                case nameof(Internal.IReceiverStatus.ChannelScanState):
                     MakeIsEnabledDirty();
                     break;
             }
@@ -238,9 +237,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch(propertyName)
             {
-                case RawPropertyNames.DiversitySetting:
-                case RawPropertyNames.OutputSwap:
-                case RawPropertyNames.AutoFreqChangeSetting:
+                case nameof(ModelInterfaces.IReceiverCommonStatus.DiversitySetting):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.OutputSwap):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.AutoFreqChangeSetting):
                     return true;
                 default:
                     return false;
@@ -251,13 +250,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch(propertyName)
             {
-                case RawPropertyNames.DiversitySetting:
+                case nameof(ModelInterfaces.IReceiverCommonStatus.DiversitySetting):
                     MakeValueDirty();
                     break;
-                case RawPropertyNames.OutputSwap:
+                case nameof(ModelInterfaces.IReceiverCommonStatus.OutputSwap):
                     MakeIsEnabledDirty();
                     break;
-                case RawPropertyNames.AutoFreqChangeSetting:
+                case nameof(ModelInterfaces.IReceiverCommonStatus.AutoFreqChangeSetting):
                     MakeIsEnabledDirty();
                     break;
             }

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.Toolkit.Threading;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Tasks;
 using System.Diagnostics;
-using Sony.WirelessStudio.Models.Tasks.TaskManagement;
 using Sony.WirelessStudio.Models.Utilities;
 using log4net;
-using Sony.WirelessStudio.Models.Threading;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
@@ -16,7 +13,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// Channel property for the audio encryption mode and its password; also pushes saved
     /// encryption settings onto a live receiver.
     /// </summary>
-    internal class EncryptionProperty : SelectableReceiverChannelPropertyBase<EncryptionMode>, IEncryptionProperty, IEncryptionSettingLoader
+    internal class EncryptionProperty : SelectableReceiverChannelPropertyBase<EncryptionMode>, IEncryptionProperty, IEncryptionSettingLoader, IDevicePropertyAsyncEditor<EncryptionMode>
     {
         public EncryptionProperty(IReceiverChannelContext context, IConfiguration configuration) :
             base(configuration, context?.Command, context?.RootStatus, context?.Status)
@@ -57,7 +54,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // Waits outside the lock, because ChangeValue takes the same lock and the task needs
             // time to run.
             task.WaitUntilDone();
-            return (task.Result.ResultCode == TaskResultCode.Succeeded);
+            return (task.Result.ResultCode == TaskResultCode.Complete);
         }
 
 
@@ -117,12 +114,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     task = new ChangeEncryptionToSecureKeyTask(ReceiverCommand, ReceiverChannelStatus, DeviceStatus.RunningMode == RunningMode.Online);
                     break;
 
-                case EncryptionMode.AES256:
+                case EncryptionMode.Aes256:
                     // A null or wrong-typed option is passed through as null rather than rejected.
                     task = new ChangeEncryptionToAes256Task(ReceiverCommand, ReceiverChannelStatus, DeviceStatus.RunningMode == RunningMode.Online, additionalInfo as ChangeEncryptionToAes256Option);
                     break;
 
-                case EncryptionMode.Undefined:
+                case EncryptionMode.NoFunction:
                 default:
                     throw new ArgumentException("Invalid encryption mode", nameof(encryptionMode));
             }
@@ -171,7 +168,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         public ITask<ITaskResult> Load(EncryptionMode encryptionMode, string password)
         {
-            if (encryptionMode == EncryptionMode.Undefined)
+            if (encryptionMode == EncryptionMode.NoFunction)
             {
                 throw new ArgumentException("Invalid EncryptionMode", nameof(encryptionMode));
             }
@@ -236,7 +233,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return false;
             }
 
-            if (ReceiverStatus.DeviceModel == DeviceModel.DWR_S03D)
+            if (ReceiverStatus.DeviceModel == DeviceModel.DWR_P01DN)
             {
                 return ReceiverStatus.CommonStatus.IsPowerSwOn(ReceiverChannelIndex);
             }
@@ -246,7 +243,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override EncryptionMode InvalidValue()
         {
-            return EncryptionMode.Undefined;
+            return EncryptionMode.NoFunction;
         }
 
         protected override bool ValueIsCurrentValue(EncryptionMode value)
@@ -269,9 +266,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             list.Add(EncryptionMode.Password);
             list.Add(EncryptionMode.SecureKey);
 
-            if (ReceiverStatus.DeviceModel == DeviceModel.DWR_PA01)
+            if (ReceiverStatus.DeviceModel == DeviceModel.DWR_R03D)
             {
-                list.Add(EncryptionMode.AES256);
+                list.Add(EncryptionMode.Aes256);
             }
 
             return list;

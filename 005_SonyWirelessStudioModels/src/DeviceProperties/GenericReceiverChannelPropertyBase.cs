@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
-using Sony.WirelessStudio.Models.MessagePasser;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
 using System.Collections.Generic;
-using Sony.WirelessStudio.Models.Tasks.TaskManagement;
 using Sony.WirelessStudio.Models.Utilities;
-using Sony.WirelessStudio.Toolkit.Threading;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
@@ -158,7 +156,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override GroundLift InvalidValue()
         {
-            return GroundLift.Undefined;
+            return GroundLift.NoFunction;
         }
 
         protected override bool ValueIsCurrentValue(GroundLift value)
@@ -189,8 +187,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return list;
             }
 
-            list.Add(GroundLift.Connected);
-            list.Add(GroundLift.Disconnected);
+            list.Add(GroundLift.Ground);
+            list.Add(GroundLift.Lift);
             return list;
         }
 

@@ -10,7 +10,7 @@ using log4net;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
-    internal class GroupAndChannelProperty : ReceiverChannelPropertyBase, IGroupAndChannelProperty
+    internal class GroupAndChannelProperty : ReceiverChannelPropertyBase, IGroupAndChannelProperty, IGroupAndChannelSettingLoader
     {
         private static readonly ILog Log = LogUtility.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private IDeviceProperty<BandInfo> BandProperty { get; }
@@ -68,13 +68,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (ReceiverStatus.DeviceModel)
             {
-                case DeviceModel.R01D:
-                case DeviceModel.R02D:
-                case DeviceModel.R02DN:
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R02DN:
                     return CheckEnabled_R01D_R02D_R02DN();
-                case DeviceModel.R03D:
+                case DeviceModel.DWR_R03D:
                     return CheckEnabled_R03D();
-                case DeviceModel.P01DN:
+                case DeviceModel.DWR_P01DN:
                     return CheckEnabled_P01DN();
             }
             return false;
@@ -109,8 +109,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     AutoFreqChangeSetting autoFreqChangeSetting = ReceiverStatus.CommonStatus.AutoFreqChangeSetting;
                     switch (autoFreqChangeSetting)
                     {
-                        case AutoFreqChangeSetting.EnableForAlways:
-                        case AutoFreqChangeSetting.EnableForSetting:
+                        case AutoFreqChangeSetting.Client:
+                        case AutoFreqChangeSetting.Host:
                             return false;
                     }
                     return true;
@@ -406,7 +406,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return task;
             }))
             {
-                return new PseudoTask<ITaskResult>(new TaskResult() { ResultCode = TaskResultCode.CommandExecuted });
+                return new PseudoTask<ITaskResult>(new TaskResult() { ResultCode = TaskResultCode.Complete });
             }
             return task;
         }

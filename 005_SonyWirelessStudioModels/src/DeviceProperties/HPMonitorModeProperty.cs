@@ -192,7 +192,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // Only the MDR model supports this property; every other model is treated as having no
             // function.
-            return !(DeviceStatus.DeviceModel == DeviceModel.MDR);
+            return !(DeviceStatus.DeviceModel == DeviceModel.PB_01);
         }
 
         // Create available HP Monitor Mode list.
@@ -202,8 +202,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // With no function the list is empty, so ValueIsAvailable rejects every value.
             if (IsNoFunction)
                 return values;
-            values.Add(HPMonitorMode.Off);
-            values.Add(HPMonitorMode.On);
+            values.Add(HPMonitorMode.MIX);
+            values.Add(HPMonitorMode.SOLO);
             return values;
         }
 
@@ -212,12 +212,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // Off is the fallback value; if Off is not in the list, -1 is returned and the status
             // is left as it is.
-            var index = availableValues.FindIndex(x => x == HPMonitorMode.Off);
+            var index = availableValues.FindIndex(x => x == HPMonitorMode.MIX);
             if (index == -1)
                 return -1;
             // The status is written before returning, so the property change notification marks
             // the value dirty.
-            this.PortableBaseUnitStatus.CommonStatus.HPMonitorMode = HPMonitorMode.Off;
+            this.PortableBaseUnitStatus.CommonStatus.HPMonitorMode = HPMonitorMode.MIX;
             return index;
         }
 

@@ -6,9 +6,6 @@ using System.Reflection;
 
 using log4net;
 
-using Sony.WirelessStudio.Fundamental.ModelInterfaces;
-using Sony.WirelessStudio.Fundamental.Utilities;
-using Sony.WirelessStudio.Fundamental.Utilities.Constants;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Extensions;
@@ -82,7 +79,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             this.ChangeValue(value, null).WaitUntilDone();
         }
 
-        public ITask<ITaskResult> ChangeValue(InputLevelStatus value, Object additionalInfo)
+        public ITask<ITaskResult> ChangeValue(InputLevelStatus value, object additionalInfo)
         {
             lock (this)
             {
@@ -161,7 +158,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
         }
 
-        public ITask<ITaskResult> Load(InputLevelStatus value, Object additionalInfo)
+        public ITask<ITaskResult> Load(InputLevelStatus value, object additionalInfo)
         {
             lock (this)
             {
@@ -218,10 +215,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch(this.ReceiverStatus.DeviceModel)
             {
-                case DeviceModel.ReceiverDwrR01DInt:
+                case DeviceModel.DWR_R01D:
                     // Older DWR-R01D firmware cannot change the level online, so it uses a rule
                     // that is offline only.
-                    if (this.ReceiverStatus.SystemVersion.LessThan1_20())
+                    if (SystemVersionUtility.LessThan1_20(this.ReceiverStatus.SystemVersion))
                     {
                         return this.CheckEnabled_DWR_R01D_LessThanVer1_20();
                     }
@@ -229,11 +226,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     {
                         return this.CheckEnabled_Standard();
                     }
-                case DeviceModel.ReceiverDwrR02Dn:
-                case DeviceModel.ReceiverDwrR02D:
-                case DeviceModel.ReceiverDwrR03D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R03D:
                     return this.CheckEnabled_Standard();
-                case DeviceModel.ReceiverDwrP01Dn:
+                case DeviceModel.DWR_P01DN:
                     return this.CheckEnabled_DWR_P01DN();
 
                 default:
@@ -278,8 +275,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 return false;
             }
-            // Offline on older R01D firmware, every transmitter type except OscarDw may be set.
-            return (this.TransmitterTypeProperty.Value != TransmitterType.OscarDw);
+            // Offline on older R01D firmware, every transmitter type except DWM-01 may be set.
+            return (this.TransmitterTypeProperty.Value != TransmitterType.Dwm01);
         }
 
         private Boolean CheckEnabled_DWR_P01DN()
@@ -366,7 +363,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             Int32 index = 0;
             foreach (var availableValue in availableValues)
             {
-                if (availableValue == InputLevelStatus.Mic)
+                if (availableValue == InputLevelStatus.MIC)
                 {
                     break;
                 }
@@ -403,18 +400,18 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // bit 0x08 is not read. With a table of 0x13 the list is Mic, LineLoStd, LineHi.
             if ((inputLevelTable & 0x01) != 0)
             {
-                availableValues.Add(InputLevelStatus.Mic);
+                availableValues.Add(InputLevelStatus.MIC);
             }
 
             // These transmitter types are offered Mic only, whatever line bits the table sets.
             Boolean isNonSupportType = false;
             switch(this.TransmitterTypeProperty.Value)
             {
-                case TransmitterType.FullWirelessUnitt:
-                case TransmitterType.HalfWirelessUnitt:
-                case TransmitterType.HalfWirelessIntsr:
-                case TransmitterType.HalfWirelessLtsr:
-                case TransmitterType.AncWirelessAnct:
+                case TransmitterType.Dwm01:
+                case TransmitterType.Dwm02:
+                case TransmitterType.Dwm02N:
+                case TransmitterType.Dwm03N:
+                case TransmitterType.DWM30:
                     isNonSupportType = true;
                     break;
                 default:
@@ -425,15 +422,15 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 if ((inputLevelTable & 0x02) != 0)
                 {
-                    availableValues.Add(InputLevelStatus.LineLoStd);
+                    availableValues.Add(InputLevelStatus.LINE_Minus20dBu);
                 }
                 if ((inputLevelTable & 0x04) != 0)
                 {
-                    availableValues.Add(InputLevelStatus.LineLoPro);
+                    availableValues.Add(InputLevelStatus.LINE_Plus4dBu);
                 }
                 if ((inputLevelTable & 0x10) != 0)
                 {
-                    availableValues.Add(InputLevelStatus.LineHi);
+                    availableValues.Add(InputLevelStatus.AES3);
                 }
             }
             return availableValues;
@@ -550,7 +547,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
         }
 
-        private void TransmitterTypeProperty_PropertyChanged(Object sender, PropertyChangedEventArgs e)
+        private void TransmitterTypeProperty_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only Value changes of the transmitter type affect the list and enablement.
             if (e.PropertyName != "Value")
@@ -568,7 +565,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             });
         }
 
-        private void TransmitterInformationBag_TransmitterInformationChanged(Object sender, EventArgs e)
+        private void TransmitterInformationBag_TransmitterInformationChanged(object sender, EventArgs e)
         {
             this.UpdateAndRaiseAllProperties(() =>
             {

@@ -54,7 +54,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <returns>無効な値</returns>
         public InternalSG GetInvalidValue()
         {
-            return InternalSG.Invalid;
+            return InternalSG.None;
         }
 
         /// <summary>

@@ -126,12 +126,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (this.ReceiverStatus.DeviceModel)
             {
-                case DeviceModel.UR2:
-                case DeviceModel.UR4:
-                case DeviceModel.UR8:
-                case DeviceModel.UR12:
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return this.CheckEnabled_Major();
-                case DeviceModel.DWRP01DN:
+                case DeviceModel.DWR_P01DN:
                     return this.CheckEnabled_DWR_P01DN();
                 default:
                     return false;

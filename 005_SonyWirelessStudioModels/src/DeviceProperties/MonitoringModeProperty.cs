@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Sony.WirelessStudio.Fundamental;
-using Sony.WirelessStudio.Fundamental.Reflection;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.DeviceProperties.Utilities;
-using Sony.WirelessStudio.Models.ReceiverTasks;
-using Sony.WirelessStudio.Models.Sync;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.Toolkit;
@@ -193,7 +190,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         /// <returns><c>true</c> ならば値が機能しない状態</returns>
         /// <remarks>この関数はロックされていることが保証された中から呼ばれます</remarks>
-        protected override bool CheckNoFunction() { return (this.DeviceStatus.DeviceModel != DeviceModel.P2P); }
+        protected override bool CheckNoFunction() { return (this.DeviceStatus.DeviceModel != DeviceModel.DWR_R03D); }
 
         /// <summary>
         /// 値が機能しない状態になったら呼び出し、関係のある状態を更新させるメソッド
@@ -225,12 +222,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             if (this.IsNoFunction) { return v; }
 
             // 受信機側のスペックに依存しない
-            v.Add(MonitoringMode.Quiet);
+            v.Add(MonitoringMode._1DividedBy2);
             // The list is fixed and does not depend on the receiver's capabilities. Its order sets
             // the indices that AdjustCurrentValue returns.
-            v.Add(MonitoringMode.Standard);
-            v.Add(MonitoringMode.Preview);
-            v.Add(MonitoringMode.Custom);
+            v.Add(MonitoringMode._1Plus2);
+            v.Add(MonitoringMode.DanteSolo);
+            v.Add(MonitoringMode.DanteMix);
 
             return v;
         }
@@ -274,7 +271,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // The current value is always reset to Quiet, whatever it was before, whenever Quiet
             // is in the list.
-            var index = availableValues.FindIndex((value) => (value == MonitoringMode.Quiet));
+            var index = availableValues.FindIndex((value) => (value == MonitoringMode._1DividedBy2));
             if (index == -1) {
                 // An empty list, as on a model without this function, gives -1, and the status is
                 // left untouched.
@@ -324,9 +321,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             switch (propertyName) {
                 // RunningMode and Alive affect IsEnabled, and DeviceModel affects IsNoFunction.
                 // Other device status changes are ignored.
-                case nameof(DeviceStatusBase.RunningMode):
-                case nameof(DeviceStatusBase.DeviceModel):
-                case nameof(DeviceStatusBase.Alive):
+                case nameof(ModelInterfaces.IDeviceStatus.RunningMode):
+                case nameof(ModelInterfaces.IDeviceStatus.DeviceModel):
+                case nameof(ModelInterfaces.IDeviceStatus.Alive):
                     return true;
 
                 default:
@@ -342,19 +339,19 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override void OnDeviceStatusPropertyChanged(string? propertyName)
         {
             switch (propertyName) {
-                case nameof(DeviceStatusBase.RunningMode):
+                case nameof(ModelInterfaces.IDeviceStatus.RunningMode):
                     // A running mode change can switch between the always-enabled offline rule and
                     // the Alive-based online rule.
                     this.MakeIsEnabledDirty();
                     break;
 
-                case nameof(DeviceStatusBase.DeviceModel):
+                case nameof(ModelInterfaces.IDeviceStatus.DeviceModel):
                     // A model change can turn the function on or off. This in turn rebuilds the
                     // available values.
                     this.MakeIsNoFunctionDirty();
                     break;
 
-                case nameof(DeviceStatusBase.Alive):
+                case nameof(ModelInterfaces.IDeviceStatus.Alive):
                     this.MakeIsEnabledDirty();
                     break;
             }
@@ -368,7 +365,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <remarks>この関数はロックされていることが保証された中から呼ばれます</remarks>
         protected override bool ShouldHandleReceiverCommonStatusPropertyChanged(string? propertyName) {
             switch (propertyName) {
-                case nameof(ReceiverCommonStatusBase.MonitoringMode):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.MonitoringMode):
                     return true;
 
                 default:
@@ -383,7 +380,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <remarks>この関数はロックされていることが保証された中から呼ばれます</remarks>
         protected override void OnReceiverCommonStatusPropertyChanged(string? propertyName) {
             switch (propertyName) {
-                case nameof(ReceiverCommonStatusBase.MonitoringMode):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.MonitoringMode):
                     // When the status reports a new monitoring mode, the displayed value is
                     // refreshed. This also lets an online change task observe its own completion.
                     this.MakeValueDirty();

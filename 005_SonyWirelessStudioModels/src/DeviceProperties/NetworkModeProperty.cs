@@ -49,7 +49,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             switch (propertyName) {
                 // Only NetworkMode changes are handled. Other common status changes do not affect
                 // this property.
-                case nameof(ReceiverCommonStatusBase.NetworkMode):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.NetworkMode):
                     return true;
 
                 default:
@@ -64,7 +64,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <remarks>この関数はロックされていることが保証された中から呼ばれます</remarks>
         protected override void OnReceiverCommonStatusPropertyChanged(string? propertyName) {
             switch (propertyName) {
-                case nameof(ReceiverCommonStatusBase.NetworkMode):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.NetworkMode):
                     // Marking the value dirty makes the base class fetch the network mode again on
                     // the next read.
                     this.MakeValueDirty();

@@ -106,8 +106,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 case RunningMode.Online:
                     return Context.RootStatus.Alive;
 
-                case RunningMode.Connecting:
-                case RunningMode.Launching:
+                case RunningMode.InternalOnline:
+                case RunningMode.ForceOffline:
                 default:
                     return false;
             }
@@ -131,7 +131,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // When the +6 dBu level is offered, it is the fallback for any out-of-range value,
             // whatever value was passed in.
-            int defaultValue = Output1LevelUtility.Output1LevelToDisplayValue(Output1Level.Out1_p_6dBu);
+            int defaultValue = Output1LevelUtility.Output1LevelToDisplayValue(Output1Level.ValueMax);
             if (ValueIsAvailable(defaultValue))
                 return defaultValue;
 
@@ -157,8 +157,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             // The loop runs downward from the raw code of the +6 dBu level, so the list is ordered
             // from the highest raw code to the lowest.
-            var minOutput1Level = Output1Level.OutPlus_5_8dBu.ToRaw();
-            var maxOutput1Level = Output1Level.Out1_p_6dBu.ToRaw();
+            var minOutput1Level = Output1Level.ValueMin.ToRaw();
+            var maxOutput1Level = Output1Level.ValueMax.ToRaw();
             // A byte counter would wrap below 0, so this loop ends only because the minimum raw
             // code is above 0.
             for (byte level = maxOutput1Level; level >= minOutput1Level; level--)

@@ -40,7 +40,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         public int GetInvalidValue()
         {
             // Others is the raw level used to stand for an invalid or unknown value.
-            return Output1LevelUtility.Output1LevelToDisplayValue(Output1Level.Others);
+            return Output1LevelUtility.Output1LevelToDisplayValue(Output1Level.NoFunction);
         }
 
         public CommonResult SetValue(int value)

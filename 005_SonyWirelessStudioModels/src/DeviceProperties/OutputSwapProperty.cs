@@ -1,10 +1,10 @@
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
-using Sony.WirelessStudio.Debug;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
@@ -14,7 +14,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// MU_X model, and in device mode a change counts as done only once the reported status
     /// matches.
     /// </summary>
-    internal class OutputSwapProperty : SelectableReceiverPropertyBase<OutputSwap>, IDevicePropertyEditor<OutputSwap>
+    internal class OutputSwapProperty : SelectableReceiverPropertyBase<OutputSwap>, IDevicePropertyEditor<OutputSwap>, IDevicePropertyAsyncEditor<OutputSwap>
     {
         #region コンストラクタ
         // コンストラクタ
@@ -92,7 +92,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             switch (this.DeviceStatus.RunningMode)
             {
-                case RunningMode.Simulator:
+                case RunningMode.Offline:
                     // In simulator mode nothing reports status back, so the local status is
                     // written here only after the command succeeds.
                     return new SimpleOfflineChangeDevicePropertyTask(
@@ -115,7 +115,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                                 return true;
                             }
                         );
-                case RunningMode.Device:
+                case RunningMode.Online:
                     // In device mode the first delegate sends the command and the second confirms
                     // success by comparing the status the device reported with the requested
                     // value.
@@ -160,12 +160,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (this.DeviceStatus.RunningMode)
             {
-                case RunningMode.Simulator:
+                case RunningMode.Offline:
                     {
                         // シミュレータなので無条件で有効
                         return true;
                     }
-                case RunningMode.Device:
+                case RunningMode.Online:
                     {
                         // 実機の場合は、デバイスが通信出来ているか
                         bool enabled = this.DeviceStatus.Alive;
@@ -181,7 +181,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override bool CheckNoFunction()
         {
             // Every model except MU_X is treated as having no such function.
-            bool noFunction = (this.DeviceStatus.DeviceModel != DeviceModel.MU_X);
+            bool noFunction = (this.DeviceStatus.DeviceModel != DeviceModel.DWR_R03D);
             return noFunction;
         }
 
@@ -215,7 +215,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override OutputSwap InvalidValue()
         {
-            return OutputSwap.Invalid;
+            return OutputSwap.Unknown;
         }
 
         protected override bool ValueIsCurrentValue(OutputSwap value)

@@ -1,8 +1,6 @@
 using System;
 using Sony.WirelessStudio.Fundamental.Constants;
 using Sony.WirelessStudio.Models.Constants;
-using Sony.WirelessStudio.Models.DeviceProperties.Constants;
-using Sony.WirelessStudio.Models.DeviceProperties.Factories;
 using Sony.WirelessStudio.Models.DeviceProperties.Utilities;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
@@ -152,7 +150,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckNoFunction()
         {
-            return DeviceStatus.DeviceModel != DeviceModel.PortableBaseUnit;
+            return DeviceStatus.DeviceModel != DeviceModel.PB_01;
         }
 
         protected override AlertFunctionSetting GetValue()

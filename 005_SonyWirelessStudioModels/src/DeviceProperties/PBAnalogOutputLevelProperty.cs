@@ -161,7 +161,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override bool CheckEnabled()
         {
-            if (this.DeviceStatus.DeviceModel != DeviceModel.SBH50)
+            if (this.DeviceStatus.DeviceModel != DeviceModel.PB_01)
             {
                 return false;
             }
@@ -178,7 +178,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckNoFunction()
         {
-            return this.DeviceStatus.DeviceModel != DeviceModel.SBH50;
+            return this.DeviceStatus.DeviceModel != DeviceModel.PB_01;
         }
 
         protected override List<AnalogOutputLevel> CreateAvailableValues()
@@ -189,8 +189,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 return result;
             }
-            result.Add(AnalogOutputLevel.Normal);
-            result.Add(AnalogOutputLevel.Low);
+            result.Add(AnalogOutputLevel.Mic);
+            result.Add(AnalogOutputLevel.Line);
             return result;
         }
 
@@ -219,12 +219,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override int AdjustCurrentValue(IReadOnlyList<AnalogOutputLevel> availableValues)
         {
-            var index = availableValues.FindIndex(x => x == AnalogOutputLevel.Normal);
+            var index = availableValues.FindIndex(x => x == AnalogOutputLevel.Mic);
             if (index == -1)
             {
                 return -1;
             }
-            this.PortableBaseUnitStatus.CommonStatus.AnalogOutputLevel = AnalogOutputLevel.Normal;
+            this.PortableBaseUnitStatus.CommonStatus.AnalogOutputLevel = AnalogOutputLevel.Mic;
             return index;
         }
 

@@ -30,7 +30,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckEnabled()
         {
-            if (DeviceStatus.DeviceModel != DeviceModel.EWS1000)
+            if (DeviceStatus.DeviceModel != DeviceModel.PB_01)
             {
                 return false;
             }
@@ -39,9 +39,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // also needs the device to be alive.
             switch (DeviceStatus.RunningMode)
             {
-                case RunningMode.Loading:
+                case RunningMode.Offline:
                     return true;
-                case RunningMode.Application:
+                case RunningMode.Online:
                     return DeviceStatus.Alive;
                 default:
                     return false;
@@ -50,7 +50,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckNoFunction()
         {
-            return DeviceStatus.DeviceModel != DeviceModel.EWS1000;
+            return DeviceStatus.DeviceModel != DeviceModel.PB_01;
         }
 
         protected override bool ValueIsCurrentValue(byte value)
@@ -108,9 +108,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             // The order 0, 1, 2 dB sets the index that AdjustCurrentValue returns for the 0 entry,
             // here index 0.
-            availableValues.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt.ZeroDB));
-            availableValues.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt.OneDB));
-            availableValues.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt.TwoDB));
+            availableValues.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt._0dB));
+            availableValues.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt._5dB));
+            availableValues.Add(AntAttUtility.AntAttV1ToDecibel(AntAtt._10dB));
 
             return availableValues;
         }
@@ -145,8 +145,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool ShouldHandlePortableBaseUnitCommonStatusPropertyChanged(string propertyName)
         {
-            if ((propertyName == nameof(Sony.WirelessStudio.Models.Statuses.PortableBaseUnitCommonStatus.AntAttA)) ||
-                (propertyName == nameof(Sony.WirelessStudio.Models.Statuses.PortableBaseUnitCommonStatus.AntAttB)))
+            if ((propertyName == nameof(Sony.WirelessStudio.Models.PortableBaseUnitCommonStatus.AntAttA)) ||
+                (propertyName == nameof(Sony.WirelessStudio.Models.PortableBaseUnitCommonStatus.AntAttB)))
             {
                 return true;
             }
@@ -160,14 +160,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 // The A and B status fields both reach every instance. Each branch refreshes only
                 // on its own field so the other branch's change is ignored.
-                case nameof(Sony.WirelessStudio.Models.Statuses.PortableBaseUnitCommonStatus.AntAttA):
+                case nameof(Sony.WirelessStudio.Models.PortableBaseUnitCommonStatus.AntAttA):
                     if (Branch != AntAttBranch.A)
                     {
                         break;
                     }
                     MakeValueDirty();
                     break;
-                case nameof(Sony.WirelessStudio.Models.Statuses.PortableBaseUnitCommonStatus.AntAttB):
+                case nameof(Sony.WirelessStudio.Models.PortableBaseUnitCommonStatus.AntAttB):
                     if (Branch != AntAttBranch.B)
                     {
                         break;

@@ -107,7 +107,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 
 				// A converted level of 255 marks a decibel value the device cannot represent; it
 				// is rejected here before any task is created.
-				if (AntAttUtility.DecibelToAntAttV1(value) == 255) {
+				if (AntAttUtility.DecibelToAntAttV1(value) == AntAtt.Unknown) {
 					Log.ErrorFormat("Not available : [{0}]", value);
 					return PseudoTaskConstants.UnspecifiedErrorTask;
 				}

@@ -8,8 +8,6 @@ using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 
 using Sony.WirelessStudio.ModelInterfaces;
-using DeviceModelExtension = global::Sony.WirelessStudio.ModelInterfaces.DeviceModelExtension;
-using TransmitterChannelExtension = global::Sony.WirelessStudio.ModelInterfaces.TransmitterChannelExtension;
 
 
 namespace Sony.WirelessStudio.Models.DeviceProperties {
@@ -150,7 +148,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 		protected override bool CheckEnabled() {
 			// Only the UWP model supports this setting; every other model is disabled and, through
 			// CheckNoFunction, offers no values.
-			if (this.DeviceStatus.DeviceModel != DeviceModel.UWP)
+			if (this.DeviceStatus.DeviceModel != DeviceModel.PB_01)
 				return false;
 			
 			switch (this.DeviceStatus.RunningMode) {
@@ -167,7 +165,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 
 		/// <inheritdoc/>
 		protected override bool CheckNoFunction() {
-			return this.DeviceStatus.DeviceModel != DeviceModel.UWP;
+			return this.DeviceStatus.DeviceModel != DeviceModel.PB_01;
 		}
 
 		/// <inheritdoc/>
@@ -188,15 +186,15 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 				return availableValues;
 			
 			availableValues.Add(AntDCOut.Off);
-			availableValues.Add(AntDCOut.FixedVoltage);
-			availableValues.Add(AntDCOut.BatteryVoltage);
+			availableValues.Add(AntDCOut.Plus9V);
+			availableValues.Add(AntDCOut.Plus12V);
 			
 			return availableValues;
 		}
 
 		/// <inheritdoc/>
 		protected override AntDCOut InvalidValue() {
-			return AntDCOut.Invalid;
+			return AntDCOut.Unknown;
 		}
 
 		/// <inheritdoc/>
@@ -213,7 +211,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 		protected override int AdjustCurrentValue(IReadOnlyList<AntDCOut> availableValues) {
 			// When the current value is not available, FixedVoltage is the fallback; with the
 			// standard list it is at index 1.
-			int targetIndex = availableValues.FindIndex(x => x == AntDCOut.FixedVoltage);
+			int targetIndex = availableValues.FindIndex(x => x == AntDCOut.Plus9V);
 			if (targetIndex == -1)
 				return -1;
 			

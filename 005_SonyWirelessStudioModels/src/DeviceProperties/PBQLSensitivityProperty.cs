@@ -9,7 +9,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// <summary>
     /// A PortabaleBaseUnit property class for QLSensitivity
     /// </summary>
-    internal class PBQLSensitivityProperty : SelectablePortableBaseUnitPropertyBase<QLSensitivity>, IDevicePropertyEditor<QLSensitivity>, IDevicePropertySettingLoader<QLSensitivity>
+    internal class PBQLSensitivityProperty : SelectablePortableBaseUnitPropertyBase<QLSensitivity>, IDevicePropertyEditor<QLSensitivity>, IDevicePropertySettingLoader<QLSensitivity>, IDevicePropertyAsyncEditor<QLSensitivity>
     {
         /// <summary>
         /// Constructor
@@ -28,12 +28,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override void InitializeValueSource()
         {
             // If value is InvalidValue, fix the initial value with Auto (setLocalValue only)
-            if (PortableBaseUnitStatus.CommonStatus.QLSensitivity == (QLSensitivity)(QLSensitivity.Invalid))
+            if (PortableBaseUnitStatus.CommonStatus.QLSensitivity == (QLSensitivity)(QLSensitivity.NoFunction))
             {
                 // Only the local copy is set to Auto here and nothing is sent to the unit. An
                 // Invalid status value therefore shows as Auto until the unit reports its own
                 // value.
-                PortableBaseUnitStatus.CommonStatus.QLSensitivity = QLSensitivity.Auto;
+                PortableBaseUnitStatus.CommonStatus.QLSensitivity = QLSensitivity.Low;
             }
         }
         #region IDevicePropertyEditor<QLSensitivity> members
@@ -170,7 +170,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 // With preCheck false, the load skips the checks that ChangeValue makes before it
                 // sends.
-                return SettingLoader_Load(value, additionalInfo, preCheck: false);
+                return SettingLoader_Load(value, additionalInfo, compareWithCurrentValue: false);
             }
         }
 
@@ -239,7 +239,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                         }
                         switch (model)
                         {
-                            case DeviceModel.WH_L600:
+                            case DeviceModel.PB_01:
                             {
                                 // since PB V1.07
                                 return SystemVersionUtility.LessThan(DeviceStatus.SystemVersion, 1.07f); 
@@ -271,9 +271,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
             // Auto is deliberately last in the list. AdjustCurrentValue searches for it by value
             // rather than by position, so this order only affects display.
-            list.Add(QLSensitivity.Off);
-            list.Add(QLSensitivity.Middle);
-            list.Add(QLSensitivity.Auto);
+            list.Add(QLSensitivity.High);
+            list.Add(QLSensitivity.Mid);
+            list.Add(QLSensitivity.Low);
             return list;
         }
 
@@ -291,7 +291,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 int newCurrentIndex = -1;
                 for (int index = 0; index < availableValues.Count; ++index)
                 {
-                    if (QLSensitivity.Auto == availableValues[index])
+                    if (QLSensitivity.Low == availableValues[index])
                     {
                         newCurrentIndex = index;
                         break;
@@ -313,7 +313,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <returns>Invalid value</returns>
         protected override QLSensitivity InvalidValue()
         {
-            return QLSensitivity.Invalid;
+            return QLSensitivity.NoFunction;
         }
 
 

@@ -190,7 +190,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // Only the MDR model supports word sync; every other model is treated as having no
             // function.
-            return !(DeviceStatus.DeviceModel == DeviceModel.MDR);
+            return !(DeviceStatus.DeviceModel == DeviceModel.PB_01);
         }
 
         // Create available Word sync list.
@@ -201,8 +201,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             if (IsNoFunction)
                 return values;
             values.Add(WordSync.Internal);
-            values.Add(WordSync.Word1);
-            values.Add(WordSync.Word2);
+            values.Add(WordSync.External);
+            values.Add(WordSync.Auto);
             return values;
         }
 

@@ -187,13 +187,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (this.ReceiverStatus.DeviceModel)
             {
-                case DeviceModel.UR2:
-                case DeviceModel.UR4:
-                case DeviceModel.UR8:
-                case DeviceModel.UR12:
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     // Any model not listed here is never enabled.
                     return this.CheckEnabled_Standard();
-                case DeviceModel.DWRP01DN:
+                case DeviceModel.DWR_P01DN:
                     return this.CheckEnabled_DWR_P01DN();
                 default:
                     return false;
@@ -295,10 +295,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 var transmitterType = this.TransmitterTypeProperty.Value;
                 // This list must stay in step with TransmitterTypeSupportsPhantomStatus. Offline,
                 // every other transmitter type is reported as having no function.
-                if (transmitterType == TransmitterType.UHF_ボディパック型送信機 ||
-                    transmitterType == TransmitterType.UHF_ハンドヘルド型送信機1 ||
-                    transmitterType == TransmitterType.UHF_ハンドヘルド型送信機2 ||
-                    transmitterType == TransmitterType.トランシーバー)
+                if (transmitterType == TransmitterType.Dwtb01N ||
+                    transmitterType == TransmitterType.Dwtp01N ||
+                    transmitterType == TransmitterType.Dwtb01 ||
+                    transmitterType == TransmitterType.Dwtp01)
                 {
                     return false;
                 }
@@ -363,7 +363,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override PhantomStatus InvalidValue()
         {
-            return PhantomStatus.NoData;
+            return PhantomStatus.Unknown;
         }
 
         protected override bool ValuesEqual(PhantomStatus value1, PhantomStatus value2)
@@ -574,7 +574,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         private static bool PhantomStatusIsFunctional(PhantomStatus phantomStatus)
         {
             // ファントム電源 NoFunction または NoData の場合は機能しない
-            if (phantomStatus == PhantomStatus.NoFunction || phantomStatus == PhantomStatus.NoData)
+            if (phantomStatus == PhantomStatus.NoFunction || phantomStatus == PhantomStatus.Unknown)
             {
                 return false;
             }
@@ -584,10 +584,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         private static bool TransmitterTypeSupportsPhantomStatus(TransmitterType transmitterType)
         {
-            if (transmitterType == TransmitterType.UHF_ボディパック型送信機 ||
-                transmitterType == TransmitterType.UHF_ハンドヘルド型送信機1 ||
-                transmitterType == TransmitterType.UHF_ハンドヘルド型送信機2 ||
-                transmitterType == TransmitterType.トランシーバー)
+            if (transmitterType == TransmitterType.Dwtb01N ||
+                transmitterType == TransmitterType.Dwtp01N ||
+                transmitterType == TransmitterType.Dwtb01 ||
+                transmitterType == TransmitterType.Dwtp01)
             {
                 return true;
             }

@@ -44,11 +44,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override int AdjustCurrentValue(IReadOnlyList<IDeviceModelInfo> availableValues)
         {
-            var i = availableValues.FindIndex(x => x.Type == DeviceModel.PBX1);
+            var i = availableValues.FindIndex(x => x.Type == DeviceModel.PB_01);
             if (i == -1) {
                 return -1;
             }
-            DeviceStatus.DeviceModel = DeviceModel.PBX1;
+            DeviceStatus.DeviceModel = DeviceModel.PB_01;
             return i;
         }
 
@@ -57,7 +57,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // Single entry, so any index found above is 0.
             return new List<IDeviceModelInfo>()
             {
-                new DeviceModelInfo(DeviceModel.PBX1, "PB-01"),
+                new DeviceModelInfo(DeviceModel.PB_01, "PB-01"),
             };
         }
     }

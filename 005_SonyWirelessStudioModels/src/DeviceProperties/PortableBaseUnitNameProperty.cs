@@ -48,7 +48,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             task.WaitUntilDone();
         }
 
-        public ITask<ITaskResult> ChangeValue(String value, Object additionalInfo)
+        public ITask<ITaskResult> ChangeValue(String value, object additionalInfo)
         {
             lock (this)
             {
@@ -93,7 +93,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
         }
 
-        public ITask<ITaskResult> Load(String value, Object additionalInfo)
+        public ITask<ITaskResult> Load(String value, object additionalInfo)
         {
             lock (this)
             {
@@ -186,7 +186,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override Boolean CheckEnabled()
         {
-            if(this.DeviceStatus.DeviceModel != DeviceModel.PortableBaseUnit)
+            if(this.DeviceStatus.DeviceModel != DeviceModel.PB_01)
             {
                 return false;
             }
@@ -206,7 +206,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override Boolean CheckNoFunction()
         {
-            return (this.DeviceStatus.DeviceModel != DeviceModel.PortableBaseUnit);
+            return (this.DeviceStatus.DeviceModel != DeviceModel.PB_01);
         }
 
         protected override String GetValue()

@@ -3,6 +3,8 @@ using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.Toolkit;
+using IReceiverStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverStatus;
+using IReceiverChannelStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverChannelStatus;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
@@ -92,7 +94,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 return true;
             }
 
-            if (this.ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion == OtherRemoteSetting.FlgVersionType.None)
+            if (this.ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion == OtherRemoteSetting.FlgVersionType.Invalid)
             {
                 return true;
             }
@@ -173,7 +175,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             if (this.IsNoData)
             {
-                return PowerSWState.Unknown;
+                return PowerSWState.None;
             }
 
             return this.ReceiverChannelStatus.Metadata.PowerSWState;

@@ -5,7 +5,6 @@ using System.Windows;
 
 using log4net;
 
-using Sony.WirelessStudio.Fundamental.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Extensions;
@@ -121,8 +120,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			switch (ReceiverStatus.DeviceModel)
 			{
 				case DeviceModel.DWR_R03D:
-				case DeviceModel.DWR_S02D:
-				case DeviceModel.DWR_S03D:
+				case DeviceModel.DWR_R01D:
+				case DeviceModel.DWR_R02D:
 				case DeviceModel.DWR_R02DN:
 					return CheckEnabled_Standard();
 				case DeviceModel.DWR_P01DN:
@@ -216,7 +215,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
 		protected override PowerSave InvalidValue()
 		{
-			return PowerSave.Invalid;
+			return PowerSave.Unknown;
 		}
 
 		protected override bool ValuesEqual(PowerSave value1, PowerSave value2)
@@ -229,7 +228,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			var i = 0;
 			foreach (var av in availableValues)
 			{
-				if (av == PowerSave.On)
+				if (av == PowerSave.Sleep)
 					break;
 				i++;
 			}
@@ -254,8 +253,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 				return ret;
 			}
 
-			ret.Add(PowerSave.On);
-			ret.Add(PowerSave.Off);
+			ret.Add(PowerSave.Sleep);
+			ret.Add(PowerSave.Active);
 
 			return ret;
 		}
@@ -428,7 +427,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 		/// </summary>
 		private static bool PowerSaveIsValid(PowerSave powerSave)
 		{
-			if (powerSave == PowerSave.On || powerSave == PowerSave.Off)
+			if (powerSave == PowerSave.Sleep || powerSave == PowerSave.Active)
 			{
 				return true;
 			}

@@ -23,7 +23,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // Normal before anything reads it.
             if ((int)(ReceiverStatus.CommonStatus.QLSensitivity) == 255)
             {
-                ReceiverStatus.CommonStatus.QLSensitivity = QLSensitivity.Normal;
+                ReceiverStatus.CommonStatus.QLSensitivity = QLSensitivity.Mid;
             }
         }
 
@@ -126,7 +126,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 case RunningMode.Offline:
                     return true;
-                case RunningMode.USBDirect:
+                case RunningMode.Online:
                     return DeviceStatus.Alive;
             }
             return false;
@@ -142,13 +142,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
             switch (deviceModel)
             {
-                case DeviceModel.DWR_S01D:
-                case DeviceModel.DWR_S03:
-                case DeviceModel.DWR_S03B:
-                case DeviceModel.DWR_T01:
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return CheckNoFunction_Standard();
 
-                case DeviceModel.DWR_PG3:
+                case DeviceModel.DWR_P01DN:
                     return true;
             }
             // A DWR model not listed here throws rather than silently guessing support.
@@ -163,7 +163,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 // is connected.
                 case RunningMode.Offline:
                     return false;
-                case RunningMode.USBDirect:
+                case RunningMode.Online:
                     if (!DeviceStatus.Alive)
                     {
                         // A USB device that is not alive is not treated as lacking the function,
@@ -172,17 +172,17 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     }
                     switch (DeviceStatus.DeviceModel)
                     {
-                        case DeviceModel.DWR_S01D:
+                        case DeviceModel.DWR_R01D:
                             // Each model needs a minimum system version, for example a DWR_S01D
                             // below 1.29 has no function, while 1.29 or later does.
                             return SystemVersionUtility.LessThan(DeviceStatus.SystemVersion, 1.29f);
-                        case DeviceModel.DWR_S03:
+                        case DeviceModel.DWR_R02D:
                             return SystemVersionUtility.LessThan(DeviceStatus.SystemVersion, 1.09f);
-                        case DeviceModel.DWR_S03B:
+                        case DeviceModel.DWR_R02DN:
                             return SystemVersionUtility.LessThan(DeviceStatus.SystemVersion, 1.14f);
-                        case DeviceModel.DWR_PG3:
+                        case DeviceModel.DWR_P01DN:
                             return true;
-                        case DeviceModel.DWR_T01:
+                        case DeviceModel.DWR_R03D:
                             return false;
                     }
                     // Reached only by a model missing from this inner list.
@@ -201,9 +201,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
             // The order here is the order shown to the user; Normal is last but is still chosen as
             // the default below.
-            result.Add(QLSensitivity.Strong);
-            result.Add(QLSensitivity.Weak);
-            result.Add(QLSensitivity.Normal);
+            result.Add(QLSensitivity.High);
+            result.Add(QLSensitivity.Low);
+            result.Add(QLSensitivity.Mid);
             return result;
         }
 
@@ -218,7 +218,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 var indexOfNormal = -1;
                 for (var index = 0; index < availableValues.Count; index++)
                 {
-                    if (availableValues[index] == QLSensitivity.Normal)
+                    if (availableValues[index] == QLSensitivity.Mid)
                     {
                         indexOfNormal = index;
                         break;

@@ -20,7 +20,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// always one of AvailableValues, or RFPowerInfo.Void when that list is empty, and each change
     /// to Value is written back into the channel metadata.
     /// </summary>
-    internal class RFPowerProperty : DevicePropertyBase, ISelectableDeviceProperty<RFPowerInfo>, IDevicePropertySettingLoader<RFPowerInfo>
+    internal class RFPowerProperty : DevicePropertyBase, ISelectableDeviceProperty<RFPowerInfo>, IDevicePropertySettingLoader<RFPowerInfo>, IDevicePropertyEditor<RFPowerInfo>, IDevicePropertyAsyncEditor<RFPowerInfo>
     {
         private static readonly log4net.ILog Log = LogUtility.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
 
@@ -337,10 +337,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (ReceiverStatus.DeviceModel)
             {
-            case DeviceModel.DWR_G8:
+            case DeviceModel.DWR_R01D:
             case DeviceModel.DWR_R02D:
-            case DeviceModel.DSQAD1:
-            case DeviceModel.WWR_R02:
+            case DeviceModel.DWR_R02DN:
+            case DeviceModel.DWR_R03D:
                 return CheckEnabled_Standard();
             case DeviceModel.DWR_P01DN:
                 return CheckEnabled_DWR_P01DN();
@@ -449,7 +449,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // Skipped while in the setup state, so the selection is not reset before the status is
             // complete.
-            if ((ReceiverStatus as IInternalDeviceStatus).RunningModeState == RunningModeState.Setup)
+            if ((ReceiverStatus as IInternalDeviceStatus).RunningModeState == RunningModeState.ChangingOfflineToOnline)
             {
                 return;
             }
@@ -516,7 +516,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 !ReceiverChannelStatus.RmStatus.IsLink)
             {
                 var value = GetValueFromSource();
-                if (value.Mode == RFPower.Void)
+                if (value.Mode == RFPower.Unknown)
                 {
                     value = RFPowerUtility.GetDefaultRFPowerInfo(null);
                 }
@@ -540,7 +540,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         private void UpdateAvailableValues()
         {
             // Skipped in the setup state, like UpdateValue, so the two stay consistent.
-            if ((ReceiverStatus as IInternalDeviceStatus).RunningModeState == RunningModeState.Setup)
+            if ((ReceiverStatus as IInternalDeviceStatus).RunningModeState == RunningModeState.ChangingOfflineToOnline)
             {
                 return;
             }

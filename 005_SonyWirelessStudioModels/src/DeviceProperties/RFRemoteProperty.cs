@@ -6,6 +6,8 @@ using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
+using IReceiverStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverStatus;
+using IReceiverChannelStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverChannelStatus;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
@@ -289,7 +291,6 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (value)
             {
-                case RMSetting.PowerOff:
                 case RMSetting.Off:
                 case RMSetting.On:
                     return true;
@@ -348,17 +349,17 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (this.DeviceStatus.RunningMode)
             {
-                case RunningMode.Stopped:
+                case RunningMode.Offline:
                     return true;
 
-                case RunningMode.Normal:
+                case RunningMode.Online:
                     if (this.ReceiverStatus.Alive == false)
                     {
                         return false;
                     }
                     else
                     {
-                        return (this.ReceiverStatus.DeviceModel != DeviceModel.ARC_BT1) ?
+                        return (this.ReceiverStatus.DeviceModel != DeviceModel.DWR_P01DN) ?
                                 true :
                                 this.ReceiverStatus.CommonStatus.IsPowerSwOn(this.ReceiverChannelIndex);                
                     }

@@ -242,7 +242,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             // Only the battery receiver model supports labels; every other model is NoFunction
             // regardless of mode or version.
-            if (rootStatus.DeviceModel != DeviceModel.ReceiverWithBattery)
+            if (rootStatus.DeviceModel != DeviceModel.DWR_R03D)
             {
                 return BasicDevicePropertyState.NoFunction;
             }

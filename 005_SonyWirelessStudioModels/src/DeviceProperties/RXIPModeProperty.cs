@@ -49,7 +49,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             switch (propertyName) {
                 // Only RXIPMode changes are handled. The redundant IP mode shares the same type
                 // but belongs to a separate property.
-                case nameof(ReceiverCommonStatusBase.RXIPMode):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.RXIPMode):
                     return true;
 
                 default:
@@ -64,7 +64,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <remarks>この関数はロックされていることが保証された中から呼ばれます</remarks>
         protected override void OnReceiverCommonStatusPropertyChanged(string? propertyName) {
             switch (propertyName) {
-                case nameof(ReceiverCommonStatusBase.RXIPMode):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.RXIPMode):
                     // Marking the value dirty makes the next read go through GetValue, which picks
                     // up the value the device reported.
                     this.MakeValueDirty();

@@ -4,6 +4,8 @@ using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.Models.Utilities;
+using IReceiverStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverStatus;
+using IReceiverChannelStatus = Sony.WirelessStudio.ModelInterfaces.IReceiverChannelStatus;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
@@ -36,7 +38,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override RXSearch GetValue()
         {
-            // NOTE：オフラインモードならデフォルト値(= RXSearch.Off)。
+            // NOTE：オフラインモードならデフォルト値(= RXSearch.NotSearch)。
             if (this.DeviceStatus.OnlineMode == true &&
                 this.ReceiverStatus.Alive == true)
             {
@@ -44,7 +46,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
             else
             {
-                return RXSearch.Off;
+                return RXSearch.NotSearch;
             }
         }
         
@@ -271,7 +273,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                             this.StopTimer();
                             // Losing the receiver clears the indicator at once and cancels the
                             // countdown.
-                            isValueUpdated = this.SetValue(RXSearch.Off);
+                            isValueUpdated = this.SetValue(RXSearch.NotSearch);
                             updateRXSearchRequire = true;
                         }
                         break;
@@ -280,9 +282,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     case "RunningModeState":
                         // On Disconnect with the receiver alive and metadata still On, the
                         // countdown restarts from ten seconds.
-                        if (((Internal.IDeviceStatus)this.ReceiverStatus).RunningModeState == RunningModeState.Disconnect &&
+                        if (((Internal.IDeviceStatus)this.ReceiverStatus).RunningModeState == RunningModeState.ChangingOnlineToOffline &&
                              this.ReceiverStatus.Alive && 
-                             this.ReceiverChannelStatus.Metadata.RXSearch == RXSearch.On)
+                             this.ReceiverChannelStatus.Metadata.RXSearch == RXSearch.Search)
                         {
                             restartTimerRequire = true;
                         }
@@ -292,7 +294,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     case "IsRunningConnectTask":
                         if(!this.ReceiverStatus.IsRunningConnectTask &&
                             this.ReceiverStatus.Alive &&
-                            this.ReceiverChannelStatus.Metadata.RXSearch == RXSearch.On)
+                            this.ReceiverChannelStatus.Metadata.RXSearch == RXSearch.Search)
                         {
                             restartTimerRequire = true;
                         }
@@ -303,7 +305,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 {
                     this.StopTimer();
                     this.StartTimer();
-                    isValueUpdated = this.SetValue(RXSearch.On);
+                    isValueUpdated = this.SetValue(RXSearch.Search);
                 }
             }
 
@@ -318,7 +320,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 // Writing the metadata outside the lock raises a RXSearch change back into this
                 // object; that handler ignores Off.
-                this.ReceiverChannelStatus.Metadata.RXSearch = RXSearch.Off;
+                this.ReceiverChannelStatus.Metadata.RXSearch = RXSearch.NotSearch;
             }
         }
 
@@ -334,11 +336,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                         // Starts the countdown only on a transition to On; repeated On reports
                         // while already showing On do not extend it.
                         if (this.ReceiverStatus.Alive &&
-                            this.ReceiverChannelStatus.Metadata.RXSearch == RXSearch.On &&
-                            this._value != RXSearch.On)
+                            this.ReceiverChannelStatus.Metadata.RXSearch == RXSearch.Search &&
+                            this._value != RXSearch.Search)
                         {
                             this.StartTimer();
-                            isValueUpdated = this.SetValue(RXSearch.On);
+                            isValueUpdated = this.SetValue(RXSearch.Search);
                         }
                         break;
                 }
@@ -360,7 +362,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             lock (this)
             {
                 this.StopTimer();
-                isValueUpdated = this.SetValue(RXSearch.Off);
+                isValueUpdated = this.SetValue(RXSearch.NotSearch);
             }
 
             if (isValueUpdated)

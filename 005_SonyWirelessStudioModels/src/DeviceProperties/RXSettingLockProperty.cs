@@ -1,11 +1,10 @@
-using Sony.WirelessStudio.Debug;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
-using Sony.WirelessStudio.Models.Logs;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties
 {
@@ -14,7 +13,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// Receiver setting that locks or unlocks receiver settings; it is functional only on MU_X, and
     /// it can also be applied from saved settings through Load.
     /// </summary>
-    internal class RXSettingLockProperty : SelectableReceiverPropertyBase<RXSettingLock>, IDevicePropertyEditor<RXSettingLock>, IDevicePropertySettingLoader<RXSettingLock>
+    internal class RXSettingLockProperty : SelectableReceiverPropertyBase<RXSettingLock>, IDevicePropertyEditor<RXSettingLock>, IDevicePropertySettingLoader<RXSettingLock>, IDevicePropertyAsyncEditor<RXSettingLock>
     {
         #region コンストラクタ
         // コンストラクタ
@@ -108,7 +107,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             switch (this.DeviceStatus.RunningMode)
             {
-                case RunningMode.Simulator:
+                case RunningMode.Offline:
                     // The simulator gives no status feedback, so the local status is updated only
                     // after the command succeeds.
                     return new SimpleOfflineChangeDevicePropertyTask(
@@ -131,7 +130,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                                 return true;
                             }
                         );
-                case RunningMode.Device:
+                case RunningMode.Online:
                     // For a real device, success requires both that the send succeeds and that the
                     // reported RXSettingLock equals the requested value.
                     return new SimpleOnlineChangeDevicePropertyTask(
@@ -170,12 +169,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (this.DeviceStatus.RunningMode)
             {
-                case RunningMode.Simulator:
+                case RunningMode.Offline:
                     {
                         // シミュレータなので無条件で有効
                         return true;
                     }
-                case RunningMode.Device:
+                case RunningMode.Online:
                     {
                         // 実機の場合は、デバイスが通信出来ているか
                         bool enabled = this.DeviceStatus.Alive;
@@ -191,7 +190,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override bool CheckNoFunction()
         {
             // Every model except MU_X reports no function, which leaves the list of choices empty.
-            bool noFunction = (this.DeviceStatus.DeviceModel != DeviceModel.MU_X);
+            bool noFunction = (this.DeviceStatus.DeviceModel != DeviceModel.DWR_R03D);
             return noFunction;
         }
 
@@ -223,7 +222,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override RXSettingLock InvalidValue()
         {
-            return RXSettingLock.Invalid;
+            return RXSettingLock.NoFunction;
         }
 
         protected override bool ValueIsCurrentValue(RXSettingLock value)

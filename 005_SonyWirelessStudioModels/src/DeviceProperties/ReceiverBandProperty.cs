@@ -141,14 +141,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             switch (deviceModel)
             {
-                case DeviceModel.R02DN:
-                case DeviceModel.R03D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return this.CheckEnabled_R02DN_R03D();
 
-                case DeviceModel.P01DN:
+                case DeviceModel.DWR_P01DN:
                     return this.CheckEnabled_P01DN();
 
-                case DeviceModel.NONE:
+                case DeviceModel.Unknown:
                 default:
                     return false;
             }
@@ -174,12 +174,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     }
 
                     // R03D
-                    if (ReceiverStatus.DeviceModel == DeviceModel.R03D)
+                    if (ReceiverStatus.DeviceModel == DeviceModel.DWR_R03D)
                     {
                         switch (this.ReceiverStatus.CommonStatus.AutoFreqChangeSetting)
                         {
-                            case AutoFreqChangeSetting.TriggerMode:
-                            case AutoFreqChangeSetting.EncryptionMode:
+                            case AutoFreqChangeSetting.Client:
+                            case AutoFreqChangeSetting.Host:
                                 return false;
                             default:
                                 break;
@@ -250,9 +250,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             switch (deviceModel)
             {
-                case DeviceModel.R02DN:
-                case DeviceModel.P01DN:
-                case DeviceModel.R03D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_P01DN:
+                case DeviceModel.DWR_R03D:
                     return false;
             }
 
@@ -381,7 +381,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// RxStatus.BandCode via GetSourceBandCode.
         /// </summary>
         private void ReceiverChannelRxStatus_PropertyChanged(
-            Object sender,
+            object sender,
             System.ComponentModel.PropertyChangedEventArgs e)
         {
             switch (e.PropertyName)
@@ -398,7 +398,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
         }
 
-        private void DestinationProperty_PropertyChanged(Object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void DestinationProperty_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             switch (e.PropertyName)
             {
@@ -414,7 +414,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
         }
 
-        private void BandBlockProperty_PropertyChanged(Object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void BandBlockProperty_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             switch (e.PropertyName)
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sony.WirelessStudio.Models.DeviceProperties.Ex;
 using Sony.WirelessStudio.Models.Constants;
-using Sony.WirelessStudio.Models.Exceptions;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 
@@ -13,7 +12,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// Receiver model property. It can change the device model and exposes the simuke data context
     /// for the current model.
     /// </summary>
-    internal class ReceiverModelProperty : DeviceModelProperty<IReceiverContext>, IDevicePropertyEditor<DeviceModel>, IDevicePropertyEditor<IDeviceModelInfo>, IChannelPlanDataContextProvider<IChannelPlanSimukeDataContext>
+    internal class ReceiverModelProperty : Ex.DeviceModelProperty<IReceiverContext>, IDevicePropertyEditor<DeviceModel>, IDevicePropertyEditor<IDeviceModelInfo>, IChannelPlanDataContextProvider<IChannelPlanSimukeDataContext>
     {
         private IChannelPlanSimukeDataContext simukeDataContext;
 

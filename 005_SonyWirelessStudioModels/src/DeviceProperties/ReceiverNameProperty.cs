@@ -10,7 +10,7 @@ using System.Reflection;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties {
 
-    internal class ReceiverNameProperty : StandardReceiverPropertyBase<string>, IDeviceNameProperty, IDevicePropertySettingLoader<string> {
+    internal class ReceiverNameProperty : StandardReceiverPropertyBase<string>, IDeviceNameProperty, IDevicePropertySettingLoader<string>, IDevicePropertyEditor<string>, IDevicePropertyAsyncEditor<string> {
 
         // ==================== private フィールド ====================
 
@@ -274,9 +274,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
         /// <returns>タスク</returns>
         private ITask<ITaskResult> CreateChangeTask(string value) {
             switch (this.DeviceStatus.RunningMode) {
-                case RunningMode.OFFLINE:
+                case RunningMode.Offline:
                     return CreateChangeTaskForOffline(value);
-                case RunningMode.ONLINE:
+                case RunningMode.Online:
                     return CreateChangeTaskForOnline(value);
                 default:
                     // CheckEnabled returns false for any other mode, so with a current IsEnabled,
@@ -379,9 +379,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
                 return false;
             }
             switch (this.DeviceStatus.RunningMode) {
-                case RunningMode.OFFLINE:
+                case RunningMode.Offline:
                     return true;
-                case RunningMode.ONLINE:
+                case RunningMode.Online:
                     return this.DeviceStatus.Alive;
                 default:
                     return false;

@@ -51,7 +51,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             switch (propertyName) {
                 // Only RedundantIPMode changes are handled. Changes to RXIPMode or NetworkMode on
                 // the same status object are left to their own properties.
-                case nameof(ReceiverCommonStatusBase.RedundantIPMode):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.RedundantIPMode):
                     return true;
 
                 default:
@@ -66,7 +66,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <remarks>この関数はロックされていることが保証された中から呼ばれます</remarks>
         protected override void OnReceiverCommonStatusPropertyChanged(string? propertyName) {
             switch (propertyName) {
-                case nameof(ReceiverCommonStatusBase.RedundantIPMode):
+                case nameof(ModelInterfaces.IReceiverCommonStatus.RedundantIPMode):
                     // Marking the value dirty makes the base class read GetValue again when the
                     // value is next requested.
                     this.MakeValueDirty();

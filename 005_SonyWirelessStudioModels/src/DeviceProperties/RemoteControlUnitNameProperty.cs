@@ -11,7 +11,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// リモコンユニット名プロパティの実装クラスです。
     /// </summary>
     internal class RemoteControlUnitNameProperty
-        : ObservableObject, IDeviceNameProperty
+        : ObservableObject, IDeviceNameProperty, IInitialize, ICleanup
     {
         #region 初期化/解放(IInitialize,ICleanup)
 

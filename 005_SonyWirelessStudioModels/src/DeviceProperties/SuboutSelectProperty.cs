@@ -2,7 +2,6 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
   using System;
   using System.Collections.Generic;
   using Sony.WirelessStudio.ModelInterfaces;
-  using Sony.WirelessStudio.Models.Base;
   using Sony.WirelessStudio.Models.Constants;
   using Sony.WirelessStudio.Models.Utilities;
 
@@ -102,7 +101,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
     }
 
     protected override bool CheckNoFunction() {
-      return this.DeviceStatus.DeviceModel != DeviceModel.DWR_RM111;
+      return this.DeviceStatus.DeviceModel != DeviceModel.DWR_R03D;
     }
 
     protected override void MakeIsNoFunctionDirtyWithoutLock() {
@@ -119,14 +118,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
         return result;
       }
 
-      result.Add(SuboutSelect.Off);
-      result.Add(SuboutSelect.On);
+      result.Add(SuboutSelect.AesEbu);
+      result.Add(SuboutSelect.Analog);
 
       return result;
     }
 
     protected override SuboutSelect InvalidValue() {
-      return SuboutSelect.Invalid;
+      return SuboutSelect.NoFunction;
     }
 
     protected override bool ValueIsCurrentValue(SuboutSelect value) {
@@ -139,7 +138,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 
     protected override int AdjustCurrentValue(IReadOnlyList<SuboutSelect> availableValues) {
       // Falls back to Off. When the list is empty, -1 is returned and the status is not touched.
-      var index = availableValues.FindIndex(value => value == SuboutSelect.Off);
+      var index = availableValues.FindIndex(value => value == SuboutSelect.AesEbu);
       if (index == -1) {
         return -1;
       }

@@ -176,7 +176,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override TXLock InvalidValue()
         {
-            return TXLock.INVALID;
+            return TXLock.NoFunction;
         }
 
         protected override bool ValuesEqual(TXLock value1, TXLock value2)
@@ -198,7 +198,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // The metadata is forced to the unlocked pair so that the stored state agrees with the
             // index returned for TXLock.Unlock.
             this.ReceiverChannelStatus.Metadata.PowerSWLock = false;
-            this.ReceiverChannelStatus.Metadata.SettingLock = SettingLock.UNLOCK;
+            this.ReceiverChannelStatus.Metadata.SettingLock = SettingLock.LockOff;
             return i;
         }
 
@@ -240,12 +240,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 // values are added only when both the RM version and the flag version support
                 // them.
                 availableValues.Add(TXLock.Unlock);
-                availableValues.Add(TXLock.Lock);
+                availableValues.Add(TXLock.Power);
 
                 if (SupportsSettingLockForOnline(this.ReceiverChannelStatus))
                 {
-                    availableValues.Add(TXLock.SettingLock);
-                    availableValues.Add(TXLock.AllLock);
+                    availableValues.Add(TXLock.Setting);
+                    availableValues.Add(TXLock.All);
                 }
             }
 
@@ -262,9 +262,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             return new List<TXLock>
             {
                 TXLock.Unlock,
-                TXLock.Lock,
-                TXLock.SettingLock,
-                TXLock.AllLock,
+                TXLock.Power,
+                TXLock.Setting,
+                TXLock.All,
             };
         }
 
@@ -381,7 +381,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     return GetCurrentValueForOnline(this.ReceiverStatus, receiverChannelStatus);
 
                 default:
-                    return TXLock.INVALID;
+                    return TXLock.NoFunction;
             }
         }
 
@@ -409,11 +409,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 // Without setting lock support only the power switch bit is meaningful, so the
                 // SettingLock field is ignored here.
-                tx = receiverChannelStatus.Metadata.PowerSWLock ? TXLock.Lock : TXLock.Unlock;
+                tx = receiverChannelStatus.Metadata.PowerSWLock ? TXLock.Power : TXLock.Unlock;
             }
             else
             {
-                tx = TXLock.INVALID;
+                tx = TXLock.NoFunction;
             }
             return tx;
         }
@@ -432,25 +432,25 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             // Maps the two flags to one value, e.g. true with LOCK gives AllLock and false with
             // UNLOCK gives Unlock; any other SettingLock value yields INVALID.
-            if (powerSWLock && settingLock == SettingLock.LOCK)
+            if (powerSWLock && settingLock == SettingLock.LockOn)
             {
-                tx = TXLock.AllLock;
+                tx = TXLock.All;
             }
-            else if (powerSWLock && settingLock == SettingLock.UNLOCK)
+            else if (powerSWLock && settingLock == SettingLock.LockOff)
             {
-                tx = TXLock.Lock;
+                tx = TXLock.Power;
             }
-            else if (!powerSWLock && settingLock == SettingLock.LOCK)
+            else if (!powerSWLock && settingLock == SettingLock.LockOn)
             {
-                tx = TXLock.SettingLock;
+                tx = TXLock.Setting;
             }
-            else if (!powerSWLock && settingLock == SettingLock.UNLOCK)
+            else if (!powerSWLock && settingLock == SettingLock.LockOff)
             {
                 tx = TXLock.Unlock;
             }
             else
             {
-                tx = TXLock.INVALID;
+                tx = TXLock.NoFunction;
             }
             return tx;
         }
@@ -540,15 +540,15 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                         // setting lock, so interactive changes to SettingLock or AllLock yield no
                         // task and surface as an undefined error.
                         if (!forLoad &&
-                            (value == TXLock.SettingLock ||
-                             value == TXLock.AllLock))
+                            (value == TXLock.Setting ||
+                             value == TXLock.All))
                         {
                             return null;
                         }
 
                         // During a load, SettingLock and AllLock still reach this line and are
-                        // sent as an unlocked power switch, because only TXLock.Lock maps to true.
-                        return this.CreateChangePowerSWLockTaskForOnline(value == TXLock.Lock, forLoad);
+                        // sent as an unlocked power switch, because only TXLock.Power maps to true.
+                        return this.CreateChangePowerSWLockTaskForOnline(value == TXLock.Power, forLoad);
                     case TXLockWriteCommandType.TXLock:
                         return this.CreateChangeTXLockTaskForOnline(value, forLoad);
 

@@ -1,7 +1,6 @@
 using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Extensions;
-using Sony.WirelessStudio.Models.Serialization;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Tasks.Utilities;
 using Sony.WirelessStudio.Models.Utilities;
@@ -19,7 +18,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     /// </summary>
     internal class TransmitterNameProperty : ReceiverChannelPropertyBase,
         ITransmitterNameProperty,
-        IDevicePropertySettingLoader<string>
+        IDevicePropertySettingLoader<string>, IDevicePropertyEditor<string>, IDevicePropertyAsyncEditor<string>
     {
         /// <summary>
         /// コンストラクタです.
@@ -314,8 +313,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                         CheckEnabled_DWR_R01D_LessThanVer1_20() :
                         CheckEnabled_Major();
                 case DeviceModel.DWR_R02D:
-                case DeviceModel.DWR_S01D:
-                case DeviceModel.DWR_S02D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return CheckEnabled_Major();
                 case DeviceModel.DWR_P01DN:
                     return CheckEnabled_DWR_P01DN();
@@ -454,8 +453,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             if (!PowerSaveProperty.IsNoData &&
                 !PowerSaveProperty.IsNoFunction)
             {
-                if (PowerSaveProperty.Value == PowerSave.MediumEco ||
-                    PowerSaveProperty.Value == PowerSave.High)
+                if (PowerSaveProperty.Value == PowerSave.Sleep ||
+                    PowerSaveProperty.Value == PowerSave.Sleep)
                 {
                     return true;
                 }
@@ -655,7 +654,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             // 以下のケースの場合、
             // 取得した値をそのまま利用できます。
-            if (PowerSaveProperty.Value != PowerSave.HighEco)
+            if (PowerSaveProperty.Value != PowerSave.Sleep)
             {
                 return Value;
             }

@@ -41,7 +41,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         public int GetInvalidValue()
         {
-            return UnbalOutAttUtility.ToDecibel(UnbalOutAtt.Undefined);
+            return UnbalOutAttUtility.ToDecibel(UnbalOutAtt.NoFunction);
         }
 
         /// <summary>

@@ -170,8 +170,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
     {
       // For setting flag Version3 or later with battery shown as percent, uptime is not reported
       // and Void is returned.
-      if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion >= OtherRemoteSettingFlgVersion.Version3 &&
-        ReceiverChannelStatus.Metadata.BatteryDisplayMode == BatteryDisplayMode.PERCENT)
+      if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion >= OtherRemoteSetting.FlgVersionType.Support2 &&
+        ReceiverChannelStatus.Metadata.BatteryDisplayMode == BatteryDisplayMode.Percent)
       {
         return UptimeInfo.Void;
       }

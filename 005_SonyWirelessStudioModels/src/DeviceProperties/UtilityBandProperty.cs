@@ -1,6 +1,6 @@
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Utilities;
-using Sony.WirelessStudio.Models.Utilities.Ex;
+using Sony.WirelessStudio.Models.DeviceProperties.Utilities.Ex;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
 using System;
@@ -65,13 +65,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             var deviceModel = ReceiverStatus.DeviceModel;
             // Only SRM_H4 and SRM_H8 support this; offline editing is always allowed, online
             // requires the device to be alive.
-            return (deviceModel == DeviceModel.SRM_H4 || deviceModel == DeviceModel.SRM_H8) && (!ReceiverStatus.OnlineMode || ReceiverStatus.Alive);
+            return (deviceModel == DeviceModel.DWR_R01D || deviceModel == DeviceModel.DWR_R02D) && (!ReceiverStatus.OnlineMode || ReceiverStatus.Alive);
         }
 
         protected override bool CheckNoFunction()
         {
             var deviceModel = ReceiverStatus.DeviceModel;
-            return deviceModel != DeviceModel.SRM_H4 && deviceModel != DeviceModel.SRM_H8;
+            return deviceModel != DeviceModel.DWR_R01D && deviceModel != DeviceModel.DWR_R02D;
         }
 
         protected override void OnNoFunctionChanged()

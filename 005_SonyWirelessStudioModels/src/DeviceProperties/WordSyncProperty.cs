@@ -209,10 +209,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             switch (ReceiverStatus.DeviceModel)
             {
-                case DeviceModel.DWRPOD:
-                case DeviceModel.DWRA30:
-                case DeviceModel.DWRA31:
-                case DeviceModel.DWRPROD:
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return false;
             }
             return true;
@@ -267,7 +267,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
             availableValues.Add(WordSync.Internal);
             availableValues.Add(WordSync.External);
-            availableValues.Add(WordSync.Inclock);
+            availableValues.Add(WordSync.Auto);
             return availableValues;
         }
 

@@ -8,7 +8,6 @@ namespace Sony.WirelessStudio.Models.Internal
 
     using IError = Sony.WirelessStudio.ModelInterfaces.IError;
     using Sony.WirelessStudio.Fundamental;
-    using Sony.WirelessStudio.Extension;
 
     /// <summary>
     /// Modelのデバイスクラスのインターフェースです。

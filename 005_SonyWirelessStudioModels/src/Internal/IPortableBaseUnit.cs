@@ -1,7 +1,6 @@
 namespace Sony.WirelessStudio.Models.Internal
 {
     using Sony.WirelessStudio.ModelInterfaces; 
-    using Sony.WirelessStudio.Extension;
 
 
     /// <summary>

@@ -2,7 +2,6 @@ namespace Sony.WirelessStudio.Models.Internal
 {
     using System;
     using ModelInterfaces;
-    using Extension;
 
     /// <summary>
     /// RFChart用のデータです。

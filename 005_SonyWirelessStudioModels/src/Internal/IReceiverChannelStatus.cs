@@ -1,6 +1,6 @@
 using Sony.WirelessStudio.ModelInterfaces;
 using System;
-using Model = Sony.WirelessStudio.Models.Internal;
+using Model = Sony.WirelessStudio.Models;
 
 namespace Sony.WirelessStudio.Models.Internal
 {

@@ -23,7 +23,7 @@ namespace Sony.WirelessStudio.Models.SRD {
         /// </summary>
         /// <param name="stream">Source stream</param>
         public SRDAlertReader(Stream stream)
-            : base(stream, SRDAlert.FooterSRD, BufferSize) {
+            : base(stream, SRDConstants.AlertSegmentFooter, BufferSize) {
         }
         #endregion
         #region Public Properties

@@ -13,7 +13,7 @@ namespace Sony.WirelessStudio.Models.SRD {
         /// </summary>
         /// <param name="stream">Output stream</param>
         public SRDAlertWriter(Stream stream)
-            : base(stream, SRDAlert.SegmentHeaderSRD, SRDAlert.FooterSRD) {
+            : base(stream, SRDConstants.AlertSegmentHeader, SRDConstants.AlertSegmentFooter) {
 
             // Create buffer to encode alert
             Buffer = new byte[SRDAlertCodec.RequiredBufferSize];

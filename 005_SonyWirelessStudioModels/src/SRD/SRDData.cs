@@ -383,6 +383,11 @@ namespace Sony.WirelessStudio.Models.SRD
 		public static readonly int TitleLengthMax = 16;
 
 		/// <summary>
+		/// タイトルの余白と予約領域を埋める値
+		/// </summary>
+		public static readonly byte TitleFiller = 0x20;
+
+		/// <summary>
 		/// デフォルトの基本記録間隔時間
 		/// </summary>
 		public static readonly ushort DefaultDataInterval1 = 1000;

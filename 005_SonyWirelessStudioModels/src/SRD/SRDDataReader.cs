@@ -13,7 +13,7 @@ namespace Sony.WirelessStudio.Models.SRD {
         /// <param name="stream">Source stream</param>
         /// <param name="srdFormatVersion">Format version</param>
         public SRDDataReader(Stream stream, SRDFormatVersion srdFormatVersion)
-            : base(stream, SRDData.FooterSRD, GetEncodedSize(srdFormatVersion)) {
+            : base(stream, SRDConstants.DataSegmentFooter, GetEncodedSize(srdFormatVersion)) {
 
             // Set properties
             CodecVersion = SRDDataCodec.GetCodecVersion(srdFormatVersion);

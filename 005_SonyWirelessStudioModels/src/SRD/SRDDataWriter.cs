@@ -14,7 +14,7 @@ namespace Sony.WirelessStudio.Models.SRD {
         /// <param name="stream">Output stream</param>
         /// <param name="srdFormatVersion">Format version</param>
         public SRDDataWriter(Stream stream, SRDFormatVersion srdFormatVersion)
-            : base(stream, SRDData.SegmentHeaderSRD, SRDData.FooterSRD) {
+            : base(stream, SRDConstants.DataSegmentHeader, SRDConstants.DataSegmentFooter) {
 
             // Get SRDDataCodec version
             CodecVersion = SRDDataCodec.GetCodecVersion(srdFormatVersion);

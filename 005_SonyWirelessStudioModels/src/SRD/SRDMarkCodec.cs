@@ -118,7 +118,7 @@ namespace Sony.WirelessStudio.Models.SRD
             ++index;
 
             // Generated milliseconds.
-            index += SRDCommonCodec.Encode((ushort)mark.Time.Millisecond, outputBuffer, index, bigEndian: true);
+            index += SRDCommonCodec.Encode((ushort)mark.Time.Millisecond, outputBuffer, index, littleEndian: true);
 
             // Mark content.
             Array.Copy(mark.Content.Value, 0, outputBuffer, index, contentSize);

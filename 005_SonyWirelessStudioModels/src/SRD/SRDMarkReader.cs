@@ -36,7 +36,7 @@ namespace Sony.WirelessStudio.Models.SRD {
         /// <param name="srdFormatVersion"></param>
         /// <param name="markAll"></param>
         public SRDMarkReader(Stream stream, SRDFormatVersion srdFormatVersion, bool markAll)
-            : base(stream, markAll ? SRDMark.FooterSRDAll : SRDMark.FooterSRD, BufferSize) {
+            : base(stream, markAll ? SRDConstants.MarkAllSegmentFooter : SRDConstants.MarkSegmentFooter, BufferSize) {
 
             // Format versions with upper byte 1 store mark content as a fixed 16-byte block.
             MarkIsFixedSize = srdFormatVersion.Value.GetUpperByte() == 1;

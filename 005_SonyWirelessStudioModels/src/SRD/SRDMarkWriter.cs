@@ -15,8 +15,8 @@ namespace Sony.WirelessStudio.Models.SRD {
         /// <param name="srdFormatVersion">Format version</param>
         /// <param name="markAll"></param>
         public SRDMarkWriter(Stream stream, SRDFormatVersion srdFormatVersion, bool markAll)
-            : base(stream, markAll ? SRDMark.SegmentHeaderSRDAll : SRDMark.SegmentHeaderSRD,
-                  markAll ? SRDMark.FooterSRDAll : SRDMark.FooterSRD) {
+            : base(stream, markAll ? SRDConstants.MarkAllSegmentHeader : SRDConstants.MarkSegmentHeader,
+                  markAll ? SRDConstants.MarkAllSegmentFooter : SRDConstants.MarkSegmentFooter) {
 
             // Get SRDMarkCodec version
             CodecVersion = SRDMarkCodec.GetCodecVersion(srdFormatVersion);

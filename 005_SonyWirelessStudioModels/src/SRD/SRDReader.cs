@@ -305,22 +305,22 @@ namespace Sony.WirelessStudio.Models.SRD {
             // codes ends reading. That includes the checksum the writer puts after the last
             // segment footer.
             switch(code) {
-                case SRDData.SegmentHeaderSRD:
+                case SRDConstants.DataSegmentHeader:
                     // Data segment
                     CurrentSegmentReader = GetDataReader();
                     break;
 
-                case SRDAlert.SegmentHeaderSRD:
+                case SRDConstants.AlertSegmentHeader:
                     // Alert segment
                     CurrentSegmentReader = GetAlertReader();
                     break;
 
-                case SRDMark.SegmentHeaderSRD:
+                case SRDConstants.MarkSegmentHeader:
                     // Mark segment
                     CurrentSegmentReader = GetMarkReader();
                     break;
 
-                case SRDMark.SegmentHeaderSRDAll:
+                case SRDConstants.MarkAllSegmentHeader:
                     // MarkAll segment
                     CurrentSegmentReader = GetMarkAllReader();
                     break;

@@ -93,10 +93,10 @@ namespace Sony.WirelessStudio.Models.Tasks
                 bBandEvented |= taskResult != null;
             }
 
-            // No step produced a result, so the caller gets NotSent instead of a null result.
+            // No step produced a result, so the caller gets Ignored instead of a null result.
             if (!bBandEvented)
             {
-                taskResult = TaskResultUtility.Create(TaskResultCode.NotSent);
+                taskResult = TaskResultUtility.Create(TaskResultCode.Ignored);
             }
 
             return taskResult;
@@ -107,7 +107,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         /// </summary>
         private static bool isResultError(ITaskResult result)
         {
-            return ((result != null) && (result.ResultCode != TaskResultCode.Success));
+            return ((result != null) && (result.ResultCode != TaskResultCode.Complete));
         }
 
         private ITaskResult ProcessBandBlock()
@@ -119,7 +119,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 // The cast assumes that a property which is not marked as having no function
                 // supports async editing of a BandBlockCode. If it does not, the "as" gives null
                 // and this call throws.
-                var task = (bandBlockProp as IDevicePropertyAsyncEditor<BandBlockCode>).ChangeValue(this.BandBlockCode);
+                var task = (bandBlockProp as IDevicePropertyAsyncEditor<BandBlockCode>).ChangeValue(this.BandBlockCode, null);
                 // Blocks the worker until the device change finishes, so each step sees the state
                 // left by the one before it.
                 result = task.WaitUntilDone().Result;
@@ -134,7 +134,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             var utilityBandProp = this.Receiver.GetProperty(RXPropertyIDs.UtilityBand);
             if (!utilityBandProp.IsNoFunction)
             {
-                var task = (utilityBandProp as IDevicePropertyAsyncEditor<BandCode>).ChangeValue(this.BandCode);
+                var task = (utilityBandProp as IDevicePropertyAsyncEditor<BandCode>).ChangeValue(this.BandCode, null);
                 result = task.WaitUntilDone().Result;
             }
 
@@ -147,15 +147,15 @@ namespace Sony.WirelessStudio.Models.Tasks
             var receiverBandProp = this.ReceiverChannel.GetProperty(RXPropertyIDs.ReceiverBand) as IDeviceProperty<BandCode>;
             // The band already matches and the property is disabled, so no change is sent. A
             // success result is returned so that group and channel still get applied, and it also
-            // counts as a result, so the task does not report NotSent.
+            // counts as a result, so the task does not report Ignored.
             if ((receiverBandProp.Value == this.BandCode) && (!receiverBandProp.IsEnabled))
             {
                 // Return task result with success code to move next process.
-                return new TaskResult { Code = TaskResultCode.Success };
+                return new TaskResult { Code = TaskResultCode.Complete };
             }
             else if (!receiverBandProp.IsNoFunction)
             {
-                var task = (receiverBandProp as IDevicePropertyAsyncEditor<BandCode>).ChangeValue(this.BandCode);
+                var task = (receiverBandProp as IDevicePropertyAsyncEditor<BandCode>).ChangeValue(this.BandCode, null);
                 result = task.WaitUntilDone().Result;
             }
 

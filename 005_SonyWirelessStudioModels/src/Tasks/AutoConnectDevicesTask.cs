@@ -7,6 +7,11 @@ using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
 using ITask = Sony.WirelessStudio.Toolkit.ITask;
+using IDevice = Sony.WirelessStudio.ModelInterfaces.IDevice;
+using IDeviceStatus = Sony.WirelessStudio.Models.Internal.IDeviceStatus;
+using IReceiverStatus = Sony.WirelessStudio.Models.Internal.IReceiverStatus;
+using IReceiver = Sony.WirelessStudio.ModelInterfaces.IReceiver;
+using IPortableBaseUnit = Sony.WirelessStudio.ModelInterfaces.IPortableBaseUnit;
 
 namespace Sony.WirelessStudio.Models.Tasks
 {
@@ -92,7 +97,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 _state = State.Running;
                 _executingConnectTask = true;
                 _tryCount = 1;
-                UpdateStatusBrief(AutoConnectStatusBrief.Running);
+                UpdateStatusBrief(AutoConnectStatusBrief.Connecting);
                 UpdateStatusDetailText();
             }
             else
@@ -220,7 +225,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 // Incremented only after the connect really started, so the status shows the retry
                 // number actually in progress.
                 _tryCount++;
-                UpdateStatusBrief(AutoConnectStatusBrief.Running);
+                UpdateStatusBrief(AutoConnectStatusBrief.Connecting);
                 if (_shouldAppendRetryToStatus)
                 {
                     UpdateStatusDetailText();
@@ -466,7 +471,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
                 switch (taskResult.Code)
                 {
-                    case TaskResultCode.Succeeded:
+                    case TaskResultCode.Complete:
                         cont = ConnectTask_Succeeded();
                         break;
                     case TaskResultCode.Aborted:
@@ -520,7 +525,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             if (result.Code != TaskResultCode.Error) return false;
 
-            if (Is(result.Errors, PBRegistrationError.Code.RequestCanceled)) return false;
+            if (Is(result.Errors, PBRegistrationError.Code.ConfigurationChanged)) return false;
             return true;
         }
 
@@ -577,7 +582,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             // Region, version, configuration and address errors are posted whatever the result
             // code, including Aborted.
-            var regionErrors = connectTaskResult.Errors.FindAllErrors(DeviceError.Code.DifferentRegion);
+            var regionErrors = connectTaskResult.Errors.FindAllErrors(DeviceError.Code.RegionError);
             if (regionErrors.Count() > 0)
             {
                 var news = ServiceLocator.GetInstance<INewsMessenger>();
@@ -593,7 +598,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
         void SendNewsThatUnsupportedVersionDetected(ITaskResult connectTaskResult)
         {
-            var errors = connectTaskResult.Errors.FindAllErrors(DeviceError.Code.UnsupportedDeviceVersion);
+            var errors = connectTaskResult.Errors.FindAllErrors(DeviceError.Code.UnsupportedVersion);
             if (errors.Count() > 0)
             {
                 var targetDevice = FindDevice(_processingItem);
@@ -615,7 +620,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
         void SendNewsThatPBConfigurationChanged(ITaskResult connectTaskResult)
         {
-            var pbConfigurationChangedErrors = connectTaskResult.Errors.FindAllErrors(PBRegistrationError.Domain, (int)PBRegistrationError.Code.PBConfigurationChanged);
+            var pbConfigurationChangedErrors = connectTaskResult.Errors.FindAllErrors(PBRegistrationError.Domain, (int)PBRegistrationError.Code.ConfigurationChanged);
             if (pbConfigurationChangedErrors.Count() > 0)
             {
                 var targetDevice = FindDevice(_processingItem);
@@ -633,7 +638,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
         void SendNewsThatIPAddressConflicted(ITaskResult connectTaskResult)
         {
-            var errors = connectTaskResult.Errors.FindAllErrors(DeviceRegistrationError.Domain, (int)DeviceRegistrationError.Code.IpAddressIsAlreadyAssigned);
+            var errors = connectTaskResult.Errors.FindAllErrors(DeviceRegistrationError.Domain, (int)DeviceRegistrationError.Code.IPAddressConflicted);
             if (errors.Count() > 0)
             {
                 var news = ServiceLocator.GetInstance<INewsMessenger>();

@@ -59,7 +59,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             if (!this.ReceiverCommand.SEND_CODEC_MODE_TO_TX(this.ReceiverChannelIndex))
             {
                 Log.ErrorFormat("RMDisconnect (SEND_CODEC_MODE_TO_TX failed)");
-                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnected);
+                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
             }
 
             CodecModeToTXStatusInfo? info = null;
@@ -73,14 +73,14 @@ namespace Sony.WirelessStudio.Models.Tasks
                     return TaskResultUtility.Create(TaskResultCode.Aborted);
                 }
 
-                info = this.ReceiverCommand.CODEC_MODE_TO_TX_STATUS(this.ReceiverChannelStatus.ChannelIndex);
+                info = this.ReceiverCommand.get_CODEC_MODE_TO_TX_STATUS(this.ReceiverChannelStatus.ChannelIndex);
                 if (!info.HasValue)
                 {
                     Log.WarnFormat("CODEC_MODE_TO_TX_STATUS error: Channel={0}", this.ReceiverChannelIndex);
                     continue;
                 }
 
-                if (info.Value.Status == TXStatus.DONE)
+                if (info.Value.Status == TXStatus.Idle)
                 {
                     break;
                 }
@@ -89,17 +89,17 @@ namespace Sony.WirelessStudio.Models.Tasks
             }
 
             // Also covers every poll failing, in which case info stays null.
-            if (!info.HasValue || info.Value.Status != TXStatus.DONE)
+            if (!info.HasValue || info.Value.Status != TXStatus.Idle)
             {
                 Log.ErrorFormat("Timeout");
-                return TaskResultUtility.Create(CommonError.Code.TimeOut);
+                return TaskResultUtility.Create(CommonError.Code.Timeout);
             }
 
             // A finished transfer with an NG result counts as a lost link to the transmitter.
-            if (info.Value.Result == CodecModeToTXResult.NG)
+            if (info.Value.Result == CodecModeToTXResult.RMDissconnect)
             {
                 Log.ErrorFormat("RMDissconnect");
-                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnected);
+                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
             }
 
             return TaskResultUtility.Create(TaskResultCode.Complete);
@@ -114,7 +114,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                     return true;
 
                 case WaitResult.Timeout:
-                case WaitResult.TaskHasBeenAborted:
+                case WaitResult.Aborted:
                 default:
                     return false;
             }

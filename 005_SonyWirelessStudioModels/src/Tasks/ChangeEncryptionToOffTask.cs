@@ -68,7 +68,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			// bag; only a real timeout adds an error.
 			if (IsAborted)
 			{
-				return TaskResultUtility.Create(TaskResultCode.Failure);
+				return TaskResultUtility.Create(TaskResultCode.Error);
 			}
 			IError error = ErrorUtility.CreateCommonError(CommonError.Code.Timeout);
 			ErrorBagEditor?.Add(error);

@@ -74,7 +74,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 Log.Warn("PASSWORD command error");
             }
 
-            if (!ReceiverCommand.ENCRYPTION(ReceiverChannelIndex, ModelInterfaces.EncryptionMode.Password))
+            if (!ReceiverCommand.ENCRYPTION(ReceiverChannelIndex, EncryptionMode.Password))
             {
                 Log.Warn("ENCRYPTION (Password) command error");
             }
@@ -86,7 +86,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             if (IsAborted)
             {
-                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Abort);
+                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Aborted);
             }
 
             // Unlike the offline path, a timeout here is reported as an undefined error, not a
@@ -103,14 +103,14 @@ namespace Sony.WirelessStudio.Models.Tasks
                 return TaskResultConstants.UndefinedError;
             }
 
-            if (!ReceiverCommand.ENCRYPTION(ReceiverChannelIndex, ModelInterfaces.EncryptionMode.Password))
+            if (!ReceiverCommand.ENCRYPTION(ReceiverChannelIndex, EncryptionMode.Password))
             {
                 return TaskResultConstants.UndefinedError;
             }
 
             // Offline there is no device to report back, so the cached status is updated here to
             // match what was sent.
-            ReceiverChannelStatus.RxStatus.EncryptionMode = ModelInterfaces.EncryptionMode.Password;
+            ReceiverChannelStatus.RxStatus.EncryptionMode = EncryptionMode.Password;
             ReceiverChannelStatus.RxStatus.Password = Password;
 
             return TaskResultConstants.Complete;
@@ -123,7 +123,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // Succeeds only when the mode is Password and the reported password matches exactly,
             // by ordinal-free string comparison via CompareTo.
             var result = TaskUtility.WaitUntilDone(
-                () => rxStatus.EncryptionMode == ModelInterfaces.EncryptionMode.Password &&
+                () => rxStatus.EncryptionMode == EncryptionMode.Password &&
                     Password.CompareTo(rxStatus.Password) == 0,
                 () => IsAborted,
                 DeviceStatusWait.TimeoutInMilliSec,

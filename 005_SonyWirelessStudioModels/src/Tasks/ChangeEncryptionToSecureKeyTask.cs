@@ -61,28 +61,28 @@ namespace Sony.WirelessStudio.Models.Tasks
         private ModelInterfaces.ITaskResult ProcessOffline(bool async)
         {
             // Offline, a command failure stops at once and leaves the cached status unchanged.
-            if (!ReceiverCommand.ENCRYPTION(ReceiverChannelIndex, ModelInterfaces.EncryptionMode.SecureKey))
+            if (!ReceiverCommand.ENCRYPTION(ReceiverChannelIndex, EncryptionMode.SecureKey))
             {
                 return TaskResultConstants.UndefinedError;
             }
 
-            ReceiverChannelStatus.RxStatus.EncryptionMode = ModelInterfaces.EncryptionMode.SecureKey;
+            ReceiverChannelStatus.RxStatus.EncryptionMode = EncryptionMode.SecureKey;
 
             return TaskResultConstants.Complete;
         }
 
         private ModelInterfaces.ITaskResult ProcessOnline(bool async)
         {
-            // Every failed precondition and command in this path is reported as AlreadyPaired,
+            // Every failed precondition and command in this path is reported as RMDisconnect,
             // including not being paired.
             if (!ReceiverChannelStatus.IsPairedWithTransmitter())
             {
-                return TaskResultUtility.Create(ModelInterfaces.TXCommonError.Code.AlreadyPaired);
+                return TaskResultUtility.Create(ModelInterfaces.TXCommonError.Code.RMDisconnect);
             }
 
-            if (!ReceiverCommand.SECURE_KEY(ReceiverChannelIndex, ModelInterfaces.SecureKeyCommand.EXCHANGE, null))
+            if (!ReceiverCommand.SECURE_KEY(ReceiverChannelIndex, SecureKeyCommand.UseRFRemote, null))
             {
-                return TaskResultUtility.Create(ModelInterfaces.TXCommonError.Code.AlreadyPaired);
+                return TaskResultUtility.Create(ModelInterfaces.TXCommonError.Code.RMDisconnect);
             }
 
             // Once the exchange has been started, every early exit cancels it so the device is not
@@ -91,7 +91,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             {
                 ProcessCancel();
 
-                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Abort);
+                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Aborted);
             }
 
             // Waits up to 6 status reads, about 6 s when each read succeeds but the device is
@@ -102,7 +102,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             {
                 ProcessCancel();
 
-                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Abort);
+                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Aborted);
             }
 
             // No idle status within the retries is treated as a hung exchange: it is cancelled and
@@ -116,23 +116,23 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             switch (secureKeyResult.Value)
             {
-                case ModelInterfaces.SecureKeyResult.Success:
+                case SecureKeyResult.SetTXToSecureKey:
                     // The mode switch is sent only after a successful exchange; its failure is
                     // logged but the task still completes.
-                    if (!ReceiverCommand.ENCRYPTION(ReceiverChannelIndex, ModelInterfaces.EncryptionMode.SecureKey))
+                    if (!ReceiverCommand.ENCRYPTION(ReceiverChannelIndex, EncryptionMode.SecureKey))
                     {
                         Log.Warn("ENCRYPTION (SECURE KEY) command error");
                     }
 
                     return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Complete);
-                case ModelInterfaces.SecureKeyResult.Fail:
-                    return TaskResultUtility.Create(ModelInterfaces.TXCommonError.Code.AlreadyPaired);
-                case ModelInterfaces.SecureKeyResult.Timeout:
+                case SecureKeyResult.RMDissconnect:
+                    return TaskResultUtility.Create(ModelInterfaces.TXCommonError.Code.RMDisconnect);
+                case SecureKeyResult.GotKey:
                     return TaskResultUtility.Create(
-                        CreateLocalError(ModelInterfaces.EncryptionSecureKeyError.Code.Timeout));
+                        CreateLocalError(ModelInterfaces.EncryptionSecureKeyError.Code.SetTXToSecureKey));
                 // A device-side cancel is reported as an abort, the same as a user abort.
-                case ModelInterfaces.SecureKeyResult.Cancel:
-                    return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Abort);
+                case SecureKeyResult.Cancel:
+                    return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Aborted);
                 default:
                     return TaskResultUtility.CreateWithUndefinedError();
             }
@@ -144,7 +144,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         /// </summary>
         private void ProcessCancel()
         {
-            if (!ReceiverCommand.SECURE_KEY(ReceiverChannelIndex, ModelInterfaces.SecureKeyCommand.CANCEL, null))
+            if (!ReceiverCommand.SECURE_KEY(ReceiverChannelIndex, SecureKeyCommand.RFRemoteCancel, null))
             {
                 Log.Warn("SECURE_KEY (RF REMOTE CANCEL) command error");
             }
@@ -152,7 +152,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             var secureKeyResult = WaitUntilIdleAndGetSecureKeyResult(2);
 
             if (secureKeyResult != null &&
-                secureKeyResult.Value != ModelInterfaces.SecureKeyResult.Cancel)
+                secureKeyResult.Value != SecureKeyResult.Cancel)
             {
                 Log.Warn("GET_SECURE_KEY_STATUS command returned a result that is not SecureKeyResult.Cancel");
             }
@@ -162,7 +162,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         /// Returns the exchange result once the device reports Idle, or null after retryCount
         /// reads. Failed reads do not sleep, so repeated read errors use up the retries at once.
         /// </summary>
-        private ModelInterfaces.SecureKeyResult? WaitUntilIdleAndGetSecureKeyResult(int retryCount)
+        private SecureKeyResult? WaitUntilIdleAndGetSecureKeyResult(int retryCount)
         {
             ModelInterfaces.SecureKeyStatusInfo? secureKeyStatusInfo = null;
 
@@ -175,7 +175,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 }
                 else
                 {
-                    if (secureKeyStatusInfo.Value.Status == ModelInterfaces.TXStatus.Idle)
+                    if (secureKeyStatusInfo.Value.Status == TXStatus.Idle)
                     {
                         return secureKeyStatusInfo.Value.Result;
                     }

@@ -95,7 +95,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			}
 			if (IsAborted)
 			{
-				return TaskResultUtility.Create(TaskResultCode.Failure);
+				return TaskResultUtility.Create(TaskResultCode.Error);
 			}
 			// The band is not checked here; only group and channel must match in the channel
 			// status before the wait counts as done.
@@ -105,7 +105,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			}
 			if (IsAborted)
 			{
-				return TaskResultUtility.Create(TaskResultCode.Failure);
+				return TaskResultUtility.Create(TaskResultCode.Error);
 			}
 			// A null result means nothing was sent to the transmitter, and only then is the
 			// frequency pushed and Complete returned; any transmitter result, success included, is
@@ -128,7 +128,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			{
 				if (!ReceiverChannelStatus.IsPairedWithTransmitter())
 				{
-					return TaskResultUtility.Create(CreateLocalError(GpChError.Code.ChangeGroupAndChannelUnpaired));
+					return TaskResultUtility.Create(CreateLocalError(GpChError.Code.UnpairedWithTransmitter));
 				}
 				return ProcessSendDataToTX();
 			}
@@ -152,11 +152,11 @@ namespace Sony.WirelessStudio.Models.Tasks
 			if (!ReceiverCommand.SEND_GP_CH_TO_TX(ReceiverChannelIndex, ref flag))
 			{
 				Log.ErrorFormat("SEND_GP_CH_TO_TX failed");
-				return TaskResultUtility.Create(CommonError.Code.InternalError);
+				return TaskResultUtility.Create(CommonError.Code.UndefinedError);
 			}
 			if (!flag)
 			{
-				return TaskResultUtility.Create(TXCommonError.Code.NotPaired);
+				return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
 			}
 			GpChToTXStatusInfo? gpChToTXStatusInfo = null;
 			// Polls up to 6 times with 1000 ms sleeps, so about 6 s at most; abort is checked
@@ -166,13 +166,13 @@ namespace Sony.WirelessStudio.Models.Tasks
 				if (IsAborted)
 				{
 					Log.InfoFormat("Aborted");
-					return TaskResultUtility.Create(TaskResultCode.Failure);
+					return TaskResultUtility.Create(TaskResultCode.Error);
 				}
 				gpChToTXStatusInfo = ReceiverCommand.get_GP_CH_TO_TX_STATUS(ReceiverChannelStatus.ChannelIndex);
 				if (!gpChToTXStatusInfo.HasValue)
 				{
 					Log.ErrorFormat("GP_CH_TO_TX_STATUS failed");
-					return TaskResultUtility.Create(CommonError.Code.InternalError);
+					return TaskResultUtility.Create(CommonError.Code.UndefinedError);
 				}
 				if (gpChToTXStatusInfo.Value.Status == TXStatus.Idle)
 				{
@@ -215,16 +215,16 @@ namespace Sony.WirelessStudio.Models.Tasks
 			switch (gpchToTXStatusInfo.Result)
 			{
 			// Nack maps to an in-progress error rather than a failure code.
-			case GpChToTXResult.Nack:
-				return TaskResultUtility.Create(TXCommonError.Code.InProgress);
-			case GpChToTXResult.Ack:
+			case GpChToTXResult.RMDissconnect:
+				return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
+			case GpChToTXResult.Complete:
 				return TaskResultUtility.Create(TaskResultCode.Complete);
-			case GpChToTXResult.ErrorOnTransmitter:
-				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.ChangeGroupAndChannelOnTransmitter));
-			case GpChToTXResult.ErrorOnReceiver:
-				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.ChangeGroupAndChannelOnReceiver));
-			case GpChToTXResult.Timeout:
-				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.ChangeGroupAndChannelTimeout));
+			case GpChToTXResult.BandUnmatch:
+				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.BandUnmatch));
+			case GpChToTXResult.GpUnmatch:
+				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.GroupUnmatch));
+			case GpChToTXResult.ChUnmatch:
+				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.ChannelUnmatch));
 			default:
 				Log.Debug("Invalid GP/CH result");
 				return TaskResultUtility.CreateWithUndefinedError();

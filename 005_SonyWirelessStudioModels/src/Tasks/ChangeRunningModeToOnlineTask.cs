@@ -112,8 +112,8 @@ namespace Sony.WirelessStudio.Models.Tasks
 			{
 				// The finally block always marks the state OnlineCompleted, even when a step
 				// throws, so the state is never left at ChangingToOnline.
-				Configuration.RunningModeState = RunningModeState.ChangingToOnline;
-				Engine.Online(hostLog: true);
+				Configuration.RunningModeState = RunningModeState.ChangingOfflineToOnline;
+				Engine.Online(startMonitoring: true);
 				Configuration.InternalRunningMode = RunningMode.Online;
 				Configuration.RunningMode = RunningMode.Online;
 				IDanteController danteController = ServiceLocator.GetInstance<IDanteController>();
@@ -131,7 +131,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			}
 			finally
 			{
-				Configuration.RunningModeState = RunningModeState.OnlineCompleted;
+				Configuration.RunningModeState = RunningModeState.Online;
 			}
 		}
 
@@ -164,7 +164,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			}
 			// Any non-Complete child result gives an Undefined result carrying the errors of both
 			// children.
-			TaskResult taskResult = TaskResultUtility.Create(TaskResultCode.Undefined);
+			TaskResult taskResult = TaskResultUtility.Create(TaskResultCode.NotFinished);
 			foreach (IError error in connectTaskResult.Errors)
 			{
 				taskResult.AddError(error);
@@ -188,7 +188,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			News news = new News(DateTime.Now, MessageLogEventType.EntryChangeToOnlineCompleted.ToDisplayName());
 			if (!DisableSearch)
 			{
-				DetectDeviceNewsUtility.SetNewsSubContents(news, searchTaskResult, connectTaskResult, Configuration.Location == Location.Jp);
+				DetectDeviceNewsUtility.SetNewsSubContents(news, searchTaskResult, connectTaskResult, Configuration.Location == Location.Japan);
 			}
 			NewsMessenger.Default.Send(news);
 		}

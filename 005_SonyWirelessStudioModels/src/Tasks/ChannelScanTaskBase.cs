@@ -3,7 +3,6 @@ namespace Sony.WirelessStudio.Models.Tasks
     using System;
     using ModelInterfaces;
     using Models.Utilities;
-    using Omnifrequency;
     using Toolkit;
     using Utilities;
     using LogUtil = Models.Utilities.LogUtility;
@@ -312,7 +311,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 {
                     // A failed start sets a failure result but leaves the state Stopped and raises
                     // no Finished event.
-                    this.InternalTaskResult = TaskResultUtility.Create(CommonError.Code.FailedDeviceControl);
+                    this.InternalTaskResult = TaskResultUtility.Create(CommonError.Code.UndefinedError);
                 }
 
                 #endregion
@@ -355,16 +354,16 @@ namespace Sony.WirelessStudio.Models.Tasks
 
                 // An Expired scan from a receiver that is no longer alive is reported as a device
                 // control failure, not as an abort.
-                if (scanResult.Code == ChannelScanResultCode.Expired && !this.ReceiverStatus.Alive)
+                if (scanResult.Code == ChannelScanResultCode.Canceled && !this.ReceiverStatus.Alive)
                 {
-                    resultTemp = TaskResultUtility.Create(CommonError.Code.FailedDeviceControl);
+                    resultTemp = TaskResultUtility.Create(CommonError.Code.UndefinedError);
                 }
                 else
                 {
                     // Expired means the scan did not run to completion, so it maps to Abort; any
                     // other scan code maps to Complete.
-                    resultTemp.ResultCode = scanResult.Code == ChannelScanResultCode.Expired
-                        ? TaskResultCode.Abort
+                    resultTemp.ResultCode = scanResult.Code == ChannelScanResultCode.Canceled
+                        ? TaskResultCode.Aborted
                         : TaskResultCode.Complete;
                     resultTemp.Detail = scanResult;
                 }
@@ -375,11 +374,11 @@ namespace Sony.WirelessStudio.Models.Tasks
                 // dead receiver is a failure, otherwise the result is an Abort without detail.
                 if (!this.ReceiverStatus.Alive)
                 {
-                    resultTemp = TaskResultUtility.Create(CommonError.Code.FailedDeviceControl);
+                    resultTemp = TaskResultUtility.Create(CommonError.Code.UndefinedError);
                 }
                 else
                 {
-                    resultTemp.ResultCode = TaskResultCode.Abort;
+                    resultTemp.ResultCode = TaskResultCode.Aborted;
                     resultTemp.Detail = null;
                 }
             }
@@ -484,7 +483,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             // Losing the receiver ends the scan as an abort, since no ScanMode.Stop notification
             // will follow.
-            if (e.PropertyName == PropertyName.Alive
+            if (e.PropertyName == nameof(ModelInterfaces.IDeviceStatus.Alive)
                 && !this.ReceiverStatus.Alive)
             {
                 Log.WarnFormat("Receiver[{0}] is dead.", this.ReceiverStatus.IPAddress);
@@ -512,7 +511,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 #endregion
             }
 
-            if (e.PropertyName == PropertyName.ScanMode)
+            if (e.PropertyName == nameof(ModelInterfaces.IReceiverChannelRxStatus.ScanMode))
             {
                 #region BaseLine
 

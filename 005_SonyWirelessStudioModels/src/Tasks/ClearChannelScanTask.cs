@@ -4,7 +4,6 @@ namespace Sony.WirelessStudio.Models.Tasks
     using System.Diagnostics.CodeAnalysis;
     using ModelInterfaces;
     using Models.Utilities;
-    using Omnifrequency;
     using Utilities;
 
     /// <summary>

@@ -451,7 +451,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // This polls every 50 ms and gives up after 3000 ms.
             var result = TaskUtility.WaitUntilDone(() => this.DeviceStatusAlmostAllChanged, null, /* threedSeconds: */ 3000, /* fiftyMilliseconds: */ 50);
 
-            if (result == TaskResult.Complete)
+            if (result == WaitResult.Done)
             {
                 return true;
             }
@@ -494,7 +494,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // failure.
             if (!this.IsAborted)
             {
-                return TaskResultUtility.Create(CommonError.Code.FailedDeviceControl);
+                return TaskResultUtility.Create(CommonError.Code.ConnectionError);
             }
             else
             {

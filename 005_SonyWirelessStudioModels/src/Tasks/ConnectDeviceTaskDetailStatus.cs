@@ -48,7 +48,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
 				if (flag)
 				{
-					this.RaisePropertyChanged(PropertyName.TargetName);
+					this.RaisePropertyChanged(nameof(TargetName));
 				}
 			}
 		}

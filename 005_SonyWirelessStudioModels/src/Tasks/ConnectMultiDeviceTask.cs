@@ -106,7 +106,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 ITask<ITaskResult> connectTask;
                 // Portable base units use their own connector task; all other devices use their
                 // connect operation.
-                if (device.Type == DeviceType.PortableBaseUnit)
+                if (device.Type == DeviceType.PB)
                 {
                     PortableBaseUnitConnectorTask task = new PortableBaseUnitConnectorTask(device as Models.Internal.IPortableBaseUnit, null);
                     Log.Debug("PBConnectorTask ExecuteAsync() Start");
@@ -127,9 +127,9 @@ namespace Sony.WirelessStudio.Models.Tasks
 
                 // Only Fail results are collected; an aborted device connection does not make the
                 // whole task fail.
-                if (connectTask.Result.ResultCode == TaskResultCode.Fail)
+                if (connectTask.Result.ResultCode == TaskResultCode.Error)
                 {
-                    resultCodeTemp = TaskResultCode.Fail;
+                    resultCodeTemp = TaskResultCode.Error;
 
                     foreach (var error in connectTask.Result.Errors)
                     {

@@ -158,20 +158,20 @@ namespace Sony.WirelessStudio.Models.Tasks
                 receiverStatus.RegionErrorDetected = true;
 
                 var info = new DeviceRegionErrorInfo(this.DeviceStatus.IPAddress, this.ReceiverStatus.CommonStatus.ReceiverName, this.ReceiverStatus.DestinationCode);
-                error = ErrorUtility.CreateError(DeviceError.Domain, (int)DeviceError.Code.RegionUnsupported, info);
+                error = ErrorUtility.CreateError(DeviceError.Domain, (int)DeviceError.Code.RegionError, info);
                 return false;
             }
 
             receiverStatus.RegionErrorDetected = false;
 
             // Only the DWRR01D model has a minimum system version from configuration.
-            if (this.DeviceStatus.DeviceModel == DeviceModel.DWRR01D &&
+            if (this.DeviceStatus.DeviceModel == DeviceModel.DWR_R01D &&
                 SystemVersionUtility.LessThan(this.DeviceStatus.SystemVersion, this.Configuration.DWRR01DMinimunVersion))
             {
                 Log.InfoFormat("Unsupported version error. IPAddress={0}, Model={1}, SystemVersion={2}", this.DeviceStatus.IPAddress, this.ReceiverStatus.DeviceModel, this.ReceiverStatus.SystemVersion);
                 receiverStatus.UnsupportedVersionDetected = true;
 
-                var info = new DeviceUnsupportedVersionErrorInfo(DeviceModel.DWRR01D, this.Configuration.DWRR01DMinimunVersion);
+                var info = new DeviceUnsupportedVersionErrorInfo(DeviceModel.DWR_R01D, this.Configuration.DWRR01DMinimunVersion);
                 error = ErrorUtility.CreateError(DeviceError.Domain, (int)DeviceError.Code.UnsupportedVersion, info);
                 return false;
             }
@@ -203,7 +203,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             {
                 lock (this)
                 {
-                    if (this.ReceiverStatus.DestinationCode != Models.DestinationCode.Unknown)
+                    if (this.ReceiverStatus.DestinationCode != DestinationCode.Unknown)
                     {
                         return true;
                     }

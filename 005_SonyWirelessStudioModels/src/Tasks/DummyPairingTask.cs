@@ -47,7 +47,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 // Dead is checked before Aborted, so a task that is both reports Dead.
                 if (this.IsDead == true)
                 {
-                    this.Result.Code = PairingResultCode.Dead;
+                    this.Result.Code = PairingResultCode.Error;
                     return;
                 }
                 if (this.IsAborted == true)
@@ -56,7 +56,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                     return;
                 }
 
-                this.UpdateStatus(PairingStatus.PreparingForPairing);
+                this.UpdateStatus(PairingStatus.GettingInformation);
             }
 
             // prepare pairing
@@ -68,7 +68,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             {
                 if (this.IsDead == true)
                 {
-                    this.Result.Code = PairingResultCode.Dead;
+                    this.Result.Code = PairingResultCode.Error;
                     return;
                 }
                 if (this.IsAborted == true)
@@ -89,7 +89,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             {
                 if (this.IsDead == true)
                 {
-                    this.Result.Code = PairingResultCode.Dead;
+                    this.Result.Code = PairingResultCode.Error;
                     return;
                 }
                 if (this.IsAborted == true)
@@ -100,7 +100,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             }
 
             // Set outside the lock.
-            this.Result.Code = PairingResultCode.OK;
+            this.Result.Code = PairingResultCode.Complete;
         }
     }
 }

@@ -73,11 +73,11 @@ namespace Sony.WirelessStudio.Models.Tasks
                 case TaskResultCode.Aborted:
                     return TaskResultConstants.Aborted;
 
-                case TaskResultCode.Failure:
+                case TaskResultCode.Error:
                 default:
                     // Any code other than Complete or Aborted, including unexpected ones, is
                     // reported as a local load failure rather than passed through.
-                    return TaskResultUtility.Create(LoadSingleSettingsTaskBase.CreateLocalError(LoadSettingError.Code.Failure));
+                    return TaskResultUtility.Create(LoadSingleSettingsTaskBase.CreateLocalError(LoadSettingError.Code.LoadingSomeSettingsFailed));
             }
         }
 
@@ -100,7 +100,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
                 // The connection failure result is returned unchanged so the caller sees the
                 // original error.
-                case TaskResultCode.Failure:
+                case TaskResultCode.Error:
                     return connectToDeviceResult;
 
                 // Only Complete and Failure are expected from the connection step; anything else,
@@ -236,7 +236,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             if (!isComplete)
             {
-                return TaskResultCode.Failure;
+                return TaskResultCode.Error;
             }
 
             return TaskResultCode.Complete;

@@ -130,7 +130,7 @@ internal class LoadProjectTask : TaskBase<ITaskResult> {
     protected override ITaskResult Process(bool async)
     {
         var format = (DWLVersion) Engine.GetDWLVersionFromFile(this.FilePath);
-        if (format == DWLVersion.Unknown) {
+        if (format == DWLVersion.DWLUnknown) {
             Log.WarnFormat("Unknown format {0}", this.FilePath);
             return TaskResultConstants.UndefinedError;
         }
@@ -236,14 +236,14 @@ internal class LoadProjectTask : TaskBase<ITaskResult> {
         var loadSettingManager = ServiceLocator.GetInstance<LoadSettingManager>();
         loadSettingManager.LoadFromProject(dwl);
 
-        // Undefined values and Unknown both fall back to Channel display.
+        // Undefined values and None both fall back to AllGpCh display.
         var dwlGpChType = (GpChDisplayType)(byte)common.GPCHDisplaySetting;
         if (Enum.IsDefined(typeof(GpChDisplayType), dwlGpChType)) {
-            this.GpChDisplaySetting.DisplayType = (dwlGpChType == GpChDisplayType.Unknown)
-                ? GpChDisplayType.Channel : dwlGpChType;
+            this.GpChDisplaySetting.DisplayType = (dwlGpChType == GpChDisplayType.None)
+                ? GpChDisplayType.AllGpCh : dwlGpChType;
         } else {
             Log.WarnFormat("Invalid GP/Ch display type ({0})", dwlGpChType);
-            this.GpChDisplaySetting.DisplayType = GpChDisplayType.Channel;
+            this.GpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
         }
 
         var cpaError = ServiceLocator.GetInstance<ICPADataManager>().LoadFromProject(dwl);
@@ -484,7 +484,7 @@ internal class LoadProjectTask : TaskBase<ITaskResult> {
                 IError error = null;
                 // A device that cannot be registered is kept with its error so the error is
                 // reported, and ProcessRegisterDevices skips it.
-                if (this.DeviceRegistrar.CanRegister(blueprint, ref error) == false)
+                if (this.DeviceRegistrar.CanRegister(blueprint, out error) == false)
                 {
                     info.Errors.Add(error);
                     Log.InfoFormat("DeviceRegistrar.CanRegister: IPAddress={0}, DeviceType={1}", blueprint.IPAddress, blueprint.DeviceType);
@@ -530,9 +530,9 @@ internal class LoadProjectTask : TaskBase<ITaskResult> {
     {
         var convertedValue = (SimpleStatusViewerScaleMode) byteValue;
 
-        // Values other than Specified and Auto are logged but still returned unchanged.
-        if (convertedValue != SimpleStatusViewerScaleMode.Specified &&
-            convertedValue != SimpleStatusViewerScaleMode.Auto) {
+        // Values other than Individual and AllSame are logged but still returned unchanged.
+        if (convertedValue != SimpleStatusViewerScaleMode.Individual &&
+            convertedValue != SimpleStatusViewerScaleMode.AllSame) {
             Log.Warn(string.Format("{0}", convertedValue));
         }
 

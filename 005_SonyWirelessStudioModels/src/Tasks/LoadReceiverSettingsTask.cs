@@ -1,7 +1,5 @@
 using System;
-using Sony.WirelessStudio.Capabilities.DeviceProperties;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Utilities;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Tasks.Utilities;
 using Sony.WirelessStudio.Models.Utilities;
@@ -66,7 +64,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 case TaskResultCode.Complete:
                     return TaskResultConstants.Complete;
                 default:
-                    return TaskResultUtility.Create(CreateLocalError(ModelInterfaces.LoadSettingError.Code.SettingsLoadFailed));
+                    return TaskResultUtility.Create(CreateLocalError(ModelInterfaces.LoadSettingError.Code.LoadingSomeSettingsFailed));
             }
         }
 
@@ -74,7 +72,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             // A failed connection is returned unchanged. Other codes, such as an abort during
             // connect, are logged and turned into an undefined error.
-            InternalStatus.Code = Status.Connection;
+            InternalStatus.Code = (int)LoadSettingTaskStatusType.ComparingSettingsWithDevice;
 
             ITaskResult taskResult = ConnectToDevice();
             switch (taskResult.ResultCode)
@@ -86,7 +84,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                         // against that setting.
                         if (Receiver.Status.DeviceModel != ReceiverSettings.DeviceModel)
                         {
-                            IError error = CreateLocalError(ModelInterfaces.LoadSettingError.Code.DifferentSystemModel);
+                            IError error = CreateLocalError(ModelInterfaces.LoadSettingError.Code.DeviceModelUnmatch);
                             TryToAddErrorToObject(Receiver.GetProperty(DevicePropertyIDs.DeviceModel), error);
 
                             return TaskResultUtility.Create(error);
@@ -96,7 +94,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                         // attached to the Destination property in the same way.
                         if (Receiver.Status.DestinationCode != ReceiverSettings.Destination.Value.Code)
                         {
-                            IError error = CreateLocalError(ModelInterfaces.LoadSettingError.Code.DifferentDestination);
+                            IError error = CreateLocalError(ModelInterfaces.LoadSettingError.Code.ReceiverDestinationUnmatch);
                             TryToAddErrorToObject(Receiver.GetProperty(RXPropertyIDs.Destination), error);
 
                             return TaskResultUtility.Create(error);
@@ -106,7 +104,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                             return TaskResultConstants.Complete;
                         }
                     }
-                case TaskResultCode.Failed:
+                case TaskResultCode.Error:
                     return taskResult;
                 default:
                     // Any result code other than Complete or Failed is unexpected here, so it is
@@ -121,7 +119,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // The status shows the device name while loading so the user can tell which receiver
             // is being written.
             InternalStatus.AdditionalInfo = Device.Name;
-            InternalStatus.Code = Status.LoadingModelSettings;
+            InternalStatus.Code = (int)LoadSettingTaskStatusType.LoadingSettings;
 
             // Cleared by any failed write but never set back to true. A failed setting does not
             // stop the later ones, so every setting is still attempted.
@@ -335,13 +333,13 @@ namespace Sony.WirelessStudio.Models.Tasks
                 {
                     case TaskResultCode.Aborted:
                         return TaskResultCode.Aborted;
-                    case TaskResultCode.Failed:
+                    case TaskResultCode.Error:
                         result = false;
                         break;
                 }
             }
 
-            return result ? TaskResultCode.Complete : TaskResultCode.Failed;
+            return result ? TaskResultCode.Complete : TaskResultCode.Error;
         }
 
         /// <summary>
@@ -513,7 +511,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 result = false;
             }
 
-            return result ? TaskResultCode.Complete : TaskResultCode.Failed;
+            return result ? TaskResultCode.Complete : TaskResultCode.Error;
         }
 
         private static bool LoadGroupAndChannel(IReceiverChannel receiverChannel, IReceiverChannelSettings receiverChannelSettings)
@@ -521,7 +519,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             string propertyID = RXPropertyIDs.GroupAndChannel;
             // The Index of each saved group and channel value is what gets sent to the device.
             ITask<ITaskResult> task = (receiverChannel.GetProperty(propertyID) as IGroupAndChannelProperty)
-                .ChangeData(receiverChannelSettings.Group.Value.Index, receiverChannelSettings.Channel.Value.Index);
+                .ChangeData(receiverChannelSettings.Group.Value.Index, receiverChannelSettings.Channel.Value.Index, false);
             // A null task is logged and reported as a failed write.
             if (task == null)
             {
@@ -545,7 +543,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 .Load(receiverChannelSettings.EncryptionMode.Value, receiverChannelSettings.EncryptionPassword.Value);
             if (task == null)
             {
-                Log.Warn($@"{nameof(IEncryptionSettingApplier)}.{nameof(IEncryptionSettingApplier.ApplySettingToDevice)}");
+                Log.Warn($@"{nameof(IEncryptionSettingLoader)}.{nameof(IEncryptionSettingLoader.Load)}");
                 return false;
             }
 

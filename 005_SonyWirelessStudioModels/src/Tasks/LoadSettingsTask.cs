@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using Sony.WirelessStudio.Fundamental;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Settings;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Tasks.Utilities;
 using Sony.WirelessStudio.Models.Utilities;
@@ -99,10 +98,10 @@ namespace Sony.WirelessStudio.Models.Tasks
 
                 switch (device.Type)
                 {
-                    case DeviceType.Receiver:
+                    case DeviceType.DWR:
                         deviceInfo = CreateRXDeviceInfos(device as Internal.IReceiver);
                         break;
-                    case DeviceType.PortableBaseUnit:
+                    case DeviceType.PB:
                         deviceInfo = CreatePBDeviceInfos(device as Internal.IPortableBaseUnit);
                         break;
                 }
@@ -188,7 +187,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             {
                 // The search goes recursively through each root device info, so a receiver mounted
                 // in a PB is found by its IP address. The first match wins.
-                var deviceInfos = rootDeviceInfo.Find(true, x => x.Device.IPAddress.Equals(ipAddress));
+                var deviceInfos = TreeNodeUtility.Find(rootDeviceInfo, true, x => x.Device.IPAddress.Equals(ipAddress)).ToList();
                 if (deviceInfos.Count > 0)
                 {
                     return deviceInfos[0];
@@ -424,10 +423,10 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             switch (deviceInfo.Device.Type)
             {
-                case DeviceType.Receiver:
+                case DeviceType.DWR:
                     return new LoadSettingsRXPrepareTask(deviceInfo, this.Configuration.RunningMode);
 
-                case DeviceType.PortableBaseUnit:
+                case DeviceType.PB:
                     return new LoadSettingsPBPrepareTask(deviceInfo, this.Configuration.RunningMode);
             }
 
@@ -461,16 +460,16 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             switch (deviceModel)
             {
-                case DeviceModel.DWR_S01:
-                case DeviceModel.DWR_S02:
-                case DeviceModel.DWR_S02D:
-                case DeviceModel.DWR_S01N:
+                case DeviceModel.DWR_R01D:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return 0;
 
-                case DeviceModel.DWR_SR1:
+                case DeviceModel.DWR_P01DN:
                     return 1;
 
-                case DeviceModel.DWR_PGW1:
+                case DeviceModel.PB_01:
                     return 2;
             }
 
@@ -662,7 +661,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             Log.Info("Start Preparing");
 
-            this.InternalStatus.Code = Status.Preparing;
+            this.InternalStatus.Code = (int)LoadSettingTaskStatusType.ComparingSettingsWithDevice;
 
             if (this.PrepareTasks.Count > 0)
             {
@@ -696,7 +695,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             Log.Info("Start Loading");
 
-            this.InternalStatus.Code = Status.Loading;
+            this.InternalStatus.Code = (int)LoadSettingTaskStatusType.LoadingSettings;
 
             {
                 var count = 0;
@@ -729,7 +728,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             Log.Info("Start Preparing TX");
 
-            this.InternalStatus.Code = Status.PreparingTX;
+            this.InternalStatus.Code = (int)LoadSettingTaskStatusType.PreparingToLoadTXSettings;
 
             if (this.PrepareTXTasks.Count > 0)
             {
@@ -754,7 +753,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             Log.Info("Start Loading TX");
 
-            this.InternalStatus.Code = Status.LoadingTX;
+            this.InternalStatus.Code = (int)LoadSettingTaskStatusType.LoadingTXSettings;
 
             {
                 var count = 0;
@@ -787,7 +786,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             Log.Info("Start Finalizing");
 
-            this.InternalStatus.Code = Status.Finalizing;
+            this.InternalStatus.Code = (int)LoadSettingTaskStatusType.Finalizing;
 
             if (this.FinalizeTasks.Count > 0)
             {
@@ -839,17 +838,17 @@ namespace Sony.WirelessStudio.Models.Tasks
                     ipAddress = errorDevice.IPAddress;
                 }
 
-                errors.Add(ErrorUtility.CreateError(LoadSettingError.Domain, (int)LoadSettingError.Code.Device_Mismatch, ipAddress));
+                errors.Add(ErrorUtility.CreateError(LoadSettingError.Domain, (int)LoadSettingError.Code.SomeDevicesNotResponse, ipAddress));
             }
 
             if (DestinationCheckFalseExists())
             {
-                errors.Add(ErrorUtility.CreateError(LoadSettingError.Domain, (int)LoadSettingError.Code.Destination_Mismatch));
+                errors.Add(ErrorUtility.CreateError(LoadSettingError.Domain, (int)LoadSettingError.Code.ReceiverDestinationUnmatch));
             }
 
             if (DeviceModelFalseExists())
             {
-                errors.Add(ErrorUtility.CreateError(LoadSettingError.Domain, (int)LoadSettingError.Code.DeviceModel_Invalid));
+                errors.Add(ErrorUtility.CreateError(LoadSettingError.Domain, (int)LoadSettingError.Code.DeviceModelUnmatch));
             }
 
             if (errors.Count <= 0)
@@ -872,7 +871,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             if (errorExists)
             {
-                errors.Add(CreateLoadSettingError(LoadSettingError.Code.NotAllSettingsWereLoaded));
+                errors.Add(CreateLoadSettingError(LoadSettingError.Code.LoadingSomeSettingsFailed));
             }
 
             if (errors.Count <= 0)
@@ -973,7 +972,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                         var rxPrepareResult = prepareResult as LoadSettingsRXPrepareResult;
                         if (rxPrepareResult.Errors != null)
                         {
-                            regionErrors.AddRange(rxPrepareResult.Errors.FindAllErrors(DeviceError.Code.Region_Unsupported));
+                            regionErrors.AddRange(rxPrepareResult.Errors.FindAllErrors(DeviceError.Code.RegionError));
                         }
                     }
                 }
@@ -1043,7 +1042,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
                     for (var i = 0; i < numberOfChannels; i++)
                     {
-                        var blueprint = provider.CreateDeviceBlueprint(DeviceType.Receiver);
+                        var blueprint = provider.CreateDeviceBlueprint(DeviceType.DWR);
 
                         blueprint.IsEnabled = false;
 

@@ -53,7 +53,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         protected override ITaskResult Process(bool async)
         {
             var result1 = this.ProcessPreparing();
-            if (result1.ResultCode != TaskResultCode.Succeeded)
+            if (result1.ResultCode != TaskResultCode.Complete)
             {
                 return result1;
             }
@@ -69,15 +69,15 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             switch (this.ProcessLoading())
             {
-                case TaskResultCode.Succeeded:
+                case TaskResultCode.Complete:
                     return TaskResultConstants.Complete;
                 case TaskResultCode.Aborted:
                     return TaskResultConstants.Aborted;
-                case TaskResultCode.Failed:
+                case TaskResultCode.Error:
                 default:
                     // A load that finished with failures is reported as an error, not as a partial
                     // success.
-                    return TaskResultUtility.Create(CreateLocalError(LoadSettingError.Code.TxConnectionFailed3));
+                    return TaskResultUtility.Create(CreateLocalError(LoadSettingError.Code.LoadingSomeSettingsFailed));
             }
         }
 
@@ -87,14 +87,14 @@ namespace Sony.WirelessStudio.Models.Tasks
         /// </summary>
         private ITaskResult ProcessPreparing()
         {
-            this.InternalStatus.Code = (int)LoadStatusCode.Preparing;
+            this.InternalStatus.Code = (int)LoadSettingTaskStatusType.ComparingSettingsWithDevice;
             var task = this.ConnectToDevice();
 
             switch (task.ResultCode)
             {
-                case TaskResultCode.Succeeded:
+                case TaskResultCode.Complete:
                     return TaskResultConstants.Complete;
-                case TaskResultCode.Failed:
+                case TaskResultCode.Error:
                     return task;
                 default:
                     Log.WarnFormat("Unexpected task result code: {0}", task.ResultCode);
@@ -109,11 +109,11 @@ namespace Sony.WirelessStudio.Models.Tasks
         /// </summary>
         private TaskResultCode ProcessLoading()
         {
-            // Loading1 is overwritten at once by Loading3, so observers see it only if they read
+            // LoadingSettings is overwritten at once by LoadingTXSettings, so observers see it only if they read
             // the status between the two assignments.
-            this.InternalStatus.Code = (int)LoadStatusCode.Loading1;
+            this.InternalStatus.Code = (int)LoadSettingTaskStatusType.LoadingSettings;
             this.InternalStatus.AdditionalInfo = this.Device.Name;
-            this.InternalStatus.Code = (int)LoadStatusCode.Loading3;
+            this.InternalStatus.Code = (int)LoadSettingTaskStatusType.LoadingTXSettings;
 
             bool anyFailure = false;
 
@@ -122,7 +122,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             if (!LoadSingleSettingsTaskBase.LoadDevicePropertySetting<PowerSave>(
                 this.ReceiverChannel,
                 TXPropertyIDs.PowerSave,
-                PowerSave.Off))
+                PowerSave.Active))
             {
                 // every commands must be sended to TX by "PowerSave Off"
                 anyFailure = true;
@@ -310,7 +310,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 anyFailure = true;
             }
 
-            return anyFailure ? TaskResultCode.Failed : TaskResultCode.Succeeded;
+            return anyFailure ? TaskResultCode.Error : TaskResultCode.Complete;
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             }
 
             task.WaitUntilDone();
-            return task.Result.ResultCode == TaskResultCode.Succeeded;
+            return task.Result.ResultCode == TaskResultCode.Complete;
         }
 
         private bool TuneCodecModeOfTransmitterToReceiver()
@@ -347,7 +347,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             }
 
             task.WaitUntilDone();
-            return task.Result.ResultCode == TaskResultCode.Succeeded;
+            return task.Result.ResultCode == TaskResultCode.Complete;
         }
 
         /// <summary>
@@ -363,14 +363,14 @@ namespace Sony.WirelessStudio.Models.Tasks
             switch (encryptionMode)
             {
                 case EncryptionMode.Off:
-                case EncryptionMode.On:
+                case EncryptionMode.Password:
                     return true;
-                case EncryptionMode.OffRedundant:
-                case EncryptionMode.OnRedundant:
+                case EncryptionMode.SecureKey:
+                case EncryptionMode.Aes256:
                     var task = encryptionProperty.ChangeValue(encryptionMode, null);
                     task?.WaitUntilDone();
                     // A null task counts as a failure, not a success.
-                    return task != null && task.Result.ResultCode == TaskResultCode.Succeeded;
+                    return task != null && task.Result.ResultCode == TaskResultCode.Complete;
                 default:
                     Log.Warn("Unexpected EncryptionMode");
                     return false;

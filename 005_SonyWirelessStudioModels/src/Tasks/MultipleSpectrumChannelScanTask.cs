@@ -165,7 +165,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			}
 
 			Log.Debug("");
-			UpdateStatusType(MultipleSpectrumChannelScanStatusType.Aborting);
+			UpdateStatusType(MultipleSpectrumChannelScanStatusType.AbortingSpectrumScan);
 			ScanStatus.StopRequested = true;
 
 			// Targets is locked so stopping units does not run while MakeTargets is adding
@@ -222,7 +222,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			// 送信機のスリープ状態設定
 			if (ShouldSleepTransmitterWhileScanning)
 			{
-				UpdateStatusType(MultipleSpectrumChannelScanStatusType.SettingTransmitterSleep);
+				UpdateStatusType(MultipleSpectrumChannelScanStatusType.SettingTXSleep);
 
 				IEnumerable<IError> settingTransmitterSleepErrors = null;
 				// On a failed sleep the task returns at once; settings are not restored and
@@ -234,17 +234,17 @@ namespace Sony.WirelessStudio.Models.Tasks
 			}
 
 			// メイン処理
-			UpdateStatusType(MultipleSpectrumChannelScanStatusType.RunningScan);
+			UpdateStatusType(MultipleSpectrumChannelScanStatusType.RunningSpectrumScan);
 			ExecuteMainProcess();
 
 			// スペクトラム設定値戻し
-			UpdateStatusType(MultipleSpectrumChannelScanStatusType.RestoringSettings);
+			UpdateStatusType(MultipleSpectrumChannelScanStatusType.RestoringGpCh);
 			RestoreSettings();
 
 			// 送信機のスリープ状態復帰
 			if (ShouldSleepTransmitterWhileScanning)
 			{
-				UpdateStatusType(MultipleSpectrumChannelScanStatusType.RestoringTransmitterPowerSave);
+				UpdateStatusType(MultipleSpectrumChannelScanStatusType.RestoringTXPowerSave);
 				RestoreTransmitterPowerSave();
 			}
 
@@ -378,13 +378,13 @@ namespace Sony.WirelessStudio.Models.Tasks
 
 			switch (receiver.Model)
 			{
-				case DeviceModel.L01D:
-				case DeviceModel.R01D:
+				case DeviceModel.DWR_R01D:
+				case DeviceModel.DWR_R02D:
 					return new SpectrumScanTarget_R01D_R02D(receiver, activeChannel, ScanStatus);
-				case DeviceModel.R02DP:
-				case DeviceModel.R02DN:
+				case DeviceModel.DWR_R02DN:
+				case DeviceModel.DWR_R03D:
 					return new SpectrumScanTarget_R02DN(receiver, activeChannel, ScanStatus);
-				case DeviceModel.R01DN:
+				case DeviceModel.DWR_P01DN:
 					return new SpectrumScanTarget_P01DN(receiver, activeChannel, ScanStatus);
 				default:
 					throw new InvalidOperationException("Invalid DeviceModel");
@@ -433,14 +433,14 @@ namespace Sony.WirelessStudio.Models.Tasks
 		{
 			switch (receiver.Model)
 			{
-				case DeviceModel.L01D:
-				case DeviceModel.R01D:
+				case DeviceModel.DWR_R01D:
+				case DeviceModel.DWR_R02D:
 					return new SpectrumScanUtilityBandSelector(scanUnitParameter.Band);
-				case DeviceModel.R02DP:
-				case DeviceModel.R02DN:
+				case DeviceModel.DWR_R02DN:
+				case DeviceModel.DWR_R03D:
 					return new SpectrumScanReceiverBandSelector(
 						scanUnitParameter.Band, scanUnitParameter.BandBlock);
-				case DeviceModel.R01DN:
+				case DeviceModel.DWR_P01DN:
 					return new SpectrumScanReceiverBandSelector(scanUnitParameter.Band);
 				default:
 					throw new ArgumentException("Invalid DeviceModel", "receiver");
@@ -574,7 +574,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
 			int percent = 0;
 			
-			if (target.Receiver.Model == DeviceModel.R01DN)
+			if (target.Receiver.Model == DeviceModel.DWR_P01DN)
 			{
 				// Denominator is a scaled channel count per model, truncated toward zero. Example
 				// for R01DN with 100 channels: 100 * 3 * 1.26 / 20 = 18.9, so 18.
@@ -583,7 +583,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 					* 3 * 1.26
 					/ 20.0);
 			}
-			else if (target.Receiver.Model == DeviceModel.R02DN)
+			else if (target.Receiver.Model == DeviceModel.DWR_R02DN)
 			{
 				// Only when a second channel exists and is not displayable is the extra 1.68
 				// factor applied; a single-channel receiver takes the else branch. Example with
@@ -635,7 +635,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 		{
 			// Every receiver in the repository is backed up and later put to sleep, not only the
 			// scan targets.
-			foreach (var device in DeviceRepository.FindDevices(x => x.Type == DeviceType.Receiver))
+			foreach (var device in DeviceRepository.FindDevices(x => x.Type == DeviceType.DWR))
 			{
 				var receiver = device as IReceiver;
 				int numberOfChannels = receiver.NumberOfChannels;
@@ -688,11 +688,11 @@ namespace Sony.WirelessStudio.Models.Tasks
 					}
 
 					// 停波させる。処理が終わるまで待つ
-					var taskSettingTransmitterSleep = powerSaveEditor.ChangeValue(PowerSave.On, null);
+					var taskSettingTransmitterSleep = powerSaveEditor.ChangeValue(PowerSave.Sleep, null);
 
 					taskSettingTransmitterSleep.WaitUntilDone();
 
-					if (taskSettingTransmitterSleep.Result.Code == TaskResultCode.Failure)
+					if (taskSettingTransmitterSleep.Result.Code == TaskResultCode.Error)
 					{
 						Log.WarnFormat(
 							"Sleeping transmitter failed : {0}", transmitterChannel);
@@ -950,7 +950,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
 					taskSettingTransmitterSleep.WaitUntilDone();
 
-					if (taskSettingTransmitterSleep.Result.Code == TaskResultCode.Failure)
+					if (taskSettingTransmitterSleep.Result.Code == TaskResultCode.Error)
 					{
 						Log.WarnFormat(
 							"Restoring power save failed : {0} : {1}",

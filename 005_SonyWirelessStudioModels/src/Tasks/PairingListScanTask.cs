@@ -68,7 +68,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 // A null reply ends the scan with an error, not with an empty list.
                 if (names == null)
                 {
-                    return TaskResultUtility.Create(ErrorUtility.CreateCommonError(CommonError.Code.Other2));
+                    return TaskResultUtility.Create(ErrorUtility.CreateCommonError(CommonError.Code.UndefinedError));
                 }
 
                 lock (this)
@@ -94,7 +94,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             }
             while (!CheckTimeout(this.NumberOfPairableTransmitters, timeoutSpan, startTime));
 
-            return TaskResultUtility.Create(ErrorUtility.CreateCommonError(CommonError.Code.TimeoutError3));
+            return TaskResultUtility.Create(ErrorUtility.CreateCommonError(CommonError.Code.Timeout));
         }
 
         private IEnumerable<string> RequestPairingListToReceiver()

@@ -61,7 +61,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                     return;
                 }
 
-                this.UpdateStatus(PairingStatus.Sending);
+                this.UpdateStatus(PairingStatus.Pairing);
             }
 
             // Converts the zero-based list index to the one-based byte the command expects, e.g.
@@ -69,7 +69,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             var convertedIndex = (byte)(pairingListIndex + 1);
             if (!this.ReceiverCommand.PAIRING_SELECT(this.ReceiverChannelStatus.ChannelIndex, convertedIndex, transmitterName))
             {
-                this.Result.Code = PairingResultCode.Failed;
+                this.Result.Code = PairingResultCode.Error;
                 return;
             }
 
@@ -77,7 +77,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // overrun the limit.
             if (IsTimedOut(timeoutSpan, startTime))
             {
-                this.Result.Code = PairingResultCode.Failed;
+                this.Result.Code = PairingResultCode.Error;
                 return;
             }
 
@@ -105,7 +105,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             if (!gpChToTXStatusInfo.HasValue)
             {
-                this.Result.Code = PairingResultCode.Failed;
+                this.Result.Code = PairingResultCode.Error;
                 return;
             }
 
@@ -138,7 +138,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
                 if (IsTimedOut(timeoutSpan, startTime))
                 {
-                    this.Result.Code = PairingResultCode.Failed;
+                    this.Result.Code = PairingResultCode.Error;
                     return false;
                 }
 
@@ -153,7 +153,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             if (this.IsDead)
             {
-                this.Result.Code = PairingResultCode.Failed;
+                this.Result.Code = PairingResultCode.Error;
                 return true;
             }
 
@@ -170,28 +170,26 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             switch (gpchToTXStatusInfo.Status)
             {
-                case TXStatus.On:
+                case TXStatus.Idle:
                     switch (gpchToTXStatusInfo.Result)
                     {
-                        case GpChToTXResult.Success1:
-                        case GpChToTXResult.Success2:
+                        case GpChToTXResult.Complete:
                             return PairingResultExtraCode.None;
-                        case GpChToTXResult.GpChMisMatched:
-                            return PairingResultExtraCode.TxGpChMisMatch;
-                        case GpChToTXResult.CodecModeMismatched:
-                            return PairingResultExtraCode.CodecModeMismatch;
-                        case GpChToTXResult.SecurityModeMismatched:
-                            return PairingResultExtraCode.SecurityModeMismatch;
+                        case GpChToTXResult.BandUnmatch:
+                            return PairingResultExtraCode.BandUnmatch;
+                        case GpChToTXResult.GpUnmatch:
+                            return PairingResultExtraCode.GroupUnmatch;
+                        case GpChToTXResult.ChUnmatch:
+                            return PairingResultExtraCode.ChannelUnmatch;
                         default:
-                            return PairingResultExtraCode.Unknown;
+                            return PairingResultExtraCode.GpChStatusStrange;
                     }
                 // A transmitter that is off reports no extra problem, so the pairing counts as
                 // succeeded.
-                case TXStatus.Off:
+                case TXStatus.Running:
                     return PairingResultExtraCode.None;
-                case TXStatus.TXGpChMatchTimeout:
                 default:
-                    return PairingResultExtraCode.Unknown;
+                    return PairingResultExtraCode.GpChStatusStrange;
             }
         }
 
@@ -202,14 +200,14 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             switch (extraCode)
             {
-                case PairingResultExtraCode.Unknown:
-                    return PairingResultCode.Failed;
+                case PairingResultExtraCode.GpChStatusStrange:
+                    return PairingResultCode.Error;
                 case PairingResultExtraCode.None:
-                case PairingResultExtraCode.TxGpChMisMatch:
-                case PairingResultExtraCode.CodecModeMismatch:
-                case PairingResultExtraCode.SecurityModeMismatch:
+                case PairingResultExtraCode.BandUnmatch:
+                case PairingResultExtraCode.GroupUnmatch:
+                case PairingResultExtraCode.ChannelUnmatch:
                 default:
-                    return PairingResultCode.Succeeded;
+                    return PairingResultCode.Complete;
             }
         }
 

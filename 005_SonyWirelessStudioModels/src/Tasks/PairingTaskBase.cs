@@ -21,7 +21,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             this.PairingListIndex = pairingListIndex;
             this.TransmitterName = transmitterName;
 
-            this.Status = PairingStatus.Ready;
+            this.Status = PairingStatus.NotStarted;
             this.Result = new PairingResult();
             this.IsRunning = false;
             this.IsAborted = false;
@@ -103,7 +103,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             lock (this)
             {
-                this.Status = PairingStatus.Ready;
+                this.Status = PairingStatus.NotStarted;
                 this.Result.Reset();
             }
         }

@@ -12,6 +12,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using IDeviceStatus = Sony.WirelessStudio.Models.Internal.IDeviceStatus;
 using IPortableBaseUnit = Sony.WirelessStudio.Models.Internal.IPortableBaseUnit;
+using IDevice = Sony.WirelessStudio.ModelInterfaces.IDevice;
+using IDeviceRegistrar = Sony.WirelessStudio.ModelInterfaces.IDeviceRegistrar;
+using IReceiver = Sony.WirelessStudio.ModelInterfaces.IReceiver;
 namespace Sony.WirelessStudio.Models.Tasks
 {
     /// <summary>
@@ -148,7 +151,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             // Registration PB
             IError[] additionalErrorInfo = null;
-            var result = PortableBaseUnitRegistrar.Update(PortableBaseUnit, coreDevice, out additionalErrorInfo);
+            var result = PortableBaseUnitRegistrar.Update(PortableBaseUnit, coreDevice, ref additionalErrorInfo);
             // Runs even when registration fails, so the IP address conflict flag is set or cleared
             // on every attempt.
             if (additionalErrorInfo != null)
@@ -163,7 +166,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             var tt = new TaskResult();
             if (additionalErrorInfo != null && additionalErrorInfo.Length > 0)
             {
-                tt.ResultCode = TaskResultCode.Partial;
+                tt.ResultCode = TaskResultCode.Error;
                 foreach (var item in additionalErrorInfo)
                 {
                     tt.AddError(item);
@@ -171,7 +174,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             }
 
             // The PB counts as newly found only when registration produced no extra errors.
-            if (tt.ResultCode != TaskResultCode.Partial)
+            if (tt.ResultCode != TaskResultCode.Error)
             {
                 if (!originallyAliveDevices.Contains(PortableBaseUnit))
                 {
@@ -203,7 +206,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 var connectionResult = ConnectReceiver(receiver);
                 if (connectionResult.ResultCode != TaskResultCode.Complete)
                 {
-                    tt.ResultCode = TaskResultCode.Partial;
+                    tt.ResultCode = TaskResultCode.Error;
                     foreach (var item in connectionResult.Errors)
                     {
                         tt.AddError(item);
@@ -230,7 +233,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
 			Log.Debug("LEAVE");
 			// NotDefined means no step marked the result Partial, so the run is complete.
-			if (tt.Code == TaskResultCode.NotDefined)
+			if (tt.Code == TaskResultCode.NotFinished)
 			{
 				tt.Code = TaskResultCode.Complete;
 			}
@@ -246,7 +249,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			// the wait itself runs outside the lock so InternalAbort can get the lock meanwhile.
 			lock (_syncTask)
 			{
-				task = PortableBaseUnit.ConnectOperation.Execute(option: _option);
+				task = PortableBaseUnit.ConnectOperation.Execute(_option);
 				_runningTask = task;
 			}
 			task.WaitUntilDone();
@@ -303,7 +306,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			ITask<ITaskResult> task;
 			lock (_syncTask)
 			{
-				task = receiver.ConnectOperation.Execute(option: _option);
+				task = receiver.ConnectOperation.Execute(_option);
 				_runningTask = task;
 			}
 			var result = task.WaitUntilDone().Result;
@@ -376,7 +379,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
 			// Sets the flag to false when the conflict error is absent, clearing a conflict marked
 			// on an earlier attempt.
-			var detected = errors.ContainsError(DeviceRegistrationError.Domain, (int)DeviceRegistrationError.Code.IPAddreessUsedByOtherDevice);
+			var detected = errors.ContainsError(DeviceRegistrationError.Domain, (int)DeviceRegistrationError.Code.IPAddressConflicted);
 			MarkDeviceAsIPAddressConflictDetected(detected);
         }
 

@@ -8,6 +8,7 @@ using Sony.WirelessStudio.Models.Tasks.Utilities;
 using System.Collections.Generic;
 using System.Linq;
 using Sony.WirelessStudio.Models.Internal;
+using IRFChartMaterial = Sony.WirelessStudio.ModelInterfaces.IRFChartMaterial;
 
 namespace Sony.WirelessStudio.Models.Tasks
 {

@@ -3,6 +3,7 @@ using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.ModelInterfaces;
+using IRFChartContent = Sony.WirelessStudio.Models.Internal.IRFChartContent;
 using System;
 using System.Reflection;
 

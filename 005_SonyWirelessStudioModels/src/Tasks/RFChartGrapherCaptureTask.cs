@@ -8,8 +8,6 @@ using Sony.WirelessStudio.Models.Extensions;
 using Sony.WirelessStudio.Models.Tasks.Utilities;
 using Sony.WirelessStudio.Models.Utilities;
 using Sony.WirelessStudio.ModelInterfaces;
-using Sony.WirelessStudio.ModelInterfaces.Markers;
-using Sony.WirelessStudio.ModelInterfaces.Types;
 using log4net;
 namespace Sony.WirelessStudio.Models.Tasks;
 

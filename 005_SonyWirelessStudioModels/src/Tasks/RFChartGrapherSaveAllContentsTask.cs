@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Sony.WirelessStudio.Models.Constants;
+using IRFChartContent = Sony.WirelessStudio.Models.Internal.IRFChartContent;
 
 namespace Sony.WirelessStudio.Models.Tasks
 {

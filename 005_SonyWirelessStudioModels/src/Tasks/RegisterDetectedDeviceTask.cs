@@ -95,7 +95,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             // Any result other than Completed, whether refused, region error, timeout or registrar
             // failure, unregisters the handle from the engine.
-            if (result.ResultCode != TaskResultCode.Completed)
+            if (result.ResultCode != TaskResultCode.Complete)
             {
                 Engine.UnregisterDevice(DeviceBlueprint.CoreDeviceHandle);
             }
@@ -136,7 +136,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // The blueprint's core device is cast to WseDevice; the checks after this dereference
             // it without testing for null.
             var result = CheckRegisterability(DeviceBlueprint.CoreDevice as WseDevice);
-            if (result.ResultCode != TaskResultCode.Completed)
+            if (result.ResultCode != TaskResultCode.Complete)
             {
                 return result; // 強制的に登録できない場合
             }
@@ -151,7 +151,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             if (!WaitUntilCoreTaskFinished())
             {
                 Log.Warn("WaitUntilCoreTaskFinished timeout");
-                return TaskResultUtility.Create(CommonError.Code.TimeOut);
+                return TaskResultUtility.Create(CommonError.Code.Timeout);
             }
 
             IError error = null;
@@ -209,7 +209,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             if (CheckRegionError(coreDevice))
             {
                 var regionErrorInfo = CreateRegionErrorInfo(coreDevice);
-                var regionError = ErrorUtility.CreateError(DeviceError.Domain, DeviceError.Code.RegionError, regionErrorInfo);
+                var regionError = ErrorUtility.CreateError(DeviceError.Domain, (int)DeviceError.Code.RegionError, regionErrorInfo);
                 Log.WarnFormat("CheckRegionError Error={0}", regionError);
                 return TaskResultUtility.Create(regionError);
             }
@@ -245,7 +245,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 // A PB device is accepted only when the configured location is Australia, whatever
                 // the device itself reports.
                 var location = ServiceLocator.GetInstance<IConfiguration>().Location;
-                if (location != Location.Australia)
+                if (location != Location.Japan)
                 {
                     return true;
                 }
@@ -318,7 +318,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             // A device typed as Receiver is assumed to be a WseDeviceDWR; any other class with
             // that type would make the cast null.
-            if (coreDevice.Type == TypeOfDevice.TypeOfDevice_Receiver)
+            if (coreDevice.Type == TypeOfDevice.DWR)
             {
                 Log.InfoFormat("IPAddress={0} Model={1} Destination={2}", coreDevice.IPAddress, coreDevice.Model, (int)(coreDevice as WseDeviceDWR).Destination);
             }

@@ -1,9 +1,11 @@
 using System;
 using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.Toolkit;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Tasks.Utilities;
 using Sony.WirelessStudio.Models.Utilities;
+using IDevice = Sony.WirelessStudio.ModelInterfaces.IDevice;
 
 namespace Sony.WirelessStudio.Models.Tasks
 {
@@ -76,7 +78,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
             // デバイス登録
             IError registerError = null;
-            IDevice device = this.DeviceRegistrar.Register(DeviceBlueprint, forceCreate: false, error: ref registerError);
+            IDevice device = this.DeviceRegistrar.Register(DeviceBlueprint, visible: false, error: ref registerError);
             if (device == null)
             {
                 Log.Error("DeviceRegistrar.Register");

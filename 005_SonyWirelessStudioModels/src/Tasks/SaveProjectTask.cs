@@ -106,7 +106,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 {
                     // Default line for a channel with no receiver channel or no receiver, so page
                     // line count and order always match the page's channels.
-                    var dwlPageLine = new DWL2PageLine("0.0.0.0", TypeOfChannel.Multi, 0);
+                    var dwlPageLine = new DWL2PageLine("0.0.0.0", TypeOfChannel.CH_Unspecified, 0);
 
                     var receiverChannel = channel.ReceiverChannel;
                     if (receiverChannel != null) {
@@ -184,7 +184,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             if (!this.Engine.SaveAsDWL2File(dwl, this.FilePath))
             {
                 Log.ErrorFormat("Failed to save DWL file ({0})", this.FilePath);
-                return TaskResultUtility.Create(TaskResultCode.Failure);
+                return TaskResultUtility.Create(TaskResultCode.Error);
             }
 
             // Updated only after a successful write, so the project points at the file just saved
@@ -201,7 +201,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // it.
             this.Project.CoreData = dwl;
 
-            return TaskResultUtility.Create(TaskResultCode.Success);
+            return TaskResultUtility.Create(TaskResultCode.Complete);
         }
 
         private static Boolean ProcessVersion(VersionInfo versionInfo)
@@ -244,15 +244,15 @@ namespace Sony.WirelessStudio.Models.Tasks
         }
 
         /// <summary>
-        /// Only the 90M and 200M modes are stored as their enum value; any other mode is logged and
+        /// Only the AllSame and Individual modes are stored as their enum value; any other mode is logged and
         /// stored as 0.
         /// </summary>
         private static Byte ConvertScaleModeToByte(SimpleStatusViewerScaleMode scaleMode)
         {
             switch (scaleMode)
             {
-                case SimpleStatusViewerScaleMode.Scale90M:
-                case SimpleStatusViewerScaleMode.Scale200M:
+                case SimpleStatusViewerScaleMode.AllSame:
+                case SimpleStatusViewerScaleMode.Individual:
                     return (Byte)scaleMode;
             }
 

@@ -40,12 +40,12 @@ namespace Sony.WirelessStudio.Models.Tasks {
             // The search is only sent to a linked channel set to Tx whose version supports WS
             // version 5; otherwise the device is reported busy without sending anything.
             if (!CanSendSearchTX(this.ReceiverChannelStatus)) {
-                return TaskResultUtility.Create(TXCommonError.Code.RMDeviceBusy);
+                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
             }
 
             var sendSearchTXCommand = this.ReceiverCommand.SEARCH_TX(this.ReceiverChannelStatus.ChannelIndex);
             if (!sendSearchTXCommand) {
-                return TaskResultUtility.Create(TXCommonError.Code.RMDeviceBusy);
+                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
             }
 
             SearchTXStatusInfo? statusInfo = null;
@@ -54,9 +54,9 @@ namespace Sony.WirelessStudio.Models.Tasks {
             for (int retry = 0; retry < 6; retry++) {
                 statusInfo = this.ReceiverCommand.GET_STATUS_FOR_SEARCH_TX(this.ReceiverChannelStatus.ChannelIndex);
                 if (statusInfo == null) {
-                    return TaskResultUtility.Create(CommonError.Code.RMCommunicationErr);
+                    return TaskResultUtility.Create(CommonError.Code.UndefinedError);
                 }
-                if (statusInfo.Value.Status == TXStatus.Standby) {
+                if (statusInfo.Value.Status == TXStatus.Idle) {
                     break;
                 }
                 Thread.Sleep(1000);
@@ -64,22 +64,22 @@ namespace Sony.WirelessStudio.Models.Tasks {
 
             // Reached with a non-standby status only after all six polls, which counts as a
             // timeout rather than a busy device.
-            if (statusInfo.Value.Status != TXStatus.Standby) {
+            if (statusInfo.Value.Status != TXStatus.Idle) {
                 Log.ErrorFormat("Timeout");
-                return TaskResultUtility.Create(CommonError.Code.OperationFailed);
+                return TaskResultUtility.Create(CommonError.Code.UndefinedError);
             }
 
             // Standby means the search finished; a Busy result from it is reported as a busy
             // device, any other result as success.
-            if (statusInfo.Value.Result == SearchTXResult.Busy) {
-                return TaskResultUtility.Create(TXCommonError.Code.RMDeviceBusy);
+            if (statusInfo.Value.Result == SearchTXResult.RMDissconnect) {
+                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
             }
 
-            return TaskResultUtility.Create(TaskResultCode.Success);
+            return TaskResultUtility.Create(TaskResultCode.Complete);
         }
 
         private static bool CanSendSearchTX(IReceiverChannelStatus receiverChannelStatus) {
-            return receiverChannelStatus.RmStatus.Setting == RMSetting.Tx
+            return receiverChannelStatus.RmStatus.Setting == RMSetting.On
                 && receiverChannelStatus.RmStatus.IsLink
                 && receiverChannelStatus.RmStatus.Version.SupportsWSVer5();
         }

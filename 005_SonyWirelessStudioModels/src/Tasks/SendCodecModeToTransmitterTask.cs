@@ -38,7 +38,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             for (var i = 0; i < 5; i++)
             {
                 var response = false;
-                if (!ReceiverCommand.SEND_CODEC_MODE_TO_TX(ReceiverChannelIndex, out response))
+                if (!ReceiverCommand.SEND_CODEC_MODE_TO_TX(ReceiverChannelIndex, ref response))
                 {
                     // A failed command is a connection error and ends at once without further
                     // tries.
@@ -59,7 +59,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             if (!ack)
             {
                 Log.ErrorFormat($"RMDissconnect");
-                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnected);
+                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
             }
             if (IsAborted)
             {
@@ -70,13 +70,13 @@ namespace Sony.WirelessStudio.Models.Tasks
             // Status is polled up to 6 times a second apart, about 6 s, before timing out.
             for (var i = 0; i < 6; i++)
             {
-                state = ReceiverCommand.CODEC_MODE_TO_TX_STATUS(ReceiverChannelIndex);
+                state = ReceiverCommand.get_CODEC_MODE_TO_TX_STATUS(ReceiverChannelIndex);
                 if (!state.HasValue)
                 {
                     Log.ErrorFormat("CODEC_MODE_TO_TX_STATUS failed");
                     return TaskResultConstants.ConnectionError;
                 }
-                if (state.Value.Status == TXStatus.Completed)
+                if (state.Value.Status == TXStatus.Idle)
                 {
                     break;
                 }
@@ -86,18 +86,18 @@ namespace Sony.WirelessStudio.Models.Tasks
                     return TaskResultConstants.Aborted;
                 }
             }
-            if ((!state.HasValue) || (state.Value.Status != TXStatus.Completed))
+            if ((!state.HasValue) || (state.Value.Status != TXStatus.Idle))
             {
                 Log.ErrorFormat("Timeout");
-                return TaskResultUtility.Create(CommonError.Code.OperationTimeout);
+                return TaskResultUtility.Create(CommonError.Code.Timeout);
             }
             // A completed transfer with an Error result is reported as link lost, not as timeout.
-            if (state.Value.Result == CodecModeToTXResult.Error)
+            if (state.Value.Result == CodecModeToTXResult.RMDissconnect)
             {
                 Log.ErrorFormat($"RMDissconnect");
-                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnected);
+                return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
             }
-            return TaskResultUtility.Create(TaskResultCode.Succeeded);
+            return TaskResultUtility.Create(TaskResultCode.Complete);
         }
 
         private static readonly ILog Log = LogUtility.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);

@@ -49,7 +49,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			for (int i = 0; i < 5; ++i) // maximum number of retries
             {
 				var res = false;
-				var result = ReceiverCommand.SEND_GP_CH_TO_TX(ReceiverChannelIndex, out res);
+				var result = ReceiverCommand.SEND_GP_CH_TO_TX(ReceiverChannelIndex, ref res);
 				// A false return means the command itself failed on the link, which ends the task
 				// at once without retrying; only a negative reply in res is retried.
 				if (!result)
@@ -75,7 +75,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             if (!switchChannelResult)
             {
 				Log.ErrorFormat("RMDissconnect");
-				return TaskResultUtility.Create(TXCommonError.Code.RemoteConctOther);
+				return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
 			}
 			// Checked again here so an abort arriving between acceptance and polling skips the
 			// status phase.
@@ -89,7 +89,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			// takes about 6 s.
 			for (var i = 0; i < 6; i++)
 			{
-				var statusInfo2 = ReceiverCommand.GP_CH_TO_TX_STATUS(ReceiverChannelStatus.ChannelIndex);
+				var statusInfo2 = ReceiverCommand.get_GP_CH_TO_TX_STATUS(ReceiverChannelStatus.ChannelIndex);
 				if (statusInfo2 == null)
 				{
 					Log.ErrorFormat("GP_CH_TO_TX_STATUS failed");
@@ -98,7 +98,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 				// Keeps the last reply so the check after the loop can tell a finished send from
 				// one still in progress.
 				statusInfo = statusInfo2;
-                if (statusInfo.Value.Status == TXStatus.TS_GP_CH_INFO_SEND_END) break;
+                if (statusInfo.Value.Status == TXStatus.Idle) break;
 
                 Thread.Sleep(1000);	// wait 1 sec
 
@@ -108,9 +108,9 @@ namespace Sony.WirelessStudio.Models.Tasks
                 }
 			}
 
-            // Only TS_GP_CH_INFO_SEND_END counts as finished; any other last status is reported as
+            // Only Idle counts as finished; any other last status is reported as
             // a timeout.
-            if (statusInfo == null || statusInfo.Value.Status != TXStatus.TS_GP_CH_INFO_SEND_END)
+            if (statusInfo == null || statusInfo.Value.Status != TXStatus.Idle)
             {
 				Log.ErrorFormat("Timeout");
 				return TaskResultUtility.Create(CommonError.Code.Timeout);
@@ -119,23 +119,23 @@ namespace Sony.WirelessStudio.Models.Tasks
 		}
 
 		/// <summary>
-		/// The Result field is read only after the status reached TS_GP_CH_INFO_SEND_END; unknown
+		/// The Result field is read only after the status reached Idle; unknown
 		/// values become an undefined error.
 		/// </summary>
 		private static ITaskResult CreateTaskResultForSendingDataToTX(GpChToTXStatusInfo gpchToTXStatusInfo)
 		{
 			switch(gpchToTXStatusInfo.Result)
 			{
-			case GpChToTXResult.TRANSMITTER_ERROR:
-				return TaskResultUtility.Create(TXCommonError.Code.RemoteConctOther);
-			case GpChToTXResult.TX_DATA_TRANSMISSION_SUCCESS:
+			case GpChToTXResult.RMDissconnect:
+				return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
+			case GpChToTXResult.Complete:
 				return TaskResultConstants.Complete;
-			case GpChToTXResult.TX_GROUP_CH_INCOPATIBLE:
-				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.TXGrpChIncompatible));
-			case GpChToTXResult.RX_GROUP_CH_INCOPATIBLE:
-				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.RxGrpChIncompatible));
-			case GpChToTXResult.GROUP_CH_INVALID:
-				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.GroupChInvalid));
+			case GpChToTXResult.BandUnmatch:
+				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.BandUnmatch));
+			case GpChToTXResult.GpUnmatch:
+				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.GroupUnmatch));
+			case GpChToTXResult.ChUnmatch:
+				return TaskResultUtility.Create(CreateLocalError(GpChError.Code.ChannelUnmatch));
 			default:
 				Log.Debug("Invalid GP/CH result");
 				return TaskResultUtility.CreateWithUndefinedError();

@@ -144,7 +144,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // untouched.
             if (IsAborted)
             {
-                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Abort);
+                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Aborted);
             }
 
             Log.ErrorFormat("Changing {0} Timeout", this.PropertyName);

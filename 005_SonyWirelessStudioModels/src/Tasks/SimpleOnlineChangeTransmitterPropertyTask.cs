@@ -141,7 +141,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // Abort wins over timeout: once aborted, no timeout error is added to the error bag.
             if (IsAborted)
             {
-                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Abort);
+                return TaskResultUtility.Create(ModelInterfaces.TaskResultCode.Aborted);
             }
 
             Log.ErrorFormat("Changing {0} Timeout", this.PropertyName);

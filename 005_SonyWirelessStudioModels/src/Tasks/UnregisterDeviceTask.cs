@@ -139,7 +139,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // 通常の登録解除タスクでは中止しないケース
             if (TargetDeviceIsConnectingAutomatically())
             {
-                return TaskResultUtility.Create(CommonError.Code.Busy, new BusyErrorDetail { Reason = BusyErrorReasonType.DeviceConnect });
+                return TaskResultUtility.Create(CommonError.Code.Busy, new BusyErrorDetail { Reason = BusyErrorReasonType.ConnectingDevice });
             }
 
             return TaskResultConstants.Complete;
@@ -147,7 +147,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 
         protected virtual bool CanAbortAutoConnect()
         {
-            if (Device.Type == DeviceType.XTN)
+            if (Device.Type == DeviceType.PB)
             {
                 return false;
             }

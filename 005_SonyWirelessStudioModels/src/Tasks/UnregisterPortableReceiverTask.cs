@@ -5,6 +5,8 @@ using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.Models.Utilities;
+using IPortableBaseUnit = Sony.WirelessStudio.ModelInterfaces.IPortableBaseUnit;
+using IReceiver = Sony.WirelessStudio.ModelInterfaces.IReceiver;
 
 namespace Sony.WirelessStudio.Models.Tasks
 {

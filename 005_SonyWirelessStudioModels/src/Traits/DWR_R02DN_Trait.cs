@@ -21,8 +21,8 @@ namespace Sony.WirelessStudio.Models.Traits
             {
                 default:
                     return false;
-                case AntAttBranch.AntA:
-                case AntAttBranch.AntB:
+                case AntAttBranch.A:
+                case AntAttBranch.B:
                     return true;
             }
         }

@@ -31,10 +31,10 @@ namespace Sony.WirelessStudio.Models.Traits
             {
                 default:
                     return false;
-                case AntAttBranch.AntA:
-                case AntAttBranch.AntB:
-                case AntAttBranch.AntX:
-                case AntAttBranch.AntY:
+                case AntAttBranch.A:
+                case AntAttBranch.B:
+                case AntAttBranch.C:
+                case AntAttBranch.D:
                     return true;
             }
         }

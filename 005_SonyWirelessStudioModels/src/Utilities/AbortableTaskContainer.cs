@@ -170,7 +170,7 @@ namespace Sony.WirelessStudio.Models.Utilities
     /// <summary>
     /// 最新のタスクの開放通知イベント
     /// </summary>
-    public event EventHandler<GenericEventArgs<Object>> RunningTaskReleased;
+    public event EventHandler<GenericEventArgs<object>> RunningTaskReleased;
 
     /// <summary>
     /// 実行中のタスク

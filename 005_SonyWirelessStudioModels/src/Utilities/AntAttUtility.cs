@@ -13,7 +13,7 @@ namespace Sony.WirelessStudio.Models.Utilities
         public static bool SupportsAntAttV2(DeviceModel deviceModel)
         {
             // NOTE: Currently, only RM-AD182 supports NEW AntAtt.
-            return deviceModel == DeviceModel.RmAd182;
+            return deviceModel == DeviceModel.DWR_R03D;
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Sony.WirelessStudio.Models.Utilities
             switch (branch)
             {
                 case AntAttBranch.A:
-                    // A decibel value other than 0, 5 or 10 is stored as AntAtt.Invalid rather
+                    // A decibel value other than 0, 5 or 10 is stored as AntAtt.Unknown rather
                     // than rejected, and true is still returned.
                     receiverStatus.CommonStatus.AntAttA = DecibelToAntAttV1(value);
                     return true;
@@ -158,23 +158,23 @@ namespace Sony.WirelessStudio.Models.Utilities
         /// V1 maps the three enum levels to 0, 5 and 10 dB; any other level maps to the Invalid raw
         /// byte.
         /// </summary>
-        public static byte AntAttV1ToDecibel(AntAtt antAtt)
+        public static byte AntAttV1ToDecibel(this AntAtt antAtt)
         {
-            if (antAtt == AntAtt.Null) return 0;
-            if (antAtt == AntAtt.high) return 5;
-            if (antAtt == AntAtt.extra_high) return 10;
+            if (antAtt == AntAtt.Unknown) return 0;
+            if (antAtt == AntAtt._5dB) return 5;
+            if (antAtt == AntAtt._10dB) return 10;
             return AntAttValue.Invalid.ToRaw();
         }
 
         /// <summary>
         /// Inverse of AntAttV1ToDecibel; for example 5 gives high, and 7 gives Invalid.
         /// </summary>
-        public static AntAtt DecibelToAntAttV1(byte decibel)
+        public static AntAtt DecibelToAntAttV1(this byte decibel)
         {
-            if (decibel == 0) return AntAtt.Null;
-            if (decibel == 5) return AntAtt.high;
-            if (decibel == 10) return AntAtt.extra_high;
-            return AntAtt.Invalid;
+            if (decibel == 0) return AntAtt.Unknown;
+            if (decibel == 5) return AntAtt._5dB;
+            if (decibel == 10) return AntAtt._10dB;
+            return AntAtt.Unknown;
         }
 
         #endregion

@@ -21,26 +21,26 @@ namespace Sony.WirelessStudio.Models.Utilities
     {
       switch ( deviceModel )
       {
-        // UR501 and URS10 share the default channel plan. Any model not listed maps to Unknown.
-        case DeviceModel.UR501:
-        case DeviceModel.URS10:
+        // R01D and R02D share one channel plan. Any model not listed maps to Unknown.
+        case DeviceModel.DWR_R01D:
+        case DeviceModel.DWR_R02D:
           {
-            return ChannelPlanReceiverType.Default;
+            return ChannelPlanReceiverType.DWR_R0xD;
           }
 
-        case DeviceModel.URX100:
+        case DeviceModel.DWR_R02DN:
           {
-            return ChannelPlanReceiverType.URX100;
+            return ChannelPlanReceiverType.DWR_R02DN;
           }
 
-        case DeviceModel.UR2:
+        case DeviceModel.DWR_P01DN:
           {
-            return ChannelPlanReceiverType.UR2;
+            return ChannelPlanReceiverType.DWR_P01DN;
           }
 
-        case DeviceModel.URX200:
+        case DeviceModel.DWR_R03D:
           {
-            return ChannelPlanReceiverType.URX200;
+            return ChannelPlanReceiverType.DWR_R03D;
           }
 
       }

@@ -45,22 +45,22 @@ namespace Sony.WirelessStudio.Models.Utilities
                 // A null result is reported as cancelled, with band Undefined, group 255 and no
                 // detected channels.
                 return new SpectrumChannelScanResult(
-                    ChannelScanResultCode.Cancelled, BandCode.Undefined, 255,
+                    ChannelScanResultCode.Canceled, BandCode.Undefined, 255,
                     new List<ChannelScanDetectedItem>());
             }
             // result code
             ChannelScanResultCode resultCode;
             if (coreScanResult.Canceled)
             {
-                resultCode = ChannelScanResultCode.Cancelled;
+                resultCode = ChannelScanResultCode.Canceled;
             }
             else if (coreScanResult.CountRFLevel == 0)
             {
-                resultCode = ChannelScanResultCode.ChannelEmpty;
+                resultCode = ChannelScanResultCode.NotDetected;
             }
             else
             {
-                resultCode = ChannelScanResultCode.SomeChannels;
+                resultCode = ChannelScanResultCode.Detected;
             }
 
             // detected list
@@ -73,7 +73,7 @@ namespace Sony.WirelessStudio.Models.Utilities
                 if (canceling.Canceling)
                 {
                     return new SpectrumChannelScanResult(
-                        ChannelScanResultCode.Cancelled, BandCode.Undefined, 255,
+                        ChannelScanResultCode.Canceled, BandCode.Undefined, 255,
                         new List<ChannelScanDetectedItem>());
                 }
 
@@ -109,26 +109,26 @@ namespace Sony.WirelessStudio.Models.Utilities
         {
             if (coreScanResult == null)
             {
-                return new ActiveChannelScanResult(ChannelScanResultCode.Cancelled, BandCode.Undefined, 255,
+                return new ActiveChannelScanResult(ChannelScanResultCode.Canceled, BandCode.Undefined, 255,
                     ChannelPlanChannel.Empty);
             }
             // result code
             ChannelScanResultCode resultCode;
             if (coreScanResult.Canceled)
             {
-                resultCode = ChannelScanResultCode.Cancelled;
+                resultCode = ChannelScanResultCode.Canceled;
             }
             else if (coreScanResult.CH == 65535)
             {
-                resultCode = ChannelScanResultCode.ChannelEmpty;
+                resultCode = ChannelScanResultCode.NotDetected;
             }
             else
             {
-                resultCode = ChannelScanResultCode.SomeChannels;
+                resultCode = ChannelScanResultCode.Detected;
             }
 
             IChannelPlanChannel channel = ChannelPlanChannel.Empty;
-            if (resultCode == ChannelScanResultCode.SomeChannels)
+            if (resultCode == ChannelScanResultCode.Detected)
             {
                 // Unlike the spectrum conversion, a missing channel here is treated as an error
                 // and throws instead of being skipped.

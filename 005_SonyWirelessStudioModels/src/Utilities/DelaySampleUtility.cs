@@ -82,7 +82,7 @@ namespace Sony.WirelessStudio.Models.Utilities
                 for (int index = 0; index < numberOfItems; ++index)
                 {
                     var item = coreDelaySamples.Item(index);
-                    if (item.Channel == GalsaVo.TypeOfChannel.LinkB)
+                    if (item.Channel == GalsaVo.TypeOfChannel.CH_Unspecified)
                     {
                         delaySampleInfo = TypeConverter.FromEngine(item);
                         break;

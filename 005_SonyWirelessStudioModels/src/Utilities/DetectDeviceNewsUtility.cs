@@ -27,7 +27,7 @@ namespace Sony.WirelessStudio.Models.Utilities
 
             // Receivers found under a PB whose connection failed are still counted as new DWRs,
             // taken from the error's extra info.
-            IEnumerable<IError> pbAddingErrors = connectTaskResult.Errors.FindAllErrors(PBRegistrationError.Domain, (int)PBRegistrationError.Code.ConnectionFailed);
+            IEnumerable<IError> pbAddingErrors = connectTaskResult.Errors.FindAllErrors(PBRegistrationError.Domain, (int)PBRegistrationError.Code.ConfigurationChanged);
             foreach (IError error in pbAddingErrors)
             {
                 PBConfigurationChangedInfo info = error.AdditionalInfo as PBConfigurationChangedInfo;

@@ -74,7 +74,7 @@ namespace Sony.WirelessStudio.Models.Utilities
             // caller's error value is left as it was.
             if (IPAddressExistsInDeviceRepository(ipAddress))
             {
-                error = CreateLocalError(DeviceRegistrationError.Code.IPAddressExists);
+                error = CreateLocalError(DeviceRegistrationError.Code.IPAddressConflicted);
                 return true;
             }
             return false;

@@ -37,7 +37,7 @@ namespace Sony.WirelessStudio.Models.Utilities
 
         public static IError CreateUndefinedError()
         {
-            return CreateCommonError(CommonError.Code.Undefined);
+            return CreateCommonError(CommonError.Code.UndefinedError);
         }
 
         #endregion

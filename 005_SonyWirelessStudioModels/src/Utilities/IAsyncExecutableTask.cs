@@ -9,4 +9,11 @@ namespace Sony.WirelessStudio.Models.Utilities
     {
         void ExecuteAsync();
     }
+
+    /// <summary>
+    /// A task with a typed result whose execution is started without waiting for completion.
+    /// </summary>
+    internal interface IAsyncExecutableTask<TTaskResult> : ModelInterfaces.ITask<TTaskResult>, IAsyncExecutableTask
+    {
+    }
 }

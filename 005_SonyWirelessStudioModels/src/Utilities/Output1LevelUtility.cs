@@ -14,7 +14,7 @@ namespace Sony.WirelessStudio.Models.Utilities
         public static int Output1LevelToDisplayValue(Output1Level output1Level)
         {
             // Maximum shows as 0; any other level is shown as the negated raw value.
-            if (output1Level == Output1Level.Maximum)
+            if (output1Level == Output1Level.ValueMax)
             {
                 return 0;
             }
@@ -25,7 +25,7 @@ namespace Sony.WirelessStudio.Models.Utilities
 
         /// <summary>
         /// 表示値から Output1Level に変換します。
-        /// 0 以下はそのまま変換され、 0.0 以上は Output1Level.Maximum を戻します。
+        /// 0 以下はそのまま変換され、 0.0 以上は Output1Level.ValueMax を戻します。
         /// </summary>
         /// <param name="value">表示値。</param>
         /// <returns>Output1Level 。</returns>
@@ -34,7 +34,7 @@ namespace Sony.WirelessStudio.Models.Utilities
             // Display 0 maps back to Maximum, so Maximum round-trips as 0.
             if (value == 0)
             {
-                return Output1Level.Maximum;
+                return Output1Level.ValueMax;
             }
 
             // Example: -12 becomes raw 12; the result is truncated to a byte, so positive inputs

@@ -43,7 +43,7 @@ namespace Sony.WirelessStudio.Models.Utilities
 
             omintedIPAddressRepository.RemoveAllOmittedIPAddresses();
             loadSettingManager.ClearRetainedSchemeState();
-            gpChDisplaySetting.DisplayType = GpChDisplayType.Gp1Kanji3Eisuji;
+            gpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
             spectrumAnalyzerManager.ClearData();
             ipAddressRangeSettings.Clear();
 
@@ -52,18 +52,18 @@ namespace Sony.WirelessStudio.Models.Utilities
         }
 
         /// <summary>
-        /// Returns every page and each of its channels to the base mode at the 0 dB scale.
+        /// Returns every page and each of its channels to the all-same mode at scale 0.
         /// </summary>
         private static void ResetSimpleStatusViewerScales(IStatusViewerPageProvider pageProvider)
         {
             foreach (var page in pageProvider.Pages)
             {
-                page.ScaleMode = SimpleStatusViewerScaleMode.Base;
-                page.Scale = SimpleStatusControlScale.Scale0dB;
+                page.ScaleMode = SimpleStatusViewerScaleMode.AllSame;
+                page.Scale = SimpleStatusControlScale.Scale0;
 
                 foreach (var scv in page.Channels)
                 {
-                    scv.Scale = SimpleStatusControlScale.Scale0dB;
+                    scv.Scale = SimpleStatusControlScale.Scale0;
                 }
             }
         }

@@ -6,6 +6,7 @@ using Sony.WirelessStudio.Fundamental;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.ModelInterfaces;
 using UT = Sony.WirelessStudio.Models.Utilities;
+using IRFChartContent = Sony.WirelessStudio.Models.Internal.IRFChartContent;
 
 namespace Sony.WirelessStudio.Models.Utilities
 {

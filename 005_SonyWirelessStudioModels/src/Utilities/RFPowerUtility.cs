@@ -23,6 +23,16 @@ namespace Sony.WirelessStudio.Models.Utilities
 
 
     /// <summary>
+    /// An RF power table value holds the power mode in its high byte and the power level (mW) in
+    /// its low byte.
+    /// </summary>
+    public static void DecomposeRFPowerTableValue( ushort rfPowerTableValue, out RFPower rfPower, out byte rfPowerLevel )
+    {
+      rfPower = (RFPower)( rfPowerTableValue >> 8 );
+      rfPowerLevel = (byte)( rfPowerTableValue & 0xFF );
+    }
+
+    /// <summary>
     /// 地域毎のデフォルトの電波出力モードを返します。
     /// </summary>
     /// <param name="configuration">システム構成情報交換マネージャー</param>
@@ -37,16 +47,16 @@ namespace Sony.WirelessStudio.Models.Utilities
       switch ( icfg.Location )
       {
         case Location.Europe:
-        case Location.US:
+        case Location.America:
           {
-            txRFPower = RFPower.DBm10;
+            txRFPower = RFPower.Mid;
             break;
           }
 
-        case Location.Canada:
-        case Location.Australia:
+        case Location.China:
+        case Location.Japan:
           {
-            txRFPower = RFPower.DBm0;
+            txRFPower = RFPower.Low;
             break;
           }
       }

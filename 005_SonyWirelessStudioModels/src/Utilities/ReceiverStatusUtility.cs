@@ -1,4 +1,3 @@
-using Sony.WirelessStudio.Engine;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Toolkit;
 using GalsaVo;
@@ -10,7 +9,7 @@ namespace Sony.WirelessStudio.Models.Utilities {
         /// Copies one engine reading into the model; both arguments are required, but a channel
         /// missing at index 0 or 1 is skipped through the null-conditional calls.
         /// </summary>
-        public static void UpdateReceiverStatus(IReceiverStatus receiverStatus, WseDeviceDWR coreReceiver) {
+        public static void UpdateReceiverStatus(this IReceiverStatus receiverStatus, WseDeviceDWR coreReceiver) {
             if (null == receiverStatus) { throw new ArgumentNullException("receiverStatus"); }
             if (null == coreReceiver) { throw new ArgumentNullException("coreReceiver"); }
 
@@ -41,9 +40,9 @@ namespace Sony.WirelessStudio.Models.Utilities {
             byte inputAtt = coreCommonStatus.ANT_ATT_a;
             // Raw attenuation bytes the coder cannot decode map to Unsupported instead of
             // throwing.
-            commonStatus.AntAttA = AntAttCoder.CanDecode(inputAtt) ? AntAttCoder.Decode(inputAtt) : AntAtt.Unsupported;
+            commonStatus.AntAttA = AntAttCoder.CanDecode(inputAtt) ? AntAttCoder.Decode(inputAtt) : AntAtt.Unknown;
             byte outputAtt = coreCommonStatus.ANT_ATT_b;
-            commonStatus.AntAttB = AntAttCoder.CanDecode(outputAtt) ? AntAttCoder.Decode(outputAtt) : AntAtt.Unsupported;
+            commonStatus.AntAttB = AntAttCoder.CanDecode(outputAtt) ? AntAttCoder.Decode(outputAtt) : AntAtt.Unknown;
             commonStatus.AntDCOut = TypeConverter.FromEngine(coreCommonStatus.ANT_DC_OUT);
             commonStatus.BandCode = TypeConverter.FromEngine(coreCommonStatus.BandCode);
             commonStatus.DelayAdjust = coreCommonStatus.IsDelayAdjust;
@@ -87,7 +86,7 @@ namespace Sony.WirelessStudio.Models.Utilities {
 
             // Low and Over are OR-ed as flags, so both can be set at once; with neither it stays
             // Unknown.
-            var alert = RFAlert.Unknown;
+            var alert = RFAlert.None;
             if (coreRxStatus.Has_RF_LEVEL_LowAlert) { alert |= RFAlert.Low; }
             if (coreRxStatus.Has_RF_LEVEL_OverAlert) { alert |= RFAlert.Over; }
             rxStatus.RFAlert = alert;
@@ -98,7 +97,7 @@ namespace Sony.WirelessStudio.Models.Utilities {
             rxStatus.RXAlert = coreRxStatus.RX_ALERT;
             rxStatus.RXError = coreRxStatus.RX_ERROR;
             rxStatus.ScanMode = TypeConverter.FromEngine(coreRxStatus.ScanMode);
-            rxStatus.DiversitySel = DiversitySelCoder.CanDecode((byte)coreRxStatus.DIVERSITY_SEL) ? DiversitySelCoder.Decode((byte)coreRxStatus.DIVERSITY_SEL) : DiversitySel.Unsupported;
+            rxStatus.DiversitySel = DiversitySelCoder.CanDecode((byte)coreRxStatus.DIVERSITY_SEL) ? DiversitySelCoder.Decode((byte)coreRxStatus.DIVERSITY_SEL) : DiversitySel.NoFunction;
             rxStatus.RssiA = coreRxStatus.RSSI_a;
             rxStatus.RssiB = coreRxStatus.RSSI_b;
             rxStatus.RssiC = coreRxStatus.RSSI_c;
@@ -190,31 +189,31 @@ namespace Sony.WirelessStudio.Models.Utilities {
         private static void UpdateAlertStatus(IDeviceAlertStatus alertStatus, DWRCommonStatus coreCommonStatus) {
             // Each alert is rewritten on every call, so a condition that clears is reset to false.
             if ((null == alertStatus) || (null == coreCommonStatus)) { return; }
-            alertStatus.Update(DeviceAlertType.WordSyncMasked, coreCommonStatus.HasWordSyncMaskedAlert);
-            alertStatus.Update(DeviceAlertType.Fan, coreCommonStatus.HasFanError);
-            alertStatus.Update(DeviceAlertType.HeadphoneOutLeft, coreCommonStatus.Has_HP_L_OvercurrentError);
-            alertStatus.Update(DeviceAlertType.HeadphoneOutRight, coreCommonStatus.Has_HP_R_OvercurrentError);
+            alertStatus.Update(DeviceAlertType.WordSyncLost, coreCommonStatus.HasWordSyncMaskedAlert);
+            alertStatus.Update(DeviceAlertType.FANOutOfOrder, coreCommonStatus.HasFanError);
+            alertStatus.Update(DeviceAlertType.HeadphoneLeftOverload, coreCommonStatus.Has_HP_L_OvercurrentError);
+            alertStatus.Update(DeviceAlertType.HeadphoneRightOverload, coreCommonStatus.Has_HP_R_OvercurrentError);
             // The combined headphone alert is set only when both left and right report
             // overcurrent.
-            alertStatus.Update(DeviceAlertType.HeadphoneOut, coreCommonStatus.Has_HP_L_OvercurrentError && coreCommonStatus.Has_HP_R_OvercurrentError);
-            alertStatus.Update(DeviceAlertType.Antenna, coreCommonStatus.Has_ANT_OvercurrentError);
-            alertStatus.Update(DeviceAlertType.EEPROM, coreCommonStatus.Has_CPU_EEPROM_Error);
-            alertStatus.Update(DeviceAlertType.RFEEPROM, coreCommonStatus.Has_RF_EEPROM_Error);
-            alertStatus.Update(DeviceAlertType.RFEEPROM, coreCommonStatus.Has_RF_EEPROM_Error);
+            alertStatus.Update(DeviceAlertType.HeadphoneBothOverload, coreCommonStatus.Has_HP_L_OvercurrentError && coreCommonStatus.Has_HP_R_OvercurrentError);
+            alertStatus.Update(DeviceAlertType.AntDCOutOvercurrent, coreCommonStatus.Has_ANT_OvercurrentError);
+            alertStatus.Update(DeviceAlertType.CpuEeprom, coreCommonStatus.Has_CPU_EEPROM_Error);
+            alertStatus.Update(DeviceAlertType.RFEeprom, coreCommonStatus.Has_RF_EEPROM_Error);
+            alertStatus.Update(DeviceAlertType.RFEeprom, coreCommonStatus.Has_RF_EEPROM_Error);
         }
 
         private static void UpdateChannelAlertStatus(IDeviceAlertStatus alertStatus, DWRRxStatus coreRxStatus) {
             if ((null == alertStatus) || (null == coreRxStatus)) { return; }
             // Low battery comes from bit 7 of RX_ERROR; for example 0x80 or 0xC1 sets it and 0x7F
             // does not.
-            alertStatus.Update(DeviceAlertType.LowBattery, (coreRxStatus.RX_ERROR & 128) == 128);
-            alertStatus.Update(DeviceAlertType.LowBatteryMasked, coreRxStatus.Has_BATT_LEVEL_LowMaskedAlert);
-            alertStatus.Update(DeviceAlertType.EncryptionUnmatchMasked, coreRxStatus.HasEncryptionUnmatchMaskedAlert);
-            alertStatus.Update(DeviceAlertType.CodecModeUnmatchMasked, coreRxStatus.HasCodecModeUnmatchMaskedAlert);
-            alertStatus.Update(DeviceAlertType.LowRFLevelMasked, coreRxStatus.Has_RF_LEVEL_LowMaskedAlert);
-            alertStatus.Update(DeviceAlertType.OverRFLevelMasked, coreRxStatus.Has_RF_LEVEL_OverMaskedAlert);
-            alertStatus.Update(DeviceAlertType.LowQLMasked, coreRxStatus.Has_QL_LowMaskedAlert);
-            alertStatus.Update(DeviceAlertType.AFPeakMasked, coreRxStatus.Has_AF_PEAK_MaskedAlert);
+            alertStatus.Update(DeviceAlertType.TransmitterBatteryLow, (coreRxStatus.RX_ERROR & 128) == 128);
+            alertStatus.Update(DeviceAlertType.TransmitterBatteryLow, coreRxStatus.Has_BATT_LEVEL_LowMaskedAlert);
+            alertStatus.Update(DeviceAlertType.EncryptionUnmatch, coreRxStatus.HasEncryptionUnmatchMaskedAlert);
+            alertStatus.Update(DeviceAlertType.CodecModeUnmatch, coreRxStatus.HasCodecModeUnmatchMaskedAlert);
+            alertStatus.Update(DeviceAlertType.RFLow, coreRxStatus.Has_RF_LEVEL_LowMaskedAlert);
+            alertStatus.Update(DeviceAlertType.RFOver, coreRxStatus.Has_RF_LEVEL_OverMaskedAlert);
+            alertStatus.Update(DeviceAlertType.QLLow, coreRxStatus.Has_QL_LowMaskedAlert);
+            alertStatus.Update(DeviceAlertType.AFPeak, coreRxStatus.Has_AF_PEAK_MaskedAlert);
         }
 
         /// <summary>

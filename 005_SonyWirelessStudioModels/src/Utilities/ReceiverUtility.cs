@@ -6,7 +6,7 @@ namespace Sony.WirelessStudio.Models.Utilities {
         public static bool SupportsPowerSwitch(DeviceModel deviceModel) {
             // NOTE: Following Receivers support PowerSW.
             //  - DWR-S02 whole models.
-            return      ((deviceModel == DeviceModel.DWR_S02))
+            return      ((deviceModel == DeviceModel.DWR_P01DN))
                     ?   (true)
                     :   (false);
         }

@@ -45,13 +45,13 @@ namespace Sony.WirelessStudio.Models.Utilities
 
       // Only these transmitter models take the combined TXLock command, and only with version 5
       // support. All others at most get PowerSWLock.
-      if ( ( transmitter == TransmitterType.DWT_1810 )
-        || ( transmitter == TransmitterType.DWT_1820 )
-        || ( transmitter == TransmitterType.DWT_1824 )
-        || ( transmitter == TransmitterType.DWT_1811 ) )
+      if ( ( transmitter == TransmitterType.Dwb03r )
+        || ( transmitter == TransmitterType.Dwb30 )
+        || ( transmitter == TransmitterType.Dwp30 )
+        || ( transmitter == TransmitterType.DWM30 ) )
       {
         // TXロック対応TXの場合
-        if ( ( rmStatus.Setting == RMSetting.RM ) && ( rmStatus.IsLink ) )
+        if ( ( rmStatus.Setting == RMSetting.On ) && ( rmStatus.IsLink ) )
         {
           // WSバージョンによって払い出し
           if ( RMVersionUtility.SupportsWSVer5( rmStatus.Version ) )
@@ -76,7 +76,7 @@ namespace Sony.WirelessStudio.Models.Utilities
       else
       {
         // TXロック非対応TXの場合
-        if ( ( rmStatus.Setting == RMSetting.RM ) && ( rmStatus.IsLink ) )
+        if ( ( rmStatus.Setting == RMSetting.On ) && ( rmStatus.IsLink ) )
         {
           // WSバージョンによって払い出し
           if ( RMVersionUtility.SupportsWSVer3( rmStatus.Version ) )
@@ -96,5 +96,15 @@ namespace Sony.WirelessStudio.Models.Utilities
       }
     }
 
+    /// <summary>
+    /// TXロックを電源スイッチロックと設定ロックに分解します。
+    /// </summary>
+    /// <returns>分解できた場合は真を返します。</returns>
+    public static bool Decompose( TXLock txLock, out bool powerSWOn, out SettingLock setting )
+    {
+      powerSWOn = ( txLock == TXLock.Power ) || ( txLock == TXLock.All );
+      setting = ( ( txLock == TXLock.Setting ) || ( txLock == TXLock.All ) ) ? SettingLock.LockOn : SettingLock.LockOff;
+      return ( txLock == TXLock.Unlock ) || powerSWOn || ( setting == SettingLock.LockOn );
+    }
   }
 }

@@ -79,7 +79,7 @@ namespace Sony.WirelessStudio.Models.Utilities
     /// <returns>正体不明のエラーが格納された <see cref="TaskResult" /> オブジェクト</returns>
     public static TaskResult CreateWithUndefinedError()
     {
-      return TaskResultUtility.Create( CommonError.Code.Undefined );
+      return TaskResultUtility.Create( CommonError.Code.UndefinedError );
     }
 
     /// <summary>

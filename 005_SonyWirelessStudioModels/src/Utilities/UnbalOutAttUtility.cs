@@ -40,7 +40,7 @@ namespace Sony.WirelessStudio.Models.Utilities
       // 定義された列挙型以外はすべて未定義に
       if ( !Enum.IsDefined( typeof( UnbalOutAtt ), result ) )
       {
-        result = UnbalOutAtt.Unknown;
+        result = UnbalOutAtt.NoFunction;
       }
 
       return result;

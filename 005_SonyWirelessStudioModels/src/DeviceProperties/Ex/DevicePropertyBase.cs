@@ -11,7 +11,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
     /// <summary>
     ///     Device property base class.
     /// </summary>
-    internal abstract class DevicePropertyBase : ObservableObject, IDeviceProperty
+    internal abstract class DevicePropertyBase : ObservableObject, IDeviceProperty, Toolkit.IInitialize, GalaSoft.MvvmLight.ICleanup
     {
         /// <summary>
         ///     An instance of Log.

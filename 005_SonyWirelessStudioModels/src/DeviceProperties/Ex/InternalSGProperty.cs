@@ -32,7 +32,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
         /// call throws ArgumentNullException for it first.
         /// </summary>
         internal InternalSGProperty(IReceiverStatus receiverStatus, IReceiverChannelStatus receiverChannelStatus, IReceiverCommand receiverCommand, IConfiguration configuration)
-            : base(new InternalSGPropertyValueSource(receiverChannelStatus))
+            : base(TXPropertyIDs.InternalSG, new InternalSGPropertyValueSource(receiverChannelStatus, receiverCommand))
         {
             if (receiverStatus == null)
             {
@@ -240,9 +240,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
                         return CheckEnabled_Standard();
                     }
 
-                case DeviceModel.DWT_PR01:
-                case DeviceModel.DWT_R02C:
-                case DeviceModel.DWT_P03C:
+                case DeviceModel.DWR_R02D:
+                case DeviceModel.DWR_R02DN:
+                case DeviceModel.DWR_R03D:
                     return CheckEnabled_Standard();
 
                 case DeviceModel.DWR_P01DN:
@@ -284,7 +284,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
                 return false;
             }
             // An undefined flag version means the remote settings have not been received yet.
-            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion == OtherRemoteSetting.FlgVersionType.Undefined)
+            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion == OtherRemoteSetting.FlgVersionType.Invalid)
             {
                 return false;
             }
@@ -320,7 +320,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
                 return false;
             }
 
-            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion == OtherRemoteSetting.FlgVersionType.Undefined)
+            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion == OtherRemoteSetting.FlgVersionType.Invalid)
             {
                 return false;
             }
@@ -354,7 +354,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
                 return true;
             }
 
-            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion == OtherRemoteSetting.FlgVersionType.Undefined)
+            if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion == OtherRemoteSetting.FlgVersionType.Invalid)
             {
                 return true;
             }
@@ -372,7 +372,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
                 return list;
             }
 
-            list.Add(InternalSG.On);
+            list.Add(InternalSG._1kHz);
             list.Add(InternalSG.Off);
 
             return list;
@@ -441,14 +441,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
             {
                 switch (e.PropertyName)
                 {
-                    case nameof(IRMStatus.IsLink):
+                    case nameof(IReceiverChannelRmStatus.IsLink):
                         {
                             UpdateEnabled();
                             break;
                         }
                     // A version change can alter WS version 3 support, so the value list, the
                     // value and the enabled state are all recomputed.
-                    case nameof(IRMStatus.Version):
+                    case nameof(IReceiverChannelRmStatus.Version):
                         {
                             UpdateAvailableValues();
                             UpdateValueIfNecessary();
@@ -464,7 +464,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
             {
                 switch (e.PropertyName)
                 {
-                    case nameof(IReceiverMetadata.MetaSync):
+                    case nameof(IReceiverChannelMetadata.MetaSync):
                         {
                             UpdateNoData();
                             UpdateEnabledIfNecessary();
@@ -474,14 +474,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
 
                     // When the device reports a new test-tone value, the property value follows
                     // it. This is also the signal that completes the online tasks.
-                    case nameof(IReceiverMetadata.InternalSG):
+                    case nameof(IReceiverChannelMetadata.InternalSG):
                         {
                             UpdateValue();
 
                             break;
                         }
 
-                    case nameof(IReceiverMetadata.OtherRemoteSettingFlgVersion):
+                    case nameof(IReceiverChannelMetadata.OtherRemoteSettingFlgVersion):
                         {
                             UpdateNoData();
                             UpdateEnabledIfNecessary();

@@ -30,7 +30,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
         public InternalSG GetInvalidValue()
         {
             // The cast is on Invalid itself and does not change the value.
-            return (InternalSG)InternalSG.Invalid;
+            return (InternalSG)InternalSG.None;
         }
 
         /// <inheritdoc cref="IDevicePropertyValueSource{T}.SetValue" />

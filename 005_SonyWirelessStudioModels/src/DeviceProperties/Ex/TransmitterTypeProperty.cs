@@ -15,7 +15,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
     /// <summary>
     ///     The operator for the transmitter that is currently setup for the receiver.
     /// </summary>
-    internal class TransmitterTypeProperty : DevicePropertyBase, ISelectableDeviceProperty<TransmitterTypeInfo>, IDeviceProperty<TransmitterType>
+    internal class TransmitterTypeProperty : DevicePropertyBase, ISelectableDeviceProperty<TransmitterTypeInfo>, IDeviceProperty<TransmitterType>, IDevicePropertyEditor<TransmitterTypeInfo>
     {
         /// <summary>
         ///     An instance of Log.
@@ -103,7 +103,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
         /// is Unknown, and as the preferred fallback in UpdateValue.
         /// </summary>
         private static TransmitterType DefaultTransmitterType =>
-            TransmitterType.D350;
+            TransmitterType.Dwtb01N;
 
         /// <summary>
         ///     Performs initialization. This method is called from <see cref="DevicePropertyBase.Initialize" />.
@@ -296,7 +296,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
                 else
                 {
                     // If the metadata type is not offered, falls back to the default type, else to
-                    // the first entry; for example with [A, D350, B] and metadata C, D350 is
+                    // the first entry; for example with [A, DWT-B01N, B] and metadata C, DWT-B01N is
                     // chosen.
                     index = this.GetDefaultValueIndex();
                     this.Value = index != -1 ? this.InternalAvailableValues[index] : this.InternalAvailableValues[0];

@@ -2,7 +2,7 @@ using log4net;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Utilities;
 
-using DeviceModel = Sony.WirelessStudio.ModelInterfaces.DeviceModel;
+using DeviceModel = Sony.WirelessStudio.DeviceModel;
 
 namespace Sony.WirelessStudio.Models.DeviceProperties.Utilities
 {
@@ -44,7 +44,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Utilities
             // Only the CommunicationsUnit model has this function; every other model reports no
             // function.
             if (this.DeviceStatus.DeviceModel
-                == DeviceModel.CommunicationsUnit)
+                == DeviceModel.DWR_R03D)
             {
                 return false;
             }

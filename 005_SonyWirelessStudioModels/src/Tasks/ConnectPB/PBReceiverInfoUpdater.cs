@@ -6,6 +6,8 @@ using System.Threading;
 using Sony.WirelessStudio.Models.Internal;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Utilities;
+using Sony.WirelessStudio.Toolkit;
+using IPortableBaseUnit = Sony.WirelessStudio.Models.Internal.IPortableBaseUnit;
 
 namespace Sony.WirelessStudio.Models.Tasks.ConnectPB
 {

@@ -156,7 +156,7 @@ namespace Sony.WirelessStudio.Models.Tasks.Utilities
 		/// </summary>
 		protected ITaskResult ConnectToDevice()
 		{
-			var connectOperationTask = Device.ConnectOperation.Execute();
+			var connectOperationTask = Device.ConnectOperation.Execute(null);
 			// Blocks the calling thread until the connect operation ends; the result is returned
 			// without checking it here.
 			connectOperationTask.WaitUntilDone();
@@ -216,7 +216,7 @@ namespace Sony.WirelessStudio.Models.Tasks.Utilities
 			}
 
 			//デバイスプロパティの読み込み
-			var taskResult = propertyEditor.ChangeValue(value);
+			var taskResult = propertyEditor.ChangeValue(value, null);
 
 			//デバイスプロパティ値読み込みタスクが以上終了した場合
 			if (null == taskResult)
@@ -228,7 +228,7 @@ namespace Sony.WirelessStudio.Models.Tasks.Utilities
 			//デバイスプロパティ読み込みタスクが終了するまで待機
 			taskResult.WaitUntilDone();
 			// Only Succeeded is true; Canceled or any error code gives false.
-			return (TaskResultCode.Succeeded == taskResult.Result.ResultCode);
+			return (TaskResultCode.Complete == taskResult.Result.ResultCode);
 		}
 
 		/// <summary>
@@ -252,7 +252,7 @@ namespace Sony.WirelessStudio.Models.Tasks.Utilities
 			var propertyTask = ((IDevicePropertySettingLoader<TValue>)property).Load(value, additionalInfo);
 			propertyTask.WaitUntilDone();
 			var taskResult = propertyTask.Result;
-			return TaskResultCode.Succeeded == taskResult.ResultCode;
+			return TaskResultCode.Complete == taskResult.ResultCode;
 		}
 
 		/// <summary>

@@ -194,7 +194,7 @@ namespace Sony.WirelessStudio.Models.Tasks.Utilities
 					if (CheckValueIsReflected())
 					{
 						//値が変更されている場合は成功を返す
-						return TaskResultUtility.Create(TaskResultCode.Succeeded);
+						return TaskResultUtility.Create(TaskResultCode.Complete);
 					}
 
 					//0.1s 毎にタスク中断確認しつつ、値変更確認用にスリープ
@@ -217,7 +217,7 @@ namespace Sony.WirelessStudio.Models.Tasks.Utilities
 			//キャンセルされた
 			if (IsAborted)
 			{
-				return TaskResultUtility.Create(TaskResultCode.Canceled);
+				return TaskResultUtility.Create(TaskResultCode.Aborted);
 			}
 
 			//リトライしても変更されなかったのでタイムアウトを返す

@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight;
 using log4net;
 using Sony.WirelessStudio.Models.Constants;
+using Sony.WirelessStudio.Models.DeviceProperties.Ex;
 using Sony.WirelessStudio.Models.Tasks;
 using Sony.WirelessStudio.Models.Tasks.Utilities;
 using Sony.WirelessStudio.Models.Utilities;

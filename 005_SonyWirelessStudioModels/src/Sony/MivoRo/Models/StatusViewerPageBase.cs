@@ -1,15 +1,15 @@
 using GalaSoft.MvvmLight;
-using Sony.MivoRo.Fundamental.Constants;
-using Sony.MivoRo.ModelInterfaces;
-using Sony.MivoRo.Models.Utilities;
-using Sony.MivoRo.Toolkit;
+using Sony.WirelessStudio.Fundamental.Constants;
+using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.Models.Utilities;
+using Sony.WirelessStudio.Toolkit;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 
-namespace Sony.MivoRo.Models
+namespace Sony.WirelessStudio.Models
 {
     abstract class StatusViewerPageBase : ObservableObject, GalaSoft.MvvmLight.ICleanup
     {
@@ -137,7 +137,7 @@ namespace Sony.MivoRo.Models
             }
 
             // Skip unless the receiver is in 2ch diversity mode and the channel is A-ch.
-            if (!(receiver.DiversitySettingProperty.Value == DiversitySetting.DoubleChannels
+            if (!(receiver.DiversitySettingProperty.Value == DiversitySetting._1Ch4Diver
                 && receiver.ChannelAt(0) == rchannel))
             {
                 return;
@@ -156,7 +156,7 @@ namespace Sony.MivoRo.Models
         protected IReceiver FindReceiverFor(IDeviceProperty<DiversitySetting> property)
         {
             // Returns null when no receiver owns the given property.
-            return ServiceLocator.GetInstance<IDeviceRepository>().FindDevices(x => x.Type == DeviceType.Receiver)
+            return ServiceLocator.GetInstance<IDeviceRepository>().FindDevices(x => x.Type == DeviceType.DWR)
                 .Select(x => x as IReceiver).FirstOrDefault(x => x.DiversitySettingProperty == property);
         }
 

@@ -4,12 +4,12 @@ namespace Sony.WirelessStudio.Models
     using ModelInterfaces;
     using Toolkit;
     /// <summary>
-    /// Gives access to optional debug settings from an INI file. The file existing at construction
-    /// is what enables debug features.
+    /// Gives access to optional debug settings from an INI file (Developer.ini). The file existing
+    /// at construction is what enables debug features.
     /// </summary>
-    internal class DebugConfiguration : IDebugConfiguration
+    public class DeveloperConfiguration : IDeveloperConfiguration, IDebugConfiguration
     {
-        public DebugConfiguration(string iniFilePath)
+        public DeveloperConfiguration(string iniFilePath)
         {
             IniFilePath = iniFilePath;
             // The file is checked only here, so a file created or removed later does not change
@@ -27,6 +27,11 @@ namespace Sony.WirelessStudio.Models
         private DebugConfigurationGeneral _General { get; }
 
         public bool DebugFeaturesEnabled { get; }
+
+        public bool IsEnabled
+        {
+            get { return DebugFeaturesEnabled; }
+        }
 
         public IDebugConfigurationGeneral General
         {

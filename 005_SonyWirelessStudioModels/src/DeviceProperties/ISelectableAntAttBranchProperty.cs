@@ -1,0 +1,11 @@
+namespace Sony.WirelessStudio.Models.DeviceProperties
+{
+    using Sony.WirelessStudio.ModelInterfaces;
+
+    /// <summary>
+    /// One antenna attenuation branch, selectable from its available values.
+    /// </summary>
+    internal interface ISelectableAntAttBranchProperty : ISelectableDeviceProperty<byte>, IAntAttBranchProperty
+    {
+    }
+}

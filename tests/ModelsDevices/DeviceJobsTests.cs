@@ -1,0 +1,146 @@
+using System.Linq;
+using System.Net;
+using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.Models.Constants;
+using Xunit;
+
+namespace Sony.WirelessStudio.Tests.ModelsDevices
+{
+    /// <summary>
+    /// One test a device job, each in a fresh world: ModelManager's registrations over the engine stand-in.
+    /// </summary>
+    public class DeviceJobsTests
+    {
+        [Fact]
+        public void GoingOnlineSearchesTheNetworkAndGoingOfflineStopsMonitoring()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var charger = world.ConnectCharger();
+                Assert.True(world.Get<IConfiguration>().OnlineMode);
+
+                world.GoOffline();
+
+                Assert.False(world.Get<IConfiguration>().OnlineMode);
+                Assert.False(charger.Alive);
+                Assert.Same(charger, world.Devices.RootDevices.Single());
+            }
+        }
+
+        [Fact]
+        public void SearchingAnAddressRangeRegistersTheNewDevicesOfThatRange()
+        {
+            using (var world = new DevicesWorld())
+            {
+                world.SetRanges(DeviceType.BC, "127.0.0.30");
+                world.GoOnline();
+                Assert.Equal(new[] { DeviceType.BC }, world.Devices.RootDevices.Select(d => d.Type).ToArray());
+
+                world.SetRanges(DeviceType.BC, "127.0.0.30", DeviceType.RMU, "127.0.0.40");
+                var result = world.Run(world.Get<IDeviceManager>().SearchDevices());
+
+                Assert.Equal(TaskResultCode.Complete, result.ResultCode);
+                Assert.Equal(new[] { DeviceType.RMU, DeviceType.BC }, world.Devices.RootDevices.Select(d => d.Type).OrderBy(t => t).ToArray());
+            }
+        }
+
+        [Fact]
+        public void RegisteringEditingAndUnregisteringADeviceByHand()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var manager = world.Get<IDeviceManager>();
+                var result = world.Run(manager.RegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.40")));
+                Assert.Equal(TaskResultCode.Complete, result.ResultCode);
+                var device = world.Device<IDevice>("127.0.0.40");
+
+                var edited = world.Get<IDeviceBlueprintProvider>().CreateDeviceBlueprint(device);
+                edited.IPAddress = IPAddress.Parse("127.0.0.41");
+                Assert.True(manager.UpdateDevice(device, edited));
+                Assert.Same(device, world.Device<IDevice>("127.0.0.41"));
+
+                Assert.Equal(TaskResultCode.Complete, manager.UnregisterDevice(device).ResultCode);
+                Assert.Empty(world.Devices.RootDevices);
+            }
+        }
+
+        [Fact]
+        public void ConnectingTheChargerAndTheRemoteBringsTheirStatus()
+        {
+            using (var world = new DevicesWorld())
+            {
+                world.SetRanges(DeviceType.BC, "127.0.0.30", DeviceType.RMU, "127.0.0.40");
+                world.GoOnline();
+                var charger = world.Device<IBatteryCharger>("127.0.0.30");
+                var remote = world.Device<IRemoteControlUnit>("127.0.0.40");
+
+                var result = world.Run(world.Get<IDeviceConnector>().Execute(new IDevice[] { charger, remote }));
+
+                Assert.Equal(TaskResultCode.Complete, result.ResultCode);
+                Assert.True(DevicesWorld.WaitFor(() => charger.Alive && remote.Alive));
+                Assert.Equal("Charger", charger.Status.CommonStatus.BCName);
+                Assert.InRange(charger.SlotAt(0).Status.ChargeStatus.Percent, 40, 100);
+                Assert.Equal("Remote", remote.Status.RMUName);
+            }
+        }
+
+        [Fact]
+        public void ChangingTheChargeModeComesBackFromTheCharger()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var charger = world.ConnectCharger();
+                var chargeMode = (ISelectableDeviceProperty<BCChargeMode>)charger.GetProperty(BCPropertyIDs.ChargeMode);
+
+                ((IDevicePropertyEditor<BCChargeMode>)chargeMode).SetValue(BCChargeMode.Slow);
+
+                Assert.True(DevicesWorld.WaitFor(() => world.Engine.GetDevice(charger.CoreDeviceHandle) is GalsaVo.WseDeviceBC bc && bc.CommonStatus.CHARGE_MODE == GalsaVo.TypeOfBCChargeMode.SLOW));
+                Assert.True(DevicesWorld.WaitFor(() => chargeMode.Value == BCChargeMode.Slow));
+            }
+        }
+
+        [Fact]
+        public void RegistrationRefusesATakenOrOmittedAddressAndATypeAtItsLimit()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var manager = world.Get<IDeviceManager>();
+                world.Run(manager.RegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.40")));
+                world.Get<IOmittedIPAddressRepository>().AddOmittedIPAddress(IPAddress.Parse("127.0.0.41"));
+                IError error;
+
+                Assert.False(manager.CanRegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.40"), out error));
+                Assert.Equal((int)DeviceRegistrationError.Code.IPAddressConflicted, error.Code);
+                Assert.False(manager.CanRegisterDevice(world.Blueprint(DeviceType.BC, DeviceModel.BC_DWX1, "127.0.0.41"), out error));
+                Assert.Equal((int)DeviceRegistrationError.Code.IPAddressOmitted, error.Code);
+                Assert.True(manager.CanRegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.42"), out error));
+                var limit = DeviceConstants.MaximumNumberOfRemoteControlUnits;
+                try
+                {
+                    DeviceConstants.MaximumNumberOfRemoteControlUnits = 1;
+                    Assert.False(manager.CanRegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.42"), out error));
+                    Assert.Equal((int)DeviceRegistrationError.Code.OverMaximumCount, error.Code);
+                }
+                finally
+                {
+                    DeviceConstants.MaximumNumberOfRemoteControlUnits = limit;
+                }
+            }
+        }
+
+        [Fact]
+        public void AFailedEngineCallEndsTheTaskWithAnError()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var charger = world.ConnectCharger();
+                world.Engine.UnregisterDevice(charger.CoreDeviceHandle);
+
+                var result = world.Run(charger.SlotAt(0).IdentificationOperation.Execute(null));
+
+                Assert.Equal(TaskResultCode.Error, result.ResultCode);
+                Assert.Equal((int)CommonError.Code.ConnectionError, result.Errors.Single().Code);
+            }
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Sony.WirelessStudio.ModelInterfaces;
+using Sony.WirelessStudio.Models;
+using Sony.WirelessStudio.Models.Constants;
+using Sony.WirelessStudio.Tests.ModelsChannelPlan;
+using Sony.WirelessStudio.Toolkit;
+using Xunit;
+
+namespace Sony.WirelessStudio.Tests.ModelsDevices
+{
+    /// <summary>
+    /// The models as App starts them (ModelManager's registrations, the engine stand-in initialized with
+    /// the DeviceConfig folder, the status and channel catalog updaters running), over the in-memory
+    /// channel plan of ChannelPlanWorld. Offline and empty until a test goes online or registers.
+    /// </summary>
+    public sealed class DevicesWorld : IDisposable
+    {
+        static DevicesWorld() { var a = new log4net.Appender.FileAppender { File = "/tmp/dbg-log4net.txt", Layout = new log4net.Layout.PatternLayout("%date %logger %level %message%newline") }; a.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(a); }
+        private readonly ChannelPlanWorld world = new ChannelPlanWorld();
+
+        public DevicesWorld()
+        {
+            // What App's start-up loads from the DeviceConfig folder before the updaters start.
+            var deviceConfig = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceConfig");
+            Get<ReceiverConfigurationManager>().Load(deviceConfig);
+            Get<IOnlineTransmitterTypeNameManager>().Load("Online_DWT_Table.odw");
+            Get<TransmitterConfigurationManager>().Load(deviceConfig);
+            var repository = Get<IDeviceRepository>();
+            StatusUpdater = new DeviceStatusUpdater(Engine, repository, Get<IConfiguration>());
+            CatalogUpdater = new ReceiverChannelCatalogUpdater(Locator.GetInstance<IReceiverChannelCatalog>(ReceiverChannelCatalogKeys.Normal), repository);
+        }
+
+        public IServiceLocator Locator => world.Manager.ServiceLocator;
+        public IEngine Engine => world.Engine;
+        public IDeviceRepository Devices => Get<IDeviceRepository>();
+        private DeviceStatusUpdater StatusUpdater { get; }
+        private ReceiverChannelCatalogUpdater CatalogUpdater { get; }
+
+        public T Get<T>() where T : class => Locator.GetInstance<T>();
+
+        public T Device<T>(string ipAddress) where T : class, IDevice =>
+            Devices.FindRootDevices(d => d.IPAddress.Equals(IPAddress.Parse(ipAddress))).OfType<T>().SingleOrDefault();
+
+        public ITaskResult Run(ITask<ITaskResult> task)
+        {
+            Assert.True(WaitFor(() => !task.IsRunning, 30000), "task still running");
+            return task.Result;
+        }
+
+        public ITaskResult GoOnline() => Run(Get<IRunningModeChanger>().Execute(RunningMode.Online));
+
+        public ITaskResult GoOffline() => Run(Get<IRunningModeChanger>().Execute(RunningMode.Offline));
+
+        public IDeviceBlueprint Blueprint(DeviceType type, DeviceModel model, string ipAddress)
+        {
+            var blueprint = Get<IDeviceBlueprintProvider>().CreateDeviceBlueprint(type);
+            blueprint.DeviceModel = model;
+            blueprint.IPAddress = IPAddress.Parse(ipAddress);
+            return blueprint;
+        }
+
+        /// <summary>Online with only the battery charger of the simulated network, connected.</summary>
+        public IBatteryCharger ConnectCharger()
+        {
+            SetRanges(DeviceType.BC, "127.0.0.30");
+            GoOnline();
+            var charger = Device<IBatteryCharger>("127.0.0.30");
+            Run(Get<IDeviceConnector>().Execute(charger));
+            Assert.True(WaitFor(() => charger.Alive));
+            return charger;
+        }
+
+        /// <summary>Replaces the IP address ranges: pairs of device type and single address.</summary>
+        public void SetRanges(params object[] typesAndAddresses)
+        {
+            var settings = Get<IIPAddressRangeSettings>();
+            var state = settings.CreateCurrentState();
+            state.Clear();
+            for (var i = 0; i < typesAndAddresses.Length; i += 2)
+            {
+                var address = IPAddress.Parse((string)typesAndAddresses[i + 1]);
+                state.AddItem((DeviceType)typesAndAddresses[i]).Range = new IPAddressRange(address, address);
+            }
+            settings.Commit(state);
+        }
+
+        public static bool WaitFor(Func<bool> condition, int timeoutMilliseconds = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(timeoutMilliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                {
+                    return false;
+                }
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            CatalogUpdater.Cleanup();
+            StatusUpdater.Cleanup();
+            world.Dispose();
+        }
+    }
+}
