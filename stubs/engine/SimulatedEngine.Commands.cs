@@ -154,7 +154,7 @@ internal partial class SimulatedEngine
                     gpch.Status = TypeOfDWTCommandStatus.IDLE;
                     break;
                 case SecureKeyStat key:
-                    key.Result = linked ? TypeOfSecureKeyResult.GOT_KEY : TypeOfSecureKeyResult.RM_DISSCONNECT;
+                    key.Result = linked ? TypeOfSecureKeyResult.SET_TX_TO_SECURE_KEY : TypeOfSecureKeyResult.RM_DISSCONNECT;
                     key.Status = TypeOfDWTCommandStatus.IDLE;
                     if (linked)
                     {
@@ -214,11 +214,13 @@ internal partial class SimulatedEngine
         }, ref ack);
     }
 
+    /// <summary>The transmitters waiting to pair; asked on a channel whose RF remote is on, the
+    /// receiver searches for them.</summary>
     internal string[] PairingList(uint handle, TypeOfChannel channel) =>
         Query(handle, channel, (device, index) =>
         {
             var status = index == 0 ? device.Dwr.StatusChannel1 : device.Dwr.StatusChannel2;
-            if (status.RmStatus.Setting != TypeOfRmSetting.PAIRING)
+            if (status.RmStatus.Setting != TypeOfRmSetting.PAIRING && status.RmStatus.Setting != TypeOfRmSetting.ON)
                 return new string[0];
             return _network.PairingCandidates.ConvertAll(c => c.Value).ToArray();
         });

@@ -308,8 +308,8 @@ internal partial class SimulatedEngine
         return true;
     }
 
-    /// <summary>Asks the PB again which receivers it holds; the answer comes as an update of the
-    /// PB with the PBReceiver mask.</summary>
+    /// <summary>Asks the PB again which receivers it holds: an empty slot takes the receiver mounted
+    /// in it; the answer comes as an update of the PB with the PBReceiver mask.</summary>
     internal bool UpdateReceiverInfo(uint handle)
     {
         lock (_sync)
@@ -317,6 +317,18 @@ internal partial class SimulatedEngine
             var pb = Find(handle);
             if (!(pb?.State is WseDevicePB) || pb.Spec == null || pb.AliveReported != 1)
                 return false;
+            var addresses = pb.Spec.Get("Slots", "").Split(',');
+            for (int i = 0; i < pb.Slots.Length && i < addresses.Length; i++)
+            {
+                var mounted = _network.Find(addresses[i].Trim());
+                if (pb.Slots[i] != 0 || mounted == null || mounted.Type != TypeOfDevice.DWR || mounted.Parent != pb.State.IPAddress)
+                    continue;
+                var receiver = AddDevice(TypeOfDevice.DWR, mounted.Model, mounted.IPAddress);
+                receiver.Registered = true;
+                receiver.ParentPB = handle;
+                receiver.Dwr.HandleParentPB = handle;
+                pb.Slots[i] = receiver.Handle;
+            }
             foreach (var child in pb.Slots)
                 if (Find(child) is SimDevice receiver)
                     receiver.NextPoll = DateTime.Now;

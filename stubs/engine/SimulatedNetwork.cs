@@ -240,6 +240,8 @@ internal class SimulatedNetwork
         status.MetaData = meta;
         rm.IsLink = type != TypeOfTransmitter.Unknown;
         rm.LinkMode = rm.IsLink ? TypeOfRmLinkMode.ST : TypeOfRmLinkMode.SEARCH;
+        // RF remote version of the linked transmitter (3: every command of the RF remote).
+        rm.VERSION = rm.PARING_TX_VERSION = rm.LINK_RMU_VERSION = (byte)(rm.IsLink ? 3 : 0);
         rm.TX_NAME = name;
         rm.LQI = (byte)(rm.IsLink ? 200 : 0);
         rm.BatteryStatus = meta.BatteryStatus;
