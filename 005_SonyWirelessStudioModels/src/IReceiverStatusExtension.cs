@@ -116,7 +116,15 @@ namespace Sony.WirelessStudio.Models
                 {
                     return;
                 }
-                @this.Alive = Convert.ToBoolean(processInfo.Value);
+                switch (processInfo.Type)
+                {
+                    case DeviceStatusProcessType.Get:
+                        processInfo.Value = @this.Alive;
+                        break;
+                    case DeviceStatusProcessType.Set:
+                        @this.Alive = Convert.ToBoolean(processInfo.Value);
+                        break;
+                }
             }
             else
             {

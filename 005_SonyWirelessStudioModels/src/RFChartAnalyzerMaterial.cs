@@ -157,7 +157,7 @@ namespace Sony.WirelessStudio.Models
             {
                 // A file that cannot be decoded is reported like the errors the reader reports.
                 Log.Error(exception.ToString());
-                //X
+                this.OnReadError(null);
             }
 
             this.InternalContent.IsDirty = false;

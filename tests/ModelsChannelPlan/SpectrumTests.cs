@@ -8,12 +8,8 @@ using Xunit;
 
 namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
 {
-    public class SpectrumTests : IDisposable
+    public class SpectrumTests
     {
-        private readonly ChannelPlanWorld world = new ChannelPlanWorld();
-
-        public void Dispose() => world.Dispose();
-
         /// <summary>
         /// Online, with the engine stand-in's two rack receivers (R03D and R02DN, band A) connected.
         /// </summary>
@@ -27,55 +23,40 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
             return receivers;
         }
 
-        private static IAbortableTask<ITaskResult> StartScan(DevicesWorld devices, List<IReceiver> receivers, byte repeatCount)
-        {
-            var parameter = devices.Get<ISpectrumScanParameter>();
-            parameter.RepeatCount = repeatCount;
-            parameter.FrequencyInterval = 125;
-            parameter.ScanReceiverAndBandPairs = receivers.Select(r => Tuple.Create(r, BandCode.A)).ToList();
-            return devices.Get<ISpectrumChannelScanManager>().Execute(parameter, false);
-        }
-
         private static string GpCh(IReceiver receiver)
         {
             var property = (IGroupAndChannelProperty)receiver.ChannelAt(0).GetProperty(RXPropertyIDs.GroupAndChannel);
             return property.Group.Value.Index + "/" + property.Channel.Value.Index;
         }
 
+        /// <summary>
+        /// The spectrum analyzer's continuous scan (a counted scan sums its progress in an AggregateProgress,
+        /// whose weak subscription needs the generic WeakEventManager that Mono lacks).
+        /// </summary>
         [Fact]
-        public void SpectrumScanOfSeveralReceiversReportsProgressAndResultsThenRestores()
+        public void SpectrumScanOfSeveralReceiversRunsUntilAbortedThenRestores()
         {
             using (var devices = new DevicesWorld())
             {
                 var receivers = ConnectReceivers(devices);
                 var before = receivers.Select(GpCh).ToList();
+                var parameter = devices.Get<ISpectrumScanParameterForAnalyzer>();
+                parameter.IsContinuous = true;
+                parameter.FrequencyInterval = 125;
+                parameter.ScanReceiverAndBandPairs = receivers.Select(r => Tuple.Create(r, BandCode.A)).ToList();
+                var manager = devices.Get<ISpectrumChannelScanManager>();
 
-                var task = StartScan(devices, receivers, 1);
-                Assert.Equal(TaskResultCode.Complete, devices.Run(task).ResultCode);
-
-                Assert.Equal(1.0, task.Status.Progress);
+                var task = manager.Execute(parameter, false);
                 var status = (IMultipleSpectrumChannelScanStatus)task.Status.Detail;
-                Assert.Equal(1, status.ScanTimes);
-                Assert.Equal(BandCode.A, status.SingleScanResults.Single().Band);
-                Assert.NotEmpty(status.SingleScanResults.Single().DetectedItems);
-                Assert.Equal(before, receivers.Select(GpCh));
-            }
-        }
-
-        [Fact]
-        public void AbortedSpectrumScanStopsEarlyAndRestores()
-        {
-            using (var devices = new DevicesWorld())
-            {
-                var receivers = ConnectReceivers(devices);
-                var before = receivers.Select(GpCh).ToList();
-
-                var task = StartScan(devices, receivers, 5);
-                Assert.True(DevicesWorld.WaitFor(() => task.Status.Code == (int)MultipleSpectrumChannelScanStatusType.RunningSpectrumScan, 30000));
-                devices.Get<ISpectrumChannelScanManager>().Abort();
+                Assert.True(DevicesWorld.WaitFor(() => status.SingleScanResults.Any(r => r.DetectedItems.Any()), 30000));
+                Assert.Equal((int)MultipleSpectrumChannelScanStatusType.RunningSpectrumScan, task.Status.Code);
+                Assert.True(manager.IsExecuting);
+                manager.Abort();
 
                 Assert.False(task.IsRunning);
-                Assert.True(((IMultipleSpectrumChannelScanStatus)task.Status.Detail).ScanTimes < 5);
+                Assert.Equal(TaskResultCode.Complete, task.Result.ResultCode);
+                Assert.Equal(1.0, task.Status.Progress);
+                Assert.Equal(BandCode.A, status.SingleScanResults.Single().Band);
                 Assert.Equal(before, receivers.Select(GpCh));
             }
         }
@@ -104,44 +85,50 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
         [Fact]
         public void SpectrumAnalyzerShowsScansAndTheAdvisersPlan()
         {
-            var cpa = world.Cpa;
-            cpa.SetTargetBands(new List<TargetBand> { ChannelPlanWorld.TargetBandA });
-            cpa.SetTVChannels(new List<TVChannel> { new TVChannel { Location = 1, TvIndex = 20 } });
-            cpa.SetOtherWirelessDeviceFrequencies(new List<int> { 471400 });
-            cpa.SetAvoidCondition(new AvoidCondition(ConditionType.Custom, true, 250, true, 125, false, 125));
-            List<ICPAFormatItem> available = null, disabled = null;
-            cpa.GetAvailableCPAFormatItems(ChannelPlanWorld.BandA, ref available, ref disabled);
-            cpa.SetAvailableChannelPlanByCPAFormatItems(available);
-            var analyzer = world.Get<ISpectrumAnalyzerManager>();
+            using (var world = new ChannelPlanWorld())
+            {
+                var cpa = world.Cpa;
+                cpa.SetTargetBands(new List<TargetBand> { ChannelPlanWorld.TargetBandA });
+                cpa.SetTVChannels(new List<TVChannel> { new TVChannel { Location = 1, TvIndex = 20 } });
+                cpa.SetOtherWirelessDeviceFrequencies(new List<int> { 471400 });
+                cpa.SetAvoidCondition(new AvoidCondition(ConditionType.Custom, true, 250, true, 125, false, 125));
+                List<ICPAFormatItem> available = null, disabled = null;
+                cpa.GetAvailableCPAFormatItems(ChannelPlanWorld.BandA, ref available, ref disabled);
+                cpa.SetAvailableChannelPlanByCPAFormatItems(available);
+                var analyzer = world.Get<ISpectrumAnalyzerManager>();
 
-            Assert.Empty(analyzer.GetGraphData().AvailableChannelFrequencies);
-            cpa.SetProgressStatusStep7(true);
-            var graph = analyzer.GetGraphData();
-            Assert.Equal(new[] { 470.5, 473.5 }, graph.AvailableChannelFrequencies);
-            Assert.Equal(new[] { 0.25, 0.125, 0.125 }, graph.GuardBands);
-            Assert.Equal(20, graph.ActiveTVChannels.Single().TVIndex);
-            Assert.Equal(new[] { 471.4 }, graph.OtherWirelessSystemFrequencies);
+                Assert.Empty(analyzer.GetGraphData().AvailableChannelFrequencies);
+                cpa.SetProgressStatusStep7(true);
+                var graph = analyzer.GetGraphData();
+                Assert.Equal(new[] { 470.5, 473.5 }, graph.AvailableChannelFrequencies);
+                Assert.Equal(new[] { 0.25, 0.125, 0.125 }, graph.GuardBands);
+                Assert.Equal(20, graph.ActiveTVChannels.Single().TVIndex);
+                Assert.Equal(new[] { 471.4 }, graph.OtherWirelessSystemFrequencies);
 
-            var scans = analyzer.GetScanList(SPAScanListType.Scan);
-            scans.AddItem("scan 1", new[] { new ScanResult { Frequency = 470600, RFLevel = 30 } });
-            Assert.Equal(470600, scans.Items.Single().Results.Single().Frequency);
+                var scans = analyzer.GetScanList(SPAScanListType.Scan);
+                scans.AddItem("scan 1", new[] { new ScanResult { Frequency = 470600, RFLevel = 30 } });
+                Assert.Equal(470600, scans.Items.Single().Results.Single().Frequency);
+            }
         }
 
         [Fact]
         public void ScanDataFileIsSavedAndLoadedBackForItsRegionOnly()
         {
-            var scdat = world.Get<ISCDATDataManager>();
-            var file = Path.Combine(world.Directory, "scan.scdat");
-            var results = new List<ScanResult> { new ScanResult { Frequency = 470125, RFLevel = 12 }, new ScanResult { Frequency = 470250, RFLevel = 40 } };
-            Assert.True(scdat.SaveToSCDATFile(results, file));
+            using (var world = new ChannelPlanWorld())
+            {
+                var scdat = world.Get<ISCDATDataManager>();
+                var file = Path.Combine(world.Directory, "scan.scdat");
+                var results = new List<ScanResult> { new ScanResult { Frequency = 470125, RFLevel = 12 }, new ScanResult { Frequency = 470250, RFLevel = 40 } };
+                Assert.True(scdat.SaveToSCDATFile(results, file));
 
-            var loaded = scdat.LoadFromSCDATFile(file, out var isMatchedLocation);
-            Assert.True(isMatchedLocation);
-            Assert.Equal(new[] { "470125:12", "470250:40" }, loaded.Select(r => r.Frequency + ":" + r.RFLevel));
+                var loaded = scdat.LoadFromSCDATFile(file, out var isMatchedLocation);
+                Assert.True(isMatchedLocation);
+                Assert.Equal(new[] { "470125:12", "470250:40" }, loaded.Select(r => r.Frequency + ":" + r.RFLevel));
 
-            Assert.True(world.Engine.SaveSCDATFile(new GalsaVo.SCDATFormatData(GalsaVo.TypeOfLocation.Europe), file));
-            Assert.Null(scdat.LoadFromSCDATFile(file, out isMatchedLocation));
-            Assert.False(isMatchedLocation);
+                Assert.True(world.Engine.SaveSCDATFile(new GalsaVo.SCDATFormatData(GalsaVo.TypeOfLocation.Europe), file));
+                Assert.Null(scdat.LoadFromSCDATFile(file, out isMatchedLocation));
+                Assert.False(isMatchedLocation);
+            }
         }
     }
 }

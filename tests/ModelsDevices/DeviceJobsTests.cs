@@ -45,6 +45,47 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         [Fact]
+        public void SearchingLeavesOutTheOmittedAddresses()
+        {
+            using (var world = new DevicesWorld())
+            {
+                world.Get<IOmittedIPAddressRepository>().AddOmittedIPAddress(IPAddress.Parse("127.0.0.40"));
+                world.SetRanges(DeviceType.BC, "127.0.0.30", DeviceType.RMU, "127.0.0.40");
+
+                Assert.Equal(TaskResultCode.Complete, world.GoOnline().ResultCode);
+
+                Assert.Equal(new[] { DeviceType.BC }, world.Devices.RootDevices.Select(d => d.Type).ToArray());
+            }
+        }
+
+        [Fact]
+        public void StatusViewerPagesAreAddedRenamedAndRemoved()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var viewer = world.Get<IStatusViewerManager>();
+                Assert.Same(viewer.AllTunersPage, viewer.Pages.Single());
+
+                var page = viewer.AddPage("Stage");
+                page.Name = "Stage 2";
+
+                Assert.Equal(new[] { viewer.AllTunersPage, page }, viewer.Pages.ToArray());
+                Assert.True(page.IsEditable);
+                Assert.All(page.Channels, channel => Assert.True(channel.IsEmpty));
+                Assert.Equal("Stage 2", viewer.Pages.Last().Name);
+                Assert.True(viewer.RemovePage(page));
+                Assert.Same(viewer.AllTunersPage, viewer.Pages.Single());
+
+                for (var i = 0; i < 16; i++)
+                {
+                    Assert.NotNull(viewer.AddPage("Page " + i));
+                }
+                Assert.False(viewer.CanAddPage);
+                Assert.Null(viewer.AddPage("One too many"));
+            }
+        }
+
+        [Fact]
         public void RegisteringEditingAndUnregisteringADeviceByHand()
         {
             using (var world = new DevicesWorld())
@@ -81,6 +122,41 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
                 Assert.Equal("Charger", charger.Status.CommonStatus.BCName);
                 Assert.InRange(charger.SlotAt(0).Status.ChargeStatus.Percent, 40, 100);
                 Assert.Equal("Remote", remote.Status.RMUName);
+            }
+        }
+
+        [Fact]
+        public void AutoConnectConnectsTheRegisteredDevicesOnItsTimer()
+        {
+            using (var world = new DevicesWorld())
+            {
+                world.SetRanges(DeviceType.BC, "127.0.0.30");
+                world.GoOnline();
+                var charger = world.Device<IBatteryCharger>("127.0.0.30");
+                Assert.False(charger.Alive);
+
+                Assert.True(world.StartAutoConnect(1).AutoConnectEnabled);
+
+                Assert.True(DevicesWorld.WaitFor(() => charger.Alive, 15000));
+            }
+        }
+
+        [Fact]
+        public void ADeviceThatDoesNotAnswerTheConnectionShowsTheCommunicationTimeoutAlert()
+        {
+            using (var world = new DevicesWorld())
+            {
+                world.Run(world.Get<IDeviceManager>().RegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.41")));
+                world.SetRanges(DeviceType.BC, "127.0.0.30");
+                world.GoOnline();
+                var remote = world.Device<IRemoteControlUnit>("127.0.0.41");
+
+                var result = world.Run(world.Get<IDeviceConnector>().Execute(remote));
+
+                Assert.NotEqual(TaskResultCode.Complete, result.ResultCode);
+                Assert.False(remote.Alive);
+                var alerts = ((Models.IDeviceAlertInformationProvider)remote).AlertInformation;
+                Assert.True(DevicesWorld.WaitFor(() => alerts.DeviceAlerts.Any(a => a.Type == DeviceAlertType.CommunicationTimeout)));
             }
         }
 

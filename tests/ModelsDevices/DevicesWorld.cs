@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Threading;
+using GalaSoft.MvvmLight.Threading;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models;
 using Sony.WirelessStudio.Models.Constants;
@@ -15,14 +18,18 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
     /// The models as App starts them (ModelManager's registrations, the engine stand-in initialized with
     /// the DeviceConfig folder, the status and channel catalog updaters running), over the in-memory
     /// channel plan of ChannelPlanWorld. Offline and empty until a test goes online or registers.
+    /// A receiver asks the Dante setting provider for its setting, whose DeviceDanteSetting needs the generic
+    /// WeakEventManager that Mono lacks: here the provider answers none (as tests/App/AppWorld.cs does).
     /// </summary>
-    public sealed class DevicesWorld : IDisposable
+    public sealed class DevicesWorld : IDisposable, IDeviceDanteSettingProvider
     {
-        static DevicesWorld() { var a = new log4net.Appender.FileAppender { File = "/tmp/dbg-log4net.txt", Layout = new log4net.Layout.PatternLayout("%date %logger %level %message%newline") }; a.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(a); }
         private readonly ChannelPlanWorld world = new ChannelPlanWorld();
 
         public DevicesWorld()
         {
+            var ioc = (GalaSoft.MvvmLight.Ioc.SimpleIoc)Locator.GetType().GetProperty("SimpleIoc", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Locator);
+            ioc.Unregister<IDeviceDanteSettingProvider>();
+            ioc.Register<IDeviceDanteSettingProvider>(() => this);
             // What App's start-up loads from the DeviceConfig folder before the updaters start.
             var deviceConfig = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceConfig");
             Get<ReceiverConfigurationManager>().Load(deviceConfig);
@@ -40,6 +47,8 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         private ReceiverChannelCatalogUpdater CatalogUpdater { get; }
 
         public T Get<T>() where T : class => Locator.GetInstance<T>();
+
+        IDeviceDanteSetting IDeviceDanteSettingProvider.Request(IReceiver receiver) => null;
 
         public T Device<T>(string ipAddress) where T : class, IDevice =>
             Devices.FindRootDevices(d => d.IPAddress.Equals(IPAddress.Parse(ipAddress))).OfType<T>().SingleOrDefault();
@@ -73,6 +82,17 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
             return charger;
         }
 
+        /// <summary>Online with only the given receiver of the simulated network (Receiver1 by default), connected.</summary>
+        public IReceiver ConnectReceiver(string ipAddress = "127.0.0.11")
+        {
+            SetRanges(DeviceType.DWR, ipAddress);
+            GoOnline();
+            var receiver = Device<IReceiver>(ipAddress);
+            Run(Get<IDeviceConnector>().Execute(receiver));
+            Assert.True(WaitFor(() => receiver.Alive));
+            return receiver;
+        }
+
         /// <summary>Replaces the IP address ranges: pairs of device type and single address.</summary>
         public void SetRanges(params object[] typesAndAddresses)
         {
@@ -101,8 +121,42 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
             return true;
         }
 
+        /// <summary>
+        /// Auto-connect as App starts it (IAutoDeviceConnector made on the UI thread), enabled in DWL_NC with
+        /// the given interval; its timer runs on a dispatcher thread of the world's own.
+        /// </summary>
+        public IAutoDeviceConnector StartAutoConnect(int intervalSeconds)
+        {
+            var dwlNc = Get<IDwlNc>();
+            var general = dwlNc.GetType().GetProperty("General", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dwlNc);
+            general.GetType().GetProperty("AutoConnectEnable").SetValue(general, 1);
+            general.GetType().GetProperty("AutoConnectInterval").SetValue(general, intervalSeconds);
+            IAutoDeviceConnector connector = null;
+            using (var ready = new ManualResetEventSlim())
+            {
+                uiThread = new Thread(() =>
+                {
+                    DispatcherHelper.Initialize();
+                    connector = Get<IAutoDeviceConnector>();
+                    ready.Set();
+                    Dispatcher.Run();
+                }) { IsBackground = true };
+                uiThread.Start();
+                ready.Wait();
+            }
+            return connector;
+        }
+
+        private Thread uiThread;
+
         public void Dispose()
         {
+            if (uiThread != null)
+            {
+                ((GalaSoft.MvvmLight.ICleanup)Get<IAutoDeviceConnector>()).Cleanup();
+                Dispatcher.FromThread(uiThread).InvokeShutdown();
+                uiThread.Join(5000);
+            }
             CatalogUpdater.Cleanup();
             StatusUpdater.Cleanup();
             world.Dispose();

@@ -49,7 +49,7 @@ namespace Sony.WirelessStudio.Tests.ModelsRFChart
 
         private string NewFolder()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "rfchart-" + Guid.NewGuid().ToString("N"));
+            var folder = Path.Combine(world.Get<IConfiguration>().MessageLogDirectoryPath, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }
@@ -112,13 +112,18 @@ namespace Sony.WirelessStudio.Tests.ModelsRFChart
         }
 
         [Fact]
-        public void MarksAreAddedEditedAndRemovedOnOneChartOrOnAll()
+        public void MarksAreAddedEditedAndRemovedOnOneChartOrOnAllAndChangedChartsSaved()
         {
             Open(SavedFile("a.srd4"), SavedFile("b.srd4"));
             var first = Analyzer.Materials.First().Content;
             var time = Start.AddSeconds(2);
 
             Analyzer.AddMark(first, "cue", time);
+            var saved = NewFolder();
+            Assert.Equal(TaskResultCode.Complete, world.Run(Analyzer.SaveAllContents(saved, true)).ResultCode);
+            Assert.Equal(new[] { "a.srd4" }, Directory.GetFiles(saved).Select(Path.GetFileName));
+            Assert.False(Analyzer.DirtyContentExists);
+
             Assert.True(Analyzer.CanAddMarkToAllContents(time));
             Analyzer.AddMarkToAllContents("scene", time);
 

@@ -3,14 +3,14 @@ using System.IO;
 using System.Text;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models;
-using Sony.WirelessStudio.Toolkit;
 using Xunit;
 
 namespace Sony.WirelessStudio.Tests.ModelsSettings
 {
     /// <summary>
-    /// Project files through IProjectManager over the engine stand-in, which writes them with a
-    /// DWL3 header.
+    /// The version rules of project files through IProjectManager over the engine stand-in.
+    /// Project new, open and save themselves resolve LoadSettingManager, whose constructor names the
+    /// generic WeakEventManager that Mono lacks: they do not run here.
     /// </summary>
     public class ProjectTests : IDisposable
     {
@@ -18,14 +18,15 @@ namespace Sony.WirelessStudio.Tests.ModelsSettings
 
         public void Dispose() => Directory.Delete(_dir, true);
 
-        private static ITaskResult Run(ITask<ITaskResult> task)
+        private string WriteFile(string name, string header)
         {
-            task.WaitUntilDone();
-            return task.Result;
+            var path = Path.Combine(_dir, name);
+            File.WriteAllBytes(path, Encoding.ASCII.GetBytes(header.PadRight(64)));
+            return path;
         }
 
         [Fact]
-        public void ANewProjectIsSavedAndOpenedAgainWhileOtherFilesAreRefused()
+        public void FilesOfAnOlderOrUnknownVersionAreRefused()
         {
             var models = AppSettingsTests.NewModels(_dir, AppSettingsTests.CopyShippedIni(_dir));
             var engine = models.GetInstance<IEngine>();
@@ -33,23 +34,21 @@ namespace Sony.WirelessStudio.Tests.ModelsSettings
             try
             {
                 var projects = models.GetInstance<IProjectManager>();
-                Assert.Equal(TaskResultCode.Complete, Run(projects.CreateNewProject()).ResultCode);
-                var path = Path.Combine(_dir, "show.dwl3");
-                Assert.Equal(TaskResultCode.Complete, Run(projects.SaveProjectToFile(path)).ResultCode);
-                Assert.True(projects.CheckFileCanBeLoaded(path, out var errors));
-                Assert.Equal(TaskResultCode.Complete, Run(projects.LoadProjectFromFile(path)).ResultCode);
-                Assert.Equal(TaskResultCode.Complete, Run(projects.SaveProject()).ResultCode);
+                Assert.True(projects.CheckFileCanBeLoaded(WriteFile("show.dwl3", "DWL3"), out var errors));
 
-                var older = Path.Combine(_dir, "old.dwl");
-                File.WriteAllBytes(older, Encoding.ASCII.GetBytes("Wireless Studio".PadRight(64)));
-                Assert.False(projects.CheckFileCanBeLoaded(older, out errors));
+                Assert.False(projects.CheckFileCanBeLoaded(WriteFile("old.dwl", "Wireless Studio"), out errors));
                 Assert.Equal((int)LoadProjectError.Code.OpenError, Assert.Single(errors).Code);
 
-                var unknown = Path.Combine(_dir, "unknown.dwl2");
-                File.WriteAllBytes(unknown, Encoding.ASCII.GetBytes("DWL9".PadRight(64)));
+                var unknown = WriteFile("unknown.dwl2", "DWL9");
                 Assert.False(projects.CheckFileCanBeLoaded(unknown, out errors));
                 Assert.Equal((int)LoadProjectError.Code.InvalidFileFormat, Assert.Single(errors).Code);
-                Assert.NotEqual(TaskResultCode.Complete, Run(projects.LoadProjectFromFile(unknown)).ResultCode);
+                Assert.False(projects.CheckFileCanBeLoaded(WriteFile("show.txt", "DWL3"), out errors));
+                Assert.Equal((int)LoadProjectError.Code.InvalidFileExtension, Assert.Single(errors).Code);
+
+                // The engine reads no version from it, so opening it is refused before anything is cleared.
+                var task = projects.LoadProjectFromFile(unknown);
+                task.WaitUntilDone();
+                Assert.Equal(TaskResultCode.Error, task.Result.ResultCode);
             }
             finally
             {

@@ -74,11 +74,12 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 				return false;
 			}
 			AutoFreqChangeSetting setting = ReceiverStatus.CommonStatus.AutoFreqChangeSetting;
-			// Both Invalid and Off disable scanning. Every other setting value enables it.
+			// While automatic frequency change runs (client or host) the receiver can't scan, as
+			// GroupAndChannelProperty locks GP/CH then. Off and NoFunction leave scanning enabled.
 			switch (setting)
 			{
-			case AutoFreqChangeSetting.NoFunction:
-			case AutoFreqChangeSetting.Off:
+			case AutoFreqChangeSetting.Client:
+			case AutoFreqChangeSetting.Host:
 				return false;
 			default:
 				break;

@@ -152,6 +152,13 @@ namespace Sony.WirelessStudio.Models.Tasks
                     continue;
                 }
 
+                // An address on the omit list is one the user keeps out of the project: skipped, no error.
+                if (ServiceLocator.GetInstance<IOmittedIPAddressRepository>().ConflictsIPAddress(blueprint.IPAddress))
+                {
+                    Log.InfoFormat("Omitted: IPAddress={0}", blueprint.IPAddress);
+                    continue;
+                }
+
                 var registrationTask = new RegisterDetectedDeviceTask(blueprint);
                 registrationTask.Execute();
                 if (registrationTask.Result.ResultCode != TaskResultCode.Complete)

@@ -49,7 +49,7 @@ namespace Sony.WirelessStudio.ViewModels.Commands
         /// <returns>コマンドが実行可能なら true、実行不可なら false。</returns>
         public override bool CanExecute(object parameter)
         {
-            // The settings window may open only when the application runs in Main mode.
+            // The settings window may open only while the application is offline.
             return _configuration.RunningMode == RunningMode.Offline;
         }
 

@@ -1,0 +1,170 @@
+using System;
+using System.Linq;
+using Sony.WirelessStudio.ModelInterfaces;
+using Xunit;
+
+namespace Sony.WirelessStudio.Tests.ModelsDevices
+{
+    /// <summary>
+    /// The receiver jobs, each in a fresh world, on the simulated receiver "Stage Left" (127.0.0.11): channel 1
+    /// on group 1 channel 3 with a DWT-B01N linked, channel 2 on group 1 channel 7.
+    /// </summary>
+    public class ReceiverJobsTests
+    {
+        private static string Describe(ITaskResult result) =>
+            result.ResultCode + " " + string.Join(";", result.Errors.Select(e => e.Domain + ":" + e.Code));
+
+        private static void AssertComplete(ITaskResult result) =>
+            Assert.True(result.ResultCode == TaskResultCode.Complete, Describe(result));
+
+        private static T Property<T>(IReceiverChannel channel, string id) where T : class => (T)channel.GetProperty(id);
+
+        [Fact]
+        public void ConnectingAReceiverBringsTheStatusOfItAndItsChannels()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var receiver = world.ConnectReceiver();
+                var channel = receiver.ChannelAt(0);
+
+                Assert.Equal("Stage Left", receiver.Name);
+                Assert.Equal(2, receiver.NumberOfChannels);
+                Assert.Equal((byte)1, channel.Status.RxStatus.GP);
+                Assert.Equal((ushort)3, channel.Status.RxStatus.CH);
+                Assert.Equal((ushort)7, receiver.ChannelAt(1).Status.RxStatus.CH);
+                Assert.Equal(TransmitterType.Dwtb01N, channel.Status.Metadata.TransmitterType);
+                Assert.True(channel.Status.RmStatus.IsLink);
+                Assert.InRange(channel.Status.RmStatus.LinkQuality, LinkQuality.Level0, LinkQuality.Level3);
+            }
+        }
+
+        [Fact]
+        public void ReceiverChannelAndTransmitterPropertiesComeBackFromTheDevice()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var receiver = world.ConnectReceiver();
+                var channel = receiver.ChannelAt(0);
+                var name = (IDevicePropertyAsyncEditor<string>)receiver.GetProperty(DevicePropertyIDs.DeviceName);
+                var codec = Property<ISelectableDeviceProperty<CodecMode>>(channel, RXPropertyIDs.CodecMode);
+                var rfPower = Property<ISelectableDeviceProperty<RFPowerInfo>>(channel, TXPropertyIDs.RFPower);
+                var newCodec = codec.AvailableValues.First(v => v != codec.Value);
+                var newPower = rfPower.AvailableValues.First(v => !v.Equals(rfPower.Value));
+
+                AssertComplete(world.Run(name.ChangeValue("Renamed", null)));
+                AssertComplete(world.Run(((IDevicePropertyAsyncEditor<CodecMode>)codec).ChangeValue(newCodec, null)));
+                AssertComplete(world.Run(((IDevicePropertyAsyncEditor<RFPowerInfo>)rfPower).ChangeValue(newPower, null)));
+
+                Assert.True(DevicesWorld.WaitFor(() => receiver.Name == "Renamed"));
+                Assert.True(DevicesWorld.WaitFor(() => codec.Value == newCodec));
+                Assert.True(DevicesWorld.WaitFor(() => rfPower.Value.Equals(newPower)));
+            }
+        }
+
+        [Fact]
+        public void GroupAndChannelChangeComesBackAndIsSentToTheTransmitter()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var channel = world.ConnectReceiver().ChannelAt(0);
+                var groupAndChannel = Property<IGroupAndChannelProperty>(channel, RXPropertyIDs.GroupAndChannel);
+
+                AssertComplete(world.Run(groupAndChannel.ChangeData(1, 2, true)));
+
+                Assert.True(DevicesWorld.WaitFor(() => channel.Status.RxStatus.CH == 2));
+                AssertComplete(world.Run(groupAndChannel.SendDataToTransmitter()));
+            }
+        }
+
+        [Fact]
+        public void AClearScanGivesItsResultAndAnActiveScanCanBeAborted()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var channel = world.ConnectReceiver().ChannelAt(0);
+
+                var clear = world.Run(channel.ClearChannelScanOperation.Execute());
+
+                AssertComplete(clear);
+                Assert.IsAssignableFrom<IChannelScanResult>(clear.Detail);
+                var active = channel.ActiveChannelScanOperation.Execute();
+                Assert.True(DevicesWorld.WaitFor(() => channel.Status.RxStatus.ScanMode != ScanMode.Stop));
+                active.Abort();
+                Assert.Equal(TaskResultCode.Aborted, world.Run(active).ResultCode);
+            }
+        }
+
+        [Fact]
+        public void PairingAWaitingTransmitterAndSearchingTheLinkedOne()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var receiver = world.ConnectReceiver();
+                var pairing = receiver.ChannelAt(1).PairingOperation;
+
+                Assert.True(pairing.InitializePairing().IsSuccess());
+                Assert.True(pairing.StartPairingListScan());
+                Assert.True(DevicesWorld.WaitFor(() => pairing.GetPairingListScanTask().PairableTransmitterNames.Contains("Spare Handheld")));
+                var index = pairing.GetPairingListScanTask().PairableTransmitterNames.ToList().IndexOf("Spare Handheld");
+                pairing.StopPairingListScan();
+                Assert.True(pairing.StartPairing(index, "Handheld 2"));
+                Assert.True(DevicesWorld.WaitFor(() => pairing.GetPairingTask().Status == PairingStatus.Finished));
+                Assert.Equal(PairingResultCode.Complete, pairing.GetPairingTask().Result.Code);
+                Assert.True(pairing.FinalizePairing().IsSuccess());
+                AssertComplete(world.Run(receiver.ChannelAt(0).SearchTXOperation.Execute()));
+            }
+        }
+
+        [Fact]
+        public void EncryptionGoesThroughPasswordSecureKeyAes256AndOff()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var channel = world.ConnectReceiver().ChannelAt(0);
+                var encryption = Property<IEncryptionProperty>(channel, RXPropertyIDs.Encryption);
+
+                foreach (var mode in new[] { EncryptionMode.Password, EncryptionMode.SecureKey, EncryptionMode.Aes256, EncryptionMode.Off })
+                {
+                    AssertComplete(world.Run(encryption.ChangeValue(mode, mode == EncryptionMode.Password ? "secret1" : null)));
+                    Assert.True(DevicesWorld.WaitFor(() => channel.Status.RxStatus.EncryptionMode == mode), mode.ToString());
+                }
+            }
+        }
+
+        [Fact]
+        public void SelectedChannelsGoOnAStatusViewerPage()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var receiver = world.ConnectReceiver();
+                var page = world.Get<IStatusViewerManager>().AddPage("Stage");
+                world.Get<IChannelSelection>().Add(receiver, 1);
+
+                Assert.True(page.AddSelectedChannels());
+
+                Assert.Same(receiver, page.Channels.First(c => !c.IsEmpty).AssociatedReceiver);
+            }
+        }
+
+        [Fact]
+        public void ConnectingAPortableBaseUnitBringsItsStatusItsReceiversAndItsProperties()
+        {
+            using (var world = new DevicesWorld())
+            {
+                world.SetRanges(DeviceType.PB, "127.0.0.20");
+                world.GoOnline();
+                var pb = world.Device<IPortableBaseUnit>("127.0.0.20");
+                AssertComplete(world.Run(world.Get<IDeviceConnector>().Execute(pb)));
+                var level = (ISelectableDeviceProperty<AnalogOutputLevel>)pb.GetProperty(PBPropertyIDs.AnalogOutputLevel);
+                var newLevel = level.AvailableValues.First(v => v != level.Value);
+
+                Assert.True(DevicesWorld.WaitFor(() => pb.Alive));
+                Assert.Equal("Camera Base", pb.Name);
+                AssertComplete(world.Run(((IDevicePropertyAsyncEditor<AnalogOutputLevel>)level).ChangeValue(newLevel, null)));
+                Assert.True(DevicesWorld.WaitFor(() => level.Value == newLevel));
+                Assert.True(DevicesWorld.WaitFor(() => pb.ReceiverAt(0)?.Alive == true), "slot receiver");
+                Assert.Equal("Slot 1", pb.ReceiverAt(0).Name);
+            }
+        }
+    }
+}
