@@ -70,6 +70,9 @@ internal partial class SimulatedEngine
                 {
                     device = FindByAddress(found[i].IPAddress) ?? AddDevice(found[i].Type, found[i].Model, found[i].IPAddress);
                     device.Spec = found[i];
+                    // A PB answers with the receivers mounted in its slots.
+                    if (device.State is WseDevicePB)
+                        MountSlotReceivers(device);
                 }
                 Notify(Notification.DeviceDetected, (int)device.State.Type, (int)device.Handle);
                 Notify(Notification.DetectDeviceProgress, i + 1, found.Count);
@@ -308,6 +311,24 @@ internal partial class SimulatedEngine
         return true;
     }
 
+    /// <summary>Each empty slot of a PB takes the receiver mounted in it (the settings file's
+    /// receivers whose Parent is the PB).</summary>
+    private void MountSlotReceivers(SimDevice pb)
+    {
+        var addresses = pb.Spec.Get("Slots", "").Split(',');
+        for (int i = 0; i < pb.Slots.Length && i < addresses.Length; i++)
+        {
+            var mounted = _network.Find(addresses[i].Trim());
+            if (pb.Slots[i] != 0 || mounted == null || mounted.Type != TypeOfDevice.DWR || mounted.Parent != pb.State.IPAddress)
+                continue;
+            var receiver = AddDevice(TypeOfDevice.DWR, mounted.Model, mounted.IPAddress);
+            receiver.Registered = true;
+            receiver.ParentPB = pb.Handle;
+            receiver.Dwr.HandleParentPB = pb.Handle;
+            pb.Slots[i] = receiver.Handle;
+        }
+    }
+
     /// <summary>Asks the PB again which receivers it holds: an empty slot takes the receiver mounted
     /// in it; the answer comes as an update of the PB with the PBReceiver mask.</summary>
     internal bool UpdateReceiverInfo(uint handle)
@@ -317,18 +338,7 @@ internal partial class SimulatedEngine
             var pb = Find(handle);
             if (!(pb?.State is WseDevicePB) || pb.Spec == null || pb.AliveReported != 1)
                 return false;
-            var addresses = pb.Spec.Get("Slots", "").Split(',');
-            for (int i = 0; i < pb.Slots.Length && i < addresses.Length; i++)
-            {
-                var mounted = _network.Find(addresses[i].Trim());
-                if (pb.Slots[i] != 0 || mounted == null || mounted.Type != TypeOfDevice.DWR || mounted.Parent != pb.State.IPAddress)
-                    continue;
-                var receiver = AddDevice(TypeOfDevice.DWR, mounted.Model, mounted.IPAddress);
-                receiver.Registered = true;
-                receiver.ParentPB = handle;
-                receiver.Dwr.HandleParentPB = handle;
-                pb.Slots[i] = receiver.Handle;
-            }
+            MountSlotReceivers(pb);
             foreach (var child in pb.Slots)
                 if (Find(child) is SimDevice receiver)
                     receiver.NextPoll = DateTime.Now;

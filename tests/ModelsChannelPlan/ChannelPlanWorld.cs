@@ -40,7 +40,7 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
             Engine.Initialize(Location.Japan, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceConfig"));
             Get<IChannelPlanDataManager>().Initialize();
             Get<ICPAFormatDataProvider>().Initialize();
-            Cpa = Get<ModelInterfaces.ICPADataManager>();
+            Cpa = Get<Sony.WirelessStudio.ModelInterfaces.ICPADataManager>();
         }
 
         public void Dispose()
@@ -55,7 +55,7 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
 
         public IEngine Engine { get; }
 
-        public ModelInterfaces.ICPADataManager Cpa { get; }
+        public Sony.WirelessStudio.ModelInterfaces.ICPADataManager Cpa { get; }
 
         public T Get<T>() where T : class => Manager.ServiceLocator.GetInstance<T>();
 

@@ -20,6 +20,7 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
     /// channel plan of ChannelPlanWorld. Offline and empty until a test goes online or registers.
     /// A receiver asks the Dante setting provider for its setting, whose DeviceDanteSetting needs the generic
     /// WeakEventManager that Mono lacks: here the provider answers none (as tests/App/AppWorld.cs does).
+    /// A UI thread with a running dispatcher stands for the program's (DispatcherHelper posts to it).
     /// </summary>
     public sealed class DevicesWorld : IDisposable, IDeviceDanteSettingProvider
     {
@@ -27,6 +28,16 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
 
         public DevicesWorld()
         {
+            using (var initialized = new ManualResetEventSlim())
+            {
+                // BeginInvoke: Mono's Dispatcher doesn't implement Invoke.
+                UIDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    DispatcherHelper.Initialize();
+                    initialized.Set();
+                }));
+                initialized.Wait();
+            }
             var ioc = (GalaSoft.MvvmLight.Ioc.SimpleIoc)Locator.GetType().GetProperty("SimpleIoc", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Locator);
             ioc.Unregister<IDeviceDanteSettingProvider>();
             ioc.Register<IDeviceDanteSettingProvider>(() => this);
@@ -122,8 +133,8 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         /// <summary>
-        /// Auto-connect as App starts it (IAutoDeviceConnector made on the UI thread), enabled in DWL_NC with
-        /// the given interval; its timer runs on a dispatcher thread of the world's own.
+        /// Auto-connect as App starts it, enabled in DWL_NC with the given interval; its timer runs on the UI
+        /// dispatcher.
         /// </summary>
         public IAutoDeviceConnector StartAutoConnect(int intervalSeconds)
         {
@@ -131,32 +142,37 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
             var general = dwlNc.GetType().GetProperty("General", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dwlNc);
             general.GetType().GetProperty("AutoConnectEnable").SetValue(general, 1);
             general.GetType().GetProperty("AutoConnectInterval").SetValue(general, intervalSeconds);
-            IAutoDeviceConnector connector = null;
-            using (var ready = new ManualResetEventSlim())
-            {
-                uiThread = new Thread(() =>
-                {
-                    DispatcherHelper.Initialize();
-                    connector = Get<IAutoDeviceConnector>();
-                    ready.Set();
-                    Dispatcher.Run();
-                }) { IsBackground = true };
-                uiThread.Start();
-                ready.Wait();
-            }
-            return connector;
+            autoConnector = Get<IAutoDeviceConnector>();
+            return autoConnector;
         }
 
-        private Thread uiThread;
+        private IAutoDeviceConnector autoConnector;
+
+        /// <summary>
+        /// The program's UI thread: a dispatcher running for the whole test run, which DispatcherHelper
+        /// posts to (task events, property changes in the foreground, timers).
+        /// </summary>
+        private static readonly Dispatcher UIDispatcher = StartUIDispatcher();
+
+        private static Dispatcher StartUIDispatcher()
+        {
+            Dispatcher dispatcher = null;
+            using (var ready = new ManualResetEventSlim())
+            {
+                new Thread(() =>
+                {
+                    dispatcher = Dispatcher.CurrentDispatcher;
+                    ready.Set();
+                    Dispatcher.Run();
+                }) { IsBackground = true, Name = "UI" }.Start();
+                ready.Wait();
+            }
+            return dispatcher;
+        }
 
         public void Dispose()
         {
-            if (uiThread != null)
-            {
-                ((GalaSoft.MvvmLight.ICleanup)Get<IAutoDeviceConnector>()).Cleanup();
-                Dispatcher.FromThread(uiThread).InvokeShutdown();
-                uiThread.Join(5000);
-            }
+            (autoConnector as GalaSoft.MvvmLight.ICleanup)?.Cleanup();
             CatalogUpdater.Cleanup();
             StatusUpdater.Cleanup();
             world.Dispose();
