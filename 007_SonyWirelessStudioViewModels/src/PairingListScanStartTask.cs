@@ -11,7 +11,7 @@ namespace Sony.WirelessStudio.ViewModels
     /// The start of a pairing list scan as a task for the progress window: it runs until the scan lists a first
     /// transmitter, the scan ends, or the user aborts the wait (the scan itself goes on; the wizard stops it).
     /// </summary>
-    internal class PairingListScanStartTask : ITask, IAbortable, ICleanup
+    public class PairingListScanStartTask : ITask, IAbortable, ICleanup
     {
         private readonly object syncRoot = new object();
 
