@@ -160,18 +160,18 @@ namespace Sony.WirelessStudio.Models.Utilities
         /// </summary>
         public static byte AntAttV1ToDecibel(this AntAtt antAtt)
         {
-            if (antAtt == AntAtt.Unknown) return 0;
+            if (antAtt == AntAtt._0dB) return 0;
             if (antAtt == AntAtt._5dB) return 5;
             if (antAtt == AntAtt._10dB) return 10;
             return AntAttValue.Invalid.ToRaw();
         }
 
         /// <summary>
-        /// Inverse of AntAttV1ToDecibel; for example 5 gives high, and 7 gives Invalid.
+        /// Inverse of AntAttV1ToDecibel; for example 5 gives _5dB, and 7 gives Unknown.
         /// </summary>
         public static AntAtt DecibelToAntAttV1(this byte decibel)
         {
-            if (decibel == 0) return AntAtt.Unknown;
+            if (decibel == 0) return AntAtt._0dB;
             if (decibel == 5) return AntAtt._5dB;
             if (decibel == 10) return AntAtt._10dB;
             return AntAtt.Unknown;

@@ -112,6 +112,13 @@ namespace GalsaVo
         /// </summary>
         ArrayList _listCustom;
 
+        public SDWR() {
+            _ALERT_FUNCTION_SETTING = new AlertFunctionSetting();
+            _CH1 = new SDWRChannel();
+            _CH2 = new SDWRChannel();
+            _listCustom = new ArrayList();
+        }
+
         /// <summary>
         /// Gets or sets the MODEL_CODE.
         /// </summary>

@@ -59,6 +59,10 @@ namespace GalsaVo
         /// </summary>
         TypeOfQL_Sensitivity _QL_Sensitivity;
 
+        public SPB() {
+            _ALERT_FUNCTION_SETTING = new AlertFunctionSetting();
+        }
+
         /// <summary>
         /// Gets or sets the MODEL_CODE.
         /// </summary>
