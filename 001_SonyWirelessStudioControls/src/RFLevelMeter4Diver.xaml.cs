@@ -27,7 +27,7 @@ namespace Sony.WirelessStudio.Controls
         #region Dependency Property
 
         /// <summary>
-        /// The default Unknown falls to the default branch of UpdateUI_DiversitySel, so no antenna
+        /// The default NoFunction falls to the default branch of UpdateUI_DiversitySel, so no antenna
         /// is marked until a real selection arrives.
         /// </summary>
         public static readonly DependencyProperty DiversitySelProperty = DependencyProperty.Register(

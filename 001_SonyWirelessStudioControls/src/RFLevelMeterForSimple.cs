@@ -42,7 +42,7 @@ namespace Sony.WirelessStudio.Controls
 		);
 
 		/// <summary>
-		/// Off draws two channels (A, B). Diversity draws four (A to D).
+		/// _2Ch2Diver draws two channels (A, B). _1Ch4Diver draws four (A to D).
 		/// </summary>
 		public static readonly DependencyProperty DiversitySettingProperty = DependencyProperty.Register(
 			"DiversitySetting",
@@ -219,8 +219,8 @@ namespace Sony.WirelessStudio.Controls
 
 			// Divider width of meter depend on scale and diversity setting
 			var dividerWidths = GetDividerWidths( Scale, DiversitySetting, IsCompact );
-			// Channels are one more than the dividers. Off needs 1 divider for 2 channels,
-			// Diversity needs 3 for 4.
+			// Channels are one more than the dividers. _2Ch2Diver needs 1 divider for 2 channels,
+			// _1Ch4Diver needs 3 for 4.
 			if ( dividerWidths.Length == 0
 						|| ( DiversitySetting == DiversitySetting._2Ch2Diver && dividerWidths.Length != 1 )
 						|| ( DiversitySetting == DiversitySetting._1Ch4Diver && dividerWidths.Length != 3 ) ) {

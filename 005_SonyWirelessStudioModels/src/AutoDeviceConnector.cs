@@ -45,7 +45,7 @@ namespace Sony.WirelessStudio.Models
                 _configuration, Configuration_PropertyChanged);
 
             _trigger.Pulled += this.AutoDeviceConnectTrigger_Pulled;
-            // The trigger is armed only in Application mode; in other modes the
+            // The trigger is armed only in Online mode; in other modes the
             // Configuration_PropertyChanged handler arms it later.
             if (_configuration.RunningModeState == RunningModeState.Online)
                 SetTriggerIfPossible();
@@ -172,7 +172,7 @@ namespace Sony.WirelessStudio.Models
                 switch (_configuration.RunningModeState)
                 {
                     case RunningModeState.Offline:
-                        // Shutdown also clears the detail text; NFC mode keeps it.
+                        // Offline also clears the detail text; ChangingOnlineToOffline keeps it.
                         _status.DetailText = string.Empty;
                         AbortTask();
                         CancelTrigger();

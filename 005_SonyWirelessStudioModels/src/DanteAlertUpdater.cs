@@ -18,7 +18,7 @@ namespace Sony.WirelessStudio.Models
 		public void Initialize()
 		{
 			// The flag records whether handlers were attached, so Cleanup only detaches what
-			// Initialize attached. If Dante is not Enabled here, no events are handled even if it
+			// Initialize attached. If Dante is not Available here, no events are handled even if it
 			// becomes enabled later.
 			_handlingEvents = _danteController.DanteSystemStatus == DanteSystemStatus.Available;
 

@@ -196,7 +196,7 @@ namespace Sony.WirelessStudio.Models
         }
 
         /// <summary>
-        /// This checks the setting for the active mode, creating it if needed. It reports None
+        /// This checks the setting for the active mode, creating it if needed. It reports NoError
         /// whenever the system is not enabled.
         /// </summary>
         public DanteNetworkInterfaceSettingErrorReason GetError()

@@ -113,13 +113,13 @@ namespace Sony.WirelessStudio.Models
 				return;
 			}
 
-			// While the device is not alive the alerts are left as they are, including any RFOff
+			// While the device is not alive the alerts are left as they are, including any CommunicationTimeout
 			// shown on disconnect.
 			if (!this.DeviceStatus.Alive) {
 				return;
 			}
 
-			// RFOff is removed first because the loop below would otherwise only turn it on or off
+			// CommunicationTimeout is removed first because the loop below would otherwise only turn it on or off
 			// based on the alert status.
 			if (this.SupportedAlertTypes.Contains(DeviceAlertType.CommunicationTimeout)) {
 				this.AlertInformation.Remove(DeviceAlertType.CommunicationTimeout);
@@ -162,7 +162,7 @@ namespace Sony.WirelessStudio.Models
 
 			switch (e.PropertyName) {
 				// Becoming alive rebuilds the full display; losing the device clears all alerts
-				// except RFOff, which is shown instead.
+				// except CommunicationTimeout, which is shown instead.
 				case "Alive": {
 						if (status.Alive) {
 							this.Update();
@@ -182,7 +182,7 @@ namespace Sony.WirelessStudio.Models
 						return;
 					}
 				case "IsRunningConnectTask": {
-						// RFOff is shown once a connect attempt finishes without the device coming
+						// CommunicationTimeout is shown once a connect attempt finishes without the device coming
 						// alive, unless the device is an auto-connect target; the cast assumes the
 						// sender also implements the internal status interface.
 						if (!status.IsRunningConnectTask && !status.Alive &&

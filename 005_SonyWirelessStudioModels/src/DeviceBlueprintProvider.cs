@@ -43,7 +43,7 @@ namespace Sony.WirelessStudio.Models
         public IDeviceBlueprint CreateDeviceBlueprint(DeviceType deviceType)
         {
             DeviceBlueprint blueprint = null;
-            // Changer maps to the portable base unit blueprint and Transmitter to the remote
+            // PB maps to the portable base unit blueprint and RMU to the remote
             // control unit blueprint. Other types are rejected.
             switch (deviceType) {
             case DeviceType.DWR:

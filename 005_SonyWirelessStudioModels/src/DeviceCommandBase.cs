@@ -87,7 +87,7 @@ namespace Sony.WirelessStudio.Models
 		protected static Result<IError> ToResult( bool succeeded, bool ack )
 		{
 			// This gives three outcomes: no transport is a connection error, a transport without
-			// ACK is CommandNotRecognized, and transport with ACK is no error.
+			// ACK is Nak, and transport with ACK is no error.
 			if ( succeeded )
 			{
 				if ( ack )

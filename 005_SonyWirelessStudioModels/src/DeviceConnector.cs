@@ -147,7 +147,7 @@ namespace Sony.WirelessStudio.Models
                         Reason = BusyErrorReasonType.ConnectingDevice
                     };
 
-                    // The busy detail always reports BatteryChargerUpdating, whatever type the
+                    // The busy detail always reports ConnectingDevice, whatever type the
                     // running or requested device is.
                     return CreatePseudoErrorTask(ErrorUtility.CreateCommonError(CommonError.Code.Busy, reason));
                 }         

@@ -154,7 +154,7 @@ namespace Sony.WirelessStudio.Models
 
             var news = new News(DateTime.Now, MessageLogEventType.SearchedDevices.ToDisplayName());
 
-            // The last flag is true only when the configured location is ForeignCountry.
+            // The last flag is true only when the configured location is Japan.
             DetectDeviceNewsUtility.SetNewsSubContents(news, searchTaskResult, connectTaskResult, 
                 Configuration.Location == Location.Japan);
 

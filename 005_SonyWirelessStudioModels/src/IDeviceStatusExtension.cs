@@ -12,7 +12,7 @@ namespace Sony.WirelessStudio.Models
         internal static void Update(this IDeviceStatus @this, WseDevice coreDevice)
         {
             @this.DeviceModel = TypeConverter.FromEngine(coreDevice.Model);
-            // Alive follows the engine only when this device or the configuration runs in UDP
+            // Alive follows the engine only when this device or the configuration runs in Online
             // mode; otherwise it is always false.
             @this.Alive = (@this.RunningMode == RunningMode.Online ||
                 ServiceLocator.GetInstance<IConfiguration>().InternalRunningMode == RunningMode.Online) ?

@@ -58,7 +58,7 @@ namespace Sony.WirelessStudio.Models
         {
             get
             {
-                // Battery ranges are shown only in creator mode and hidden in every other mode.
+                // PB ranges are shown only for the Japan location and hidden for every other one.
                 if (ServiceLocator.GetInstance<IConfiguration>().Location == Location.Japan)
                 {
                     return Items;

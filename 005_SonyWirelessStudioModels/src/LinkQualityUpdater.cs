@@ -185,7 +185,7 @@ namespace Sony.WirelessStudio.Models
             {
                 linkQuality = LinkQuality.Level0;
             }
-            // With no link the result is OFF whatever the LQI says.
+            // With no link the result is Lost whatever the LQI says.
             if (!(isLink))
             {
                 linkQuality = LinkQuality.Lost;

@@ -16,7 +16,7 @@ namespace Sony.WirelessStudio.Models
 		/// </summary>
 		public PairingResult()
 		{
-			// A new result starts in the same Null state that Reset returns it to.
+			// A new result starts in the same NotFinished/None state that Reset returns it to.
 			code = PairingResultCode.NotFinished;
 			extraCode = PairingResultExtraCode.None;
 		}

@@ -19,9 +19,7 @@ namespace Sony.WirelessStudio.Models
                 throw new ArgumentNullException("path");
             }
 
-            // File.OpenWrite does not truncate an existing file, so a shorter new recording can
-            // leave old bytes after its end.
-            var stream = File.OpenWrite(path);
+            var stream = File.Create(path);
             SRDWriter = new SRDWriter(stream, new SRDMetadata(SRDFormatVersion.Latest, startTime), false);
         }
 

@@ -253,7 +253,7 @@ namespace Sony.WirelessStudio.Models
                 return false;
             }
 
-            // The first argument picks the Next mark list; any other type uses the Auto list.
+            // The first argument is true only for MarkAll; any other type sets a single mark.
             bool result = this.Engine.gr_SetMark(
                 ( markType == RFChartMarkType.MarkAll ? true : false ),    // is Mark All
                 receiver.CoreDeviceHandle,

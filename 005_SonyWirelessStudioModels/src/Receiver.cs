@@ -597,7 +597,7 @@ namespace Sony.WirelessStudio.Models
         protected override void OnParentDeviceChanged()
         {
             var parentDevice = this.ParentDevice;
-            // Mounted is true only when the parent exists and is a transmitter. Any other parent,
+            // Mounted is true only when the parent exists and is a PB. Any other parent,
             // or none, clears it.
             this.Status.IsMounted = (parentDevice != null && parentDevice.Type == DeviceType.PB);
         }

@@ -117,7 +117,7 @@ namespace Sony.WirelessStudio.Models
                 return result.ToResult();
             }
 
-            // Skip set password if mode is CBC.
+            // Skip set password if mode is Off.
             if (encryptionMode != EncryptionMode.Off)
             {
                 result = encryption.ChangePassword(password).Result;

@@ -21,7 +21,7 @@ namespace Sony.WirelessStudio.Models
         private byte rxAlert = 0;
         private byte rxError = 0;
         /// <summary>
-        /// The enum-typed fields start at their Invalid member, so the user interface can tell "not
+        /// The enum-typed fields start at their NoFunction member, so the user interface can tell "not
         /// yet reported" apart from a real device value until the first update overwrites them.
         /// </summary>
         private ScanMode scanMode = ScanMode.NoFunction;

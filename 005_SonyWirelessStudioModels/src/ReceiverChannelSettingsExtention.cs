@@ -344,8 +344,8 @@ namespace Sony.WirelessStudio.Models
         {
             // The remote property is a bool on the device but is stored as the RMSetting enum.
             var source = deviceProperty as IDeviceProperty<bool>;
-            // True maps to Remote and false to Local, and the availability flags are copied across
-            // unchanged, so a no-data property still produces either Remote or Local from its raw
+            // True maps to On and false to Off, and the availability flags are copied across
+            // unchanged, so a no-data property still produces either On or Off from its raw
             // value.
             settings.RMSetting = new ReadOnlyDeviceProperty<RMSetting>(source.IsEnabled, source.IsNoFunction, source.IsNoData, source.Value ? RMSetting.On : RMSetting.Off);
         }

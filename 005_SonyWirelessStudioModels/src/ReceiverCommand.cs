@@ -200,7 +200,7 @@ namespace Sony.WirelessStudio.Models
         }
 
         /// <summary>
-        /// Which engine call runs depends only on the command. SecureKey is the only case that
+        /// Which engine call runs depends only on the command. DirectSet is the only case that
         /// sends the secureKey bytes; the three RF-remote cases ignore secureKey, so it may be null
         /// for them. UseRFRemote and RFRemoteCancel share one engine method and differ only in
         /// its cancel flag (false, then true). UseRFRemoteAes256 calls a separate AES256 method with

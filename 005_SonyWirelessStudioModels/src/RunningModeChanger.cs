@@ -225,7 +225,7 @@ namespace Sony.WirelessStudio.Models
 
 			ServiceLocator.GetInstance<IAutoDeviceConnector>().AbortAllTasks();
 
-			// ToOffline marks the switch as in progress for anyone reading the state while the
+			// ChangingOnlineToOffline marks the switch as in progress for anyone reading the state while the
 			// engine is stopping.
 			Configuration.RunningModeState = RunningModeState.ChangingOnlineToOffline;
 

@@ -586,7 +586,7 @@ namespace Sony.WirelessStudio.Models
             // 機材の状況が変化したことによって、リストを変更しなくてはならない場合は再設定する
             this.ReconstructScannableBandsAndReceivers();
 
-            // Only in running mode are pairs whose receiver went offline removed from the active
+            // Only in Online mode are pairs whose receiver went offline removed from the active
             // scan selection. Pairs with a null receiver are kept.
             if (this.Configuration.RunningModeState == RunningModeState.Online)
             {

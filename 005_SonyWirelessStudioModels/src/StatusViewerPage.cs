@@ -131,9 +131,9 @@ namespace Sony.WirelessStudio.Models
 
                 bool isAdded = false;
 
-                // A Diversity receiver needs two adjacent empty slots: the selected channel goes
+                // A _1Ch4Diver receiver needs two adjacent empty slots: the selected channel goes
                 // in the first and the receiver's channel 1 goes in the second. A null receiver or
-                // property counts as not Diversity.
+                // property counts as not _1Ch4Diver.
                 bool isReceiver4ANTENNAMode = (receiverChannel.Receiver?.DiversitySettingProperty?.Value == DiversitySetting._1Ch4Diver);
                 for (; end > firstIndex; ++firstIndex)
                 {
@@ -265,7 +265,7 @@ namespace Sony.WirelessStudio.Models
             {
                 // チャンネルパスが存在するか確認する。これが無いと消去判定が出来ない。
                 var receiverChannel = this.FindReceiverChannelFor(item);
-                // Only displayable channels are removed here; the hidden channel 1 of a Diversity
+                // Only displayable channels are removed here; the hidden channel 1 of a _1Ch4Diver
                 // pair goes along with its visible partner.
                 if (null != receiverChannel && receiverChannel.IsDisplayable)
                 {
@@ -983,7 +983,7 @@ namespace Sony.WirelessStudio.Models
                     return;
                 }
 
-                // Only the ANTENNA and Diversity values trigger a relayout; any other value is
+                // Only the _2Ch2Diver and _1Ch4Diver values trigger a relayout; any other value is
                 // ignored.
                 if (receiver.DiversitySettingProperty.Value == DiversitySetting._2Ch2Diver)
                 {

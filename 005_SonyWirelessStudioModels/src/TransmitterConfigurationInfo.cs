@@ -10,7 +10,7 @@ namespace Sony.WirelessStudio.Models
     {
         public TransmitterConfigurationInfo(TransmitterType transmitterType, int maximumRFPower, ITransmitterConfiguration content)
         {
-            // Undefined is rejected because Request matches entries by type.
+            // Unknown is rejected because Request matches entries by type.
             if (transmitterType == TransmitterType.Unknown) { throw new ArgumentException("Invalid transmitter type"); }
             if (content == null) { throw new ArgumentNullException(nameof(content)); }
 

@@ -125,9 +125,9 @@ namespace Sony.WirelessStudio.Models
             {
                 IAttStatusProperty attStatusProperty = settings.AttStatus as IAttStatusProperty;
 
-                // The status is rebuilt with the nonsense flag flipped when the error state and
-                // the flag agree. For example, LEVEL_ERROR with IsNonsense true becomes false, and
-                // a non-error level with IsNonsense false becomes true.
+                // The status is rebuilt with the nonsense flag flipped when the MIC state and
+                // the flag agree. For example, MIC with IsNonsense true becomes false, and
+                // any other level with IsNonsense false becomes true.
                 if ((settings.InputLevel.Value == InputLevelStatus.MIC) && (attStatusProperty.IsNonsense) ||
                     (settings.InputLevel.Value != InputLevelStatus.MIC) && (!attStatusProperty.IsNonsense))
                 {

@@ -210,7 +210,7 @@ namespace Sony.WirelessStudio.ViewModels
         public void UpdateDeviceModels(IEnumerable<IDeviceModelInfo> deviceModelInfos, DeviceModel selectedDeviceModel)
         {
             // Clearing first means a null deviceModelInfos leaves an empty list and index 0, which
-            // DeviceModel reports as None.
+            // DeviceModel reports as Unknown.
             this.DeviceModelSources.Clear();
 
             if (deviceModelInfos != null)

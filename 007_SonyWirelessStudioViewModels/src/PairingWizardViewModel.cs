@@ -679,7 +679,7 @@ namespace Sony.WirelessStudio.ViewModels
                     case PairingResultCode.Aborted:
                         OpenErrorMessageBox(true, window);
                         break;
-                    // Other shows no message but still ends on the finished page.
+                    // NotFinished shows no message but still ends on the finished page.
                     case PairingResultCode.NotFinished:
                         break;
                 }

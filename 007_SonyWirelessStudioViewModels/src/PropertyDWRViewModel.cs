@@ -914,7 +914,7 @@ namespace Sony.WirelessStudio.ViewModels
         }
 
         /// <summary>
-        /// Only Single hides the channel 2 tab; every other diversity value shows it.
+        /// Only _1Ch4Diver hides the channel 2 tab; every other diversity value shows it.
         /// </summary>
         private void UpdateCh2TabVisibility()
         {
@@ -1025,7 +1025,7 @@ namespace Sony.WirelessStudio.ViewModels
         /// <summary>
         /// Run this after any diversity change. A window that was showing the channel 2 tab when
         /// the mode became single would otherwise keep index 2 while that tab is collapsed.
-        /// Example: index 2 with Single becomes 1.
+        /// Example: index 2 with _1Ch4Diver becomes 1.
         /// </summary>
         private void AdjustSelectedTabIndex()
         {

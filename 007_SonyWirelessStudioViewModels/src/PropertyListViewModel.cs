@@ -259,7 +259,7 @@ namespace Sony.WirelessStudio.ViewModels
             // the four listed, propertyListShow stays 0 and every group stays hidden.
             IDwlNcGeneral general = dwlNc as IDwlNcGeneral;
 
-            // PB IP Address箇所の設定はLoc1でのみ
+            // PB IP Address箇所の設定はJapanでのみ
             if (general.Location == Location.Japan)
             {
                 IsPBVisibleLocation = true;
@@ -2212,8 +2212,8 @@ namespace Sony.WirelessStudio.ViewModels
                                 {
                                     destinationSource = null;
                                     var result = true;
-                                    // Fixed mode is always sent again, together with the edited
-                                    // row's password, even when the row already shows Fixed. This
+                                    // Password mode is always sent again, together with the edited
+                                    // row's password, even when the row already shows Password. This
                                     // also applies a password that has changed. Other modes are
                                     // sent only when they differ.
                                     if (encryptionMode == EncryptionMode.Password)

@@ -90,7 +90,7 @@ namespace Sony.WirelessStudio.ViewModels
       AutoSaveTime5 = TimeAndStringConvertUtility.Get5DigitStringFromHourAndMinute(RFChartGrapherSaveSetting.AbsoluteTime5.Hours, RFChartGrapherSaveSetting.AbsoluteTime5.Minutes);
       IsCheckedAutoSaveTimeChecked5 = RFChartGrapherSaveSetting.AbsoluteTime5Enabled;
 
-      // If SaveTiming is neither Interval nor Time, neither branch runs. The field keeps its
+      // If SaveTiming is neither Interval nor AbsoluteTime, neither branch runs. The field keeps its
       // default of true, but the setter is never called, so the model's SaveTiming is not written
       // and no enabled flags are set from here.
       if (RFChartGrapherSaveSetting.SaveTiming == RFChartGrapherSaveTiming.Interval)

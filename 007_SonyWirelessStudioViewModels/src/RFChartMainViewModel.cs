@@ -146,17 +146,17 @@ namespace Sony.WirelessStudio.ViewModels
                         }
 
                         // When the limit is reached a message is shown instead of the edit window;
-                        // the number shown comes from the manager's maximum for V marks.
+                        // the number shown comes from the manager's maximum for mark-all marks.
                         if (this.Manager.MarkAllCountIsUpToLimit())
                         {
                             new OpenMessageBoxMessage()
                                 .Do(x =>
                                 {
-                                    x.MessageText = string.Format("The maximum number of marks is {0}.\nPlease delete the mark that you registered when\nyou want to add a mark.", this.Manager.GetMaximumNumberOfMarks(RFChartMarkType.Normal));
+                                    x.MessageText = string.Format("The maximum number of marks is {0}.\nPlease delete the mark that you registered when\nyou want to add a mark.", this.Manager.GetMaximumNumberOfMarks(RFChartMarkType.MarkAll));
                                 })
                                 .Do(x =>
                                 {
-                                    x.Caption = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.Normal);
+                                    x.Caption = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.MarkAll);
                                 })
                                 .Do(x =>
                                 {
@@ -168,7 +168,7 @@ namespace Sony.WirelessStudio.ViewModels
                         {
                             var markText = new OpenRFChartEditMarkWindowMessage().Do(x =>
                             {
-                                x.Title = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.Normal);
+                                x.Title = RFChartMarkUtility.GetEditMarkWindowTitle(RFChartMarkType.MarkAll);
                             }).Send().Text;
 
                             // A null Text means the edit window was cancelled; an empty string is

@@ -80,8 +80,7 @@ namespace Sony.WirelessStudio.ViewModels
           LocalLabel = new AppChannelLabelSource(receiverChannel)
         });
       }
-      // The name raised here is not the name of the ChannelListItems property.
-      RaisePropertyChanged("ChannelListSource");
+      RaisePropertyChanged("ChannelListItems");
 
     }
 

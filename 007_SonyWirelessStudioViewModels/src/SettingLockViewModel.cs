@@ -49,7 +49,7 @@ namespace Sony.WirelessStudio.ViewModels
         public SettingLockViewModel( ISettingLockSetting iSettings )
         {
             this.iSettingLock = iSettings;
-            // The PB group is supported only when the location model reports JPN. This decides the
+            // The PB group is supported only when the location model reports Japan. This decides the
             // region-setting visibility and whether PB alone can enable OK when locking.
             _supportsPB = Utilities.Models.Get<ILocationSetting>().Location == Location.Japan;
             SettingNameATT = Utilities.DevicePropertyTitleSources.Get( TXPropertyIDs.AttStatus );

@@ -270,7 +270,7 @@ namespace Sony.WirelessStudio.ViewModels
                     {
                         PropertyChangedEventHelper.ObserveWeakly(this._page, this.Page_PropertyChanged);
                     }
-                    // A null page resets the mode to NotSet and the scale to S, and these writes
+                    // A null page resets the mode to None and the scale to Invalid, and these writes
                     // go through the public setters, so they also write back to the new page.
                     this.ScaleMode = this._page?.ScaleMode ?? SimpleStatusViewerScaleMode.None;
                     this.CommonScale = this._page?.Scale ?? SimpleStatusControlScale.Invalid;

@@ -47,12 +47,13 @@ namespace Sony.WirelessStudio.ViewModels
             this.SelectedScanListInfos = new List<ScannedResultInfo>();
             this.SelectedFileListInfos = new List<ScannedResultInfo>();
             this.ScanCommand = new RelayCommand(this.Scan, () => !this.ScanManager.IsExecuting);
-            this.ScanParameterCommand = new RelayCommand(() => new OpenSpectrumAnalyzerScanParameterWindowMessage().Send());
+            this.ScanParameterCommand = new RelayCommand(() => { new OpenSpectrumAnalyzerScanParameterWindowMessage().Send(); this.SetScanParameterWindowShown(true); }, () => !this.IsScanParameterWindowShown);
             this.DeleteScanResultCommand = new RelayCommand(this.DeleteSelectedScanResults, () => this.SelectedScanListInfos.Count > 0);
 
             this.Manager.DataCleared += this.Manager_DataChanged;
             this.Manager.DataLoaded += this.Manager_DataChanged;
             Messenger.Default.Register<InitializeSpectrumAnalyzerDataMessage>(this, InitializeSpectrumAnalyzerDataMessage.Token, message => this.UpdateLists());
+            Messenger.Default.Register<OnClosedSpectrumAnalyzerScanParameterWindowMessage>(this, OnClosedSpectrumAnalyzerScanParameterWindowMessage.Token, message => this.SetScanParameterWindowShown(false));
             this.UpdateLists();
             this.ApplyCPADataToGraph();
         }
@@ -64,6 +65,11 @@ namespace Sony.WirelessStudio.ViewModels
         private ISpectrumScanParameterForAnalyzer ScanParameter { get; }
 
         private ICPADataManager CPADataManager { get; }
+
+        /// <summary>
+        /// Set when the scan parameter window (modeless) is opened and cleared by its closed message.
+        /// </summary>
+        private bool IsScanParameterWindowShown { get; set; }
 
         /// <summary>
         /// The scans run here, newest last.
@@ -198,6 +204,12 @@ namespace Sony.WirelessStudio.ViewModels
                 return;
             }
 
+            // The status keeps one result per band: each group's results are taken as they come.
+            var scanResults = new List<ISpectrumChannelScanResult>();
+            EventHandler<GenericEventArgs<ISpectrumChannelScanResult>> collect = (sender, e) => { lock (scanResults) { scanResults.Add(e.Content); } };
+            status.SingleScanResultAdded += collect;
+            status.SingleScanResultUpdated += collect;
+
             if (task.IsRunning)
             {
                 var messageSource = new ScanProgressMessageSource(task.Status, status, this.ScanParameter.RepeatCount).Initialize();
@@ -214,7 +226,9 @@ namespace Sony.WirelessStudio.ViewModels
                 aborter.Cleanup();
             }
 
-            var results = status.SingleScanResults
+            status.SingleScanResultAdded -= collect;
+            status.SingleScanResultUpdated -= collect;
+            var results = scanResults.Concat(status.SingleScanResults)
                 .SelectMany(x => x.DetectedItems)
                 .GroupBy(x => x.Channel.Frequency.ConvertToKHz())
                 .Select(x => new ScanResult { Frequency = x.Key, RFLevel = x.Max(y => y.RFLevel) })
@@ -228,6 +242,12 @@ namespace Sony.WirelessStudio.ViewModels
             var item = this.Manager.GetScanList(SPAScanListType.Scan).AddItem(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), results);
             this.ScanListInfos.Add(new ScannedResultInfo(item));
             this.DisplayedScanResults = item.Results;
+        }
+
+        private void SetScanParameterWindowShown(bool shown)
+        {
+            this.IsScanParameterWindowShown = shown;
+            (this.ScanParameterCommand as RelayCommand).RaiseCanExecuteChanged();
         }
 
         private void DeleteSelectedScanResults()

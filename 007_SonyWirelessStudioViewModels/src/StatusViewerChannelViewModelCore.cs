@@ -826,7 +826,7 @@ namespace Sony.WirelessStudio.ViewModels
         {
             get
             {
-                // Value1 counts as muted. Value2 or any other value reads as unchecked, as does a
+                // Muting counts as muted. Unmuting or any other value reads as unchecked, as does a
                 // property that is not editable.
                 return (AFOutputEditor != null) && (AFOutputProperty.Value == AFOutput.Muting);
             }
@@ -835,8 +835,8 @@ namespace Sony.WirelessStudio.ViewModels
                 if (AFOutputEditor != null)
                 {
                     // Writing only on a real change avoids sending a device edit when the bound
-                    // value is set to what it already is. Example: checked while at Value2 writes
-                    // Value1, and unchecked while at Value1 writes Value2.
+                    // value is set to what it already is. Example: checked while at Unmuting writes
+                    // Muting, and unchecked while at Muting writes Unmuting.
                     bool oldValue = (AFOutputProperty.Value == AFOutput.Muting);
                     if (oldValue != value)
                     {

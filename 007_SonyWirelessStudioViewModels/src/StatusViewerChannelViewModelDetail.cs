@@ -642,11 +642,11 @@ namespace Sony.WirelessStudio.ViewModels
                             }
 
                             // A retry happens only when the group/channel change came back
-                            // Canceled with a band, group or channel mismatch error from
+                            // Error with a band, group or channel mismatch error from
                             // GpChError. Other failures and successes fall through without a
                             // retry.
                             if (channelChange != null &&
-                                channelChange.Result.ResultCode == TaskResultCode.Aborted &&
+                                channelChange.Result.ResultCode == TaskResultCode.Error &&
                                 IsUnmatchedErrorOccurred(channelChange.Result))
                             {
                                 string setFrequecy = value;

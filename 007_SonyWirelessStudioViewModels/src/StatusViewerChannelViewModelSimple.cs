@@ -716,7 +716,7 @@ namespace Sony.WirelessStudio.ViewModels
             if (this.PowerSaveProperty == null)
                 return;
 
-            // Printing while online always blinks. This check comes first, so it applies even when
+            // Sleep while online always blinks. This check comes first, so it applies even when
             // MetaSyncAlive is false.
             if (this.Configuration.OnlineMode && this.PowerSaveProperty.Value == PowerSave.Sleep)
             {
@@ -746,7 +746,7 @@ namespace Sony.WirelessStudio.ViewModels
         }
 
         /// <summary>
-        /// On a channel change only the Printing rule is checked. MetaSyncAlive is not used here.
+        /// On a channel change only the Sleep rule is checked. MetaSyncAlive is not used here.
         /// </summary>
         private void InitShouldBlinkSleepStatus()
         {

@@ -80,7 +80,7 @@ namespace Sony.WirelessStudio.Views
         {
             if (e.Key == Key.Return)
             {
-                // Return runs the same OK action from either box; with no SettingLockViewModel as
+                // Return runs the same OK action from either box; with no LockPasswordViewModel as
                 // DataContext nothing happens.
                 var vm = this.DataContext as LockPasswordViewModel;
                 vm?.ExecSettingLockOK();

@@ -80,6 +80,7 @@ namespace Sony.WirelessStudio.Tests.ModelsRFChart
             Assert.False(material.IsDirty);
 
             var again = NewFolder();
+            File.WriteAllBytes(Path.Combine(again, Path.GetFileName(path)), new byte[2000]);
             var saveSetting = world.Get<IRFChartGrapherSaveSetting>();
             saveSetting.OutputCSVFilesEnabled = true;
             try

@@ -137,7 +137,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 				return false;
 			}
 
-			// Only DWT6 requires the channel power switch to be on for pairing.
+			// Only DWR_P01DN requires the channel power switch to be on for pairing.
 			if (ReceiverStatus.DeviceModel == DeviceModel.DWR_P01DN)
 			{
 				if (!ReceiverStatus.CommonStatus.IsPowerSwOn(ReceiverChannelStatus.ChannelIndex))

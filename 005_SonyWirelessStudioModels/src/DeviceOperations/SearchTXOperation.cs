@@ -97,7 +97,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
 		/// </remarks>
 		protected override bool CheckEnabled()
 		{
-			// Search needs model support, Operation mode, a live receiver, a linked transmitter
+			// Search needs model support, Online mode, a live receiver, a linked transmitter
 			// and a transmitter on remote protocol version 5 or later.
 			if (!ReceiverTrait.SupportsSearchTX())
 			{

@@ -420,8 +420,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// Off comes before On; AdjustCurrentValue searches this list for On, so On must stay in it
-        /// whenever the function exists.
+        /// Muting comes before Unmuting; AdjustCurrentValue searches this list for Unmuting, so
+        /// Unmuting must stay in it whenever the function exists.
         /// </summary>
         protected override List<AFOutput> CreateAvailableValues()
         {

@@ -215,7 +215,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override bool CheckNoFunction()
         {
-            // Only the SRMS20 model has this function; every other model reports IsNoFunction as
+            // Only the PB_01 model has this function; every other model reports IsNoFunction as
             // true.
             return DeviceStatus.DeviceModel != DeviceModel.PB_01;
         }
@@ -272,16 +272,16 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             var index = availableValues.FindIndex(x => x == AesEbuLvl._36dBFS_LINEAR);
 
-            // The list is empty when the function is not supported, so no Level0 is found and -1
+            // The list is empty when the function is not supported, so no _36dBFS_LINEAR is found and -1
             // is returned without touching the status.
             if (index == -1)
             {
                 return -1;
             }
 
-            // When the value read from Status needs correcting, it is reset to Level0, and the
-            // status object is overwritten as well as the index being returned. With the list
-            // Level0, Level5, Level20 this returns index 0.
+            // When the value read from Status needs correcting, it is reset to _36dBFS_LINEAR, and
+            // the status object is overwritten as well as the index being returned. With the list
+            // built here (_36dBFS_LINEAR first) this returns index 0.
             PortableBaseUnitStatus.CommonStatus.AesEbuLvl = AesEbuLvl._36dBFS_LINEAR;
 
             return index;

@@ -280,14 +280,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 				// which delegates back here only for firmware 1.20 or later.
 				case DeviceModel.DWR_R01D:
 				case DeviceModel.DWR_R02D:
-					// R01D and R12 have no codec-mode-mismatch alert, so that field is forced to
+					// DWR_R01D and DWR_R02D have no codec-mode-mismatch alert, so that field is forced to
 					// Unknown, matching what ValueIsValid requires for these models.
 					if (alertFunctionSetting.CodecModeUnmatch != AlertFunctionSetting.Data.Unknown)
 						alertFunctionSetting.CodecModeUnmatch = AlertFunctionSetting.Data.Unknown;
 					break;
 				case DeviceModel.DWR_R02DN:
 				case DeviceModel.DWR_R03D:
-					// R57 and R58 must hold a concrete codec-mode value; a missing one defaults to
+					// DWR_R02DN and DWR_R03D must hold a concrete codec-mode value; a missing one defaults to
 					// Off so that ValueIsValid accepts the stored setting.
 					if (alertFunctionSetting.CodecModeUnmatch == AlertFunctionSetting.Data.Unknown)
 						alertFunctionSetting.CodecModeUnmatch = AlertFunctionSetting.Data.Off;

@@ -213,13 +213,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// Used when the current value is not available: falls back to Level1, writes it into the
-        /// channel status, and returns its index, or -1 when Level1 is absent, as with an empty
+        /// Used when the current value is not available: falls back to Mic, writes it into the
+        /// channel status, and returns its index, or -1 when Mic is absent, as with an empty
         /// list.
         /// </summary>
         protected override int AdjustCurrentValue(IReadOnlyList<AnalogOutputLevel> availableValues)
         {
-            // Example: with the list [Level1, Level2] this yields index 0.
+            // Example: with the list [Mic, Line] this yields index 0.
             int num = EnumerableExtension.FindIndex(availableValues, (AnalogOutputLevel x) => x == AnalogOutputLevel.Mic);
             if (num == -1)
             {

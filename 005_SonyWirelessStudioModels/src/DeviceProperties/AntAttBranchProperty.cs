@@ -119,7 +119,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 		/// <inheritdoc/>
 		protected override bool CheckNoFunction()
 		{
-			// Branches A and B exist on every model. Any other branch is supported only on Ursa4.
+			// Branches A and B exist on every model. Any other branch is supported only on DWR_R03D.
 			switch (this.Branch)
 			{
 				case AntAttBranch.A:
@@ -257,8 +257,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 					return false;
 			}
 
-			// Only Ursa4 branches C and D are blocked, and only while diversity is fixed to branch
-			// A.
+			// Only DWR_R03D branches C and D are blocked, and only while diversity is
+			// _2Ch2Diver.
 			return this.DeviceStatus.DeviceModel == DeviceModel.DWR_R03D &&
 				this.DiversitySettingProperty.Value == DiversitySetting._2Ch2Diver;
 		}

@@ -268,7 +268,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
       byte branchDValue)
     {
       // V2 models take all four branches in dB; older models take only two values converted with
-      // DecibelToAntAttV1. C2_Transmitter sends branch A twice, so its B value never reaches the
+      // DecibelToAntAttV1. DWR_P01DN sends branch A twice, so its B value never reaches the
       // device.
       return AntAttUtility.SupportsAntAttV2(deviceModel) ? receiverCommand.ANT_ATT_V2(branchAValue, branchBValue, branchCValue, branchDValue) : (deviceModel == DeviceModel.DWR_P01DN ? receiverCommand.ANT_ATT(AntAttUtility.DecibelToAntAttV1(branchAValue), AntAttUtility.DecibelToAntAttV1(branchAValue)) : receiverCommand.ANT_ATT(AntAttUtility.DecibelToAntAttV1(branchAValue), AntAttUtility.DecibelToAntAttV1(branchBValue)));
     }
@@ -308,7 +308,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         default:
           throw new InvalidOperationException("Invalid branch");
       }
-      // On C2_Transmitter the A and B branches are mirrored: setting A to 6 also sets B to 6, and
+      // On DWR_P01DN the A and B branches are mirrored: setting A to 6 also sets B to 6, and
       // setting B copies into A. C and D are never mirrored.
       if (DeviceStatus.DeviceModel == DeviceModel.DWR_P01DN)
       {

@@ -170,7 +170,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 		protected override bool CheckNoFunction() {
 			DeviceModel deviceModel = this.ReceiverStatus.DeviceModel;
 			
-			// The function exists only for DWR models, and VAXV35 is excluded even though it is
+			// The function exists only for DWR models, and DWR_P01DN is excluded even though it is
 			// one of them.
 			if (!deviceModel.IsForDWR())
 				return true;
@@ -207,7 +207,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 
 		/// <inheritdoc/>
 		protected override int AdjustCurrentValue(IReadOnlyList<AntDCOut> availableValues) {
-			// A linear search for FixedVoltage; if it is not found, the index ends equal to Count
+			// A linear search for Plus9V; if it is not found, the index ends equal to Count
 			// and -1 is returned. With the standard list the result is 1.
 			int targetIndex = 0;
 			foreach (AntDCOut candidate in availableValues) {

@@ -164,7 +164,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <inheritdoc/>
         public void SetValue(BCChargeMode value)
         {
-            // NoData marks a missing value and is never sent to the device.
+            // Unknown marks a missing value and is never sent to the device.
             if (value == BCChargeMode.Unknown)
             {
                 Log.ErrorFormat("Not available : [{0}]", value);

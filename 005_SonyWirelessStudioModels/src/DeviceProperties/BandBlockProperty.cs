@@ -448,7 +448,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <returns>機能がない場合は <see langword="true"/>。</returns>
         protected override bool CheckNoFunction()
         {
-            // Only ARX2 and DAW_ARX have this setting. Any other or unknown model is treated as
+            // Only DWR_R02DN and DWR_R03D have this setting. Any other or unknown model is treated as
             // having no function.
             switch (this.ReceiverStatus.DeviceModel)
             {

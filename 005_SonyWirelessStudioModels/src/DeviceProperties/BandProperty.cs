@@ -100,14 +100,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
         }
 
-        /// <summary>
-        /// This combined property always reports true here, whatever the sources report.
-        /// </summary>
         public bool IsNoFunction
         {
             get
             {
-                return true;
+                return this.CurrentBandProperty.IsNoFunction;
             }
         }
 
@@ -189,6 +186,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                         this.UpdateCurrentBandProperty(this.ReceiverBandProperty, this.UtilityBandProperty);
                     }
 
+                    this.RaisePropertyChanged("IsNoFunction");
                     break;
 
                 case "IsEnabled":

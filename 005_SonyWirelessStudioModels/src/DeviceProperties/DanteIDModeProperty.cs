@@ -56,7 +56,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckNoFunction()
         {
-            // Only the RX02H supports this setting; every other model reports no function.
+            // Only the DWR_R03D supports this setting; every other model reports no function.
             if (ReceiverStatus.DeviceModel == DeviceModel.DWR_R03D)
             {
                 return false;

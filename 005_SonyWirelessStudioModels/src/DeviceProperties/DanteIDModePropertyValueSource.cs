@@ -37,7 +37,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <inheritdoc/>
         public DanteIDMode GetInvalidValue()
         {
-            // NoData is the marker for an invalid or missing value.
+            // Unknown is the marker for an invalid or missing value.
             return DanteIDMode.Unknown;
         }
 

@@ -233,8 +233,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         private static CodecMode CodecModeFromMetadataCodecVersion(string codecVersion)
         {
-            // Unknown strings, including null and empty, fall back to CodecA. For example, "0.04"
-            // gives CodecB and "0.07" gives CodecA.
+            // Unknown strings, including null and empty, fall back to Mode1. For example, "0.04"
+            // gives Mode2 and "0.07" gives Mode1.
             switch (codecVersion)
             {
                 case "0.01":
@@ -257,8 +257,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         private static CodecMode CodecModeFromRXStatus(IReceiverChannelRxStatus rxStatus, DeviceModel deviceModel)
         {
-            // RX1 and RX1H always report CodecA whatever rxStatus holds, and models not listed
-            // give NoData.
+            // DWR_R01D and DWR_R02D always report Mode1 whatever rxStatus holds, and models not
+            // listed give NoFunction.
             switch (deviceModel)
             {
                 case DeviceModel.DWR_R01D:

@@ -127,8 +127,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             if (!DeviceStatus.OnlineMode) return true;
 
             if (ReceiverStatus.Alive == false) return false;
-            // Editing is blocked while a channel scan is in progress, and also in AT1_ATE2 output
-            // swap or Auto/Manual auto frequency change.
+            // Editing is blocked while a channel scan is in progress, and also with output swap at
+            // Swap or with Client/Host auto frequency change.
             if ((ReceiverStatus as Internal.IReceiverStatus).ChannelScanState != ChannelScanState.Stopped) return false;
             if (ReceiverStatus.CommonStatus.OutputSwap == OutputSwap.Swap) return false;
 
@@ -184,8 +184,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// When the current value is not available, falls back to Off and writes it to status;
-        /// returns -1 if Off is absent, as in the empty no-function list.
+        /// When the current value is not available, falls back to _2Ch2Diver and writes it to
+        /// status; returns -1 if _2Ch2Diver is absent, as in the empty no-function list.
         /// </summary>
         protected override int AdjustCurrentValue(IReadOnlyList<DiversitySetting> availableValues)
         {

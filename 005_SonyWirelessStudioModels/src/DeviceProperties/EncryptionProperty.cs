@@ -218,7 +218,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
 #region SelectableDevicePropertyBase
         /// <summary>
-        /// Offline editing is always allowed; online, the receiver must be alive, and on DWR_S03D
+        /// Offline editing is always allowed; online, the receiver must be alive, and on DWR_P01DN
         /// the channel power switch must also be on.
         /// </summary>
         protected override bool CheckEnabled()
@@ -257,7 +257,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// AES256 is offered only on DWR_PA01; every model gets Off, Password and SecureKey.
+        /// Aes256 is offered only on DWR_R03D; every model gets Off, Password and SecureKey.
         /// </summary>
         protected override List<EncryptionMode> CreateAvailableValues()
         {

@@ -97,8 +97,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// Online, this model locks the setting while auto frequency change is EnableForAlways or
-        /// EnableForSetting, or while the receiver is not alive. Offline, it is always editable.
+        /// Online, this model locks the setting while auto frequency change is Client or
+        /// Host, or while the receiver is not alive. Offline, it is always editable.
         /// </summary>
         private bool CheckEnabled_R03D()
         {
@@ -399,7 +399,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             ITask<ITaskResult> task = taskCreator();
             // If the container refuses to run the task, the caller gets a completed pseudo task
-            // with CommandExecuted in place of the unstarted task.
+            // with Complete in place of the unstarted task.
             if (!TaskContainer.ExecuteTask(() =>
             {
                 (task as IAsyncExecutableTask).ExecuteAsync();

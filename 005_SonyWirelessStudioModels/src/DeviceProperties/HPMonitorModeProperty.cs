@@ -190,7 +190,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         // Check whether this property has no corresponding functionality in software.
         protected override bool CheckNoFunction()
         {
-            // Only the MDR model supports this property; every other model is treated as having no
+            // Only the PB_01 model supports this property; every other model is treated as having no
             // function.
             return !(DeviceStatus.DeviceModel == DeviceModel.PB_01);
         }
@@ -210,7 +210,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         // Change HP Monitor Mode value to the default if current value is not available.
         protected override int AdjustCurrentValue(IReadOnlyList<HPMonitorMode> availableValues)
         {
-            // Off is the fallback value; if Off is not in the list, -1 is returned and the status
+            // MIX is the fallback value; if MIX is not in the list, -1 is returned and the status
             // is left as it is.
             var index = availableValues.FindIndex(x => x == HPMonitorMode.MIX);
             if (index == -1)

@@ -355,8 +355,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         /// <summary>
         /// Falls back to Mic, writes it into the metadata and returns its index; returns -1,
-        /// changing nothing, when Mic is not offered. For example, [Mic, LineHi] gives 0 and
-        /// [LineHi] gives -1.
+        /// changing nothing, when Mic is not offered. For example, [MIC, AES3] gives 0 and
+        /// [AES3] gives -1.
         /// </summary>
         protected override Int32 AdjustCurrentValue(IReadOnlyList<InputLevelStatus> availableValues)
         {
@@ -396,8 +396,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
             var inputLevelTable = transmitterInformation.InputLevelTable;
 
-            // Bit 0x01 of the table offers Mic, 0x02 LineLoStd, 0x04 LineLoPro and 0x10 LineHi;
-            // bit 0x08 is not read. With a table of 0x13 the list is Mic, LineLoStd, LineHi.
+            // Bit 0x01 of the table offers MIC, 0x02 LINE_Minus20dBu, 0x04 LINE_Plus4dBu and 0x10
+            // AES3; bit 0x08 is not read. With a table of 0x13 the list is MIC, LINE_Minus20dBu,
+            // AES3.
             if ((inputLevelTable & 0x01) != 0)
             {
                 availableValues.Add(InputLevelStatus.MIC);

@@ -269,8 +269,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </remarks>
         protected override int AdjustCurrentValue(IReadOnlyList<MonitoringMode> availableValues)
         {
-            // The current value is always reset to Quiet, whatever it was before, whenever Quiet
-            // is in the list.
+            // The current value is always reset to _1DividedBy2, whatever it was before, whenever
+            // _1DividedBy2 is in the list.
             var index = availableValues.FindIndex((value) => (value == MonitoringMode._1DividedBy2));
             if (index == -1) {
                 // An empty list, as on a model without this function, gives -1, and the status is

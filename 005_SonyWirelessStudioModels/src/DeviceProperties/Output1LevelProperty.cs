@@ -97,7 +97,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override bool CheckEnabled()
         {
             // Offline edits always apply locally. Online edits need a live receiver, and
-            // Connecting, Launching and unknown modes disable editing.
+            // InternalOnline, ForceOffline and unknown modes disable editing.
             switch (Context.RootStatus.RunningMode)
             {
                 case RunningMode.Offline:

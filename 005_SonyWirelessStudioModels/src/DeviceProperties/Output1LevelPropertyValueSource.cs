@@ -39,7 +39,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         public int GetInvalidValue()
         {
-            // Others is the raw level used to stand for an invalid or unknown value.
+            // NoFunction is the raw level used to stand for an invalid or unknown value.
             return Output1LevelUtility.Output1LevelToDisplayValue(Output1Level.NoFunction);
         }
 

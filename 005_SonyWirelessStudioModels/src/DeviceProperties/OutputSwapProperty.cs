@@ -180,7 +180,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckNoFunction()
         {
-            // Every model except MU_X is treated as having no such function.
+            // Every model except DWR_R03D is treated as having no such function.
             bool noFunction = (this.DeviceStatus.DeviceModel != DeviceModel.DWR_R03D);
             return noFunction;
         }

@@ -156,7 +156,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// Only the SBH50 offers this setting. Online it also needs the device to be alive, and any
+        /// Only the PB_01 offers this setting. Online it also needs the device to be alive, and any
         /// other running mode disables it.
         /// </summary>
         protected override bool CheckEnabled()
@@ -213,8 +213,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// When the current level is not among the available values, it falls back to Normal and
-        /// writes that into the cached status. With no Normal entry, as on an unsupported model
+        /// When the current level is not among the available values, it falls back to Mic and
+        /// writes that into the cached status. With no Mic entry, as on an unsupported model
         /// where the list is empty, it returns -1 and leaves the status unchanged.
         /// </summary>
         protected override int AdjustCurrentValue(IReadOnlyList<AnalogOutputLevel> availableValues)

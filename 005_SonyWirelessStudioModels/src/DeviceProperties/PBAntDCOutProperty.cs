@@ -146,7 +146,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 		
 		/// <inheritdoc/>
 		protected override bool CheckEnabled() {
-			// Only the UWP model supports this setting; every other model is disabled and, through
+			// Only the PB_01 model supports this setting; every other model is disabled and, through
 			// CheckNoFunction, offers no values.
 			if (this.DeviceStatus.DeviceModel != DeviceModel.PB_01)
 				return false;
@@ -209,7 +209,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
 
 		/// <inheritdoc/>
 		protected override int AdjustCurrentValue(IReadOnlyList<AntDCOut> availableValues) {
-			// When the current value is not available, FixedVoltage is the fallback; with the
+			// When the current value is not available, Plus9V is the fallback; with the
 			// standard list it is at index 1.
 			int targetIndex = availableValues.FindIndex(x => x == AntDCOut.Plus9V);
 			if (targetIndex == -1)

@@ -27,11 +27,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override void InitializeValueSource()
         {
-            // If value is InvalidValue, fix the initial value with Auto (setLocalValue only)
+            // If value is InvalidValue, fix the initial value with Low (setLocalValue only)
             if (PortableBaseUnitStatus.CommonStatus.QLSensitivity == (QLSensitivity)(QLSensitivity.NoFunction))
             {
-                // Only the local copy is set to Auto here and nothing is sent to the unit. An
-                // Invalid status value therefore shows as Auto until the unit reports its own
+                // Only the local copy is set to Low here and nothing is sent to the unit. A
+                // NoFunction status value therefore shows as Low until the unit reports its own
                 // value.
                 PortableBaseUnitStatus.CommonStatus.QLSensitivity = QLSensitivity.Low;
             }
@@ -168,8 +168,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             // never overlap.
             lock (this)
             {
-                // With preCheck false, the load skips the checks that ChangeValue makes before it
-                // sends.
+                // With compareWithCurrentValue false, the load sends the value even when it equals
+                // the current one.
                 return SettingLoader_Load(value, additionalInfo, compareWithCurrentValue: false);
             }
         }
@@ -269,7 +269,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 return list;
             }
-            // Auto is deliberately last in the list. AdjustCurrentValue searches for it by value
+            // Low is deliberately last in the list. AdjustCurrentValue searches for it by value
             // rather than by position, so this order only affects display.
             list.Add(QLSensitivity.High);
             list.Add(QLSensitivity.Mid);
@@ -284,10 +284,10 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <returns>index of the new current value</returns>
         protected override int AdjustCurrentValue(IReadOnlyList<QLSensitivity> availableValues)
         {
-            // If "Auto" is valid, use it
+            // If "Low" is valid, use it
             if (false == IsNoFunction)
             {
-                // For the list of Off, Middle and Auto, this gives index 2.
+                // For the list of High, Mid and Low, this gives index 2.
                 int newCurrentIndex = -1;
                 for (int index = 0; index < availableValues.Count; ++index)
                 {

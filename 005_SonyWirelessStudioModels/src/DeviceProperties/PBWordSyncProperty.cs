@@ -188,7 +188,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         // Check whether this property has no corresponding functionality in software.
         protected override bool CheckNoFunction()
         {
-            // Only the MDR model supports word sync; every other model is treated as having no
+            // Only the PB_01 model supports word sync; every other model is treated as having no
             // function.
             return !(DeviceStatus.DeviceModel == DeviceModel.PB_01);
         }

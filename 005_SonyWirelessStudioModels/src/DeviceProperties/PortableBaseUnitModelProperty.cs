@@ -39,7 +39,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// PBX1 is the only supported model: when it is listed, the status is forced to it and its
+        /// PB_01 is the only supported model: when it is listed, the status is forced to it and its
         /// index returned; otherwise -1 and the status is left unchanged.
         /// </summary>
         protected override int AdjustCurrentValue(IReadOnlyList<IDeviceModelInfo> availableValues)

@@ -169,7 +169,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
        
 
         /// <summary>
-        /// Returns Unknown while IsNoData holds; otherwise it returns the channel metadata value.
+        /// Returns None while IsNoData holds; otherwise it returns the channel metadata value.
         /// </summary>
         private PowerSWState GetValue()
         {

@@ -20,7 +20,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override void InitializeValueSource()
         {
             // 255 is the same value InvalidValue returns, so an unset stored level is replaced by
-            // Normal before anything reads it.
+            // Mid before anything reads it.
             if ((int)(ReceiverStatus.CommonStatus.QLSensitivity) == 255)
             {
                 ReceiverStatus.CommonStatus.QLSensitivity = QLSensitivity.Mid;
@@ -173,7 +173,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     switch (DeviceStatus.DeviceModel)
                     {
                         case DeviceModel.DWR_R01D:
-                            // Each model needs a minimum system version, for example a DWR_S01D
+                            // Each model needs a minimum system version, for example a DWR_R01D
                             // below 1.29 has no function, while 1.29 or later does.
                             return SystemVersionUtility.LessThan(DeviceStatus.SystemVersion, 1.29f);
                         case DeviceModel.DWR_R02D:
@@ -199,7 +199,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             {
                 return result;
             }
-            // The order here is the order shown to the user; Normal is last but is still chosen as
+            // The order here is the order shown to the user; Mid is last but is still chosen as
             // the default below.
             result.Add(QLSensitivity.High);
             result.Add(QLSensitivity.Low);
@@ -208,7 +208,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// Returns the index of Normal when it is offered, so with the list built here the default
+        /// Returns the index of Mid when it is offered, so with the list built here the default
         /// is index 2, otherwise the base choice applies.
         /// </summary>
         protected override int AdjustCurrentValue(IReadOnlyList<QLSensitivity> availableValues)

@@ -285,7 +285,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         #region Value Utility
 
         /// <summary>
-        /// Unknown and any other value are rejected; PowerOff is accepted as a target.
+        /// Only Off and On are accepted; Pairing, Unknown and any other value are rejected.
         /// </summary>
         private static bool ValueIsAvailable(RMSetting value)
         {
@@ -342,8 +342,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         #region Overrides for OnlyIDevicePropertyEditor
 
         /// <summary>
-        /// Stopped mode always allows editing. In Normal mode the receiver must be alive, and only
-        /// the ARC_BT1 model also requires this channel's power switch to be on.
+        /// Offline mode always allows editing. In Online mode the receiver must be alive, and only
+        /// the DWR_P01DN model also requires this channel's power switch to be on.
         /// </summary>
         protected override bool CheckEnabled()
         {

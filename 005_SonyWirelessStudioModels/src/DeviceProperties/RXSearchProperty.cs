@@ -280,8 +280,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
                     // オフラインにはPowerSW信号は届かないので、復帰対策。
                     case "RunningModeState":
-                        // On Disconnect with the receiver alive and metadata still On, the
-                        // countdown restarts from ten seconds.
+                        // On ChangingOnlineToOffline with the receiver alive and metadata still Search,
+                        // the countdown restarts from ten seconds.
                         if (((Internal.IDeviceStatus)this.ReceiverStatus).RunningModeState == RunningModeState.ChangingOnlineToOffline &&
                              this.ReceiverStatus.Alive && 
                              this.ReceiverChannelStatus.Metadata.RXSearch == RXSearch.Search)
@@ -319,7 +319,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             if (updateRXSearchRequire)
             {
                 // Writing the metadata outside the lock raises a RXSearch change back into this
-                // object; that handler ignores Off.
+                // object; that handler ignores NotSearch.
                 this.ReceiverChannelStatus.Metadata.RXSearch = RXSearch.NotSearch;
             }
         }
@@ -353,7 +353,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// Runs on a timer thread; it stops this timer, so each start yields exactly one Off.
+        /// Runs on a timer thread; it stops this timer, so each start yields exactly one NotSearch.
         /// </summary>
         private void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {

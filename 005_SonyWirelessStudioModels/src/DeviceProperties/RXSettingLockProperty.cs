@@ -189,7 +189,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override bool CheckNoFunction()
         {
-            // Every model except MU_X reports no function, which leaves the list of choices empty.
+            // Every model except DWR_R03D reports no function, which leaves the list of choices empty.
             bool noFunction = (this.DeviceStatus.DeviceModel != DeviceModel.DWR_R03D);
             return noFunction;
         }

@@ -137,7 +137,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties {
     }
 
     protected override int AdjustCurrentValue(IReadOnlyList<SuboutSelect> availableValues) {
-      // Falls back to Off. When the list is empty, -1 is returned and the status is not touched.
+      // Falls back to AesEbu. When the list is empty, -1 is returned and the status is not touched.
       var index = availableValues.FindIndex(value => value == SuboutSelect.AesEbu);
       if (index == -1) {
         return -1;

@@ -430,8 +430,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             TXLock tx;
 
-            // Maps the two flags to one value, e.g. true with LOCK gives AllLock and false with
-            // UNLOCK gives Unlock; any other SettingLock value yields INVALID.
+            // Maps the two flags to one value, e.g. true with LockOn gives All and false with
+            // LockOff gives Unlock; any other SettingLock value yields NoFunction.
             if (powerSWLock && settingLock == SettingLock.LockOn)
             {
                 tx = TXLock.All;
@@ -537,7 +537,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                 {
                     case TXLockWriteCommandType.PowerSWLock:
                         // A receiver that only takes the power switch command cannot express a
-                        // setting lock, so interactive changes to SettingLock or AllLock yield no
+                        // setting lock, so interactive changes to Setting or All yield no
                         // task and surface as an undefined error.
                         if (!forLoad &&
                             (value == TXLock.Setting ||

@@ -449,12 +449,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
             }
 
             // A power-save state that is itself unknown or unsupported is ignored here; only a
-            // known MediumEco or High value means no data.
+            // known Sleep value means no data.
             if (!PowerSaveProperty.IsNoData &&
                 !PowerSaveProperty.IsNoFunction)
             {
-                if (PowerSaveProperty.Value == PowerSave.Sleep ||
-                    PowerSaveProperty.Value == PowerSave.Sleep)
+                if (PowerSaveProperty.Value == PowerSave.Sleep)
                 {
                     return true;
                 }

@@ -37,7 +37,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// The Undefined enum value expressed in decibels marks a value that is not valid.
+        /// The NoFunction enum value expressed in decibels marks a value that is not valid.
         /// </summary>
         public int GetInvalidValue()
         {

@@ -168,7 +168,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
     public UptimeInfo GetValue()
     {
-      // For setting flag Version3 or later with battery shown as percent, uptime is not reported
+      // For setting flag Support2 or later with battery shown as percent, uptime is not reported
       // and Void is returned.
       if (ReceiverChannelStatus.Metadata.OtherRemoteSetting.FlgVersion >= OtherRemoteSetting.FlgVersionType.Support2 &&
         ReceiverChannelStatus.Metadata.BatteryDisplayMode == BatteryDisplayMode.Percent)

@@ -63,7 +63,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         protected override bool CheckEnabled()
         {
             var deviceModel = ReceiverStatus.DeviceModel;
-            // Only SRM_H4 and SRM_H8 support this; offline editing is always allowed, online
+            // Only DWR_R01D and DWR_R02D support this; offline editing is always allowed, online
             // requires the device to be alive.
             return (deviceModel == DeviceModel.DWR_R01D || deviceModel == DeviceModel.DWR_R02D) && (!ReceiverStatus.OnlineMode || ReceiverStatus.Alive);
         }

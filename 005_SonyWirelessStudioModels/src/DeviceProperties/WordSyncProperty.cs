@@ -256,7 +256,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         }
 
         /// <summary>
-        /// The order here sets the indices: Internal 0, External 1, Inclock 2.
+        /// The order here sets the indices: Internal 0, External 1, Auto 2.
         /// </summary>
         protected override List<WordSync> CreateAvailableValues()
         {

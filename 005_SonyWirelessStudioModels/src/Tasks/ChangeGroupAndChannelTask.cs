@@ -214,7 +214,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 		{
 			switch (gpchToTXStatusInfo.Result)
 			{
-			// Nack maps to an in-progress error rather than a failure code.
+			// RMDissconnect maps to the RMDisconnect error rather than a failure code.
 			case GpChToTXResult.RMDissconnect:
 				return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
 			case GpChToTXResult.Complete:

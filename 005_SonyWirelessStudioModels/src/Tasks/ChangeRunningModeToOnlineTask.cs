@@ -110,8 +110,8 @@ namespace Sony.WirelessStudio.Models.Tasks
 		{
 			try
 			{
-				// The finally block always marks the state OnlineCompleted, even when a step
-				// throws, so the state is never left at ChangingToOnline.
+				// The finally block always marks the state Online, even when a step
+				// throws, so the state is never left at ChangingOfflineToOnline.
 				Configuration.RunningModeState = RunningModeState.ChangingOfflineToOnline;
 				Engine.Online(startMonitoring: true);
 				Configuration.InternalRunningMode = RunningMode.Online;
@@ -162,7 +162,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			{
 				return TaskResultUtility.Create(TaskResultCode.Complete);
 			}
-			// Any non-Complete child result gives an Undefined result carrying the errors of both
+			// Any non-Complete child result gives a NotFinished result carrying the errors of both
 			// children.
 			TaskResult taskResult = TaskResultUtility.Create(TaskResultCode.NotFinished);
 			foreach (IError error in connectTaskResult.Errors)

@@ -352,15 +352,15 @@ namespace Sony.WirelessStudio.Models.Tasks
             {
                 var scanResult = this.GetScanResult();
 
-                // An Expired scan from a receiver that is no longer alive is reported as a device
-                // control failure, not as an abort.
+                // A Canceled scan from a receiver that is no longer alive is reported as an
+                // undefined error, not as an abort.
                 if (scanResult.Code == ChannelScanResultCode.Canceled && !this.ReceiverStatus.Alive)
                 {
                     resultTemp = TaskResultUtility.Create(CommonError.Code.UndefinedError);
                 }
                 else
                 {
-                    // Expired means the scan did not run to completion, so it maps to Abort; any
+                    // Canceled means the scan did not run to completion, so it maps to Aborted; any
                     // other scan code maps to Complete.
                     resultTemp.ResultCode = scanResult.Code == ChannelScanResultCode.Canceled
                         ? TaskResultCode.Aborted

@@ -44,7 +44,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             // slip in between the check and the status change.
             lock (this)
             {
-                // Dead is checked before Aborted, so a task that is both reports Dead.
+                // Dead is checked before Aborted, so a task that is both reports Error.
                 if (this.IsDead == true)
                 {
                     this.Result.Code = PairingResultCode.Error;

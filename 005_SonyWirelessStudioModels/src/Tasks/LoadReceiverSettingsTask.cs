@@ -56,7 +56,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             InternalStatus.Progress = 0.5;
 
             // Only Aborted and Complete pass through unchanged; any other code becomes a single
-            // SettingsLoadFailed error for the whole load.
+            // LoadingSomeSettingsFailed error for the whole load.
             switch (ProcessLoading())
             {
                 case TaskResultCode.Aborted:

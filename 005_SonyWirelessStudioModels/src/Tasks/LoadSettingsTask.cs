@@ -863,7 +863,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         {
             List<IError> errors = new List<IError>();
 
-            // A load error in any RX, PB or TX load task yields one NotAllSettingsWereLoaded
+            // A load error in any RX, PB or TX load task yields one LoadingSomeSettingsFailed
             // error. It is not one error per task.
             bool errorExists =
                 this.LoadTasks.Exists(x => x.ResultCode == TaskResultCode.Error)

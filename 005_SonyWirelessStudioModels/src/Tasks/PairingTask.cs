@@ -194,7 +194,7 @@ namespace Sony.WirelessStudio.Models.Tasks
         }
 
         /// <summary>
-        /// Only Unknown fails; every mismatch code and any unlisted value count as success.
+        /// Only GpChStatusStrange fails; None, the mismatch codes and any unlisted value succeed.
         /// </summary>
         private static PairingResultCode DecideFinalResultCode(PairingResultExtraCode extraCode)
         {

@@ -232,7 +232,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			}
 
 			Log.Debug("LEAVE");
-			// NotDefined means no step marked the result Partial, so the run is complete.
+			// NotFinished means no step marked the result Error, so the run is complete.
 			if (tt.Code == TaskResultCode.NotFinished)
 			{
 				tt.Code = TaskResultCode.Complete;

@@ -242,7 +242,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             }
             else if (coreDevice is WseDevicePB)
             {
-                // A PB device is accepted only when the configured location is Australia, whatever
+                // A PB device is accepted only when the configured location is Japan, whatever
                 // the device itself reports.
                 var location = ServiceLocator.GetInstance<IConfiguration>().Location;
                 if (location != Location.Japan)

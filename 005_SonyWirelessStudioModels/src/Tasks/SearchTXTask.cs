@@ -69,8 +69,8 @@ namespace Sony.WirelessStudio.Models.Tasks {
                 return TaskResultUtility.Create(CommonError.Code.UndefinedError);
             }
 
-            // Standby means the search finished; a Busy result from it is reported as a busy
-            // device, any other result as success.
+            // Standby means the search finished; an RMDissconnect result from it is reported as
+            // RMDisconnect, any other result as success.
             if (statusInfo.Value.Result == SearchTXResult.RMDissconnect) {
                 return TaskResultUtility.Create(TXCommonError.Code.RMDisconnect);
             }

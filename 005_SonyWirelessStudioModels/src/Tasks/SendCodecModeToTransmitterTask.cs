@@ -91,7 +91,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 Log.ErrorFormat("Timeout");
                 return TaskResultUtility.Create(CommonError.Code.Timeout);
             }
-            // A completed transfer with an Error result is reported as link lost, not as timeout.
+            // A completed transfer with an RMDissconnect result is reported as link lost, not as timeout.
             if (state.Value.Result == CodecModeToTXResult.RMDissconnect)
             {
                 Log.ErrorFormat($"RMDissconnect");

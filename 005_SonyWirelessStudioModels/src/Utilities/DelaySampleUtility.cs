@@ -75,7 +75,7 @@ namespace Sony.WirelessStudio.Models.Utilities
                 }
             }
 
-            // When the list has no entry for the exact channel, the first LinkB entry is used for
+            // When the list has no entry for the exact channel, the first CH_Unspecified entry is used for
             // every channel.
             if (delaySampleInfo == null)
             {

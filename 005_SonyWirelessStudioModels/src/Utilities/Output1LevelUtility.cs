@@ -13,7 +13,7 @@ namespace Sony.WirelessStudio.Models.Utilities
         /// <returns>変換された、表示値。</returns>
         public static int Output1LevelToDisplayValue(Output1Level output1Level)
         {
-            // Maximum shows as 0; any other level is shown as the negated raw value.
+            // ValueMax shows as 0; any other level is shown as the negated raw value.
             if (output1Level == Output1Level.ValueMax)
             {
                 return 0;
@@ -31,7 +31,7 @@ namespace Sony.WirelessStudio.Models.Utilities
         /// <returns>Output1Level 。</returns>
         public static Output1Level DisplayValueToOutput1Level(int value)
         {
-            // Display 0 maps back to Maximum, so Maximum round-trips as 0.
+            // Display 0 maps back to ValueMax, so ValueMax round-trips as 0.
             if (value == 0)
             {
                 return Output1Level.ValueMax;

@@ -38,7 +38,7 @@ namespace Sony.WirelessStudio.Models.Utilities {
             commonStatus.WordSync = TypeConverter.FromEngine(coreCommonStatus.WordSyncSetting);
             commonStatus.WordSyncStatus = coreCommonStatus.IsWordSyncLock ? WordSyncStatus.Lock : WordSyncStatus.Unlock;
             byte inputAtt = coreCommonStatus.ANT_ATT_a;
-            // Raw attenuation bytes the coder cannot decode map to Unsupported instead of
+            // Raw attenuation bytes the coder cannot decode map to Unknown instead of
             // throwing.
             commonStatus.AntAttA = AntAttCoder.CanDecode(inputAtt) ? AntAttCoder.Decode(inputAtt) : AntAtt.Unknown;
             byte outputAtt = coreCommonStatus.ANT_ATT_b;

@@ -1015,10 +1015,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                     var rcvItem = ReceiverChannelRowItems[ receiverIndex ]; // 対象受信機
                     chplanIndex = 0;    // Channel Plan探索用インデックスを前回探索時の値から戻している
 
-                    // The loop stops at numberOfChannelPlans - 1, so the last plan row is never
-                    // tried here. Any row left unassigned is retried in the fallback pass further
-                    // down.
-                    for (; chplanIndex < numberOfChannelPlans - 1; ++chplanIndex)
+                    for (; chplanIndex < numberOfChannelPlans; ++chplanIndex)
                     {
                         tf = false;
                         var planItem = ChannelPlanRowItems[chplanIndex]; // 対象チャネルプラン

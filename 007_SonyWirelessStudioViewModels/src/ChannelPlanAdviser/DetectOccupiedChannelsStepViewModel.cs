@@ -1391,8 +1391,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
             this.SleepTransmittersWhileScanningChecked = scanCondition.SleepEnable;
             this.RepeatCount = scanCondition.RepeatCount;
-            // Reverting always selects the 125 kHz interval and ignores the stored one.
-            this.SelectedIntervalIndex = 1; // 125kHz
+            this.SelectedIntervalIndex = scanCondition.FrequencyInterval == 25 ? 0 : 1;
             if (this.RFLevelUnit == RFLevelUnit.dBm)
             {
                 this.DetectThresholdLevel = scanCondition.DetectThresholdLevel - FixedValue.RFLeveldBmCoefficient;

@@ -32,8 +32,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources {
 
         public MessageLogRowDataSource(IMessageLogItem messageLogItem) {
             if (messageLogItem == null) {
-                // The exception names "logData", not the parameter name.
-                throw new ArgumentNullException("logData");
+                throw new ArgumentNullException("messageLogItem");
             }
 
             MessageLogItem = messageLogItem;

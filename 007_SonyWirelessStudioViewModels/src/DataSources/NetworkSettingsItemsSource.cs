@@ -105,7 +105,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                // This and the properties below return a real value only for the LP1S_BLC_2 model.
+                // This and the properties below return a real value only for a DWR device.
                 if (this.DeviceType == DeviceType.DWR)
                 {
                     return this.NetworkMode.ToDisplayName();

@@ -43,7 +43,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
 
         protected override ItemsSourceItem<QLSensitivity> CreateItemForNoFunction()
         {
-            // Auto is only the value attached to the placeholder item; its text is the no-function
+            // NoFunction is only the value attached to the placeholder item; its text is the no-function
             // marker.
             return new ItemsSourceItem<QLSensitivity>(QLSensitivity.NoFunction, CommonConstants.NoFunction);
         }

@@ -2283,9 +2283,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     {
                         switch (statusInfo?.Result)
                         {
-                            // Mismatch sets the flag, and Ok clears it. The GP, frequency and
-                            // AF-running modes keep the previous value. Any other result also
-                            // keeps it.
+                            // BandUnmatch sets the flag, and Complete clears it. GpUnmatch,
+                            // ChUnmatch and RMDissconnect keep the previous value. Any other
+                            // result also keeps it.
                             case GpChToTXResult.BandUnmatch:
                                 bandUnmatchCurrentValue = true;
                                 break;

@@ -182,8 +182,8 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                // Checks run in order, and the first match wins. Transmitter and serial base unit
-                // always show nothing. After that, an unknown or "No" power save, or meta sync
+                // Checks run in order, and the first match wins. RMU and PB devices
+                // always show nothing. After that, an Unknown or NoData power save, or meta sync
                 // off, shows "NO DATA". Otherwise the type name is shown, or empty when there is
                 // no type info.
                 if (DeviceType == DeviceType.RMU || DeviceType == DeviceType.PB)

@@ -5,8 +5,8 @@ namespace Sony.WirelessStudio.ViewModels.Utilities
     public static class TxAttUtility
     {
         /// <summary>
-        /// Minus mode only adds a sign in front of the stored magnitude. For example, 6 gives
-        /// "-6dB" in Minus mode and "6dB" otherwise.
+        /// Gain mode only adds a sign in front of the stored magnitude. For example, 6 gives
+        /// "-6dB" in Gain mode and "6dB" otherwise.
         /// </summary>
         public static string ToDisplayString(int value, ModelInterfaces.ATTDisplayMode displayMode)
         {

@@ -29,7 +29,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
         /// <inheritdoc cref="IDevicePropertyValueSource{T}.GetInvalidValue" />
         public InternalSG GetInvalidValue()
         {
-            // The cast is on Invalid itself and does not change the value.
+            // The cast is on None itself and does not change the value.
             return (InternalSG)InternalSG.None;
         }
 

@@ -41,7 +41,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Utilities
         /// </returns>
         protected override bool CheckNoFunction()
         {
-            // Only the CommunicationsUnit model has this function; every other model reports no
+            // Only the DWR_R03D model has this function; every other model reports no
             // function.
             if (this.DeviceStatus.DeviceModel
                 == DeviceModel.DWR_R03D)
