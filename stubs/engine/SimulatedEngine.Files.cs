@@ -73,7 +73,9 @@ internal partial class SimulatedEngine
             sample.RF_diversity = new SRDRFStatisticalValue(rx.RSSI_SEL, Math.Min(rx.RSSI_a, rx.RSSI_b), rx.RSSI_SEL);
             sample.QL = rx.QL;
             sample.AFLevel = rx.AF_LEVEL;
-            sample.BatteryStatus = status.MetaData.BatteryStatus;
+            // The sample keeps the battery in 5 % steps down from full (0 = 100 %), 0xFF when unknown.
+            if (status.MetaData.TransmitterType != TypeOfTransmitter.Unknown)
+                sample.BatteryStatus = (byte)((102 - status.MetaData.BatteryStatus) / 5);
             sample.RFRemote = (byte)status.RmStatus.Setting;
         }
         sim.Samples.Add(sample);

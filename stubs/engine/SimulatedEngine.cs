@@ -349,6 +349,14 @@ internal partial class SimulatedEngine
                         statuses[i].RmStatus.BatteryStatus = meta.BatteryStatus;
                         mask |= ChannelMask(i == 0 ? TypeOfChannel.CH_1 : TypeOfChannel.CH_2, MaskMeta | MaskRm);
                     }
+                    // Alerts as the meters draw them: RF in the lowest two segments (low) or at full scale
+                    // (over), QL at its lowest step, AF in the red segment, a transmitter's battery at 10 % or less.
+                    rx.RX_ALERT = (byte)((rx.RSSI_SEL < 20 ? 0x04 : 0) | (rx.RSSI_SEL >= 80 ? 0x20 : 0) | (rx.QL <= 3539 ? 0x08 : 0)
+                        | (rx.AF_LEVEL <= 3 ? 0x01 : 0) | (onAir && meta.BatteryStatus <= 10 ? 0x02 : 0));
+                    // The masked byte leaves out the alerts switched off in the alert function setting.
+                    var on = dwr.CommonStatus.ALERT_FUNCTION_SETTING;
+                    rx.MASKED_RX_ALERT = (byte)(rx.RX_ALERT & ~((on.RF_low == 0 ? 0x04 : 0) | (on.RF_over == 0 ? 0x20 : 0)
+                        | (on.QL_low == 0 ? 0x08 : 0) | (on.AF_peak == 0 ? 0x01 : 0) | (on.Transmitter_battery_low == 0 ? 0x02 : 0)));
                 }
                 return mask;
             case WseDeviceBC bc:

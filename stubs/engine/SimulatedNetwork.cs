@@ -99,7 +99,7 @@ internal class SimulatedNetwork
         WseDevice device;
         switch (type)
         {
-            case TypeOfDevice.DWR: device = BuildReceiver(model, spec); break;
+            case TypeOfDevice.DWR: device = BuildReceiver(model, ipAddress, spec); break;
             case TypeOfDevice.PB:
                 var pb = new WseDevicePB();
                 pb.CommonStatus.PB_NAME = spec?.Get("Name", "") ?? "";
@@ -121,7 +121,7 @@ internal class SimulatedNetwork
                 bc.CommonStatus.VERSION = spec?.Get("Version", "") ?? "";
                 bc.CommonStatus.CHARGE_MODE = TypeOfBCChargeMode.NORMAL;
                 bc.CommonStatus.IP_ADDRESS = ipAddress;
-                bc.CommonStatus.SUBNETMASK = "255.255.255.0";
+                bc.CommonStatus.SUBNETMASK = MaskOf(ipAddress, spec, "SubnetMask");
                 FillSlot(bc.StatusSlot1, spec?.GetInt("Slot1", -1) ?? -1);
                 FillSlot(bc.StatusSlot2, spec?.GetInt("Slot2", -1) ?? -1);
                 device = bc;
@@ -152,7 +152,7 @@ internal class SimulatedNetwork
         slot.TempertureVoltage = slot.Battery ? 1.5f : 0;
     }
 
-    private static WseDeviceDWR BuildReceiver(TypeOfModel model, SimulatedDeviceSpec spec)
+    private static WseDeviceDWR BuildReceiver(TypeOfModel model, string ipAddress, SimulatedDeviceSpec spec)
     {
         var dwr = new WseDeviceDWR();
         var band = (TypeOfBandCode)(spec?.GetInt("Band", 1) ?? 1);
@@ -180,6 +180,16 @@ internal class SimulatedNetwork
             common.NETWORK_MODE = TypeOfNetworkMode.SWITCHED;
             common.AUTO_FREQ_CHANGE_SETTING = TypeOfAutoFreqChangeSetting.OFF;
         }
+        // The network block: the receiver's own address, its Dante main and redundant ones.
+        common.RX_IP_MODE = TypeOfIpMode.MANUAL;
+        common.RX_IP_ADDRESS = AddressOf(ipAddress);
+        common.RX_SUBNETMASK = MaskOf(common.RX_IP_ADDRESS, spec, "SubnetMask");
+        common.DANTE_IP_ADDRESS = AddressOf(spec?.Get("DanteIPAddress", ""));
+        common.DANTE_IP_MODE = common.DANTE_IP_ADDRESS == "0.0.0.0" ? TypeOfIpMode.NO_FUNCTION : TypeOfIpMode.MANUAL;
+        common.DANTE_SUBNETMASK = MaskOf(common.DANTE_IP_ADDRESS, spec, "DanteSubnetMask");
+        common.REDUNDANT_IP_ADDRESS = AddressOf(spec?.Get("RedundantIPAddress", ""));
+        common.REDUNDANT_IP_MODE = common.REDUNDANT_IP_ADDRESS == "0.0.0.0" ? TypeOfIpMode.NO_FUNCTION : TypeOfIpMode.MANUAL;
+        common.REDUNDANT_SUBNETMASK = MaskOf(common.REDUNDANT_IP_ADDRESS, spec, "RedundantSubnetMask");
         var channels = new[] { dwr.StatusChannel1, dwr.StatusChannel2 };
         for (int i = 0; i < 2; i++)
         {
@@ -212,6 +222,19 @@ internal class SimulatedNetwork
                 AnalogDelayMilliSecond = 2.1f
             });
         return dwr;
+    }
+
+    /// <summary>An address as a device reports it: 0.0.0.0 when unused.</summary>
+    private static string AddressOf(string address) => ToNumber(address) == 0 ? "0.0.0.0" : address;
+
+    /// <summary>The mask the file gives under key, else the mask of the address's class; 0.0.0.0 for an unused address.</summary>
+    private static string MaskOf(string address, SimulatedDeviceSpec spec, string key)
+    {
+        uint number = ToNumber(address);
+        if (number == 0)
+            return "0.0.0.0";
+        var mask = spec?.Get(key, "") ?? "";
+        return mask.Length > 0 ? mask : number < 0x80000000 ? "255.0.0.0" : number < 0xC0000000 ? "255.255.0.0" : "255.255.255.0";
     }
 
     /// <summary>Puts a transmitter on the channel (Unknown takes it away) as the RF remote links to it.</summary>

@@ -116,6 +116,20 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         [Fact]
+        public void AChannelWithNoTransmitterShowsItsRFLowAlertOnTheReceiver()
+        {
+            using (var world = new DevicesWorld())
+            {
+                // "Stage Right": a DWT-P01N on channel 1, nothing on channel 2.
+                var receiver = world.ConnectReceiver("127.0.0.12");
+                Func<int, bool> rfLow = i => ((Models.IDeviceAlertInformationProvider)receiver.ChannelAt(i)).AlertInformation.DeviceAlerts.Any(a => a.Type == DeviceAlertType.RFLow);
+
+                Assert.True(DevicesWorld.WaitFor(() => rfLow(1)));
+                Assert.False(rfLow(0));
+            }
+        }
+
+        [Fact]
         public void EncryptionGoesThroughPasswordSecureKeyAes256AndOff()
         {
             using (var world = new DevicesWorld())

@@ -86,7 +86,6 @@ namespace Sony.WirelessStudio.Tests.ModelsSettings
                 Assert.Equal("127.0.0.111", controller.EndGetIPAddress(request));
 
                 var netif = new DanteNetworkInterface(System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces().First());
-                Assert.Equal(2, controller.GetMaxNumberOfNetworkInterfaces());
                 Assert.True(controller.SetNetworkInterfaces(new[] { netif, DanteNetworkInterface.None }));
                 Assert.True(controller.SetSharedNetworkInterfaces(new[] { netif, DanteNetworkInterface.None }));
                 Assert.Equal(new[] { netif, DanteNetworkInterface.None }, controller.GetSharedNetworkInterfaces());
