@@ -101,19 +101,19 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
 
         public IEnumerable<ICPAFormatItem> LookupBySimukeCode(Location location, byte simukeCode) => Formats.Where(f => f.SimukeCode == simukeCode);
 
-        /// <summary>One scan of group 1, channels 1-5, for each receiver model of region 1.</summary>
+        /// <summary>Scans of group 1, channels 1-5, then group 2, channels 1-2, for each receiver model of region 1.</summary>
         IEnumerable<IScanParameterItem> IScanParameterDatabase.Lookup(Location location)
         {
-            return Enum.GetValues(typeof(ChannelPlanReceiverType)).Cast<ChannelPlanReceiverType>().Select(type => (IScanParameterItem)new ScanParameterItem
+            return Enum.GetValues(typeof(ChannelPlanReceiverType)).Cast<ChannelPlanReceiverType>().SelectMany(type => new byte[] { 1, 2 }.Select(gp => (IScanParameterItem)new ScanParameterItem
             {
                 LocationCode = Location.Japan, ReceiverType = type, SimukeCode = (DestinationCode)1, BandBlockCode = (BandBlockCode)1,
-                BandCode = BandCode.A, ScanIndex = 0, GroupIndex = 1, Interval = 125, StartCH = 1, EndCH = 5, BandName = "A", GroupName = "GP1",
-            });
+                BandCode = BandCode.A, ScanIndex = (byte)(gp - 1), GroupIndex = gp, Interval = 125, StartCH = 1, EndCH = gp == 1 ? 5 : 2, BandName = "A", GroupName = "GP" + gp,
+            }));
         }
 
         public IEnumerable<IChannelPlanItem> Lookup(string commandText) => throw new NotSupportedException();
 
-        /// <summary>The rows of CHP_format (every receiver type) made from the CPA format rows.</summary>
+        /// <summary>The rows of CHP_format (every receiver type) made from the CPA format rows of groups 1 and 2.</summary>
         public void Execute(string commandText, Action<IDataRecord> action)
         {
             var table = new DataTable();
@@ -125,7 +125,7 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
             }
             foreach (ChannelPlanReceiverType type in Enum.GetValues(typeof(ChannelPlanReceiverType)))
             {
-                foreach (var f in Formats.Where(f => f.CPAGroupIndex == 1))
+                foreach (var f in Formats.Where(f => f.CPAGroupIndex <= 2))
                 {
                     table.Rows.Add(f.LocationCode, (byte)type, f.SimukeName, f.SimukeCode, f.SimukeIndex, f.BandBlockName, f.BandBlockCode, f.BandBlockIndex,
                                    f.BandName, f.BandCode, f.BandIndex, f.GroupName, f.GroupIndex, f.GroupMemo, f.ChannelName, f.ChannelIndex,

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -48,7 +49,11 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
 
                 var task = manager.Execute(parameter, false);
                 var status = (IMultipleSpectrumChannelScanStatus)task.Status.Detail;
-                Assert.True(DevicesWorld.WaitFor(() => status.SingleScanResults.Any(r => r.DetectedItems.Any()), 30000));
+                // What the analyzer's view-model collects while the scan runs: group 1, then group 2 of band A.
+                var seen = new ConcurrentQueue<ISpectrumChannelScanResult>();
+                status.SingleScanResultAdded += (sender, e) => seen.Enqueue(e.Content);
+                status.SingleScanResultUpdated += (sender, e) => seen.Enqueue(e.Content);
+                Assert.True(DevicesWorld.WaitFor(() => seen.Any(r => r.Group == 2 && r.DetectedItems.Count() == 2), 30000));
                 Assert.Equal((int)MultipleSpectrumChannelScanStatusType.RunningSpectrumScan, task.Status.Code);
                 Assert.True(manager.IsExecuting);
                 manager.Abort();
@@ -57,6 +62,8 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
                 Assert.Equal(TaskResultCode.Complete, task.Result.ResultCode);
                 Assert.Equal(1.0, task.Status.Progress);
                 Assert.Equal(BandCode.A, status.SingleScanResults.Single().Band);
+                Assert.Equal(new[] { 470.5, 470.75, 471.5, 472, 473.5, 475.75, 476.25 },
+                    seen.SelectMany(r => r.DetectedItems).Select(d => d.Channel.Frequency).Distinct().OrderBy(f => f));
                 Assert.Equal(before, receivers.Select(GpCh));
             }
         }
