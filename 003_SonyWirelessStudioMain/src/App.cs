@@ -30,6 +30,8 @@ using GalsaVo;
 // log4net reads its configuration (the "FileAppender" writing App.log) from the program's .config file.
 [assembly: log4net.Config.XmlConfigurator]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SonyWirelessStudio.Tests")]
+// The program's version: AppVersionInfo reads the file's product version, which the compiler takes from it.
+[assembly: System.Reflection.AssemblyVersion("1.0.0.0")]
 
 
 namespace Sony.WirelessStudio.Main

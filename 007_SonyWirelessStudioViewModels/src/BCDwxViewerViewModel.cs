@@ -49,6 +49,14 @@ namespace Sony.WirelessStudio.ViewModels
                         this.SortBatteryCharger();
                     }
                     );
+            // The device list selected the charger at this index (-1: none): the list box follows, and its
+            // items set the chargers' IsSelected.
+            Messenger.Default.Register<SelectBCDwxControlMessage>(this, SelectBCDwxControlMessage.Token,
+                    (message) =>
+                    {
+                        this.SelectedIndex = message.SelectedIndex;
+                    }
+                    );
 
             // 各種イベントハンドラ
             this.DeviceRepository.RootDeviceAdded += this.DeviceRepository_RootDeviceAdded;

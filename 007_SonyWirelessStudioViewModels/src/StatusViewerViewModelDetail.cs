@@ -59,6 +59,7 @@ namespace Sony.WirelessStudio.ViewModels
                 this.pages.Add(viewModel);
                 viewModel.ParentViewModel = this;
                 viewModel.Page = page;
+                viewModel.ApplyDisplaySettings(this.DisplaySettings);
             }
 
             // ControlsContainerViewModelを構築
@@ -587,8 +588,8 @@ namespace Sony.WirelessStudio.ViewModels
                     StatusViewerPageViewModel viewModel = new StatusViewerPageViewModel(this.ChannelSelection, this.ChannelPlanSourceProvider, this.Configuration);
                     viewModel.ParentViewModel = this;
                     viewModel.Page = newPage;
-                    // Pages added later get the current column visibility; pages built in the
-                    // constructor do not call this.
+                    // Pages added later get the current column visibility, as the pages built in
+                    // the constructor do.
                     viewModel.ApplyDisplaySettings(this.DisplaySettings);
                     this.pages.Add(viewModel);
                 });

@@ -41,6 +41,21 @@ namespace Sony.WirelessStudio.Views
                     this.channelList.ScrollIntoView(target);
                 }
             });
+            // The number and label columns of every page's rows follow their display settings.
+            Messenger.Default.Register<SetStatusViewerColmunWidthMessage>(this, SetStatusViewerColmunWidthMessage.Token, message =>
+            {
+                foreach (StatusViewerChannelViewModelDetail channel in this.ViewModel.Pages.SelectMany(page => page.StatusViewerChannels).OfType<StatusViewerChannelViewModelDetail>())
+                {
+                    if (message.ColumnName == "Number")
+                    {
+                        channel.NumberVisible = message.IsVisible;
+                    }
+                    else if (message.ColumnName == "Label")
+                    {
+                        channel.LabelVisible = message.IsVisible;
+                    }
+                }
+            });
         }
 
         private StatusViewerViewModelDetail ViewModel => this.DataContext as StatusViewerViewModelDetail;

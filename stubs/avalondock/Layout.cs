@@ -1,8 +1,14 @@
-// Stand-in for Xceed AvalonDock's layout model (compile-only stand-in: a plain tree of panes and contents
-// with the members MainWindow uses; showing, hiding and closing change the tree, nothing is drawn).
+// Stand-in for Xceed AvalonDock's layout model and its XmlLayoutSerializer: a plain tree of panels, panes and
+// contents with the members MainWindow uses. Showing, hiding, closing and moving change the tree, and every
+// change tells the DockingManager, which presents the shown contents again. The serializer writes which
+// contents each pane holds (by ContentId) and whether each anchorable is shown, and restores that onto the
+// existing tree.
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -33,6 +39,14 @@ namespace Xceed.Wpf.AvalonDock.Layout
         {
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        /// <summary>
+        /// Tells the root that the tree below it has changed.
+        /// </summary>
+        internal virtual void OnTreeChanged()
+        {
+            this.Parent?.OnTreeChanged();
+        }
     }
 
     /// <summary>
@@ -59,12 +73,48 @@ namespace Xceed.Wpf.AvalonDock.Layout
             this[index].Parent = null;
             base.RemoveItem(index);
         }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            base.OnCollectionChanged(e);
+            this.owner.OnTreeChanged();
+        }
+    }
+
+    /// <summary>
+    /// An element that holds children, with the size it takes in its panel.
+    /// </summary>
+    public abstract class LayoutGroupBase : LayoutElement
+    {
+        private GridLength dockWidth = new GridLength(1, GridUnitType.Star);
+
+        private GridLength dockHeight = new GridLength(1, GridUnitType.Star);
+
+        public GridLength DockWidth
+        {
+            get { return this.dockWidth; }
+            set
+            {
+                this.dockWidth = value;
+                this.OnTreeChanged();
+            }
+        }
+
+        public GridLength DockHeight
+        {
+            get { return this.dockHeight; }
+            set
+            {
+                this.dockHeight = value;
+                this.OnTreeChanged();
+            }
+        }
     }
 
     /// <summary>
     /// An element that holds children of type T.
     /// </summary>
-    public abstract class LayoutGroup<T> : LayoutElement where T : LayoutElement
+    public abstract class LayoutGroup<T> : LayoutGroupBase where T : LayoutElement
     {
         protected LayoutGroup()
         {
@@ -74,10 +124,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
         public LayoutElementCollection<T> Children { get; }
 
         public int ChildrenCount => this.Children.Count;
-
-        public GridLength DockWidth { get; set; } = new GridLength(1, GridUnitType.Star);
-
-        public GridLength DockHeight { get; set; } = new GridLength(1, GridUnitType.Star);
 
         public override IEnumerable<LayoutElement> ChildElements => this.Children;
 
@@ -102,7 +148,18 @@ namespace Xceed.Wpf.AvalonDock.Layout
             {
                 this.rootPanel = value;
                 value.Parent = this;
+                this.OnTreeChanged();
             }
+        }
+
+        /// <summary>
+        /// Raised when anything in the tree has changed.
+        /// </summary>
+        internal event EventHandler TreeChanged;
+
+        internal override void OnTreeChanged()
+        {
+            this.TreeChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public override IEnumerable<LayoutElement> ChildElements
@@ -184,6 +241,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
                 {
                     this.isVisible = value;
                     this.RaisePropertyChanged(nameof(this.IsVisible));
+                    this.OnTreeChanged();
                 }
             }
         }
@@ -228,10 +286,13 @@ namespace Xceed.Wpf.AvalonDock.Layout
 namespace Xceed.Wpf.AvalonDock.Layout.Serialization
 {
     using System.IO;
+    using System.Xml.Linq;
 
     /// <summary>
-    /// Saves and restores a docking manager's layout. In this stand-in nothing is docked on screen, so
-    /// the layout written is empty and reading one leaves the tree declared in XAML as it is.
+    /// Saves and restores a docking manager's layout: each pane in tree order with its size and the contents
+    /// it holds (by ContentId), and whether each anchorable is shown. Restoring reads the whole file first,
+    /// then closes every content of the tree and puts those the file names back into their panes in its
+    /// order; a content closed before the restore isn't in the tree any more and stays closed.
     /// </summary>
     public class XmlLayoutSerializer
     {
@@ -244,10 +305,53 @@ namespace Xceed.Wpf.AvalonDock.Layout.Serialization
 
         public void Serialize(TextWriter writer)
         {
+            new XElement("LayoutRoot", Panes(this.Manager.Layout).Select(pane => new XElement(pane.GetType().Name,
+                new XAttribute("DockWidth", pane.DockWidth), new XAttribute("DockHeight", pane.DockHeight),
+                pane.ChildElements.Cast<LayoutContent>().Select(content => new XElement(content.GetType().Name,
+                    new XAttribute("ContentId", content.ContentId),
+                    content is LayoutAnchorable anchorable ? new XAttribute("IsVisible", anchorable.IsVisible) : null))))).Save(writer);
         }
 
         public void Deserialize(TextReader reader)
         {
+            List<LayoutGroupBase> panes = Panes(this.Manager.Layout).ToList();
+            List<LayoutContent> contents = this.Manager.Layout.Descendents().OfType<LayoutContent>().ToList();
+            GridLengthConverter converter = new GridLengthConverter();
+            var restored = XElement.Load(reader).Elements().Select((element, index) => new
+            {
+                Pane = panes[index],
+                DockWidth = (GridLength)converter.ConvertFromInvariantString((string)element.Attribute("DockWidth")),
+                DockHeight = (GridLength)converter.ConvertFromInvariantString((string)element.Attribute("DockHeight")),
+                Contents = element.Elements().Select(item => new
+                {
+                    Content = contents.FirstOrDefault(content => content.ContentId == (string)item.Attribute("ContentId")),
+                    IsVisible = (bool?)item.Attribute("IsVisible"),
+                }).Where(item => item.Content != null).ToList(),
+            }).ToList();
+
+            contents.ForEach(content => content.Close());
+            foreach (var pane in restored)
+            {
+                pane.Pane.DockWidth = pane.DockWidth;
+                pane.Pane.DockHeight = pane.DockHeight;
+                foreach (var item in pane.Contents)
+                {
+                    (pane.Pane as LayoutAnchorablePane)?.Children.Add((LayoutAnchorable)item.Content);
+                    (pane.Pane as LayoutDocumentPane)?.Children.Add(item.Content);
+                    if (item.Content is LayoutAnchorable anchorable)
+                    {
+                        anchorable.IsVisible = item.IsVisible ?? true;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The panes of the tree, in tree order.
+        /// </summary>
+        private static IEnumerable<LayoutGroupBase> Panes(LayoutRoot layout)
+        {
+            return layout.Descendents().Where(element => element is LayoutAnchorablePane || element is LayoutDocumentPane).Cast<LayoutGroupBase>();
         }
     }
 }
