@@ -3,6 +3,8 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Tests.ModelsDevices;
 using Xunit;
@@ -65,6 +67,35 @@ namespace Sony.WirelessStudio.Tests.ModelsChannelPlan
                 Assert.Equal(new[] { 470.5, 470.75, 471.5, 472, 473.5, 475.75, 476.25 },
                     seen.SelectMany(r => r.DetectedItems).Select(d => d.Channel.Frequency).Distinct().OrderBy(f => f));
                 Assert.Equal(before, receivers.Select(GpCh));
+            }
+        }
+
+        /// <summary>
+        /// The stand-in shows a scan's mode with the next status poll (500 ms): a stop sent at once meets a status
+        /// that never showed the receiver scanning, so the single scan must end without a ScanMode.Stop.
+        /// </summary>
+        [Fact]
+        public void SpectrumScanStoppedBeforeTheStatusShowsItRunningEndsAndRestores()
+        {
+            using (var devices = new DevicesWorld())
+            {
+                var receiver = ConnectReceivers(devices)[0];
+                var before = GpCh(receiver);
+                var parameter = devices.Get<ISpectrumScanParameterForAnalyzer>();
+                parameter.IsContinuous = true;
+                parameter.FrequencyInterval = 125;
+                parameter.ScanReceiverAndBandPairs = new List<Tuple<IReceiver, BandCode>> { Tuple.Create(receiver, BandCode.A) };
+                var manager = devices.Get<ISpectrumChannelScanManager>();
+                var operation = receiver.ChannelAt(0).SpectrumChannelScanOperation;
+
+                var task = manager.Execute(parameter, false);
+                Assert.True(SpinWait.SpinUntil(() => operation.RunningTask != null, 30000));
+                var scan = (ITask<ITaskResult>)operation.RunningTask;
+                Assert.True(Task.Run(() => manager.Abort()).Wait(15000), "Abort never returned");
+
+                Assert.Equal(TaskResultCode.Aborted, scan.Result.ResultCode);
+                Assert.False(task.IsRunning);
+                Assert.Equal(before, GpCh(receiver));
             }
         }
 

@@ -262,6 +262,8 @@ namespace Sony.WirelessStudio.Models.Tasks
         /// <inheritdoc>
         public void Abort()
         {
+            bool noStopWillFollow = false;
+
             lock (this)
             {
                 #region BaseLine
@@ -278,6 +280,10 @@ namespace Sony.WirelessStudio.Models.Tasks
                 if (this.SendStopCommand())
                 {
                     this.State = ScanState.Aborting;
+
+                    // A status that has not shown the scan running yet goes from Stop to Stop, so no
+                    // ScanMode.Stop notification will end this scan.
+                    noStopWillFollow = this.ReceiverChannelStatus.RxStatus.ScanMode == ScanMode.Stop;
                 }
 
                 #endregion
@@ -286,6 +292,13 @@ namespace Sony.WirelessStudio.Models.Tasks
             // OnAborted runs outside the lock and is reached only when the state was Scanning,
             // whether or not the stop command was sent.
             this.OnAborted();
+
+            // Such a scan ends here, outside the lock, as on a dead receiver; EndScan's Stopped check
+            // keeps a ScanMode.Stop handled meanwhile from ending it twice.
+            if (noStopWillFollow)
+            {
+                this.EndScan(false);
+            }
         }
 
         /// <inheritdoc>
@@ -404,7 +417,7 @@ namespace Sony.WirelessStudio.Models.Tasks
             {
                 #region BaseLine
 
-                // EndScan can be reached from both the ScanMode handler and the Alive handler; the
+                // EndScan can be reached from the ScanMode handler, the Alive handler and Abort; the
                 // Stopped check makes the second call return without a second Finished event.
                 if (this.State == ScanState.Stopped)
                 {
