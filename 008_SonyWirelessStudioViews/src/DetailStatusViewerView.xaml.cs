@@ -21,6 +21,12 @@ namespace Sony.WirelessStudio.Views
         /// </summary>
         private Point? dragStart;
 
+        /// <summary>
+        /// Set while the view-model's ClearSelectedItemsMessage empties the list, so that emptying
+        /// is not taken for a user's selection.
+        /// </summary>
+        private bool isClearingSelection;
+
         public DetailStatusViewerView()
         {
             this.InitializeComponent();
@@ -30,7 +36,9 @@ namespace Sony.WirelessStudio.Views
             {
                 if (message.IsForDetail)
                 {
+                    this.isClearingSelection = true;
                     this.channelList.UnselectAll();
+                    this.isClearingSelection = false;
                 }
             });
             Messenger.Default.Register<ScrollIntoStatusViewerMessage>(this, ScrollIntoStatusViewerMessage.Token, message =>
@@ -78,8 +86,20 @@ namespace Sony.WirelessStudio.Views
                 e.RemovedItems.OfType<StatusViewerPageViewModel>().FirstOrDefault());
         }
 
+        /// <summary>
+        /// Only a user's selection is sent to the view-model. The view-model's clearing, and rows
+        /// that only follow their IsChannelViewSelected (bound to IsSelected), are not sent back:
+        /// the shared selection would be rebuilt from this page's rows alone.
+        /// </summary>
         private void ChannelList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (this.isClearingSelection
+                || (e.AddedItems.OfType<StatusViewerChannelViewModelDetail>().All(item => item.IsChannelViewSelected)
+                    && e.RemovedItems.OfType<StatusViewerChannelViewModelDetail>().All(item => !item.IsChannelViewSelected)))
+            {
+                return;
+            }
+
             this.ViewModel?.ContainerViewModel.OnSelectedItemsChanged(this.channelList.SelectedItems.OfType<StatusViewerChannelViewModelDetail>().ToList());
         }
 

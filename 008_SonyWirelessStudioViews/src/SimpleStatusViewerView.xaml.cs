@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
 using Sony.WirelessStudio.ViewCommon;
 using Sony.WirelessStudio.ViewModels;
+using Sony.WirelessStudio.ViewModels.Messaging;
 
 namespace Sony.WirelessStudio.Views
 {
@@ -21,6 +22,12 @@ namespace Sony.WirelessStudio.Views
 
         private bool IsOnceShown { get; set; } // 一度でも表示されたか？
 
+        /// <summary>
+        /// Set while the view-model's ClearSelectedItemsMessage empties the list, so that emptying
+        /// is not taken for a user's selection.
+        /// </summary>
+        private bool isClearingSelection;
+
         #endregion
 
         #region コンストラクタ
@@ -32,6 +39,25 @@ namespace Sony.WirelessStudio.Views
             // Captured once at construction; a DataContext assigned later is not picked up by
             // MyViewModel.
             this.MyViewModel = this.DataContext as SimpleStatusViewerViewModel;
+
+            // The simple viewer's share of the selection messages (IsForDetail false), handled as
+            // DetailStatusViewerView handles the detail ones.
+            Messenger.Default.Register<ClearSelectedItemsMessage>(this, ClearSelectedItemsMessage.Token, message =>
+            {
+                if (!message.IsForDetail)
+                {
+                    this.isClearingSelection = true;
+                    this.simpleStatusControlsContainerView.UnselectAll();
+                    this.isClearingSelection = false;
+                }
+            });
+            Messenger.Default.Register<ScrollIntoStatusViewerMessage>(this, ScrollIntoStatusViewerMessage.Token, message =>
+            {
+                if (!message.IsForDetail && message.LastAddedChannelViewModel != null)
+                {
+                    this.simpleStatusControlsContainerView.ScrollIntoView(message.LastAddedChannelViewModel);
+                }
+            });
 		}
 
 		#endregion
@@ -58,9 +84,19 @@ namespace Sony.WirelessStudio.Views
 
         /// <summary>
         /// The channels picked in the view become the selection the container view-model works on.
+        /// The view-model's clearing, and tiles that only follow their IsControlSelected (bound to
+        /// IsSelected), are not sent back: the shared selection would be rebuilt from this page's
+        /// tiles alone.
         /// </summary>
         private void SimpleStatusControlsContainerView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (this.isClearingSelection
+                || (e.AddedItems.OfType<StatusViewerChannelViewModelSimple>().All(item => item.IsControlSelected)
+                    && e.RemovedItems.OfType<StatusViewerChannelViewModelSimple>().All(item => !item.IsControlSelected)))
+            {
+                return;
+            }
+
             this.MyViewModel.ContainerViewModel.OnSelectedItemsChanged(((ListBox)sender).SelectedItems.Cast<StatusViewerChannelViewModelSimple>().ToList());
         }
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -159,6 +160,37 @@ namespace Sony.WirelessStudio.Views {
             if (control == null) return;
 
             control.UpdateUI();
+        }
+
+        //  IsTBFocus
+        public bool IsTBFocus
+        {
+            get { return (bool)GetValue(IsTBFocusProperty); }
+            set { SetValue(IsTBFocusProperty, value); }
+        }
+        public static readonly DependencyProperty IsTBFocusProperty =
+            DependencyProperty.Register("IsTBFocus", typeof(bool), typeof(StatusViewerChannelView),
+                new FrameworkPropertyMetadata(false, new PropertyChangedCallback(OnIsTBFocusChanged)));
+
+        /// <summary>
+        /// Follows the view model's IsTBFocus: true gives the frequency box the focus; false writes
+        /// the box's text to FrequencyView, which the view model applies only while it has set
+        /// FreqUpdateFlag (Return, TBEnterCommand) and otherwise drops; the box then reads
+        /// FrequencyView back, so Escape (TBEscCommand) shows the frequency again.
+        /// </summary>
+        static void OnIsTBFocusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            StatusViewerChannelView control = d as StatusViewerChannelView;
+            if (control == null) return;
+
+            if ((bool)e.NewValue) {
+                control.chFreqTextBox.Focus();
+            }
+            else {
+                BindingExpression frequencyText = control.chFreqTextBox.GetBindingExpression(TextBox.TextProperty);
+                frequencyText?.UpdateSource();
+                frequencyText?.UpdateTarget();
+            }
         }
 
         /// <summary>
