@@ -22,6 +22,11 @@ namespace Sony.WirelessStudio.Views
     }
 
     /// <summary>
+    /// Keeps the left and right columns of all the charts (RFChartMonitorView) in step; its splitter width is theirs.
+    /// </summary>
+    internal RFChartAreaLayoutController AreaLayoutController { get; } = new RFChartAreaLayoutController { SplitterWidth = 5 };
+
+    /// <summary>
     /// Marking arrow keys handled in the preview phase keeps them from moving focus between the
     /// toolbar controls.
     /// </summary>

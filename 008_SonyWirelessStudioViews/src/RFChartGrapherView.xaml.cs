@@ -11,5 +11,10 @@ namespace Sony.WirelessStudio.Views
         {
             this.InitializeComponent();
         }
+
+        /// <summary>
+        /// Keeps the left and right columns of all the charts (RFChartMonitorView) in step; its splitter width is theirs.
+        /// </summary>
+        internal RFChartAreaLayoutController AreaLayoutController { get; } = new RFChartAreaLayoutController { SplitterWidth = 5 };
     }
 }
