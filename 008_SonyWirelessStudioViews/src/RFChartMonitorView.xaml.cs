@@ -91,11 +91,17 @@ namespace Sony.WirelessStudio.Views
         }
 
         /// <summary>
-        /// Resizes every chart's columns to this chart's width; skipped until the chart is wider than its splitter.
+        /// Whether this chart is in a grapher or analyzer view and wider than its splitters: the controller's
+        /// widths would go negative in a narrower one.
+        /// </summary>
+        private bool CanLayout => areaLayoutController != null && chartGrid.ActualWidth > areaLayoutController.SplitterWidth * 2;
+
+        /// <summary>
+        /// Resizes every chart's columns to this chart's width.
         /// </summary>
         private void ChangeLayout()
         {
-            if (areaLayoutController != null && chartGrid.ActualWidth > areaLayoutController.SplitterWidth * 2)
+            if (CanLayout)
             {
                 areaLayoutController.ChangeLayout(leftSideColumn.ActualWidth, rightSideColumn.ActualWidth, chartGrid.ActualWidth);
             }
@@ -111,7 +117,7 @@ namespace Sony.WirelessStudio.Views
 
         private void RightSideSplitter_DragCompleted(object sender, DragCompletedEventArgs e)
         {
-            if (areaLayoutController != null && chartGrid.ActualWidth > areaLayoutController.SplitterWidth * 2)
+            if (CanLayout)
             {
                 areaLayoutController.ChangeAreaLength(AreaType.Right, rightSideColumn.ActualWidth, chartGrid.ActualWidth);
             }
