@@ -1109,6 +1109,10 @@ namespace Sony.WirelessStudio.Views
             (sender as ComboBox).DropDownOpened -= DataGridComboBox_OnDropDownOpened;
             (sender as ComboBox).DropDownOpened += DataGridComboBox_OnDropDownOpened;
             BeforeEditComboboxItem = (sender as ComboBox).SelectedItem;
+            // The Destination log goes on the element ahead of the commit: after CommitEdit the
+            // combo has left its row, so the log would find none.
+            (sender as ComboBox).SelectionChanged -= comboBox_Destination_SelectionChanged;
+            (sender as ComboBox).SelectionChanged += comboBox_Destination_SelectionChanged;
             (sender as ComboBox).SelectionChanged -= DataGridOnEditOnlyComboBox_SelectionChanged;
             (sender as ComboBox).SelectionChanged += DataGridOnEditOnlyComboBox_SelectionChanged;
         }
@@ -1311,7 +1315,8 @@ namespace Sony.WirelessStudio.Views
                 && e.AddedItems[0] != e.RemovedItems[0])
             {
                 int index = 0;
-                // The return value is ignored, so a failed lookup logs row index -1.
+                // The return value is ignored: this must run while the combo is still in its row,
+                // before the edit is committed, or getReceiverChannelStr(-1) throws.
                 GetDataGridRowIndex(sender as DependencyObject, out index);
                 LogOP.InfoFormat("[{0}] select [{1}] at {2}", item, cb.SelectedItem,
                     MyViewModel.getReceiverChannelStr(index));
