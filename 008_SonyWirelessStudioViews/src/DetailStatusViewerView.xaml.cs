@@ -22,8 +22,9 @@ namespace Sony.WirelessStudio.Views
         private Point? dragStart;
 
         /// <summary>
-        /// Set while the view-model's ClearSelectedItemsMessage empties the list, so that emptying
-        /// is not taken for a user's selection.
+        /// Set while the view-model's ClearSelectedItemsMessage empties the list and while the rows
+        /// are selected again from their IsChannelViewSelected, so that neither is taken for a
+        /// user's selection.
         /// </summary>
         private bool isClearingSelection;
 
@@ -39,6 +40,9 @@ namespace Sony.WirelessStudio.Views
                     this.isClearingSelection = true;
                     this.channelList.UnselectAll();
                     this.isClearingSelection = false;
+                    // The view-model sets every row's IsChannelViewSelected right after this
+                    // message; the rows are selected from those flags once it has done so.
+                    this.Dispatcher.BeginInvoke(new Action(this.SelectFlaggedChannels));
                 }
             });
             Messenger.Default.Register<ScrollIntoStatusViewerMessage>(this, ScrollIntoStatusViewerMessage.Token, message =>
@@ -87,9 +91,25 @@ namespace Sony.WirelessStudio.Views
         }
 
         /// <summary>
-        /// Only a user's selection is sent to the view-model. The view-model's clearing, and rows
-        /// that only follow their IsChannelViewSelected (bound to IsSelected), are not sent back:
-        /// the shared selection would be rebuilt from this page's rows alone.
+        /// Selects exactly the rows whose IsChannelViewSelected is set, rows without a container
+        /// included, so that the list shows the shared selection row for row.
+        /// </summary>
+        private void SelectFlaggedChannels()
+        {
+            this.isClearingSelection = true;
+            this.channelList.UnselectAll();
+            foreach (StatusViewerChannelViewModelDetail channel in this.ViewModel.ContainerViewModel.ChannelViewModels.Where(channel => channel.IsChannelViewSelected))
+            {
+                this.channelList.SelectedItems.Add(channel);
+            }
+            this.isClearingSelection = false;
+        }
+
+        /// <summary>
+        /// Only a user's selection is sent to the view-model. The view-model's clearing and
+        /// reselecting, and changes that leave every row as its IsChannelViewSelected already is
+        /// (rows dropped when a page's rows are replaced), are not sent back: the shared selection
+        /// would be rebuilt from this page's rows alone.
         /// </summary>
         private void ChannelList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

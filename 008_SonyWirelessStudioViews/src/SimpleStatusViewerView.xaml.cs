@@ -23,8 +23,9 @@ namespace Sony.WirelessStudio.Views
         private bool IsOnceShown { get; set; } // 一度でも表示されたか？
 
         /// <summary>
-        /// Set while the view-model's ClearSelectedItemsMessage empties the list, so that emptying
-        /// is not taken for a user's selection.
+        /// Set while the view-model's ClearSelectedItemsMessage empties the list and while the tiles
+        /// are selected again from their IsControlSelected, so that neither is taken for a user's
+        /// selection.
         /// </summary>
         private bool isClearingSelection;
 
@@ -49,6 +50,9 @@ namespace Sony.WirelessStudio.Views
                     this.isClearingSelection = true;
                     this.simpleStatusControlsContainerView.UnselectAll();
                     this.isClearingSelection = false;
+                    // The view-model sets every tile's IsControlSelected right after this message;
+                    // the tiles are selected from those flags once it has done so.
+                    this.Dispatcher.BeginInvoke(new Action(this.SelectFlaggedControls));
                 }
             });
             Messenger.Default.Register<ScrollIntoStatusViewerMessage>(this, ScrollIntoStatusViewerMessage.Token, message =>
@@ -83,10 +87,25 @@ namespace Sony.WirelessStudio.Views
         }
 
         /// <summary>
+        /// Selects exactly the tiles whose IsControlSelected is set, so that the list shows the
+        /// shared selection tile for tile.
+        /// </summary>
+        private void SelectFlaggedControls()
+        {
+            this.isClearingSelection = true;
+            this.simpleStatusControlsContainerView.UnselectAll();
+            foreach (StatusViewerChannelViewModelSimple channel in this.MyViewModel.ContainerViewModel.SimpleChannelViewModels.Where(channel => channel.IsControlSelected))
+            {
+                this.simpleStatusControlsContainerView.SelectedItems.Add(channel);
+            }
+            this.isClearingSelection = false;
+        }
+
+        /// <summary>
         /// The channels picked in the view become the selection the container view-model works on.
-        /// The view-model's clearing, and tiles that only follow their IsControlSelected (bound to
-        /// IsSelected), are not sent back: the shared selection would be rebuilt from this page's
-        /// tiles alone.
+        /// The view-model's clearing and reselecting, and changes that leave every tile as its
+        /// IsControlSelected already is, are not sent back: the shared selection would be rebuilt
+        /// from this page's tiles alone.
         /// </summary>
         private void SimpleStatusControlsContainerView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -136,6 +155,7 @@ namespace Sony.WirelessStudio.Views
 				this.IsOnceShown = true;
 
                 this.MyViewModel.ContainerViewModel.ReflectChannelSelectionToView();
+                this.SelectFlaggedControls();
 			}
 		}
 

@@ -225,6 +225,10 @@ namespace Sony.WirelessStudio.Views {
                     }
                 }
             }
+            // Run after the lines above, which read IsReadOnly before the command sets IsFreqRO:
+            // it ends the row's edit (IsTBFocus false, so the typed text not applied by Return is
+            // dropped) unless the frequency list is entered.
+            (this.DataContext as StatusViewerChannelViewModelDetail)?.TBLostFocusCommand.Execute(null);
         }
 
 
