@@ -29,6 +29,15 @@ namespace Sony.WirelessStudio.ViewModels
             // missing handler.
             OccurrenceSelection = occurrenceSelection;
         }
+
+        /// <summary>
+        /// The base data source raises its selection changes as IsSelected; a list item's list reads them as
+        /// IsListItemSelected.
+        /// </summary>
+        public override void RaisePropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            base.RaisePropertyChanged(propertyName == nameof(IsSelected) ? "IsListItemSelected" : propertyName);
+        }
     }
 
     /// <summary>

@@ -123,6 +123,169 @@ namespace Sony.WirelessStudio.Views
             }
         }
 
+        /// <summary>The viewer whose Zones the zone layer draws (the layer's data context), one RFChartZone each.</summary>
+        private RFChartViewerViewModel zoneViewer;
+
+        private readonly System.Collections.Generic.List<RFChartZone> zones = new System.Collections.Generic.List<RFChartZone>();
+
+        /// <summary>The mark zone pressed on, and where, until the button is released.</summary>
+        private RFChartZone draggedZone;
+
+        private double dragStartX;
+
+        private void ZoneLayer_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (zoneViewer != null)
+            {
+                PropertyChangedEventHelper.Unobserve(zoneViewer, ZoneViewer_PropertyChanged);
+                CollectionChangedEventHelper.Unobserve(zoneViewer.Zones, Zones_CollectionChanged);
+            }
+            zoneViewer = e.NewValue as RFChartViewerViewModel;
+            ResetZones();
+            if (zoneViewer != null)
+            {
+                PropertyChangedEventHelper.Observe(zoneViewer, ZoneViewer_PropertyChanged);
+                CollectionChangedEventHelper.Observe(zoneViewer.Zones, Zones_CollectionChanged);
+            }
+            UpdateZoneLayerOffset();
+        }
+
+        private void Zones_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            // The viewer adds and removes its zones one by one and clears them with a Reset.
+            switch (e.Action)
+            {
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Add:
+                    foreach (var zoneDataContext in e.NewItems)
+                    {
+                        AddZone(zoneDataContext);
+                    }
+                    break;
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
+                    foreach (var zoneDataContext in e.OldItems)
+                    {
+                        var zone = zones.Find(x => x.DataContext == zoneDataContext);
+                        if (zone != null)
+                        {
+                            RemoveZone(zone);
+                        }
+                    }
+                    break;
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
+                    ResetZones();
+                    break;
+            }
+        }
+
+        private void AddZone(object zoneDataContext)
+        {
+            zones.Add(new RFChartZone(zoneDataContext, zoneLayer) { IsVisible = true });
+        }
+
+        /// <summary>
+        /// The zone's rectangle goes back to the zones' shared pool (IsVisible) before the zone lets its data context go.
+        /// </summary>
+        private void RemoveZone(RFChartZone zone)
+        {
+            zone.IsVisible = false;
+            zone.Cleanup();
+            zones.Remove(zone);
+        }
+
+        private void ResetZones()
+        {
+            while (zones.Count > 0)
+            {
+                RemoveZone(zones[0]);
+            }
+            if (zoneViewer != null)
+            {
+                foreach (var zoneDataContext in zoneViewer.Zones)
+                {
+                    AddZone(zoneDataContext);
+                }
+            }
+        }
+
+        private void ZoneLayer_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            // A zone reads its panel's height only when it is made.
+            foreach (var zone in zones)
+            {
+                zone.Height = e.NewSize.Height;
+            }
+        }
+
+        private void ZoneViewer_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            switch (e.PropertyName)
+            {
+                case nameof(RFChartViewerViewModel.GraphHorizontalOffset):
+                case nameof(RFChartViewerViewModel.GraphScrollableWidth):
+                    UpdateZoneLayerOffset();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The plot scrolls by GraphHorizontalOffset while the canvas is wider than the viewer, and otherwise stands
+        /// (the view-model's UpdatePlotSourcesSampleRange): the zones follow it.
+        /// </summary>
+        private void UpdateZoneLayerOffset()
+        {
+            Canvas.SetLeft(zoneLayer, (zoneViewer != null && zoneViewer.GraphScrollableWidth > 0) ? -zoneViewer.GraphHorizontalOffset : 0);
+        }
+
+        /// <summary>
+        /// A press on a mark zone selects that mark alone, so the mark list and Edit mark / Delete mark follow it, and
+        /// starts its drag.
+        /// </summary>
+        private void ZoneLayer_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var point = e.GetPosition(zoneLayer);
+            var zone = zones.Find(x => x.Type != ViewCommon.RFChartZoneType.Alert && x.Contains(point));
+            if (zone == null)
+            {
+                return;
+            }
+            foreach (var otherZone in zones)
+            {
+                if (otherZone != zone && otherZone.IsSelected)
+                {
+                    otherZone.IsSelected = false;
+                }
+            }
+            // The selection keeps duplicates: a selected mark is not added again.
+            if (!zone.IsSelected)
+            {
+                zone.IsSelected = true;
+            }
+            draggedZone = zone;
+            dragStartX = point.X;
+            zoneLayer.CaptureMouse();
+        }
+
+        /// <summary>
+        /// A mark zone released elsewhere moves its mark there: MoveZone takes the canvas position of the new time, the
+        /// zone's centre.
+        /// </summary>
+        private void ZoneLayer_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var zone = draggedZone;
+            draggedZone = null;
+            if (!zoneLayer.IsMouseCaptured)
+            {
+                return;
+            }
+            // Released first: MoveZone may ask the user.
+            zoneLayer.ReleaseMouseCapture();
+            var moveX = e.GetPosition(zoneLayer).X - dragStartX;
+            if (zone != null && Math.Abs(moveX) >= SystemParameters.MinimumHorizontalDragDistance)
+            {
+                zoneViewer?.MoveZone(zone.DataContext, zone.Offset + (zone.Width / 2) + moveX);
+            }
+        }
+
         private void PlotArea_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             SetViewerSize(e.NewSize.Width, e.NewSize.Height);
