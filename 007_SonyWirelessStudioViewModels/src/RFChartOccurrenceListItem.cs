@@ -32,11 +32,15 @@ namespace Sony.WirelessStudio.ViewModels
 
         /// <summary>
         /// The base data source raises its selection changes as IsSelected; a list item's list reads them as
-        /// IsListItemSelected.
+        /// IsListItemSelected, so both are raised.
         /// </summary>
         public override void RaisePropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
-            base.RaisePropertyChanged(propertyName == nameof(IsSelected) ? "IsListItemSelected" : propertyName);
+            base.RaisePropertyChanged(propertyName);
+            if (propertyName == nameof(IsSelected))
+            {
+                base.RaisePropertyChanged("IsListItemSelected");
+            }
         }
     }
 
