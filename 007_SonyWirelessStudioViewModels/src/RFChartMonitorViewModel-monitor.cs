@@ -59,6 +59,7 @@ namespace Sony.WirelessStudio.ViewModels {
 
 			RaisePropertyChanged(nameof(IsMainMonitor));	// Note: A monitor property of this view model can be set after the monitor is set to child view models.
 			RaisePropertyChanged(nameof(IsSubMonitor));
+			RaisePropertyChanged(nameof(SelectedMaterialIndex));	// Note: A sub monitor's setter ignores the write above; its combo reads the new material here.
 
 			// MaterialsChanged is hooked only after the material list is rebuilt, so no
 			// incremental event is applied to a list that is still being built.
@@ -268,11 +269,8 @@ namespace Sony.WirelessStudio.ViewModels {
 		
 		public int SelectedMaterialIndex {
 			get {
-				// A sub monitor always reports -1 and ignores writes, so only the main monitor
-				// drives material selection.
-				if (IsSubMonitor) {
-					return -1;
-				}
+				// A sub monitor reports its one material, which the model keeps selected, and
+				// ignores writes, so only the main monitor drives material selection.
 				return Monitor?.SelectedMaterialIndex ?? -1;
 			}
 			set {

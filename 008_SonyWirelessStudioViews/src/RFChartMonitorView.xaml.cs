@@ -159,12 +159,13 @@ namespace Sony.WirelessStudio.Views
         }
 
         /// <summary>
-        /// Follows the newest samples while auto-scroll is on, and scrolls once to the right end when the view-model asks for it at start.
+        /// Follows the newest samples while auto-scroll is on in a chart that shows it (the analyzer's sync data has it on, hidden),
+        /// and scrolls once to the right end when the view-model asks for it at start.
         /// </summary>
         private void ScrollToRightEndIfFollowing()
         {
             var viewer = Viewer;
-            if (viewer == null || !(viewer.AutoScrollEnabled || viewer.InitialRightScrollFlg))
+            if (viewer == null || !((viewer.AutoScrollEnabled && monitor.IsAutoScrollShow) || viewer.InitialRightScrollFlg))
             {
                 return;
             }
