@@ -41,12 +41,16 @@ namespace Sony.WirelessStudio.Views
             {
                 PropertyChangedEventHelper.Unobserve(monitor, Monitor_PropertyChanged);
                 PropertyChangedEventHelper.Unobserve(monitor.GraphViewModel, Viewer_PropertyChanged);
+                CollectionChangedEventHelper.Unobserve(monitor.GraphViewModel.Zones, Zones_CollectionChanged);
             }
             monitor = DataContext as RFChartMonitorViewModel;
+            ResetZones();
+            UpdateZoneLayerOffset();
             if (monitor != null)
             {
                 PropertyChangedEventHelper.Observe(monitor, Monitor_PropertyChanged);
                 PropertyChangedEventHelper.Observe(monitor.GraphViewModel, Viewer_PropertyChanged);
+                CollectionChangedEventHelper.Observe(monitor.GraphViewModel.Zones, Zones_CollectionChanged);
                 if (plotArea.ActualWidth > 0)
                 {
                     SetViewerSize(plotArea.ActualWidth, plotArea.ActualHeight);
@@ -123,32 +127,13 @@ namespace Sony.WirelessStudio.Views
             }
         }
 
-        /// <summary>The viewer whose Zones the zone layer draws (the layer's data context), one RFChartZone each.</summary>
-        private RFChartViewerViewModel zoneViewer;
-
+        /// <summary>The zone layer's shapes, one per entry of the viewer's Zones.</summary>
         private readonly System.Collections.Generic.List<RFChartZone> zones = new System.Collections.Generic.List<RFChartZone>();
 
         /// <summary>The mark zone pressed on, and where, until the button is released.</summary>
         private RFChartZone draggedZone;
 
         private double dragStartX;
-
-        private void ZoneLayer_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
-        {
-            if (zoneViewer != null)
-            {
-                PropertyChangedEventHelper.Unobserve(zoneViewer, ZoneViewer_PropertyChanged);
-                CollectionChangedEventHelper.Unobserve(zoneViewer.Zones, Zones_CollectionChanged);
-            }
-            zoneViewer = e.NewValue as RFChartViewerViewModel;
-            ResetZones();
-            if (zoneViewer != null)
-            {
-                PropertyChangedEventHelper.Observe(zoneViewer, ZoneViewer_PropertyChanged);
-                CollectionChangedEventHelper.Observe(zoneViewer.Zones, Zones_CollectionChanged);
-            }
-            UpdateZoneLayerOffset();
-        }
 
         private void Zones_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
@@ -198,9 +183,9 @@ namespace Sony.WirelessStudio.Views
             {
                 RemoveZone(zones[0]);
             }
-            if (zoneViewer != null)
+            if (Viewer != null)
             {
-                foreach (var zoneDataContext in zoneViewer.Zones)
+                foreach (var zoneDataContext in Viewer.Zones)
                 {
                     AddZone(zoneDataContext);
                 }
@@ -216,24 +201,13 @@ namespace Sony.WirelessStudio.Views
             }
         }
 
-        private void ZoneViewer_PropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            switch (e.PropertyName)
-            {
-                case nameof(RFChartViewerViewModel.GraphHorizontalOffset):
-                case nameof(RFChartViewerViewModel.GraphScrollableWidth):
-                    UpdateZoneLayerOffset();
-                    break;
-            }
-        }
-
         /// <summary>
         /// The plot scrolls by GraphHorizontalOffset while the canvas is wider than the viewer, and otherwise stands
         /// (the view-model's UpdatePlotSourcesSampleRange): the zones follow it.
         /// </summary>
         private void UpdateZoneLayerOffset()
         {
-            Canvas.SetLeft(zoneLayer, (zoneViewer != null && zoneViewer.GraphScrollableWidth > 0) ? -zoneViewer.GraphHorizontalOffset : 0);
+            Canvas.SetLeft(zoneLayer, (Viewer != null && Viewer.GraphScrollableWidth > 0) ? -Viewer.GraphHorizontalOffset : 0);
         }
 
         /// <summary>
@@ -282,7 +256,7 @@ namespace Sony.WirelessStudio.Views
             var moveX = e.GetPosition(zoneLayer).X - dragStartX;
             if (zone != null && Math.Abs(moveX) >= SystemParameters.MinimumHorizontalDragDistance)
             {
-                zoneViewer?.MoveZone(zone.DataContext, zone.Offset + (zone.Width / 2) + moveX);
+                Viewer?.MoveZone(zone.DataContext, zone.Offset + (zone.Width / 2) + moveX);
             }
         }
 
@@ -311,13 +285,15 @@ namespace Sony.WirelessStudio.Views
 
         private void Viewer_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            switch (e.PropertyName)
+            var name = e.PropertyName;
+            if (name == nameof(RFChartViewerViewModel.GraphHorizontalOffset) || name == nameof(RFChartViewerViewModel.GraphScrollableWidth))
             {
-                case nameof(RFChartViewerViewModel.GraphScrollableWidth):
-                case nameof(RFChartViewerViewModel.AutoScrollEnabled):
-                    // Deferred: the monitor sets InitialRightScrollFlg (InitializeGraph) just after the content that widens the graph.
-                    Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(ScrollToRightEndIfFollowing));
-                    break;
+                UpdateZoneLayerOffset();
+            }
+            if (name == nameof(RFChartViewerViewModel.GraphScrollableWidth) || name == nameof(RFChartViewerViewModel.AutoScrollEnabled))
+            {
+                // Deferred: the monitor sets InitialRightScrollFlg (InitializeGraph) just after the content that widens the graph.
+                Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(ScrollToRightEndIfFollowing));
             }
         }
 
