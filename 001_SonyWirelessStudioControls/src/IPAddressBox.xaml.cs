@@ -180,8 +180,8 @@ namespace Sony.WirelessStudio.Controls
 
             foreach (char ch in str)
             {
-                // char.IsNumber also admits Unicode numeric characters beyond 0–9.
-                if (char.IsNumber(ch))
+                // Only the ASCII digits 0–9 are kept.
+                if (ch >= '0' && ch <= '9')
                 {
                     sb.Append(ch);
                 }
