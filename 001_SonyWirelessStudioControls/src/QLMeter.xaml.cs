@@ -59,7 +59,10 @@ namespace Sony.WirelessStudio.Controls
                 return;
             var ic = c.QLs as INotifyCollectionChanged;
             if(ic == null)
+            {
+                c.OnQLsCollectionChanged(c.QLs, null);
                 return;
+            }
             // Held weakly, so the collection does not keep the control alive. Handlers left on
             // earlier collections are filtered by the sender check in OnQLsCollectionChanged.
             WeakEventManager<INotifyCollectionChanged, NotifyCollectionChangedEventArgs>.AddHandler(
@@ -104,12 +107,12 @@ namespace Sony.WirelessStudio.Controls
             polyline.Points.Clear();
 
             // Points are right-aligned at Width/9 steps (60/9 ≈ 6.67): four values start at i = 6,
-            // giving x = 40, 46.7, 53.3, 60. Only the first ten values enumerated are drawn.
+            // giving x = 40, 46.7, 53.3, 60. Only the last ten values enumerated are drawn.
             int i = 10 - QLs.Count();
             if(i < 0)
                 i = 0;
 
-            foreach (var ql in QLs)
+            foreach (var ql in QLs.Skip(Math.Max(0, QLs.Count() - 10)))
             {
                 polyline.Points.Add(new Point(polyline.Width / 9 * i++, ConvertQLtoYpos(ql)));
                 if(i >= 10)
