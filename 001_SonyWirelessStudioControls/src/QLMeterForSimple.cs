@@ -229,7 +229,7 @@ namespace Sony.WirelessStudio.Controls
 
             Point? previousP = null;
 
-            foreach (var ql in this.QLs)
+            foreach (var ql in this.QLs.Skip(Math.Max(0, this.QLs.Count() - 10)))
             {
                 // Ten slots span nine gaps. With a width of 52 the step is about 5.78, and slot 9
                 // falls at the right edge.
@@ -247,7 +247,7 @@ namespace Sony.WirelessStudio.Controls
                 previousP = p;
 
                 // At most ten points are drawn. When there are more than ten readings, only the
-                // first ten in enumeration order appear.
+                // last ten in enumeration order appear.
                 if (pos >= 10)
                 {
                     return;
