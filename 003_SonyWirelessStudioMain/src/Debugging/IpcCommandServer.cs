@@ -82,14 +82,25 @@ namespace Sony.WirelessStudio.Main.Debugging
         {
             bool errorOccurred;
 
-            using (NamedPipeServerStream pipeServer = new NamedPipeServerStream(PipeName, PipeDirection.In, 1))
+            using (NamedPipeServerStream pipeServer = new NamedPipeServerStream(PipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
             {
                 lock (this)
                 {
                     PipeServer = pipeServer;
                 }
 
-                pipeServer.WaitForConnection();
+                Task connectTask = pipeServer.WaitForConnectionAsync();
+                while (connectTask.Wait(100) == false)
+                {
+                    if (checkAbort())
+                    {
+                        lock (this)
+                        {
+                            PipeServer = null;
+                        }
+                        return;
+                    }
+                }
                 Log.Debug("Client connected.");
 
                 using (StreamReader reader = new StreamReader(pipeServer))
