@@ -130,7 +130,8 @@ namespace Sony.WirelessStudio.Main
 
                 this.UpdateDeviceStatus(ipAddress, statusFilePath);
             }
-            catch (IOException)
+            catch (Exception ex) when (ex is IOException || ex is XmlException || ex is FormatException
+                || ex is OverflowException || ex is ArgumentException || ex is NullReferenceException)
             {
                 // 先行する処理でファイルが展開中だと、ここに到達する可能性がある。
                 // その場合は指定時間待機してリトライ。
@@ -176,8 +177,7 @@ namespace Sony.WirelessStudio.Main
                     XmlDocument xmlDocument = new XmlDocument();
                     // A null resolver stops the document from loading external DTDs or entities.
                     xmlDocument.XmlResolver = null;
-                    // Parse errors throw XmlException, which is not caught by the IOException
-                    // retry.
+                    // Parse errors throw XmlException, which is retried like an IOException.
                     xmlDocument.Load(reader);
 
                     this.UpdateReceiverStatus(receiver.Status, xmlDocument);
