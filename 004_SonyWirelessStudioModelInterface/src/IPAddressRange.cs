@@ -93,6 +93,7 @@ namespace Sony.WirelessStudio.ModelInterfaces
                 return false;
             }
 
+            byte[] bytes = new byte[4];
             for (int i = 0; i < 4; i++)
             {
                 int value = -1;
@@ -105,9 +106,10 @@ namespace Sony.WirelessStudio.ModelInterfaces
                 {
                     return false;
                 }
+                bytes[i] = (byte)value;
             }
 
-            ip = IPAddress.Parse(str);
+            ip = new IPAddress(bytes);
 
             return true;
         }
