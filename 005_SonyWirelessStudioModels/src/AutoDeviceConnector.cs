@@ -302,6 +302,7 @@ namespace Sony.WirelessStudio.Models
                 _task.Cleanup();
                 _task = null;
             }
+            this.IsExecutingConnectTask = false;
         }
 
         /// <summary>
