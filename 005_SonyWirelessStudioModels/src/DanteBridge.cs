@@ -396,10 +396,12 @@ namespace Sony.WirelessStudio.Models
                 int          nowParam1;
                 int          nowParam2;
 
-                // The loop ends only when the queue is empty. An entry added between the final
-                // dequeue and the empty peek gets count 1 and starts a new worker.
+                // The loop ends when a dequeue leaves the queue empty. An entry added after that
+                // gets count 1 and starts a new worker.
                 while (PeekNotificationInfo(out nowNotification, out nowParam1, out nowParam2))
                 {
+                    try
+                    {
                     switch (nowNotification)
                     {
                         case Notification.DanteHostDetect:
@@ -460,11 +462,24 @@ namespace Sony.WirelessStudio.Models
                             // dequeued, so the loop keeps going.
                             break;
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(nowNotification.ToString(), ex);
+                    }
 
                     // Dequeuing only after the handlers return keeps the count above zero while
-                    // they run. A handler that throws ends the task with the entry still queued,
-                    // and later callbacks then see count > 1 and start no worker.
-                    DequeueAndRemoveNotificationInfo();
+                    // they run. A handler that throws is logged and its entry is still dequeued.
+                    // The empty check shares the lock with the dequeue, so a callback that sees
+                    // count 1 never overlaps this worker.
+                    lock (_notificationQueue)
+                    {
+                        DequeueAndRemoveNotificationInfo();
+                        if (_notificationQueue.Count == 0)
+                        {
+                            break;
+                        }
+                    }
                 }
             });
         }
