@@ -71,7 +71,7 @@ namespace Sony.WirelessStudio.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode() ^ Description.GetHashCode();
         }
     }
 }
