@@ -133,9 +133,18 @@ namespace Sony.WirelessStudio.Models
             DanteNetworkInterface[] netifs = this.NetworkInterfaces;
             netifs[index] = item;
             this.NetworkInterfaces = netifs;
-            // An explicit user choice also becomes the preferred set, so reconciliation keeps it
+            // An explicit user choice is also stored in the preferred slot, so reconciliation keeps it
             // from then on.
-            this.PreferedNetworkInterfaces = netifs;
+            DanteNetworkInterface[] prefered = this.PreferedNetworkInterfaces;
+            if (prefered.Length != netifs.Length)
+            {
+                prefered = netifs;
+            }
+            else
+            {
+                prefered[index] = item;
+            }
+            this.PreferedNetworkInterfaces = prefered;
         }
 
         protected DanteNetworkInterface[] PreferedNetworkInterfaces
