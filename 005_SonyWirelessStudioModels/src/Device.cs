@@ -536,6 +536,9 @@ namespace Sony.WirelessStudio.Models
                 if(i < 0) {
                     return false;
                 }
+                if(Children[i] != null) {
+                    Children[i].ParentDevice = null;
+                }
                 Children[i] = null;
             }
 
