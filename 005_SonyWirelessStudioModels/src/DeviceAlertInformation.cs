@@ -61,7 +61,10 @@ namespace Sony.WirelessStudio.Models
       {
         // A copy is returned so that callers can enumerate it while alerts are added or removed
         // under the lock.
-        return new ReadOnlyCollection<IDeviceAlert>(this.InternalDeviceAlerts.ToArray());
+        lock (this)
+        {
+          return new ReadOnlyCollection<IDeviceAlert>(this.InternalDeviceAlerts.ToArray());
+        }
       }
     }
 
