@@ -111,6 +111,11 @@ namespace Sony.WirelessStudio.Models.DeviceAlertTimer
 
         void ITimerManagerClient.OnTimerTick(object token)
         {
+            lock (_sync)
+            {
+                this.Tokens.RemoveAll(x => TimerUtility.TokensEqual(x, token));
+            }
+
             // Runs on the timer thread outside any lock; a null handler drops the tick silently.
             this.Handler?.Invoke(token);
         }
