@@ -339,12 +339,16 @@ namespace Sony.WirelessStudio.Models
         {
             lock (this)
             {
-                // Unsubscribe and clean up before clearing the fields, so the next Execute starts
-                // from an empty state.
-                runningTask.Finished -= RunningTask_Finished;
-                CleanupUtility.Cleanup(runningTask);
-                runningTask = null;
-                _targetDevice = null;
+                // Unsubscribe and clean up the finished task, then clear the fields if it is the
+                // tracked one, so the next Execute starts from an empty state.
+                var task = (ITask<ITaskResult>)sender;
+                task.Finished -= RunningTask_Finished;
+                CleanupUtility.Cleanup(task);
+                if (ReferenceEquals(task, runningTask))
+                {
+                    runningTask = null;
+                    _targetDevice = null;
+                }
             }
         }
 
