@@ -366,7 +366,7 @@ namespace Sony.WirelessStudio.Models
             {
                 // On going online, re-raises the alert for a device that was enabled before but is
                 // disabled now.
-                if (!State.Enabled && _becomeEnabledOnce && !DanteDevice.Enabled)
+                if (!State.Enabled && _becomeEnabledOnce && DanteDevice?.Enabled != true)
                 {
                     _deviceStatus.AlertStatus.Add(DeviceAlertType.DanteMonitoringDisabled);
                 }
