@@ -34,7 +34,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         protected override bool CheckNoFunction()
         {
-            return this.DeviceStatus.DeviceModel != DeviceModel.Unknown;
+            return this.DeviceStatus.DeviceModel == DeviceModel.Unknown;
         }
 
         protected override bool ShouldHandleDeviceStatusPropertyChanged(string propertyName)
