@@ -403,6 +403,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                     else if (e.PropertyName == nameof(this.ReceiverChannelStatus.Metadata.MetaSync))
                     {
                         this.UpdateNoData();
+                        this.UpdateAvailableValuesIfNecessary();
+                        this.UpdateValueIfNecessary();
                         this.UpdateEnabledIfNecessary();
                     }
                 });
