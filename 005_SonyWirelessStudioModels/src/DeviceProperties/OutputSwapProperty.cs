@@ -28,9 +28,15 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         #region IDevicePropertyEditor<TValue>の実装
         public void SetValue(OutputSwap value)
         {
-            // ChangeValue returns null when another task is running, so calling WaitUntilDone on
-            // the result throws NullReferenceException in that case.
-            this.ChangeValue(value, null).WaitUntilDone();
+            // ChangeValue returns null when another task is running, so there is nothing to wait
+            // for in that case.
+            var task = this.ChangeValue(value, null);
+            if (task == null)
+            {
+                return;
+            }
+
+            task.WaitUntilDone();
 
             return;
         }
