@@ -366,12 +366,13 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// <returns>true if the DeviceStatus property affects the value source</returns>
         protected override bool ShouldHandleDeviceStatusPropertyChanged(string propertyName)
         {
-            // These three status properties feed CheckNoFunction and CheckEnabled. Any other
+            // These four status properties feed CheckNoFunction and CheckEnabled. Any other
             // property that those checks read must be added here and in
             // OnDeviceStatusPropertyChanged below.
             if (propertyName == "RunningMode" ||
                 propertyName == "DeviceModel" ||
-                propertyName == "Alive")
+                propertyName == "Alive" ||
+                propertyName == "SystemVersion")
             {
                 return true;
             }
@@ -387,10 +388,11 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             if (propertyName == "RunningMode" ||
                 propertyName == "DeviceModel" ||
-                propertyName == "Alive")
+                propertyName == "Alive" ||
+                propertyName == "SystemVersion")
             {
                 // Marking IsNoFunction dirty makes it re-evaluate on its next read, so the
-                // available values and the enabled state follow mode, model and alive changes.
+                // available values and the enabled state follow mode, model, alive and version changes.
                 MakeIsNoFunctionDirty();
             }
         }
