@@ -67,9 +67,9 @@ namespace Sony.WirelessStudio.Models
         {
             lock(this)
             {
-                // Only the catalog subscription is removed; the per-channel property observers
-                // stay attached.
+                // The catalog subscription and the per-channel property observers are removed.
                 this.OriginalCatalog.ReceiverChannelsChanged -= OriginalCatalog_ReceiverChannelsChanged;
+                ClearReceiverChannels();
             }
         }
         #endregion
