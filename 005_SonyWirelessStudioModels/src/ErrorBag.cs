@@ -16,9 +16,9 @@ namespace Sony.WirelessStudio.Models
             {
                 lock (this)
                 {
-                    // Each call wraps the live list under the lock, but the wrapper is not a copy,
-                    // so reading it later sees changes made after the call.
-                    return new ReadOnlyCollection<IError>(this.errors);
+                    // Each call wraps a copy of the list taken under the lock,
+                    // so reading it later does not see changes made after the call.
+                    return new ReadOnlyCollection<IError>(new List<IError>(this.errors));
                 }
             }
         }
