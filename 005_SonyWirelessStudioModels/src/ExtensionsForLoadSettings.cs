@@ -57,6 +57,11 @@ namespace Sony.WirelessStudio.Models
                 BandCode.Unknown,
                 receiverChannelSettings.Group.Value.Index,
                 receiverChannelSettings.Channel.Value.Index);
+            if (task == null)
+            {
+                Log.Warn("IGroupAndChannelSettingLoader.Load");
+                return new LoadDevicePropertyResult(propertyID, Constants.TaskResultConstants.UndefinedError);
+            }
 
             task.WaitUntilDone();
 
@@ -73,6 +78,11 @@ namespace Sony.WirelessStudio.Models
             var task = loader.Load(
                 receiverChannelSettings.EncryptionMode.Value,
                 receiverChannelSettings.EncryptionPassword.Value);
+            if (task == null)
+            {
+                Log.Warn("IEncryptionSettingLoader.Load");
+                return new LoadDevicePropertyResult(propertyID, Constants.TaskResultConstants.UndefinedError);
+            }
 
             // This blocks the caller until the encryption load completes.
             task.WaitUntilDone();
