@@ -84,10 +84,19 @@ namespace Sony.WirelessStudio.Models
         }
 
         /// <summary>
-        /// The wrapper is a live view of the internal list, not a snapshot, so enumerating it while
-        /// UpdateScanResult runs on another thread can fail.
+        /// The wrapper holds a snapshot of the internal list taken under the lock, so enumerating it
+        /// while UpdateScanResult runs on another thread is safe.
         /// </summary>
-        public IEnumerable<ISpectrumChannelScanResult> SingleScanResults { get { return new ReadOnlyCollection<ISpectrumChannelScanResult>(this.ScanResults); } }
+        public IEnumerable<ISpectrumChannelScanResult> SingleScanResults
+        {
+            get
+            {
+                lock (this)
+                {
+                    return new ReadOnlyCollection<ISpectrumChannelScanResult>(new List<ISpectrumChannelScanResult>(this.ScanResults));
+                }
+            }
+        }
         public event EventHandler<GenericEventArgs<ISpectrumChannelScanResult>> SingleScanResultAdded;
         public event EventHandler<GenericEventArgs<ISpectrumChannelScanResult>> SingleScanResultUpdated;
 
