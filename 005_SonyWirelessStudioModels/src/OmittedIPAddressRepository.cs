@@ -27,10 +27,10 @@ namespace Sony.WirelessStudio.Models
         {
             get
             {
-                // The live list is returned, so enumerating after the lock is released is not
-                // protected from concurrent changes.
+                // A copy of the list is returned, so enumerating after the lock is released is
+                // unaffected by concurrent changes.
                 lock (this)
-                    return OmittedIPAddresses;
+                    return new List<System.Net.IPAddress>(OmittedIPAddresses);
             }
         }
 
