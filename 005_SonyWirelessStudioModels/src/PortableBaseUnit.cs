@@ -169,7 +169,7 @@ namespace Sony.WirelessStudio.Models
             {
                 Log.InfoFormat("Handle={0} IPAddress={1}", CoreDeviceHandle, IPAddress);
                 WseDevicePB portableBaseUnit = Engine.GetDevice(CoreDeviceHandle) as WseDevicePB;
-                for (int i = 0, N = NumberOfChannels; i < N; ++i)
+                for (int i = 0, N = portableBaseUnit != null ? NumberOfChannels : 0; i < N; ++i)
                 {
                     var receiver = ReceiverAt(i);
                     if (receiver == null) { continue; }
