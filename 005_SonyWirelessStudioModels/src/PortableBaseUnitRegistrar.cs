@@ -609,8 +609,8 @@ namespace Sony.WirelessStudio.Models
             //----------------------------------------
             CollectIPAddressOmittedError(corePB, receiverInfos, errors);
             CollectIPAddressConflictError(corePB, receiverInfos, errors);
-            // Unlike registration, a count over the limit adds no DeviceCountOver error here; the
-            // method only returns false.
+            // As in registration, a count over the limit adds an OverMaximumCount error and the
+            // method returns false.
             CollectConfigurationChangedError(portableBaseUnit, corePB, receiverInfos, errors);
 
             //----------------------------------------
@@ -621,6 +621,7 @@ namespace Sony.WirelessStudio.Models
 
             if (registerAble == false)
             {
+                errors.Add(CreateLocalError(DeviceRegistrationError.Code.OverMaximumCount, new DeviceRegistrationErrorInfo(DeviceType.DWR, DeviceType.PB, DeviceConstants.MaximumNumberOfReceivers)));
                 return false;
             }
 
