@@ -351,9 +351,13 @@ namespace Sony.WirelessStudio.Models
                     return stream.Seek(0, SeekOrigin.End);
                 }
                 // Starting at most Length minus tag length keeps the tag's tail from reading past
-                // the end; a stream shorter than the tag gives a negative offset and ends at the
-                // bound check below.
+                // the end; a stream shorter than the tag gives a negative offset and is reported
+                // as not found.
                 var offset = Math.Min(stream.Position, stream.Length - bytes.Length);
+                if (offset < 0)
+                {
+                    return stream.Seek(0, SeekOrigin.End);
+                }
                 if (offset != stream.Position)
                 {
                     stream.Seek(offset - stream.Position, SeekOrigin.Current);
