@@ -36,12 +36,19 @@ namespace Sony.WirelessStudio.Models
             // still reaches Update; a change that lands in between only causes one extra resync.
             CollectionChangedEventHelper.ObserveWeakly(this.InnerMaterialsSource, new EventHandler<NotifyCollectionChangedEventArgs>(this.InnerMaterialsSource_CollectionChanged));
             this.InnerMaterials = new List<IRFChartMaterial>(this.InnerMaterialsSource.Materials);
-            if (this.InnerMaterials.Count > 0)
+            foreach (var material in this.InnerMaterials)
+            {
+                PropertyChangedEventHelper.ObserveWeakly(material, new EventHandler<PropertyChangedEventArgs>(this.Material_PropertyChanged));
+            }
+
+            var displayableMaterials = new List<IRFChartMaterial>(
+                this.InnerMaterials.Where(m => (m is Internal.IRFChartMaterial) &&
+                                               (m as Internal.IRFChartMaterial).IsDisplayable));
+            if (displayableMaterials.Count > 0)
             {
                 // Passing null for the action list means no deferred notifications are gathered at
-                // construction. Per-material property observers are only attached later, by
-                // Update.
-                this.AddMaterials(this.InnerMaterials, null);
+                // construction. Per-material property observers are attached above.
+                this.AddMaterials(displayableMaterials, null);
             }
         }
 
@@ -76,8 +83,8 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private void Update()
         {
-            // This is captured before the lock, so the removal check below compares the live
-            // Materials list against the new displayable count.
+            // This is captured before the lock, so the removal below compares the materials shown
+            // so far against the new displayable ones.
             var oldMaterials = this.Materials;
 
             // Change notifications are collected here and run only after the lock is released, so
@@ -109,14 +116,12 @@ namespace Sony.WirelessStudio.Models
                                                    (m as Internal.IRFChartMaterial).IsDisplayable));
                 // Only materials that implement Internal.IRFChartMaterial can be displayed; any
                 // other IRFChartMaterial is dropped here.
-                int displayableMaterialsCount = displayableMaterials.Count;
 
                 // マテリアルを削除する。
-                if (oldMaterials.Count > displayableMaterialsCount)
+                if (oldMaterials.Count > 0)
                 {
-                    // Removal only runs when the old list is longer than the new one. A
-                    // same-length swap leaves the stale entries, and the move/insert pass below
-                    // pushes them to the tail.
+                    // Removal runs whenever there are old materials, so a same-length swap drops
+                    // the stale entries too.
                     var unnecessaryMaterials = this.FindUnnecessaryMaterials(oldMaterials, displayableMaterials);
                     foreach (var material in unnecessaryMaterials)
                     {
