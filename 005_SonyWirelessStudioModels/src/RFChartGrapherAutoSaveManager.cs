@@ -55,8 +55,8 @@ namespace Sony.WirelessStudio.Models
 			PropertyChangedEventHelper.ObserveWeakly(
 				saveSetting, SaveSetting_PropertyChanged);
 
-			// Both values are taken as a snapshot here and are only refreshed when auto save is
-			// switched on.
+			// Both values are taken as a snapshot here and are refreshed when the save setting
+			// changes.
 			UpdateInterval();
 			UpdateAbsoluteTimes();
 		}
@@ -142,6 +142,14 @@ namespace Sony.WirelessStudio.Models
 
 					// 範囲も変更しておく
 					ResetLastSaveTimes();
+				}
+			}
+			else
+			{
+				lock (this.syncObject_)
+				{
+					UpdateInterval();
+					UpdateAbsoluteTimes();
 				}
 			}
 		}
