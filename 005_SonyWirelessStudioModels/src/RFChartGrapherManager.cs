@@ -63,7 +63,7 @@ namespace Sony.WirelessStudio.Models
       this.AutoSaveManager.AutoSaveExecutor = new RFChartGrapherAutoSaveExecutor(this.ExecuteAutoSaveSync);
 
       // Grapher じゃなくても必要
-      PropertyChangedEventHelper.Observe(this.Configuration, new PropertyChangedEventHandler(this.Configuration_PropertyChanged));
+      PropertyChangedEventHelper.ObserveWeakly(this.Configuration, new EventHandler<PropertyChangedEventArgs>(this.Configuration_PropertyChanged));
 
       NewsMessenger.Default.Register(this, this.OnNewsReceived);
     }
