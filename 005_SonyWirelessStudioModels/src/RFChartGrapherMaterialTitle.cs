@@ -101,7 +101,8 @@ namespace Sony.WirelessStudio.Models
             set
             {
                 // The same lock (this) guards every public field here; OnReceiverChannelChanged
-                // runs inside it, so the dependent updates are seen by other threads as one step.
+                // runs outside it, so listeners do not run while holding this object's lock.
+                var changed = false;
                 lock (this)
                 {
                     if (this.receiverChannel != value)
@@ -112,8 +113,13 @@ namespace Sony.WirelessStudio.Models
                         this.receiverChannel.Unobserve(this.ReceiverChannel_PropertyChanged);
                         this.receiverChannel = value;
                         this.receiverChannel.Observe(this.ReceiverChannel_PropertyChanged);
-                        this.OnReceiverChannelChanged();
+                        changed = true;
                     }
+                }
+
+                if (changed)
+                {
+                    this.OnReceiverChannelChanged();
                 }
             }
         }
