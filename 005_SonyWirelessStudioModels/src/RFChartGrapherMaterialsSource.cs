@@ -92,12 +92,11 @@ namespace Sony.WirelessStudio.Models
             {
                 // Works from a copy so the catalog list can change without disturbing this pass.
                 var receiverChannels = new System.Collections.Generic.List<IReceiverChannel>(this.ReceiverChannelCatalog.ReceiverChannels.Select((rc) => rc));
-                var count = receiverChannels.Count;
 
                 // 不要なマテリアルを削除する。（減少）
                 #region 不要なマテリアルを削除する（今回の受信機チャンネルのリストに無いマテリアル）
 
-                if (Materials.Count > count)
+                if (Materials.Count > 0)
                 {
                     // 今回の受信機チャンネルのリストに無いマテリアルをリストアップする。
                     var unnecessaryMaterials = FindUnnecessaryMaterials(receiverChannels);
