@@ -141,15 +141,18 @@ namespace Sony.WirelessStudio.Models
         /// <see cref="Internal.IRFChartMarkAllMarker.SortAllMarksByDateTime()"/>
         public void SortAllMarksByDateTime()
         {
-            // Runs without lock (this), unlike the other members, so it can race with concurrent
+            // Runs under lock (this), like the other members, so it does not race with concurrent
             // adds or removals.
-            Marks.Sort((a, b) =>
+            lock (this)
             {
-                return a.DateTime.CompareTo(b.DateTime);
-            });
-            // The flag tells Content that the order has changed; the sorted list is not sent
-            // itself.
-            Content.SortedAllMarksPropertyRaisedFlag = true;
+                Marks.Sort((a, b) =>
+                {
+                    return a.DateTime.CompareTo(b.DateTime);
+                });
+                // The flag tells Content that the order has changed; the sorted list is not sent
+                // itself.
+                Content.SortedAllMarksPropertyRaisedFlag = true;
+            }
         }
         #endregion
         #endregion
