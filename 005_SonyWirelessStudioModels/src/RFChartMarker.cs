@@ -195,8 +195,8 @@ namespace Sony.WirelessStudio.Models
                     return;
                 }
 
-                // Found by value, yet the edit goes to the passed mark, so the caller's instance
-                // is what Content changes.
+                // Found by value, and the edit goes to the stored mark, so the instance held in
+                // Marks is what Content changes.
                 var foundMark = Marks.Find(x => MarksEqual(x, mark));
 
                 if (foundMark == null)
@@ -208,7 +208,7 @@ namespace Sony.WirelessStudio.Models
 
                 // Assumes every public mark also implements Internal.IRFChartMark; any other type
                 // gives null here and throws on the next line.
-                var targetMark = (mark as Internal.IRFChartMark);
+                var targetMark = (foundMark as Internal.IRFChartMark);
 
                 if (targetMark.DateTime != dateTime)
                 {
@@ -250,7 +250,7 @@ namespace Sony.WirelessStudio.Models
                     return;
                 }
 
-                var targetMark = (mark as Internal.IRFChartMark);
+                var targetMark = (foundMark as Internal.IRFChartMark);
 
                 if (targetMark.Description != description)
                 {
