@@ -54,11 +54,14 @@ namespace Sony.WirelessStudio.Models
 				// Occurrences and would break the enumeration. Each removal raises its own Remove
 				// event after the Add event.
 				var list = new List<IRFChartMark>();
-				foreach (IRFChartOccurrence o in Occurrences)
+				lock (this)
 				{
-					if (o is IRFChartMark)
+					foreach (IRFChartOccurrence o in Occurrences)
 					{
-						list.Add(o as IRFChartMark);
+						if (o is IRFChartMark)
+						{
+							list.Add(o as IRFChartMark);
+						}
 					}
 				}
 
@@ -70,11 +73,14 @@ namespace Sony.WirelessStudio.Models
 			else if (occurrence is IRFChartMark)
 			{
 				var list = new List<IRFChartAlert>();
-				foreach (IRFChartOccurrence o in Occurrences)
+				lock (this)
 				{
-					if (o is IRFChartAlert)
+					foreach (IRFChartOccurrence o in Occurrences)
 					{
-						list.Add(o as IRFChartAlert);
+						if (o is IRFChartAlert)
+						{
+							list.Add(o as IRFChartAlert);
+						}
 					}
 				}
 
