@@ -1039,7 +1039,7 @@ namespace Sony.WirelessStudio.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.ChannelIndex.GetHashCode();
         }
 
         public override string ToString()
