@@ -929,9 +929,14 @@ namespace Sony.WirelessStudio.Models
                         changed = true;
                     }
                 }
-                // Only RFPowerInfo is raised here. Watchers of RFPowerMode or RFPowerValue receive
-                // no event from this path and must also listen for RFPowerInfo.
-                if (changed) this.RaisePropertyChanged("RFPowerInfo");
+                // RFPowerMode and RFPowerValue are announced as well, so their bindings follow
+                // this path too.
+                if (changed)
+                {
+                    this.RaisePropertyChanged("RFPowerInfo");
+                    this.RaisePropertyChanged("RFPowerMode");
+                    this.RaisePropertyChanged("RFPowerValue");
+                }
             }
         }
 
