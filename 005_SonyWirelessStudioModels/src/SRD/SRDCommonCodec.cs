@@ -97,7 +97,7 @@ namespace Sony.WirelessStudio.Models.SRD {
         /// <param name="count">Number of bytes</param>
         /// <returns>Number of bytes written to the buffer</returns>
         public static int Fill(byte value, byte[] outputBuffer, int offset, int count) {
-            outputBuffer.Fill(SRDMetadata.TitleFiller, offset, count);
+            outputBuffer.Fill(value, offset, count);
             return count;
         }
 
