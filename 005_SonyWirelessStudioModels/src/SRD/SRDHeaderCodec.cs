@@ -138,13 +138,13 @@ namespace Sony.WirelessStudio.Models.SRD {
             // Decode each item
             var sb = new StringBuilder();
             // only ASCII
-            while(index < 9) {
+            while(index < 16) {
                 sb.Append((char)bytes[index]);
                 index++;
             }
-            string title = sb.ToString();
-            // Moves the index to offset 16, where the version starts.
-            index += 7;
+            // The filler that pads a short title is not part of it.
+            string title = sb.ToString().TrimEnd((char)SRDMetadata.TitleFiller);
+            // The index is now at offset 16, where the version starts.
 
             // Big-endian, matching Encode(SRDFormatVersion).
             SRDFormatVersion version = new SRDFormatVersion(BigEndianBitConverter.ToUInt16(bytes, index));
