@@ -121,7 +121,9 @@ namespace Sony.WirelessStudio.Models.SRD
             index += SRDCommonCodec.Encode((ushort)mark.Time.Millisecond, outputBuffer, index, littleEndian: true);
 
             // Mark content.
-            Array.Copy(mark.Content.Value, 0, outputBuffer, index, contentSize);
+            var copySize = Math.Min(contentSize, mark.Content.Value.Length);
+            Array.Copy(mark.Content.Value, 0, outputBuffer, index, copySize);
+            Array.Clear(outputBuffer, index + copySize, contentSize - copySize);
             index += contentSize;
 
             // This equals FixedPartSize plus the content size, i.e. how far the write advanced
@@ -210,7 +212,7 @@ namespace Sony.WirelessStudio.Models.SRD
             }
 
             // The content size sits right after the seven time bytes.
-            return bytes[9];
+            return bytes[offset + 9];
         }
 
         /// <summary>
