@@ -251,8 +251,8 @@ namespace Sony.WirelessStudio.Models
 
             var removeTargetBands = new List<Tuple<IReceiver, BandCode>>();
 
-            // The list is edited in place without taking the lock, and receivers added or removed
-            // here are not observed or unobserved for Alive changes.
+            // The list is edited in place without taking the lock; receivers added or removed here
+            // are observed or unobserved for Alive changes.
             foreach (Tuple<IReceiver, BandCode> scanReceiverAndBandPair in this.scanReceiverAndBandPairs)
             {
                 BandCode targetBandCodeCheckedList = scanReceiverAndBandPair.Item2;
@@ -278,6 +278,7 @@ namespace Sony.WirelessStudio.Models
             foreach (Tuple<IReceiver, BandCode> removeTargetBand in removeTargetBands)
             {
                 this.scanReceiverAndBandPairs.Remove(removeTargetBand);
+                PropertyChangedEventHelper.Unobserve(removeTargetBand.Item1, ScanReceiver_PropertyChanged);
             }
 
             // Each checked band that has no pair yet gets the best receiver; a band with no
@@ -301,6 +302,7 @@ namespace Sony.WirelessStudio.Models
                     {
                         Tuple<IReceiver, BandCode> scanReceiver = new Tuple<IReceiver, BandCode>(receiver, targetBandCode);
                         this.scanReceiverAndBandPairs.Add(scanReceiver);
+                        PropertyChangedEventHelper.Observe(receiver, ScanReceiver_PropertyChanged);
                         isChanged = true;
                     }
                 }
@@ -399,9 +401,8 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         public void RemoveAllScanReceiverAndBandPairs()
         {
-            // The existing receivers stay subscribed to Alive changes after clearing.
-            this.scanReceiverAndBandPairs.Clear();
-            RaisePropertyChanged("ScanReceiverAndBandPairs");
+            // Assigning through the property unobserves the receivers of the cleared list.
+            this.ScanReceiverAndBandPairs = new List<Tuple<IReceiver, BandCode>>();
         }
 
         /// <summary>
