@@ -147,8 +147,8 @@ namespace Sony.WirelessStudio.Models
         // new ReceiverChannel を設定する前に呼び出される
         private void OnReceiverChannelChanging(IReceiverChannel newValue)
         {
-            // Only clearing the slot deselects it; switching directly to a different channel keeps
-            // the selection flag.
+            // Clearing the slot deselects it; a selected slot switched directly to a different
+            // channel stays selected only if that channel is in the selection.
             if (this.ReceiverChannel != null && newValue == null)
             {
                 IsSelected = false;
@@ -164,6 +164,11 @@ namespace Sony.WirelessStudio.Models
             RaisePropertyChanged("RxStatus");
             RaisePropertyChanged("RmStatus");
             RaisePropertyChanged("Metadata");
+
+            if (receiverChannel != null && IsSelected)
+            {
+                IsSelected = this.ChannelSelection.IsChannelSelected(receiverChannel.Receiver, receiverChannel.ChannelIndex);
+            }
 
             if (receiverChannel == null)
             {
