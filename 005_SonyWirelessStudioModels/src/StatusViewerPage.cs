@@ -369,7 +369,7 @@ namespace Sony.WirelessStudio.Models
             else if (null != ch1visible && null == ch2visible) // 可視チャンネルがch1
             {
                 int index1 = Channels.IndexOf(ch1visible);
-                if (0 <= index1)
+                if (0 <= index1 && (index1 + 1) < Channels.Count)
                 {
                     // Shifts the slots after ch1 up by one, discarding the last slot's contents,
                     // so that channel 2 can sit right after channel 1.
