@@ -77,19 +77,19 @@ namespace Sony.WirelessStudio.Models.Tasks
             var bBandEvented = taskResult != null;
             if (!isResultError(taskResult))
             {
-                taskResult = this.ProcessUtilityBand();
+                taskResult = this.ProcessUtilityBand() ?? taskResult;
                 bBandEvented |= taskResult != null;
             }
 
             if (!isResultError(taskResult))
             {
-                taskResult = this.ProcessReceiverBand();
+                taskResult = this.ProcessReceiverBand() ?? taskResult;
                 bBandEvented |= taskResult != null;
             }
 
             if (!isResultError(taskResult))
             {
-                taskResult = this.ProcessGroupAndChannel();
+                taskResult = this.ProcessGroupAndChannel() ?? taskResult;
                 bBandEvented |= taskResult != null;
             }
 
