@@ -79,6 +79,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                     _state = State.Running;
                     return true;
                 }
+                _taskContainer.RunningTaskReleased -= TaskContainer_RunningTaskReleased;
                 return false;
             }
         }
