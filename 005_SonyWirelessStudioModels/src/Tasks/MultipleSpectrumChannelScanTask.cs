@@ -225,10 +225,12 @@ namespace Sony.WirelessStudio.Models.Tasks
 				UpdateStatusType(MultipleSpectrumChannelScanStatusType.SettingTXSleep);
 
 				IEnumerable<IError> settingTransmitterSleepErrors = null;
-				// On a failed sleep the task returns at once; settings are not restored and
-				// receivers stay marked as scan targets.
+				// On a failed sleep the transmitter power save is restored and the receivers are
+				// unmarked before the task returns; no scan setting has been changed yet.
 				if (!SleepTransmitters(ref settingTransmitterSleepErrors))
 				{
+					RestoreTransmitterPowerSave();
+					UnmarkReceiversAsScanTarget();
 					return TaskResultUtility.Create(settingTransmitterSleepErrors);
 				}
 			}
@@ -535,11 +537,11 @@ namespace Sony.WirelessStudio.Models.Tasks
 					}
 				}
 
-				// Once no target has a nonzero denominator at this index the loop stops, so the
-				// aggregate can hold fewer entries than the longest target has units.
+				// When no target has a nonzero denominator at this index, a zero-denominator unit
+				// is still added, so the aggregate holds one entry per scan index.
 				if (sampleDenominator == 0)
 				{
-					break;
+					sampleScanUnit = scanUnits.First();
 				}
 
 				runningScanProgress.AddProgress(sampleScanUnit.Progress);
@@ -886,8 +888,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			{
 				throw new ArgumentNullException("wholeScanProgress");
 			}
-			// The aggregate can be shorter than the longest target when trailing indices had zero
-			// denominators; such an index throws here.
+			// An index outside the aggregate throws here.
 			if (scanIndex < 0 || wholeScanProgress.ProgressCount <= scanIndex)
 			{
 				throw new ArgumentOutOfRangeException("scanIndex");
