@@ -34,7 +34,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 		}
 
 		/// <summary>
-		/// Returns the live list, not a copy, so callers may see it cleared or refilled after the
+		/// Returns a copy taken under the lock, so callers do not see it cleared or refilled after the
 		/// lock is released.
 		/// </summary>
 		IEnumerable<string> IPairingListScanTask.PairableTransmitterNames
@@ -43,7 +43,7 @@ namespace Sony.WirelessStudio.Models.Tasks
 			{
 				lock (this)
 				{
-					return this.PairableTransmitterNames;
+					return new List<string>(this.PairableTransmitterNames);
 				}
 			}
 		}
