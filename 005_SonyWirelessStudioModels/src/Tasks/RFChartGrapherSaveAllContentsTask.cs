@@ -116,9 +116,9 @@ namespace Sony.WirelessStudio.Models.Tasks
         private static string MakeFileNameWithoutExtension(IRFChartMaterial material)
         {
             // When the material is not a grapher material, title and channel are null, and the
-            // null channel returns an empty name.
+            // null title returns an empty name.
             var title = ((material as RFChartGrapherMaterial)?.Title) as IRFChartGrapherMaterialTitle;
-            if (material == null)
+            if (title == null)
             {
                 return string.Empty;
             }
