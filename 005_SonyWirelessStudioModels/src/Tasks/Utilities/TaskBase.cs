@@ -186,9 +186,12 @@ namespace Sony.WirelessStudio.Models.Tasks.Utilities
 				catch (Exception ex)
 				{
 					Log.FatalFormat("{0}", ex);
-					// An exception from Process is logged and rethrown inside the Task, so
-					// InternalIsRunning stays true and Finished is never raised.
-					throw;
+					// An exception from Process is logged and the task finishes as usual, with an
+					// undefined error as its result where the result type allows it.
+					if (TaskResultUtility.CreateWithUndefinedError() is TTaskResult error)
+					{
+						result = error;
+					}
 				}
 
 				lock (this)
