@@ -76,16 +76,15 @@ namespace Sony.WirelessStudio.Models
 
         public override int GetHashCode()
         {
-            // The array hashes are reference hashes, while Equals compares array contents. Two
-            // equal instances can therefore hash differently, which matters if this type is used
-            // as a dictionary key.
+            // The array hashes are computed from the array contents, as Equals compares array
+            // contents, so equal instances hash alike.
             return Tuple.Create(
-                RFPowerTable.GetHashCode(),
+                RFPowerTable.Aggregate(17, (h, v) => unchecked(h * 31 + v)),
                 InputLevelTable,
                 AttStep,
                 AttMax,
                 AttMin,
-                LcfTable.GetHashCode(),
+                LcfTable.Aggregate(17, (h, v) => unchecked(h * 31 + v)),
                 PhantomTable)
             .GetHashCode();
         }
