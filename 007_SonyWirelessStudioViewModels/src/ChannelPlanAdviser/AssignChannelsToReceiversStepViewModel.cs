@@ -532,6 +532,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                                     .ThenBy(i => i.ChannelName)
                                     .ThenBy(i => i.SimukeIndex)
                                     .ThenBy(i => i.MaxFrequency)).ToList());
+            RaisePropertyChanged(() => ReceiverChannelRowItems);
 
             InitializeAvailableChannelPlanItems();
 
@@ -1005,7 +1006,8 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 // receiverIndex が 1CH ダイバーシティのチャンネルだった場合、rcvAssignedIndex に 1 をセットし
                 // 加算値をデフォルトの 2 から 1 に変更し
                 // 2 チャンネル同時の処理をせずに単品処理に移る
-                var channelChecker = ReceiverChannelRowItems[ receiverIndex ].Is1CH4Diversity;
+                var channelChecker = ReceiverChannelRowItems[ receiverIndex ].Is1CH4Diversity
+                                     || receiverIndex + 1 >= numberOfReceivers;
                 rcvAssignedIndex = (true == channelChecker) ? 1                   : 2;
 
                 // 受信機の探索開始点から
@@ -1040,9 +1042,9 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 else
                 {
                     var rcvItem1 = ReceiverChannelRowItems[ receiverIndex     ]; // 対象受信機 その1
-                    // The pair logic assumes receiverIndex + 1 exists. If the last row is reached
-                    // at an even step and is not 1CH-diversity, this indexing goes past the end of
-                    // the list.
+                    // The pair logic assumes receiverIndex + 1 exists. A last row reached at an
+                    // even step without a partner row is handled alone in the single-row branch
+                    // above.
                     var rcvItem2 = ReceiverChannelRowItems[ receiverIndex + 1 ]; // 対象受信機 その2
                     chplanIndex = 0;    // Channel Plan探索用インデックスを前回探索時の値から戻している
 
