@@ -335,7 +335,12 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 this.CPACommonData.ShouldAffectAvailableChannels = true;
             }
 
-            // The graph is updated from the Custom value even while a preset is selected.
+            // The graph is updated from the Custom value only while Custom is selected.
+            if (this.selectedIndexOfStabilityConditions != this.ConvertTypeToIndex(ConditionType.Custom))
+            {
+                return;
+            }
+
             if (object.ReferenceEquals(sender, this.ConditionCustom.ActiveTVChannels))
             {
                 this.GuardBandsForGraph[GUARDBAND_INDEX_ACTIVE_TV] = this.ConditionCustom.ActiveTVChannels.GuardBand.ConvertToMHz();
