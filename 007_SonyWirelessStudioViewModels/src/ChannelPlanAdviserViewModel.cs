@@ -122,9 +122,8 @@ namespace Sony.WirelessStudio.ViewModels
             CPACommonData.DetectOccupiedChannelsStepComplete = isChecked_Step5;
             StabilityConditionsStep = new StabilityConditionsStepViewModel(CPACommonData, cpaDataManager, CPAGraphData.GuardBands) { Complete = isChecked_Step6 };
             SelectAvailableChannelsStep = new SelectAvailableChannelsStepViewModel(CPACommonData, cpaDataManager, CPAGraphData) { Complete = isChecked_Step7 };
-            // This writes the step 7 flag into DetectOccupiedChannelsStepComplete, overwriting the
-            // step 5 value set above; SelectAvailableChannelsStepComplete is not set here.
-            CPACommonData.DetectOccupiedChannelsStepComplete = isChecked_Step7;
+            // The step 7 flag initialises SelectAvailableChannelsStepComplete from saved progress.
+            CPACommonData.SelectAvailableChannelsStepComplete = isChecked_Step7;
             AssignChannelsToReceiversStep = new AssignChannelsToReceiversStepViewModel(CPACommonData, repository, cpaDataManager, CPAGraphData);
             CompleteStep = new CompleteStepViewModel(CPACommonData, cpaDataManager);
             
