@@ -299,7 +299,7 @@ namespace Sony.WirelessStudio.ViewModels
 			{
 				// Skips the update when the setting reports no interfaces, since it reads slots 0
 				// and 1.
-				if (_netifSetting.NetworkInterfaces.Length > 0)
+				if (_netifSetting != null && _netifSetting.NetworkInterfaces.Length > 0)
 				{
 					UpdateDanteControllerNetworkInterfaceWhenChanged();
 				}
