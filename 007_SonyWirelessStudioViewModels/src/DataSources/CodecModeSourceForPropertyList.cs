@@ -46,6 +46,8 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         public CodecModeSourceForPropertyList( ISelectableDeviceProperty<CodecMode> deviceProperty )
             : base( deviceProperty, true )
         {
+            CodecModeProperty = DeviceProperty as ICodecModeProperty;
+            Configuration = Context.Instance.ModelLocator.GetInstance<IConfiguration>();
             // When the device reports no function, the list is reduced to the single no-function
             // entry.
             if (DeviceProperty.IsNoFunction)
