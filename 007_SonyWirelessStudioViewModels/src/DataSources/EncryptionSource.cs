@@ -44,7 +44,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// <param name="deviceProperty"></param>
         public EncryptionSource(ISelectableDeviceProperty<EncryptionMode> deviceProperty)
             : base(deviceProperty, true)
-        { }
+        {
+            this.EncryptionProperty = deviceProperty as IEncryptionProperty;
+        }
         #endregion
 
         /// <summary>
