@@ -85,13 +85,17 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 }
 
                 // Assumes Items is ascending and not empty: below the first value selects the
-                // lowest, anything else not found selects the highest, so 5 between two steps goes
-                // to the top.
+                // lowest, anything else not found selects the highest step not above it, so 5
+                // between two steps goes to the lower of the two.
                 if (intValue < Items[0].Value) {
                     SelectedIndex = 0;
                 }
                 else {
-                    SelectedIndex = Items.Count-1;
+                    int nearest = 0;
+                    for (int i = 0; i < Items.Count; i++) {
+                        if (Items[i].Value <= intValue) nearest = i;
+                    }
+                    SelectedIndex = nearest;
                 }
             }
         }
