@@ -1151,9 +1151,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
 
         private void AttSource_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // This handler reacts to Value rather than IsEnabled, so IsChangeableAtt is re-raised
-            // whenever the attenuation value changes.
-            if (e.PropertyName == nameof(this.AttSource.Value))
+            // This handler reacts to IsEnabled, so IsChangeableAtt is re-raised whenever the
+            // attenuation source's enabled state changes.
+            if (e.PropertyName == nameof(this.AttSource.IsEnabled))
             {
                 RaisePropertyChanged("IsChangeableAtt");
             }
