@@ -44,15 +44,16 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
 
             // for Human Interface [UIT3-110]
             var developerConfiguration = Context.Instance.ModelLocator.GetInstance<IDeveloperConfiguration>();
-            // Demo mode writes random QL values in 3540..5139 every 1.26 s. It dereferences
-            // receiverChannel without a null check, so a channel must be assigned before the first
-            // tick.
+            // Demo mode writes random QL values in 3540..5139 every 1.26 s. Ticks are skipped
+            // while no channel is assigned.
             if (developerConfiguration.GetBool(@"StatusViewer", @"StatusMeterDemo", false))
             {
                 var random = new Random();
                 var demoTimer = new DispatcherTimer { Interval = new TimeSpan(0, 0, 0, 1, 260) };
                 demoTimer.Tick += (s, e) =>
                 {
+                    if (receiverChannel == null)
+                        return;
                     receiverChannel.Status.RxStatus.QL = (UInt16)(random.Next(1600) + 3540);
                     OnReceiverChannelChanged();
                     UpdateQLs();
@@ -87,6 +88,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 {
                     receiverChannel = value;
                     OnReceiverChannelChanged();
+                    UpdateCapturing();
                 }
             }
         }
@@ -98,7 +100,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         void OnReceiverChannelChanged()
         {
             // The receiver status setter re-subscribes and re-evaluates capturing. ParentReceiver
-            // is assigned afterwards, so that evaluation still sees the previous parent.
+            // is assigned afterwards, so the setter evaluates capturing again once it is current.
             ReceiverStatus = receiverChannel?.Receiver?.Status;
             ReceiverChannelRxStatus = receiverChannel?.Status.RxStatus;
 
