@@ -32,7 +32,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // not stay selected after the zone goes away.
             foreach (var alert in this.Alerts)
             {
-                this.OccurrenceSelection.Remove(alert);
+                this.OccurrenceSelection?.Remove(alert);
             }
             // Setting null through the property unsubscribes from the old selection's change
             // event.
