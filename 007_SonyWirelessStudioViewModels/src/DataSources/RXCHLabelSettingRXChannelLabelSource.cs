@@ -101,9 +101,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             if (e.PropertyName == nameof(IConfiguration.RunningMode)) {
                 // Running mode can change off the UI thread, so the notification is marshalled;
-                // only Value is raised here, not IsEnabled.
+                // both Value and IsEnabled are raised here.
                 DispatcherHelper.CheckBeginInvokeOnUI(() => {
                     this.RaisePropertyChanged(() => Value);
+                    this.RaisePropertyChanged(() => IsEnabled);
                 });
             }
         }
