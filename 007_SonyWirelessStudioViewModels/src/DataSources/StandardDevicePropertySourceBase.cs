@@ -157,10 +157,13 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         protected virtual ITask<ITaskResult> ChangeValueAsync<TValue>( TValue value )
         {
             var task = ( DeviceProperty as IDevicePropertyAsyncEditor<TValue> )?.ChangeValue( value, null );
-            // A task that has already finished is returned but not tracked, so its completion
-            // handler never runs.
+            // A task that has already finished is not tracked; its completion handling runs at once.
             if( ( task != null ) && task.IsRunning ) {
                 ValueChangerTask = task;
+            }
+            else if( task != null ) {
+                ValueChangerTask = null;
+                ValueChangerTask_Finished( task );
             }
             return task;
         }
