@@ -247,7 +247,9 @@ namespace Sony.WirelessStudio.ViewModels {
 			foreach (IReceiverChannel receiverChannel in this.ReceiverChannels) {
 				// GP/CH
 				var property = receiverChannel.GetProperty(RXPropertyIDs.GroupAndChannel) as IGroupAndChannelProperty;
-				if (property != null) {
+				if (property != null && receiverChannel.Receiver != null
+					&& receiverChannel.GetProperty(RXPropertyIDs.Band) is IDeviceProperty<BandInfo>
+					&& receiverChannel.Receiver.GetProperty(RXPropertyIDs.BandBlock) is IDeviceProperty<BandBlockInfo>) {
 					this.GroupAndChannelPropertyList.Add(property);
 
 					var receiver = false;
@@ -280,7 +282,8 @@ namespace Sony.WirelessStudio.ViewModels {
 						var bandProperty = receiverChannel.GetProperty(RXPropertyIDs.Band) as IDeviceProperty<BandInfo>;
 						// BandBlock
 						var bandBlockProperty = receiverChannel.Receiver.GetProperty(RXPropertyIDs.BandBlock) as IDeviceProperty<BandBlockInfo>;
-						if ((bandProperty != null) && (bandBlockProperty != null)) {
+						if ((bandProperty != null) && (bandBlockProperty != null)
+							&& (receiverChannel.GetProperty(RXPropertyIDs.GroupAndChannel) is IGroupAndChannelProperty)) {
 							BandInfo bandValue = bandProperty.Value;
 							BandBlockInfo bandBlockValue = bandBlockProperty.Value;
 
