@@ -44,7 +44,7 @@ namespace Sony.WirelessStudio.ViewModels
             // Sets the initial value to update the UI.
             _selectedTypeIndex = GetDeviceTypeIndex(_ipAddressRangeItem.DeviceType);
             // An index the list does not cover, or -1 for an unmapped type, leaves the row with no
-            // selection, and the setter then ignores every change.
+            // selection until a type is picked.
             if (Types.Length <= _selectedTypeIndex)
             {
                 _selectedTypeIndex = -1;
@@ -85,7 +85,7 @@ namespace Sony.WirelessStudio.ViewModels
             set
             {
                 // When no type is selected, refuse setting
-                if (_selectedTypeIndex == -1) return;
+                if (value == -1) return;
 
                 // The index maps to a type through the fixed 0 to 3 table below, not through the
                 // position in Types, so the two must stay in the same order.
