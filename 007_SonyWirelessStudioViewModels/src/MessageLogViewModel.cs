@@ -55,9 +55,8 @@ namespace Sony.WirelessStudio.ViewModels
             // the mapping in SelectedLogTypeIndex.
             this.selectedLogTypeIndex = 0;
 
-            // The initial state comes only from OnlineMode; an alert that already exists is not
-            // reflected until AlertExists or OnlineMode next changes.
-            this.CurrentState = this.Configuration.OnlineMode ? CurrentState.NoAlert : CurrentState.Offline;
+            // The initial state comes from OnlineMode and, when online, from AlertExists.
+            this.CurrentState = this.Configuration.OnlineMode ? (this.MessageLogManager.AlertExists ? CurrentState.AlertExists : CurrentState.NoAlert) : CurrentState.Offline;
             PropertyChangedEventHelper.ObserveWeakly(this.Configuration, this.Configuration_PropertyChanged);
             PropertyChangedEventHelper.ObserveWeakly(this.MessageLogManager, this.MessageLogManager_PropertyChanged);
             // This handler is attached directly rather than weakly, and Cleanup does not detach
@@ -178,10 +177,10 @@ namespace Sony.WirelessStudio.ViewModels
                             }
                             else if (e.NewStartingIndex >= 0)
                             {
-                                // An add at or past the last existing index is treated as an
+                                // An add at or past the end of the list is treated as an
                                 // append and scrolls to the bottom; with 5 rows, a starting index
-                                // of 4 or more appends.
-                                if (e.NewStartingIndex >= this.RowDataCollection.Count - 1)
+                                // of 5 or more appends.
+                                if (e.NewStartingIndex >= this.RowDataCollection.Count)
                                 {
                                     foreach (IMessageLogRowData row in addData)
                                     {
