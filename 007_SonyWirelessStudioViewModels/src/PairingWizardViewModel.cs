@@ -227,6 +227,8 @@ namespace Sony.WirelessStudio.ViewModels
                     // Going back from here would land on the preparation page, whose Next calls
                     // InitializePairing again while the current operation is still open.
                     if (IsSelectTransmitterPage(PageIndex)) return false;
+                    // The finished page has no open operation for the earlier pages to use.
+                    if (IsPairingFinishedPage(PageIndex))   return false;
 
                     return true;
                 });
