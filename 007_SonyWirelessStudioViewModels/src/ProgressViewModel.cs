@@ -285,6 +285,8 @@ namespace Sony.WirelessStudio.ViewModels
         private void OnProgressSourceChanged()
         {
             this.Progress = this.ProgressSource.Progress;
+            this.RaisePropertyChanged("ProgressVisible");
+            this.RaisePropertyChanged("IsIndeterminate");
         }
 
         private void OnAborterChanged()
