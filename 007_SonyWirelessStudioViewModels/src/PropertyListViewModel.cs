@@ -2832,7 +2832,11 @@ namespace Sony.WirelessStudio.ViewModels
                         }
                         else
                         {
-                            this.Receivers.Add(receiver);
+                            SelectedChannelsCount++;
+                            if (!this.Receivers.Contains(receiver))
+                            {
+                                this.Receivers.Add(receiver);
+                            }
                         }
                         
                     }
