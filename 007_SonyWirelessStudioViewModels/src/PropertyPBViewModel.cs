@@ -408,6 +408,11 @@ namespace Sony.WirelessStudio.ViewModels
                         this.PBReceiverNameSource, this.PBReceiverNameSource_PropertyChanged);
                     PropertyChangedEventHelper.UnobserveWeakly(
                         this.RxAntAttSourceABCommon, this.RxAntAttSourceABCommon_PropertyChanged);
+                    this.ReceiverModelSource?.Cleanup();
+                    this.DestinationSource?.Cleanup();
+                    this.PBReceiverNameSource?.Cleanup();
+                    this.RxAntAttSourceABCommon?.Cleanup();
+                    this.DelayAdjustSource?.Cleanup();
 
                     this.ReceiverModelSource =
                         new PropertyDeviceModelSource(this.selectedPBChannel.Receiver);
@@ -434,6 +439,12 @@ namespace Sony.WirelessStudio.ViewModels
                     this.PBReceiverNameSource.SettingLock = this.SettingLockSource;
                     this.RxAntAttSourceABCommon.SettingLock = this.SettingLockSource;
                     this.DelayAdjustSource.SettingLock = this.SettingLockSource;
+
+                    this.RaisePropertyChanged("IsChangeableReceiverModel");
+                    this.RaisePropertyChanged("IsChangeableReceiverName");
+                    this.RaisePropertyChanged("IsChangeableAntAttA");
+                    this.RaisePropertyChanged("IsChangeableDelayAdjust");
+                    this.RaisePropertyChanged("IsChangeableDestination");
 
                     this.UpdateDelayProperty();
                 }
@@ -1435,6 +1446,14 @@ namespace Sony.WirelessStudio.ViewModels
                 this.PBConfiguration.PBAlertFunction, this.PBAlertFunction_PropertyChanged);
             PropertyChangedEventHelper.UnobserveWeakly(
                 this.PBConfiguration.QLSensitivitySource, this.QLSensitivitySource_PropertyChanged);
+            PropertyChangedEventHelper.UnobserveWeakly(
+                this.RxAntAttSourceABCommon, this.RxAntAttSourceABCommon_PropertyChanged);
+
+            this.ReceiverModelSource?.Cleanup();
+            this.DestinationSource?.Cleanup();
+            this.PBReceiverNameSource?.Cleanup();
+            this.RxAntAttSourceABCommon?.Cleanup();
+            this.DelayAdjustSource?.Cleanup();
 
 
             base.Cleanup();
