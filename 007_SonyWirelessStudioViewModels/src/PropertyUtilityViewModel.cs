@@ -69,7 +69,7 @@ namespace Sony.WirelessStudio.ViewModels
         /// <summary>
         /// Delay adjust
         /// </summary>
-        private DelayAdjustSource DelayAdjustSource { get; }
+        public DelayAdjustSource DelayAdjustSource { get; }
         #endregion Form Properties
 
         #endregion NewLine
