@@ -296,15 +296,15 @@ namespace Sony.WirelessStudio.ViewModels
         /// </summary>
         public override void Cleanup()
         {
-            // Throws if SaveAllCommand or MarkAllCommand was never read, because their lazy fields
-            // are still null below.
+            // The lazy command fields are still null below if SaveAllCommand or MarkAllCommand was
+            // never read.
             PropertyChangedEventHelper.Unobserve(this.DisplaySetting, this.DisplaySetting_PropertyChanged);
 
             this.Manager.MonitorAdded -= this.Manager_MonitorAdded;
             this.Manager.MonitorRemoved -= this.Manager_MonitorRemoved;
             this.Manager.MonitorExchanged -= this.Manager_MonitorExchanged;
-            this.saveAllCommand.Cleanup();
-            this.markAllCommand.Cleanup();
+            this.saveAllCommand?.Cleanup();
+            this.markAllCommand?.Cleanup();
             base.Cleanup();
         }
 
