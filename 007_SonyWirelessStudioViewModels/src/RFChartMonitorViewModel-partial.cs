@@ -81,7 +81,7 @@ namespace Sony.WirelessStudio.ViewModels {
 
 			GraphViewModel.Cleanup();
 
-			markCommand.Cleanup();
+			markCommand?.Cleanup();
 
 			// base.Cleanup() must stay last so the MVVM Light base runs after every subscription
 			// here is released.
@@ -531,7 +531,7 @@ namespace Sony.WirelessStudio.ViewModels {
 					case (nameof(IRFChartContent.SortedAllMarksPropertyRaisedFlag)):
 						// The flag event fires for both true and false values; only a true value
 						// triggers the sorted rebuild.
-						if (SelectedContent.SortedAllMarksPropertyRaisedFlag) {
+						if (SelectedContent?.SortedAllMarksPropertyRaisedFlag == true) {
 							OnContentMarksOrderChanged();
 						}
 						break;
