@@ -343,7 +343,7 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                             }
                         }
-                        else if (receiverChannel != null)
+                        else if (receiverChannel != null && device is IReceiver)
                         {
                             var receiver = device as IReceiver;
                             for (int i = 0; i < receiver.NumberOfChannels; i++)
@@ -393,9 +393,8 @@ namespace Sony.WirelessStudio.ViewModels
                         },
                         () =>
                         {
-                            // Page is dereferenced without a null check, so this command is only
-                            // usable while a page is set.
-                            return Page.IsEditable && SimpleChannelViewModels.Any(x => x.IsControlSelected);
+                            // This command is only usable while a page is set.
+                            return Page != null && Page.IsEditable && SimpleChannelViewModels.Any(x => x.IsControlSelected);
                         });
             }
         }
@@ -639,8 +638,8 @@ namespace Sony.WirelessStudio.ViewModels
                     }
                     else
                     {
-                        vm.ShouldCollapseNoDataControl = false;
-                        vm.IsBlankControl = true;
+                        vm.ShouldCollapseNoDataControl = true;
+                        vm.IsBlankControl = false;
                     }
                 }
             }
