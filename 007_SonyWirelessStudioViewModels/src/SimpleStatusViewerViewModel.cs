@@ -412,8 +412,12 @@ namespace Sony.WirelessStudio.ViewModels
                         // the same value returns early, but the binding may have reset the index
                         // when the string changed.
                         var selectedPageIndex = this.pageSelectIndex;
-                        // Indexes with the current pageSelectIndex, so a -1 index throws when a
-                        // page is renamed and none is selected.
+                        // Indexes with the current pageSelectIndex; nothing is replaced while no
+                        // page is selected.
+                        if (selectedPageIndex < 0)
+                        {
+                            break;
+                        }
                         this.PageStrings[this.pageSelectIndex] = this.Pages?.ElementAt(this.pageSelectIndex)?.Name;
                         this.PageSelectIndex = selectedPageIndex;
                         break;
