@@ -681,7 +681,7 @@ namespace Sony.WirelessStudio.ViewModels
         {
             if (ReceiverChannel != null)
             {
-                AFOutputProperty = (ReceiverChannel as IDevicePropertyBag).GetProperty(RXPropertyIDs.AFOutput) as IDeviceProperty<AFOutput>;
+                AFOutputProperty = (ReceiverChannel as IDevicePropertyBag)?.GetProperty(RXPropertyIDs.AFOutput) as IDeviceProperty<AFOutput>;
             }
             else
             {
@@ -869,7 +869,7 @@ namespace Sony.WirelessStudio.ViewModels
             // stay and no change is raised.
             if (this.ReceiverChannel != null && this.ReceiverChannel.AllAvailableFreq != null)
             {
-                _frequencyList.Clear();
+                _frequencyList = new System.Collections.ObjectModel.Collection<ListBoxItem>();
                 foreach (IAvailableFreqInfo freqInfo in this.ReceiverChannel.AllAvailableFreq)
                 {
                     _frequencyList.Add(new ListBoxItem()
