@@ -1196,7 +1196,7 @@ namespace Sony.WirelessStudio.ViewModels
                     exist_tuners_ChannelVM.FreqUpdateFlag = false;
 
                     // Freq入力が成功かつ、最後のTunerでなければ(TV時nullreferenceの為、配置注意)
-                    if (exist_tuners_ChannelVM.IsFreqSetSucceed && exist_tuners_before_count != ceiling)
+                    if (exist_tuners_ChannelVM.IsFreqSetSucceed && exist_tuners_count != ceiling)
                     {
                         exist_tuners_ChannelVM.IsFreqRO = true;
                         exist_tuners_ChannelVM.TBFocusable = false;
