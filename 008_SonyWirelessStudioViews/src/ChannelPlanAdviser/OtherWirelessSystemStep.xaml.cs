@@ -22,10 +22,10 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
     {
         /// <summary>
         /// PreviewTextInput delivers one composition at a time, so this only has to match one
-        /// allowed character; an unanchored match means a multi-character composition passes if any
-        /// character in it is a digit or point.
+        /// allowed character; the anchored match means a multi-character composition passes only if
+        /// every character in it is a single-byte digit or point.
         /// </summary>
-        private static Regex PreviewInputRegex = new Regex(@"[\d\.]");
+        private static Regex PreviewInputRegex = new Regex(@"^[0-9\.]+$");
 
         /// <summary>
         /// A paste must be a whole number such as "12", "12." or "12.5", or start with a point as
