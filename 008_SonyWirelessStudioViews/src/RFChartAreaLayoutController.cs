@@ -111,8 +111,10 @@ namespace Sony.WirelessStudio.Views
                 }
                 double maxLeftW = containerLength - resR - allSplitterWidth;
                 // The final widths come from the preferred lengths, not the dragged ones; the
-                // dragged lengths only bound each other's maximum.
+                // dragged right length bounds the left maximum, and the final left width bounds
+                // the right maximum.
                 resL = Math.Min(leftSidePreferredLength, maxLeftW);
+                maxRightW = containerLength - resL - allSplitterWidth;
                 resR = Math.Min(rightSidePreferredLength, maxRightW);
                 var lair = new AreaInfo
                 {
