@@ -33,6 +33,8 @@ namespace Sony.WirelessStudio.Views
     {
       PlotCanvasDataContext = null;
 
+      CollectionChangedEventHelper.Unobserve(PlotsSource, PlotsSource_CollectionChanged);
+
       DataContextChanged -= This_DataContextChanged;
     }
 
@@ -85,7 +87,7 @@ namespace Sony.WirelessStudio.Views
 
     private void PlotsSource_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
     {
-      // Replace and Move are not handled, so after either one Plots no longer matches the source
+      // Replace and Move remove the old items and insert the new ones, so Plots keeps the source
       // order.
       switch (e.Action)
       {
@@ -97,9 +99,13 @@ namespace Sony.WirelessStudio.Views
           // RemoveAt; for example, index 2 with count 3 takes out the old items 2, 3 and 4.
           OnPlotsSourcePlotsRemoved(e.OldStartingIndex, e.OldItems.Count);
           break;
+        case NotifyCollectionChangedAction.Replace:
+        case NotifyCollectionChangedAction.Move:
+          OnPlotsSourcePlotsRemoved(e.OldStartingIndex, e.OldItems.Count);
+          OnPlotsSourcePlotsAdded(e.NewItems, e.NewStartingIndex);
+          break;
         case NotifyCollectionChangedAction.Reset:
-          // A Reset only clears; items still in the source are not rebuilt until PlotsSource is
-          // set again.
+          // A Reset clears and then rebuilds from the items still in the source.
           OnPlotsSourcePlotsReset();
           break;
       }
@@ -133,7 +139,7 @@ namespace Sony.WirelessStudio.Views
 
     private void OnPlotsSourcePlotsReset()
     {
-      ClearPlots();
+      ResetPlots();
     }
 
     private void ResetPlots()
