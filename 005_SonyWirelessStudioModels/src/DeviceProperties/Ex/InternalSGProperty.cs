@@ -467,6 +467,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties.Ex
                     case nameof(IReceiverChannelMetadata.MetaSync):
                         {
                             UpdateNoData();
+                            UpdateAvailableValuesIfNecessary();
+                            UpdateValueIfNecessary();
                             UpdateEnabledIfNecessary();
 
                             break;
