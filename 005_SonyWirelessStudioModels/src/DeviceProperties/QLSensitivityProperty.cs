@@ -260,7 +260,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         {
             if (propertyName == "RunningMode"
                 || propertyName == "DeviceModel"
-                || propertyName == "Alive")
+                || propertyName == "Alive"
+                || propertyName == "SystemVersion")
             {
                 return true;
             }
@@ -269,11 +270,12 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override void OnDeviceStatusPropertyChanged(string propertyName)
         {
-            // These three values all feed CheckNoFunction, so a change in any of them forces
+            // These four values all feed CheckNoFunction, so a change in any of them forces
             // support to be worked out again.
             if (propertyName == "RunningMode"
                 || propertyName == "DeviceModel"
-                || propertyName == "Alive")
+                || propertyName == "Alive"
+                || propertyName == "SystemVersion")
             {
                 MakeIsNoFunctionDirty();
             }
