@@ -12,6 +12,8 @@ namespace Sony.WirelessStudio.Models.Tasks
     /// </summary>
     internal abstract class BackgroundTaskBase : ObservableObject, ITask, ICleanup
     {
+        private static readonly log4net.ILog Log = Models.Utilities.LogUtility.GetLogger(typeof(BackgroundTaskBase));
+
         #region Initialization
 
         public BackgroundTaskBase()
@@ -88,8 +90,16 @@ namespace Sony.WirelessStudio.Models.Tasks
             var action = new Action(() =>
             {
                 // IsRunning is cleared before OnFinishedInBackground and the Finished event, so
-                // Stop may return before those have run.
-                ProcessInBackground();
+                // Stop may return before those have run. An exception from the work is logged and
+                // the task still finishes.
+                try
+                {
+                    ProcessInBackground();
+                }
+                catch (Exception ex)
+                {
+                    Log.Fatal(ex);
+                }
                 lock (this)
                 {
                     this.IsRunning = false;
