@@ -166,11 +166,16 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     ITask<ITaskResult> task = AntAttProperty.EditAsync(AntAttBranch, value);
                     if (task != null)
                     {
-                        // Only a running task is tracked for completion; a task already done gets
-                        // no ValueChangerTask_Finished here.
+                        // A running task is tracked for completion; a task already done has its
+                        // completion handled at once.
                         if (task.IsRunning)
                         {
                             ValueChangerTask = task;
+                        }
+                        else
+                        {
+                            ValueChangerTask = null;
+                            ValueChangerTask_Finished(task);
                         }
                         OnChangeValueAsync();
                     }
