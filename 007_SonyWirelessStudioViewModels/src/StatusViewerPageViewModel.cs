@@ -392,7 +392,7 @@ namespace Sony.WirelessStudio.ViewModels
                                 }
                             }
                         }
-                        else if (receiverChannel != null)
+                        else if (receiverChannel != null && deviceToShowProperty is IReceiver)
                         {
                             IReceiver receiver = deviceToShowProperty as IReceiver;
                             for (int i = 0; i < receiver.NumberOfChannels; i++)
