@@ -322,6 +322,8 @@ namespace Sony.WirelessStudio.ViewModels
         private void OnProgressSourceChanged()
         {
             Progress = ProgressSource.Progress;
+            this.RaisePropertyChanged("ProgressVisible");
+            this.RaisePropertyChanged("IsIndeterminate");
         }
 
         private void OnAborterChanged()
