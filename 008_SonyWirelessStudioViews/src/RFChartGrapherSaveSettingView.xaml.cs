@@ -16,10 +16,10 @@ namespace Sony.WirelessStudio.Views
     public partial class RFChartGrapherSaveSettingView : WindowBase
     {
         /// <summary>
-        /// Matches when the composed text holds at least one digit. Every time box shares this one
+        /// Matches when the composed text holds only the digits 0-9. Every time box shares this one
         /// static instance for its PreviewTextInput check.
         /// </summary>
-        private static Regex InputRegex = new Regex("[\\d]");
+        private static Regex InputRegex = new Regex("^[0-9]+$");
 
         public RFChartGrapherSaveSettingView()
         {

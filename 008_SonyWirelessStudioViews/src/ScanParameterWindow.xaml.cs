@@ -44,6 +44,9 @@ namespace Sony.WirelessStudio.Views
 		// 入力文字列の正規表現
 		static Regex InputRegex = new Regex(@"[\d]");
 
+		// Typed text, an input-method composition included, must be the digits 0-9 only.
+		static Regex TextInputRegex = new Regex(@"^[0-9]+$");
+
 		#endregion
 
 		#region コンストラクタ
@@ -108,8 +111,8 @@ namespace Sony.WirelessStudio.Views
 
 		private void txtRepeatCount_PreviewTextInput(object sender, TextCompositionEventArgs e)
 		{
-			// Rejects typed text that has no digit, so a single typed character must be 0-9.
-			if (!InputRegex.IsMatch(e.Text))
+			// Rejects typed text that is not all 0-9, including an input-method composition.
+			if (!TextInputRegex.IsMatch(e.Text))
 			{
 				e.Handled = true;
 			}
@@ -117,7 +120,7 @@ namespace Sony.WirelessStudio.Views
 
 		private void txtThresholdLevel_PreviewTextInput(object sender, TextCompositionEventArgs e)
 		{
-			if (!InputRegex.IsMatch(e.Text))
+			if (!TextInputRegex.IsMatch(e.Text))
 			{
 				e.Handled = true;
 			}

@@ -21,6 +21,10 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
         /// 数字の入力判定
         /// </summary>
         private static Regex InputRegex = new Regex("[\\d]"); //match a digit.
+        /// <summary>
+        /// Typed text, an input-method composition included, must be the digits 0-9 only.
+        /// </summary>
+        private static Regex TextInputRegex = new Regex("^[0-9]+$");
         /// <summary>初期化する</summary>
         public DetectOccupiedChannelsStepView()
         {
@@ -180,7 +184,7 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
         {
             // Blocks each typed character that is not a digit, so a minus sign can never be typed
             // into the repeat count.
-            if (!InputRegex.IsMatch(e.Text))
+            if (!TextInputRegex.IsMatch(e.Text))
             {
                 e.Handled = true;
             }
@@ -192,7 +196,7 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
         /// <param name="e">input data </param>
         private void txtThresholdLevel_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            if (!InputRegex.IsMatch(e.Text))
+            if (!TextInputRegex.IsMatch(e.Text))
             {
                 // dBm thresholds are negative, so '-' is let through only in that unit. Its
                 // position is not checked; a stray '-' fails TryParse and is handled on lost

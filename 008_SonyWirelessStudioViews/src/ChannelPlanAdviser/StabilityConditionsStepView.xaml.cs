@@ -21,10 +21,10 @@ namespace Sony.WirelessStudio.Views.ChannelPlanAdviser
         #endregion
 
         /// <summary>
-        /// Matches any single digit anywhere in the text, so on its own it accepts mixed strings
-        /// like "5a"; the paste check adds a "\D" test to reject those.
+        /// Matches text made only of the digits 0-9, so mixed strings like "5a" and full-width
+        /// digits are refused.
         /// </summary>
-        private static Regex InputRegex = new Regex("[\\d]");
+        private static Regex InputRegex = new Regex("^[0-9]+$");
 
         private void txtActiveTVGuardBand_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
