@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
 using System.Linq;
+using System.Threading.Tasks;
 using log4net.Appender;
 using log4net.Repository.Hierarchy;
 using Sony.WirelessStudio.Main.Debugging;
@@ -60,6 +61,17 @@ namespace Sony.WirelessStudio.Tests.App
                     manager.Cleanup();
                     repository.Root.RemoveAppender(log);
                 }
+            }
+        }
+
+        [Fact]
+        public void CleanupReturnsWhileNoClientIsConnected()
+        {
+            using (var world = new AppWorld())
+            {
+                var manager = new CommandManager(world.Locator.GetInstance<IDeviceRepository>(), world.Root);
+
+                Assert.True(Task.Run(() => manager.Cleanup()).Wait(5000));
             }
         }
     }

@@ -45,6 +45,23 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         [Fact]
+        public void AZeroPaddedRangeTypedInTheSettingsSearchesTheAddressAsWritten()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var settings = world.Get<IIPAddressRangeSettings>();
+                var state = settings.CreateCurrentState();
+                state.Clear();
+                Assert.True(state.AddItem(DeviceType.BC).TryUpdateRageWithString("127.0.0.030-127.0.0.030"));
+                settings.Commit(state);
+
+                world.GoOnline();
+
+                Assert.Equal(new[] { DeviceType.BC }, world.Devices.RootDevices.Select(d => d.Type).ToArray());
+            }
+        }
+
+        [Fact]
         public void SearchingLeavesOutTheOmittedAddresses()
         {
             using (var world = new DevicesWorld())

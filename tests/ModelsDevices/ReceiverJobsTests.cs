@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Sony.WirelessStudio.ModelInterfaces;
 using Xunit;
 
@@ -130,6 +131,17 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         [Fact]
+        public void AConnectedReceiverOffersItsAdvancedNetworkSettings()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var receiver = world.ConnectReceiver();
+
+                Assert.True(DevicesWorld.WaitFor(() => receiver.AdvancedNetworkSettingsProperty.IsEnabled));
+            }
+        }
+
+        [Fact]
         public void EncryptionGoesThroughPasswordSecureKeyAes256AndOff()
         {
             using (var world = new DevicesWorld())
@@ -157,6 +169,46 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
                 Assert.True(page.AddSelectedChannels());
 
                 Assert.Same(receiver, page.Channels.First(c => !c.IsEmpty).AssociatedReceiver);
+            }
+        }
+
+        /// <summary>
+        /// A full page with channel 1 of the R03D in its last slot keeps it alone there when the receiver enters
+        /// Diversity; leaving Diversity finds no slot after it for channel 2 and leaves the page as it is.
+        /// </summary>
+        [Fact]
+        public void LeavingDiversityWithChannel1AloneInTheLastSlotLeavesThePageAsItIs()
+        {
+            using (var world = new DevicesWorld())
+            {
+                world.SetRanges(DeviceType.DWR, "127.0.0.11", DeviceType.DWR, "127.0.0.12");
+                world.GoOnline();
+                var receiver = world.Device<IReceiver>("127.0.0.11");
+                var other = world.Device<IReceiver>("127.0.0.12");
+                AssertComplete(world.Run(world.Get<IDeviceConnector>().Execute(new IDevice[] { receiver, other })));
+                Assert.True(DevicesWorld.WaitFor(() => receiver.Alive && other.Alive));
+                // The pages share one diversity watcher, made over the first page's device repository: this world's page
+                // makes its own.
+                world.Get<IStatusViewerManager>().GetType().Assembly.GetType("Sony.WirelessStudio.Models.StatusViewerPageBase")
+                    .GetField("_diversitySettingPropertyChangedAggregator", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                var page = world.Get<IStatusViewerManager>().AddPage("Stage");
+                var slots = page.Channels.ToList();
+                for (var i = 0; i < slots.Count - 1; i++)
+                {
+                    slots[i].ReceiverChannel = other.ChannelAt(i % 2);
+                }
+                slots[slots.Count - 1].ReceiverChannel = receiver.ChannelAt(0);
+                var diversity = (IDevicePropertyAsyncEditor<DiversitySetting>)receiver.DiversitySettingProperty;
+                var relaidOut = 0;
+                page.PropertyChanged += (sender, e) => { if (e.PropertyName == "Post-Channels") relaidOut++; };
+
+                AssertComplete(world.Run(diversity.ChangeValue(DiversitySetting._1Ch4Diver, null)));
+                Assert.True(DevicesWorld.WaitFor(() => relaidOut >= 1));
+                var before = relaidOut;
+                AssertComplete(world.Run(diversity.ChangeValue(DiversitySetting._2Ch2Diver, null)));
+
+                Assert.True(DevicesWorld.WaitFor(() => relaidOut > before));
+                Assert.Same(receiver.ChannelAt(0), slots[slots.Count - 1].ReceiverChannel);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Sony.WirelessStudio.ModelInterfaces;
@@ -176,6 +177,32 @@ namespace Sony.WirelessStudio.Tests.ModelsRFChart
             Assert.Equal(status.StartTime.DateTime, alert.DateTime);
             Assert.Equal(status.NumberOfSamples, material.Content.NumberOfSamples);
             material.Cleanup();
+        }
+
+        [Fact]
+        public void WhenTheCatalogSwapsOneChannelForAnotherTheOldChannelsChartGoes()
+        {
+            var channels = Grapher.Materials.Select(ChannelOf).ToArray();
+            var catalog = new Catalog { ReceiverChannels = new[] { channels[0] } };
+            var source = new RFChartGrapherMaterialsSource(new RFChartGrapherCaptureStatus(), catalog);
+            var shown = new RFChartDisplayableMaterialsSource(source);
+
+            catalog.ReceiverChannels = new[] { channels[1] };
+            catalog.Raise();
+
+            Assert.Same(channels[1], ChannelOf(source.Materials.Single()));
+            Assert.Same(channels[1], ChannelOf(shown.Materials.Single()));
+            shown.Cleanup();
+            source.Cleanup();
+        }
+
+        private class Catalog : IReceiverChannelCatalog
+        {
+            public IReadOnlyCollection<IReceiverChannel> ReceiverChannels { get; set; }
+
+            public event EventHandler ReceiverChannelsChanged;
+
+            public void Raise() => ReceiverChannelsChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -98,6 +98,27 @@ namespace Sony.WirelessStudio.Tests.ModelsSettings
         }
 
         [Fact]
+        public void AHandlerThatThrowsDoesNotStopLaterNotifications()
+        {
+            var controller = Start(DanteFacilityStatus.Running);
+            try
+            {
+                EventHandler<GenericEventArgs<bool>> throwing = (s, e) => throw new InvalidOperationException();
+                Assert.True(Await<bool>(h => { controller.OnlineChanged += h; controller.OnlineChanged += throwing; }, () => controller.StartChangeOnlineMode(true)));
+                controller.OnlineChanged -= throwing;
+
+                // The next notification still arrives.
+                var request = -1;
+                var ended = Await<int>(h => controller.GetAddressEnded += h, () => request = controller.BeginGetIPAddress("STAGE-LEFT"));
+                Assert.Equal(request, ended);
+            }
+            finally
+            {
+                controller.Cleanup();
+            }
+        }
+
+        [Fact]
         public void WithoutTheDanteServicesDanteIsUnavailableButOnlineModeStillChanges()
         {
             var controller = Start(DanteFacilityStatus.Installed);
