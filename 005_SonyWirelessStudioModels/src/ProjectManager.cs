@@ -180,17 +180,17 @@ namespace Sony.WirelessStudio.Models {
                         for ( int j = 0, NumOfChannels = accessPoint.NumberOfChannels; j < NumOfChannels; j++ ) {
 
                             //dynagateチャンネルを取得する
-                            IReceiverChannel dynagateChannel = accessPoint.ChannelAt( j );
+                            IReceiverChannel receiverChannel = accessPoint.ChannelAt( j );
                             // A channel whose metadata is already synced is skipped, so the
                             // MetaSync test in the condition below is never true when it runs;
                             // only PowerSave decides the result.
-                            if ( dynagateChannel.Status.Metadata.MetaSync ) {
+                            if ( receiverChannel.Status.Metadata.MetaSync ) {
                                 continue;
                             }
                             // Any unsynced channel with PowerSave not Active makes the whole check
                             // true at once; channels of later access points are then not examined.
-                            if ( ( dynagateChannel.Status.Metadata.PowerSave != PowerSave.Active )
-                                || ( dynagateChannel.Status.Metadata.MetaSync ) ) {
+                            if ( ( receiverChannel.Status.Metadata.PowerSave != PowerSave.Active )
+                                || ( receiverChannel.Status.Metadata.MetaSync ) ) {
                                 return true;
                             }
                         }

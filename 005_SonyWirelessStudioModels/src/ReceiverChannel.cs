@@ -728,7 +728,7 @@ namespace Sony.WirelessStudio.Models
 
                 if (this.assignBandGpChOperation == null)
                 {
-                    this.assignBandGpChOperation = new AssignBangGpChOperation(
+                    this.assignBandGpChOperation = new AssignBandGpChOperation(
                         receiver, this.Status, this.Configuration);
 
                     if (this.assignBandGpChOperation is IInitialize)

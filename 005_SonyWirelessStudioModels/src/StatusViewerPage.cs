@@ -447,8 +447,8 @@ namespace Sony.WirelessStudio.Models
             var ch1visible = FindChannelAssigned(ch1);
             var ch2visible = FindChannelAssigned(ch2);
 
-            IStatusViewerChannel svc1FromCopyTarget = ch1visible;
-            IStatusViewerChannel svc2ToCopyDistention = ch2visible;
+            IStatusViewerChannel copySourceChannel = ch1visible;
+            IStatusViewerChannel copyDestinationChannel = ch2visible;
 
             if (null == ch1visible && null != ch2visible) // 可視チャンネルがch2
             {
@@ -519,13 +519,13 @@ namespace Sony.WirelessStudio.Models
                             }
                         }
 
-                        svc2ToCopyDistention = Channels[indexCh1Visible + 1];
-                        svc2ToCopyDistention.ReceiverChannel = ch2;
+                        copyDestinationChannel = Channels[indexCh1Visible + 1];
+                        copyDestinationChannel.ReceiverChannel = ch2;
                     }
                     else if (indexCh1Visible == (FixedValue.MaxStatusViewerChannelCount - 2))
                     {
-                        svc2ToCopyDistention = Channels[indexCh1Visible + 1];
-                        svc2ToCopyDistention.ReceiverChannel = ch2;
+                        copyDestinationChannel = Channels[indexCh1Visible + 1];
+                        copyDestinationChannel.ReceiverChannel = ch2;
                     }
                     else if (indexCh1Visible == (FixedValue.MaxStatusViewerChannelCount - 1))
                     {
@@ -547,8 +547,8 @@ namespace Sony.WirelessStudio.Models
                                 MoveReceiverChannel(Channels[i + 1], Channels[i]);
                             }
 
-                            svc2ToCopyDistention = Channels[FixedValue.MaxStatusViewerChannelCount - 1];
-                            svc2ToCopyDistention.ReceiverChannel = ch2;
+                            copyDestinationChannel = Channels[FixedValue.MaxStatusViewerChannelCount - 1];
+                            copyDestinationChannel.ReceiverChannel = ch2;
                         }
                     }
 
@@ -573,8 +573,8 @@ namespace Sony.WirelessStudio.Models
                             MoveReceiverChannel(Channels[i - 1], Channels[i]);
                         }
 
-                        svc2ToCopyDistention = Channels[index1 + 1];
-                        svc2ToCopyDistention.ReceiverChannel = ch2;
+                        copyDestinationChannel = Channels[index1 + 1];
+                        copyDestinationChannel.ReceiverChannel = ch2;
                     }
                     else
                     {
@@ -587,9 +587,9 @@ namespace Sony.WirelessStudio.Models
                         }
 
                         // Channel 0 has moved to index1-1, so the scale source follows it.
-                        svc1FromCopyTarget = Channels[index1 - 1];
-                        svc2ToCopyDistention = Channels[index1];
-                        svc2ToCopyDistention.ReceiverChannel = ch2;
+                        copySourceChannel = Channels[index1 - 1];
+                        copyDestinationChannel = Channels[index1];
+                        copyDestinationChannel.ReceiverChannel = ch2;
 
                         var last = FixedValue.MaxStatusViewerChannelCount - 1;
                         if (index1 < last && Channels[index1 + 1].IsEmpty)
@@ -610,9 +610,9 @@ namespace Sony.WirelessStudio.Models
 
             // Channel 1's slot takes channel 0's scale whenever both ends exist, including the
             // branches that did not move anything.
-            if (null != svc1FromCopyTarget && null != svc2ToCopyDistention)
+            if (null != copySourceChannel && null != copyDestinationChannel)
             {
-                svc2ToCopyDistention.Scale = svc1FromCopyTarget.Scale;
+                copyDestinationChannel.Scale = copySourceChannel.Scale;
             }
 
             if (isChanged)

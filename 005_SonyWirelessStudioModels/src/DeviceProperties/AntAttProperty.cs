@@ -275,35 +275,35 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
     private byte[] GetAllBranchValues(AntAttBranch branch, byte value)
     {
-      byte num1 = Branch(AntAttBranch.A).Value;
-      byte num2 = Branch(AntAttBranch.B).Value;
-      byte num3;
-      byte num4;
+      byte branchA = Branch(AntAttBranch.A).Value;
+      byte branchB = Branch(AntAttBranch.B).Value;
+      byte branchC;
+      byte branchD;
       // With diversity off, C and D come from the device's last reported status rather than the
       // branch properties, so an edit to A or B resends the receiver's own C and D values.
       if (DiversitySettingProperty.Value == DiversitySetting._2Ch2Diver)
       {
-        num3 = ReceiverStatus.CommonStatus.AntAttV2_c;
-        num4 = ReceiverStatus.CommonStatus.AntAttV2_d;
+        branchC = ReceiverStatus.CommonStatus.AntAttV2_c;
+        branchD = ReceiverStatus.CommonStatus.AntAttV2_d;
       }
       else
       {
-        num3 = Branch(AntAttBranch.C).Value;
-        num4 = Branch(AntAttBranch.D).Value;
+        branchC = Branch(AntAttBranch.C).Value;
+        branchD = Branch(AntAttBranch.D).Value;
       }
       switch (branch)
       {
         case AntAttBranch.A:
-          num1 = value;
+          branchA = value;
           break;
         case AntAttBranch.B:
-          num2 = value;
+          branchB = value;
           break;
         case AntAttBranch.C:
-          num3 = value;
+          branchC = value;
           break;
         case AntAttBranch.D:
-          num4 = value;
+          branchD = value;
           break;
         default:
           throw new InvalidOperationException("Invalid branch");
@@ -315,14 +315,14 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         switch (branch)
         {
           case AntAttBranch.A:
-            num2 = num1;
+            branchB = branchA;
             break;
           case AntAttBranch.B:
-            num1 = num2;
+            branchA = branchB;
             break;
         }
       }
-      return new byte[4]{ num1, num2, num3, num4 };
+      return new byte[4]{ branchA, branchB, branchC, branchD };
     }
 
     private AntAttSet GetAntAttSetToSendV2Command(

@@ -250,7 +250,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
 		private int GetDefaultValueIndex()
 		{
-			int num = -1;
+			int defaultIndex = -1;
 			// Returns an index into ChannelPlanSimukeInfos, which lines up with
 			// InternalAvailableValues because CreateAvailableValues copies it in the same order;
 			// -1 only when the list is empty.
@@ -258,25 +258,25 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 			{
 				// At this location the entry with code 6 is preferred as the default, if the
 				// channel plan lists it; otherwise the entry with the lowest Index wins.
-				num = this.ChannelPlanSimukeInfos.FindIndex((ChannelPlanSimukeInfo x) => x.Code == (DestinationCode)6);
+				defaultIndex = this.ChannelPlanSimukeInfos.FindIndex((ChannelPlanSimukeInfo x) => x.Code == DestinationCode.Code6);
 			}
-			if (num == -1)
+			if (defaultIndex == -1)
 			{
-				int num2 = int.MaxValue;
-				int num3 = 0;
+				int lowestIndex = int.MaxValue;
+				int position = 0;
 				foreach (ChannelPlanSimukeInfo channelPlanSimukeInfo in this.ChannelPlanSimukeInfos)
 				{
 					// Strict less-than keeps the first entry on ties. Example: Index values 3, 1,
 					// 1 give position 1.
-					if (channelPlanSimukeInfo.Index < num2)
+					if (channelPlanSimukeInfo.Index < lowestIndex)
 					{
-						num2 = channelPlanSimukeInfo.Index;
-						num = num3;
+						lowestIndex = channelPlanSimukeInfo.Index;
+						defaultIndex = position;
 					}
-					num3++;
+					position++;
 				}
 			}
-			return num;
+			return defaultIndex;
 		}
 
 		private void OnValueChanging(IChannelPlanSimuke currentValue, IChannelPlanSimuke newValue)

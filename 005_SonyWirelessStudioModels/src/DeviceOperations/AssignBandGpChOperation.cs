@@ -7,7 +7,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
     /// <summary>
     /// AssignBandGpチャンネルオペレーションクラスです。
     /// </summary>
-    internal class AssignBangGpChOperation : ReceiverChannelFeatureBase, IAssignBandGpChOperation
+    internal class AssignBandGpChOperation : ReceiverChannelFeatureBase, IAssignBandGpChOperation
     {
         /// <summary>
         /// AssignBandGpチャンネルタスクを生成、取得します。
@@ -34,7 +34,7 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
         /// <param name="receiver">レシーバー</param>
         /// <param name="receiverChannelStatus">レシーバーのチャンネルステータス</param>
         /// <param name="configuration">コンフィグレーション</param>
-        public AssignBangGpChOperation(IReceiver receiver, IReceiverChannelStatus receiverChannelStatus, IConfiguration configuration)
+        public AssignBandGpChOperation(IReceiver receiver, IReceiverChannelStatus receiverChannelStatus, IConfiguration configuration)
             : base(configuration, receiver.Status, receiver.Command, receiverChannelStatus)
         {
         }
