@@ -6,7 +6,7 @@ namespace Sony.WirelessStudio.ModelInterfaces
         /// Empty marker. Equality compares values, so any instance built with mode 255 and level 0
         /// equals Void.
         /// </summary>
-        public static readonly RFPowerInfo Void = new RFPowerInfo((RFPower)255, 0);
+        public static readonly RFPowerInfo Void = new RFPowerInfo(RFPower.Unknown, 0);
 
         public RFPowerInfo(RFPower mode, ushort value)
         {

@@ -40,9 +40,9 @@ namespace Sony.WirelessStudio.Models
         private IPAddress ipAddress = IPAddressConstants.IPAddressDefault;
         private DeviceModel deviceModel;
         /// <summary>
-        /// uint.MaxValue until UpdateWithCoreDevice supplies a real handle.
+        /// InvalidCoreDeviceHandle (uint.MaxValue) until UpdateWithCoreDevice supplies a real handle.
         /// </summary>
-        private uint coreDeviceHandle = uint.MaxValue;
+        private uint coreDeviceHandle = CommonConstants.InvalidCoreDeviceHandle;
         private object coreDevice;
 
         #endregion

@@ -316,7 +316,7 @@ namespace Sony.WirelessStudio.Models
             var id = RXPropertyIDs.Encryption;
             // Starts as a value outside the known modes; the default case below reports
             // UndefinedError for it.
-            var mode = (EncryptionMode)255;
+            var mode = EncryptionMode.NoFunction;
             object password = null;
 
             var property = this.ReceiverChannel.GetProperty(id) as IEncryptionProperty;

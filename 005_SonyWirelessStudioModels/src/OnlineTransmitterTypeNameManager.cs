@@ -74,7 +74,7 @@ namespace Sony.WirelessStudio.Models
                 // empty, this lookup throws KeyNotFoundException.
                 if (!OnlineTransmitterTypeNameInfo.ContainsKey(transmitterType))
                 {
-                    return OnlineTransmitterTypeNameInfo[(TransmitterType)0];
+                    return OnlineTransmitterTypeNameInfo[TransmitterType.Unknown];
                 }
 
                 return OnlineTransmitterTypeNameInfo[transmitterType];

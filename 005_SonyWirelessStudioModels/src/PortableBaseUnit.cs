@@ -231,12 +231,12 @@ namespace Sony.WirelessStudio.Models
             commonStatus.CommonError = coreCommonStatus.COMMON_ERROR;
 
             byte coreAntAttA = coreCommonStatus.ANT_ATT_a;
-            // Bytes that AntAttCoder cannot decode are stored as (AntAtt)255 rather than throwing,
+            // Bytes that AntAttCoder cannot decode are stored as AntAtt.Unknown rather than throwing,
             // so one bad value does not stop the status update.
-            commonStatus.AntAttA = AntAttCoder.CanDecode(coreAntAttA) ? AntAttCoder.Decode(coreAntAttA) : (AntAtt)255;
+            commonStatus.AntAttA = AntAttCoder.CanDecode(coreAntAttA) ? AntAttCoder.Decode(coreAntAttA) : AntAtt.Unknown;
 
             byte coreAntAttB = coreCommonStatus.ANT_ATT_b;
-            commonStatus.AntAttB = AntAttCoder.CanDecode(coreAntAttB) ? AntAttCoder.Decode(coreAntAttB) : (AntAtt)255;
+            commonStatus.AntAttB = AntAttCoder.CanDecode(coreAntAttB) ? AntAttCoder.Decode(coreAntAttB) : AntAtt.Unknown;
 
             commonStatus.AntDCOut = TypeConverter.FromEngine(coreCommonStatus.ANT_DC_OUT);
             commonStatus.AnalogOutputLevel = TypeConverter.FromEngine(coreCommonStatus.AnalogOutputLevel);

@@ -1091,11 +1091,11 @@ namespace Sony.WirelessStudio.Models
         {
             if (e.PropertyName == "RunningMode")
             {
-                // On switching to Tx mode, the channel's AF level is reset to the negated invalid
-                // constant, stored as a byte.
+                // On switching to Tx mode, the channel's AF level is reset to the device's invalid
+                // level, InvalidRawValue.
                 if (this.Configuration.RunningMode == RunningMode.Offline)
                 {
-                    this.Status.RxStatus.AFLevel = (byte)(AFLevelConstants.InvalidValue * -1);
+                    this.Status.RxStatus.AFLevel = AFLevelConstants.InvalidRawValue;
                 }
             }
         }

@@ -17,9 +17,9 @@ namespace Sony.WirelessStudio.Models
         /// <summary>
         /// 255 lies outside what the device normally reports, so the first real value always
         /// differs from it and raises a change. The same holds for the other enum fields set to
-        /// (InputLevelStatus)255 style values below.
+        /// their 255 member (Unknown, None or NoFunction) below.
         /// </summary>
-        private InputLevelStatus inputLevelStatus = (InputLevelStatus)255;
+        private InputLevelStatus inputLevelStatus = InputLevelStatus.Unknown;
 
         /// <summary>
         /// This starts at Defaults.BatteryStatus rather than 0. A first report equal to that
@@ -27,19 +27,19 @@ namespace Sony.WirelessStudio.Models
         /// </summary>
         private byte batteryStatus = Defaults.BatteryStatus;
 
-        private PowerSWState powerSWState = (PowerSWState)255;
-        private PhantomStatus phantomStatus = (PhantomStatus)255;
-        private EncryptionMode encryptionMode = (EncryptionMode)255;
-        private BatteryDisplayMode batteryDisplayMode = (BatteryDisplayMode)255;
-        private RXSearch rxSearch = (RXSearch)255;
-        private SettingLock settingLock = (SettingLock)255;
-        private RFPower rfPowerMode = (RFPower)255;
+        private PowerSWState powerSWState = PowerSWState.None;
+        private PhantomStatus phantomStatus = PhantomStatus.Unknown;
+        private EncryptionMode encryptionMode = EncryptionMode.NoFunction;
+        private BatteryDisplayMode batteryDisplayMode = BatteryDisplayMode.None;
+        private RXSearch rxSearch = RXSearch.None;
+        private SettingLock settingLock = SettingLock.None;
+        private RFPower rfPowerMode = RFPower.Unknown;
         /// <summary>
         /// RFPowerInfo.Void and DeviceChannelIdentifier.Empty play the role that 255 plays for the
         /// plain enums.
         /// </summary>
         private RFPowerInfo rfPowerInfo = RFPowerInfo.Void;
-        private PowerSave powerSave = (PowerSave)255;
+        private PowerSave powerSave = PowerSave.Unknown;
         private DeviceChannelIdentifier deviceChannelID = DeviceChannelIdentifier.Empty;
 
 

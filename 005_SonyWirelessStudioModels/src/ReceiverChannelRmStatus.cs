@@ -18,7 +18,7 @@ namespace Sony.WirelessStudio.Models
         /// 255 makes the first real Setting report count as a change. The other fields start at
         /// their default values, so a first report of zero, false or null raises nothing.
         /// </summary>
-        private RMSetting setting = (RMSetting)255;
+        private RMSetting setting = RMSetting.Unknown;
         private DeviceChannelIdentifier deviceChannelID = DeviceChannelIdentifier.Empty;
 
 

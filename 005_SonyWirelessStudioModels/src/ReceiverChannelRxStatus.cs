@@ -33,11 +33,11 @@ namespace Sony.WirelessStudio.Models
         private byte rssiD = 0;
         private ushort _QL;
         /// <summary>
-        /// Stored as the magnitude of the invalid level: the invalid constant is negated so the
-        /// sentinel fits an unsigned byte. For example, an invalid value of -60 would be stored as
-        /// 60. Code that reads AFLevel has to apply the same sign flip to recognise the sentinel.
+        /// Starts at InvalidRawValue, the byte the device sends for an invalid level; the display
+        /// side's InvalidValue is that value negated, so code that reads AFLevel has to flip the sign
+        /// to compare it with InvalidValue.
         /// </summary>
-        private byte afLevel = (byte)(AFLevelConstants.InvalidValue * -1);
+        private byte afLevel = AFLevelConstants.InvalidRawValue;
         private byte _GP;
         private ushort _CH;
         private EncryptionMode encryptionMode = EncryptionMode.NoFunction;

@@ -169,8 +169,8 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override DiversitySetting InvalidValue()
         {
-            // Cast outside the Off and On members, used to mark an invalid value.
-            return (DiversitySetting)255;
+            // NoFunction, outside the two diversity settings, marks an invalid value.
+            return DiversitySetting.NoFunction;
         }
 
         protected override bool ValueIsCurrentValue(DiversitySetting value)

@@ -237,7 +237,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
         /// </summary>
         /// <returns>意味のない値</returns>
         /// <remarks>この関数はロックされていることが保証された中から呼ばれます</remarks>
-        protected override MonitoringMode InvalidValue() { return (MonitoringMode)255; }
+        protected override MonitoringMode InvalidValue() { return MonitoringMode.NoFunction; }
 
         /// <summary>
         /// ローカルの値を扱う必要があるかを確認するピュアメソッド

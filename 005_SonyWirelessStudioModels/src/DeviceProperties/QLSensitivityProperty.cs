@@ -234,7 +234,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override QLSensitivity InvalidValue()
         {
-            return (QLSensitivity)255;
+            return QLSensitivity.NoFunction;
         }
 
         protected override bool ValueIsCurrentValue(QLSensitivity value)

@@ -220,7 +220,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
 
         protected override WordSync InvalidValue()
         {
-            return (WordSync)255;
+            return WordSync.Unknown;
         }
 
         protected override bool ValueIsCurrentValue(
