@@ -20,11 +20,6 @@ namespace Sony.WirelessStudio.Models
 	/// 
 	/// </summary>
 	/// 
-	/// <remarks>
-	/// おすすめGP/CHの算出方法の調査結果やその他更新指示などについては
-	/// PFNet-300226 - INとしてRedmineチケットが登録されているため、参照されたし。
-	/// </remarks>
-	/// 
 	/// <seealso cref="Sony.WirelessStudio.ModelInterfaces.IRecommendedGpChManager"/>
 	internal class RecommendedGpChManager : IRecommendedGpChManager
 	{
