@@ -7,7 +7,7 @@ namespace Sony.WirelessStudio.Models
 	/// Dummy source that hands out contiguous blocks. Each call continues from where the previous
 	/// call ended.
 	/// </summary>
-	internal class RFChartGrapherDummyDataSource2 : IRFChartGrapherDataSource
+	internal class RFChartGrapherContiguousDummyDataSource : IRFChartGrapherDataSource
 	{
 		/// <summary>
 		/// 前回最後に取得した『現在時刻』を取得または設定します。
@@ -27,7 +27,7 @@ namespace Sony.WirelessStudio.Models
 		/// <summary>
 		/// 初期化子をもつインスタンスの初期化作業を完了します。
 		/// </summary>
-		public RFChartGrapherDummyDataSource2()
+		public RFChartGrapherContiguousDummyDataSource()
 		{
 			Random = new Random();
 		}
