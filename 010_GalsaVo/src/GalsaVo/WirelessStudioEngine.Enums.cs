@@ -1,9 +1,3 @@
-using System.Runtime.CompilerServices;
-using System.Data.Common;
-using System.Xml.Serialization;
-using std;
-using vc.cppcli.attributes.w;
-
 namespace GalsaVo
 {
 	/// <summary>
