@@ -5,7 +5,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
-using d;
+using CrtImplementationDetails;
 using e;
 using GalsaVo;
 using std;

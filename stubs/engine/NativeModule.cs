@@ -1,6 +1,6 @@
-// Stand-in for the two C runtime entry points that d/Edition.cs (std.exception_ptr) calls in the
-// native half of the engine. An exception_ptr here is an opaque 8-byte block: copying copies it,
-// destroying clears it.
+// Stand-in for the two C runtime entry points that CrtImplementationDetails.cs (std.exception_ptr)
+// calls in the native half of the engine. An exception_ptr here is an opaque 8-byte block: copying
+// copies it, destroying clears it.
 internal static class NativeModule
 {
     internal static unsafe void __ExceptionPtrCopy(void* destination, void* source)

@@ -7,9 +7,9 @@ using System.Runtime.Serialization;
 using System.Security;
 using System.Threading;
 using std;
-using d;
+using CrtImplementationDetails;
 
-namespace d
+namespace CrtImplementationDetails
 {
 	/// <summary>
 	/// Serializable, with the protected serialization constructor, so it can cross AppDomain
@@ -51,7 +51,7 @@ namespace d
 	internal class ModuleLoadExceptionHandlerException : ModuleLoadException
 	{
 		/// <summary>
-		/// Same layout that ToString passes inline; the two must be changed together.
+		/// The layout of the report ToString builds.
 		/// </summary>
 		private const string formatString = "\n{0}: {1}\n--- Start of primary exception ---\n{2}\n--- End of primary exception ---\n\n--- Start of nested exception ---\n{3}\n--- End of nested exception ---\n";
 		private System.Exception nestedException;
@@ -74,10 +74,7 @@ namespace d
 		/// </summary>
 		protected ModuleLoadExceptionHandlerException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
-			string name;
-			Type type = typeof(System.Exception);
-			name = "NestedException";
-			NestedException = (System.Exception)info.GetValue(name, type);
+			NestedException = (System.Exception)info.GetValue("NestedException", typeof(System.Exception));
 		}
 
 		public ModuleLoadExceptionHandlerException(string message, System.Exception innerException, System.Exception nestedException) : base(message, innerException)
@@ -91,59 +88,25 @@ namespace d
 		/// </summary>
 		public override string ToString()
 		{
-			object[] args;
-			string value;
-			string value2;
+			string innerText;
+			string nestedText;
 			if (InnerException != null)
 			{
-				value = InnerException.ToString();
+				innerText = InnerException.ToString();
 			}
 			else
 			{
-				value = string.Empty;
+				innerText = string.Empty;
 			}
 			if (NestedException != null)
 			{
-				value2 = NestedException.ToString();
+				nestedText = NestedException.ToString();
 			}
 			else
 			{
-				value2 = string.Empty;
+				nestedText = string.Empty;
 			}
-			args = new object[4];
-			Type t_Type = GetType();
-			args[0] = t_Type;
-			string value3;
-			if (Message != null)
-			{
-				value3 = Message;
-			}
-			else
-			{
-				value3 = string.Empty;
-			}
-			args[1] = value3;
-			string value4;
-			if (value != null)
-			{
-				value4 = value;
-			}
-			else
-			{
-				value4 = string.Empty;
-			}
-			args[2] = value4;
-			string value5;
-			if (value2 != null)
-			{
-				value5 = value2;
-			}
-			else
-			{
-				value5 = string.Empty;
-			}
-			args[3] = value5;
-			return string.Format("\n{0}: {1}\n--- Start of primary exception ---\n{2}\n--- End of primary exception ---\n\n--- Start of nested exception ---\n{3}\n--- End of nested exception ---\n", args);
+			return string.Format(formatString, GetType(), Message ?? string.Empty, innerText ?? string.Empty, nestedText ?? string.Empty);
 		}
 
 		/// <summary>
@@ -154,10 +117,7 @@ namespace d
 		public override void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
 			base.GetObjectData(info, context);
-			System.Exception value;
-			Type type = typeof(System.Exception);
-			value = NestedException;
-			info.AddValue("NestedException", value, type);
+			info.AddValue("NestedException", NestedException, typeof(System.Exception));
 		}
 	}
 	/// <summary>
