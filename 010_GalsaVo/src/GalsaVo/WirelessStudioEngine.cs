@@ -60,13 +60,12 @@ namespace GalsaVo
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
             if (engineProxy != null)
             {
-                CWirelessStudioEngineProxy* studioEngineProxyPtr = engineProxy;
                 // Proxy_Destruct runs before delete so the proxy is torn down while its memory is
                 // still valid. Reversing the order would run teardown on freed memory.
-                Module1.Proxy_Destruct(studioEngineProxyPtr);
+                Module1.Proxy_Destruct(engineProxy);
                 // The second argument is passed to Module1.delete unchanged. Keep it matched to
                 // how the proxy is allocated.
-                Module1.delete(studioEngineProxyPtr, 12U);
+                Module1.delete(engineProxy, 12U);
                 // Nulling after release is what makes a second call a no-op and turns every later
                 // device call into the no-engine result.
                 m_pEngineProxy = null;
@@ -122,11 +121,11 @@ namespace GalsaVo
                 return false;
             CWirelessStudioEngineProxy* engineProxy = CreateProxy();
             m_pEngineProxy = engineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_Initialize(engineProxy, eLocation, strDeviceConfigFolder, pollingConfig) ? 1 : 0;
+                result = Module1.Proxy_Initialize(engineProxy, eLocation, strDeviceConfigFolder, pollingConfig);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -138,10 +137,9 @@ namespace GalsaVo
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
             if (engineProxy != null)
             {
-                CWirelessStudioEngineProxy* studioEngineProxyPtr = engineProxy;
                 // Destruct before delete, for the same reason as in DisposeNative.
-                Module1.Proxy_Destruct(studioEngineProxyPtr);
-                Module1.delete(studioEngineProxyPtr, 12U);
+                Module1.Proxy_Destruct(engineProxy);
+                Module1.delete(engineProxy, 12U);
                 // Leaves the object in the no-engine state instead of holding a dangling pointer.
                 m_pEngineProxy = null;
             }
@@ -154,70 +152,70 @@ namespace GalsaVo
         public unsafe bool OnLine([MarshalAs(UnmanagedType.U1)] bool bStartMonitoring)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            // Starts at 0 so the no-engine path returns false.
-            int num = 0;
+            // False default for the no-engine path.
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_OnLine(engineProxy, bStartMonitoring) ? 1 : 0;
+                result = Module1.Proxy_OnLine(engineProxy, bStartMonitoring);
             // Each forwarding method ends with KeepAlive so this instance cannot be collected
             // while the native call is using the pointer read from it. Keep it after the call when
             // adding members.
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool OffLine()
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_OffLine(engineProxy) ? 1 : 0;
+                result = Module1.Proxy_OffLine(engineProxy);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool DetectDevice(DeviceFinderParam findParam)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_DetectDevice(engineProxy, findParam) ? 1 : 0;
+                result = Module1.Proxy_DetectDevice(engineProxy, findParam);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool RegisterDevice(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_RegisterDevice(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_RegisterDevice(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool RegisterDevice(TypeOfDevice eDeviceType, TypeOfModel eModelType, string strIpAddress)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_RegisterDevice(engineProxy, eDeviceType, eModelType, strIpAddress) ? 1 : 0;
+                result = Module1.Proxy_RegisterDevice(engineProxy, eDeviceType, eModelType, strIpAddress);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool UnregisterDevice(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_UnregisterDevice(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_UnregisterDevice(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -252,99 +250,99 @@ namespace GalsaVo
         public unsafe bool StartMonitor(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_StartMonitor(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_StartMonitor(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool EndMonitor(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_EndMonitor(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_EndMonitor(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool ChangeModel(uint unDeviceHandle, TypeOfModel eModelType)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_ChangeModel(engineProxy, unDeviceHandle, eModelType) ? 1 : 0;
+                result = Module1.Proxy_ChangeModel(engineProxy, unDeviceHandle, eModelType);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool ChangeIpAddress(uint unDeviceHandle, string strIpAddress)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_ChangeIpAddress(engineProxy, unDeviceHandle, strIpAddress) ? 1 : 0;
+                result = Module1.Proxy_ChangeIpAddress(engineProxy, unDeviceHandle, strIpAddress);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool TryToReconnect(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_TryToReconnect(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_TryToReconnect(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool Disconnect(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_Disconnect(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_Disconnect(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool ExecutePolling(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_ExecutePolling(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_ExecutePolling(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SetReceiverToPB(uint unHandleOfPB, MountedReceiverList listReceiver)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SetReceiverToPB(engineProxy, unHandleOfPB, listReceiver) ? 1 : 0;
+                result = Module1.Proxy_SetReceiverToPB(engineProxy, unHandleOfPB, listReceiver);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool pb_RemoveReceiverAt(uint unHandleOfPB, int nIndexOfReceiver)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_RemoveReceiverAt(engineProxy, unHandleOfPB, nIndexOfReceiver) ? 1 : 0;
+                result = Module1.Proxy_pb_RemoveReceiverAt(engineProxy, unHandleOfPB, nIndexOfReceiver);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -354,11 +352,11 @@ namespace GalsaVo
             double dFrequencyAsMHz)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SetReceiveChannelFrequency(engineProxy, unHandleOfDWR, eChannel, dFrequencyAsMHz) ? 1 : 0;
+                result = Module1.Proxy_SetReceiveChannelFrequency(engineProxy, unHandleOfDWR, eChannel, dFrequencyAsMHz);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -441,14 +439,13 @@ namespace GalsaVo
         /// </summary>
         public unsafe TypeOfTxLock dwr_get_TX_LOCK(uint unDeviceHandle, TypeOfChannel eChannel)
         {
-            // 255 is the no-engine result, cast into TypeOfTxLock below. It may not match a named
-            // member, so callers comparing against named values should expect it.
-            int num = byte.MaxValue;
+            // NO_FUNCTION (255) is the no-engine result.
+            TypeOfTxLock txLock = TypeOfTxLock.NO_FUNCTION;
             CWirelessStudioEngineProxy* studioEngineProxyPtr = m_pEngineProxy;
             if (studioEngineProxyPtr != null)
-                num = (int)Module1.Proxy_dwr_get_TX_LOCK(studioEngineProxyPtr, unDeviceHandle, eChannel);
+                txLock = Module1.Proxy_dwr_get_TX_LOCK(studioEngineProxyPtr, unDeviceHandle, eChannel);
             GC.KeepAlive(this);
-            return (TypeOfTxLock)num;
+            return txLock;
         }
 
         /// <summary>
@@ -470,55 +467,55 @@ namespace GalsaVo
         public unsafe bool AddMessageLog(MessageLogItem item)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_AddMessageLog(engineProxy, item) ? 1 : 0;
+                result = Module1.Proxy_AddMessageLog(engineProxy, item);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool InitializeMessageLog(string strLogFolder, string strLogTitle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_InitializeMessageLog(engineProxy, strLogFolder, strLogTitle) ? 1 : 0;
+                result = Module1.Proxy_InitializeMessageLog(engineProxy, strLogFolder, strLogTitle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool ChangeMessageLogOutputFolder(string strNewFolder)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_ChangeMessageLogOutputFolder(engineProxy, strNewFolder) ? 1 : 0;
+                result = Module1.Proxy_ChangeMessageLogOutputFolder(engineProxy, strNewFolder);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_StartDWRStatusRecorder()
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_StartDWRStatusRecorder(engineProxy) ? 1 : 0;
+                result = Module1.Proxy_gr_StartDWRStatusRecorder(engineProxy);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_StopDWRStatusRecorder()
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_StopDWRStatusRecorder(engineProxy) ? 1 : 0;
+                result = Module1.Proxy_gr_StopDWRStatusRecorder(engineProxy);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -560,44 +557,44 @@ namespace GalsaVo
         public unsafe bool gr_CancelDWRStatusLog()
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_CancelDWRStatusLog(engineProxy) ? 1 : 0;
+                result = Module1.Proxy_gr_CancelDWRStatusLog(engineProxy);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_ClearDWRStatusLog(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_ClearDWRStatusLog(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_gr_ClearDWRStatusLog(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_ClearDWRStatusLog()
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_ClearDWRStatusLog(engineProxy) ? 1 : 0;
+                result = Module1.Proxy_gr_ClearDWRStatusLog(engineProxy);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_AddAlert(uint unDeviceHandle, TypeOfChannel eChannel, SRDAlert alert)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_AddAlert(engineProxy, unDeviceHandle, eChannel, alert) ? 1 : 0;
+                result = Module1.Proxy_gr_AddAlert(engineProxy, unDeviceHandle, eChannel, alert);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -608,11 +605,11 @@ namespace GalsaVo
             int count)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_RemoveAlert(engineProxy, unDeviceHandle, eChannel, index, count) ? 1 : 0;
+                result = Module1.Proxy_gr_RemoveAlert(engineProxy, unDeviceHandle, eChannel, index, count);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -622,11 +619,11 @@ namespace GalsaVo
             List<SRDAlert> listAlert)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_SetAlert(engineProxy, unDeviceHandle, eChannel, listAlert) ? 1 : 0;
+                result = Module1.Proxy_gr_SetAlert(engineProxy, unDeviceHandle, eChannel, listAlert);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -637,55 +634,55 @@ namespace GalsaVo
             List<SRDMark> listMark)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_SetMark(engineProxy, bMarkAll, unDeviceHandle, eChannel, listMark) ? 1 : 0;
+                result = Module1.Proxy_gr_SetMark(engineProxy, bMarkAll, unDeviceHandle, eChannel, listMark);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_SetAutoSaveSetting(SRDSaveSetting setting)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_SetAutoSaveSetting(engineProxy, setting) ? 1 : 0;
+                result = Module1.Proxy_gr_SetAutoSaveSetting(engineProxy, setting);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_SuspendAutoSave()
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_SuspendAutoSave(engineProxy) ? 1 : 0;
+                result = Module1.Proxy_gr_SuspendAutoSave(engineProxy);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_ResumeAutoSave()
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_ResumeAutoSave(engineProxy) ? 1 : 0;
+                result = Module1.Proxy_gr_ResumeAutoSave(engineProxy);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool gr_SaveAsSRDFile(string strFolderPath)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_SaveAsSRDFile(engineProxy, strFolderPath) ? 1 : 0;
+                result = Module1.Proxy_gr_SaveAsSRDFile(engineProxy, strFolderPath);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -705,22 +702,22 @@ namespace GalsaVo
         public unsafe bool gr_SaveSRDFile(string strFilePath, SRDFormatData srdFormatData)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_gr_SaveSRDFile(engineProxy, strFilePath, srdFormatData) ? 1 : 0;
+                result = Module1.Proxy_gr_SaveSRDFile(engineProxy, strFilePath, srdFormatData);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_DESTINATION(uint unDeviceHandle, TypeOfDestination eTypeOfDestination)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_DESTINATION(engineProxy, unDeviceHandle, eTypeOfDestination) ? 1 : 0;
+                result = Module1.Proxy_dwr_DESTINATION(engineProxy, unDeviceHandle, eTypeOfDestination);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -731,33 +728,33 @@ namespace GalsaVo
             ref bool rAck)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_BAND_SELECT(engineProxy, unDeviceHandle, eChannel, eTypeOfBandCode, ref rAck) ? 1 : 0;
+                result = Module1.Proxy_dwr_BAND_SELECT(engineProxy, unDeviceHandle, eChannel, eTypeOfBandCode, ref rAck);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_ANT_ATT(uint unDeviceHandle, TypeOfAntAtt a, TypeOfAntAtt b)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_ANT_ATT(engineProxy, unDeviceHandle, a, b) ? 1 : 0;
+                result = Module1.Proxy_dwr_ANT_ATT(engineProxy, unDeviceHandle, a, b);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_ANT_DC_OUTPUT(uint unDeviceHandle, TypeOfAntDcOut eTypeOfAntDcOut)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_ANT_DC_OUTPUT(engineProxy, unDeviceHandle, eTypeOfAntDcOut) ? 1 : 0;
+                result = Module1.Proxy_dwr_ANT_DC_OUTPUT(engineProxy, unDeviceHandle, eTypeOfAntDcOut);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -766,22 +763,22 @@ namespace GalsaVo
             TypeOfWordSyncSource eTypeOfWordSyncSource)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_WORD_SYNC_SOURCE(engineProxy, unDeviceHandle, eTypeOfWordSyncSource) ? 1 : 0;
+                result = Module1.Proxy_dwr_WORD_SYNC_SOURCE(engineProxy, unDeviceHandle, eTypeOfWordSyncSource);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_RECEIVER_NAME(uint unDeviceHandle, string strName)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_RECEIVER_NAME(engineProxy, unDeviceHandle, strName) ? 1 : 0;
+                result = Module1.Proxy_dwr_RECEIVER_NAME(engineProxy, unDeviceHandle, strName);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -790,11 +787,11 @@ namespace GalsaVo
             [MarshalAs(UnmanagedType.U1)] bool bON)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_DELAY_ADJUST(engineProxy, unDeviceHandle, bON) ? 1 : 0;
+                result = Module1.Proxy_dwr_DELAY_ADJUST(engineProxy, unDeviceHandle, bON);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -803,11 +800,11 @@ namespace GalsaVo
             AlertFunctionSetting afs)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_ALERT_FUNCTION_SETTING(engineProxy, unDeviceHandle, afs) ? 1 : 0;
+                result = Module1.Proxy_dwr_ALERT_FUNCTION_SETTING(engineProxy, unDeviceHandle, afs);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -817,11 +814,11 @@ namespace GalsaVo
             ref bool rAck)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_BAND_BLOCK_SELECT(engineProxy, unDeviceHandle, eTypeOfBandBlockCode, ref rAck) ? 1 : 0;
+                result = Module1.Proxy_dwr_BAND_BLOCK_SELECT(engineProxy, unDeviceHandle, eTypeOfBandBlockCode, ref rAck);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -830,11 +827,11 @@ namespace GalsaVo
             TypeOfQL_Sensitivity eTypeOfQL_Sensitivity)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_QL_SENSITIVITY(engineProxy, unDeviceHandle, eTypeOfQL_Sensitivity) ? 1 : 0;
+                result = Module1.Proxy_dwr_QL_SENSITIVITY(engineProxy, unDeviceHandle, eTypeOfQL_Sensitivity);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -847,11 +844,11 @@ namespace GalsaVo
             ref bool rAck)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_GP_CH(engineProxy, unDeviceHandle, eChannel, eTypeOfBandCode, btGP, wCH, ref rAck) ? 1 : 0;
+                result = Module1.Proxy_dwr_GP_CH(engineProxy, unDeviceHandle, eChannel, eTypeOfBandCode, btGP, wCH, ref rAck);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -861,33 +858,33 @@ namespace GalsaVo
             TypeOfEncryptionMode eTypeOfEncryptionMode)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_ENCRYPTION(engineProxy, unDeviceHandle, eChannel, eTypeOfEncryptionMode) ? 1 : 0;
+                result = Module1.Proxy_dwr_ENCRYPTION(engineProxy, unDeviceHandle, eChannel, eTypeOfEncryptionMode);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_PASSWORD(uint unDeviceHandle, TypeOfChannel eChannel, string strPassword)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_PASSWORD(engineProxy, unDeviceHandle, eChannel, strPassword) ? 1 : 0;
+                result = Module1.Proxy_dwr_PASSWORD(engineProxy, unDeviceHandle, eChannel, strPassword);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_SECURE_KEY(uint unDeviceHandle, TypeOfChannel eChannel, byte[] btSecureKey)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_SECURE_KEY(engineProxy, unDeviceHandle, eChannel, btSecureKey) ? 1 : 0;
+                result = Module1.Proxy_dwr_SECURE_KEY(engineProxy, unDeviceHandle, eChannel, btSecureKey);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -897,11 +894,11 @@ namespace GalsaVo
             [MarshalAs(UnmanagedType.U1)] bool bCancel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_SECURE_KEY_USE_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, false, bCancel) ? 1 : 0;
+                result = Module1.Proxy_dwr_SECURE_KEY_USE_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, false, bCancel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -911,11 +908,11 @@ namespace GalsaVo
             [MarshalAs(UnmanagedType.U1)] bool bCancel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_SECURE_KEY_USE_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, true, bCancel) ? 1 : 0;
+                result = Module1.Proxy_dwr_SECURE_KEY_USE_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, true, bCancel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -925,11 +922,11 @@ namespace GalsaVo
             TypeOfAnalogOutputLevel eTypeOfAnalogOutputLevel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_ANALOG_OUTPUT_LEVEL(engineProxy, unDeviceHandle, eChannel, eTypeOfAnalogOutputLevel) ? 1 : 0;
+                result = Module1.Proxy_dwr_ANALOG_OUTPUT_LEVEL(engineProxy, unDeviceHandle, eChannel, eTypeOfAnalogOutputLevel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -941,11 +938,11 @@ namespace GalsaVo
             byte btGP)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_CHANNEL_SCAN_CLEAR_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP) ? 1 : 0;
+                result = Module1.Proxy_dwr_CHANNEL_SCAN_CLEAR_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -972,11 +969,11 @@ namespace GalsaVo
             byte btGP)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_CHANNEL_SCAN_ACTIVE_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP) ? 1 : 0;
+                result = Module1.Proxy_dwr_CHANNEL_SCAN_ACTIVE_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1005,11 +1002,11 @@ namespace GalsaVo
             ushort wEndCH)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_CHANNEL_SCAN_SPECTRUM_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP, wStartCH, wEndCH) ? 1 : 0;
+                result = Module1.Proxy_dwr_CHANNEL_SCAN_SPECTRUM_SCAN(engineProxy, unDeviceHandle, eChannel, btRepeatCount, btBand, btGP, wStartCH, wEndCH);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1035,11 +1032,11 @@ namespace GalsaVo
             byte btGP)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_CHANNEL_SCAN_SCAN_STOP(engineProxy, unDeviceHandle, eChannel, btBand, btGP) ? 1 : 0;
+                result = Module1.Proxy_dwr_CHANNEL_SCAN_SCAN_STOP(engineProxy, unDeviceHandle, eChannel, btBand, btGP);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1049,11 +1046,11 @@ namespace GalsaVo
             TypeOfUnbalOutAtt eTypeUnbalOutAtt)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_UNBAL_OUT_ATT(engineProxy, unDeviceHandle, eChannel, eTypeUnbalOutAtt) ? 1 : 0;
+                result = Module1.Proxy_dwr_UNBAL_OUT_ATT(engineProxy, unDeviceHandle, eChannel, eTypeUnbalOutAtt);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1063,11 +1060,11 @@ namespace GalsaVo
             TypeOfGroundLift eTypeGroundLift)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_GROUND_LIFT(engineProxy, unDeviceHandle, eChannel, eTypeGroundLift) ? 1 : 0;
+                result = Module1.Proxy_dwr_GROUND_LIFT(engineProxy, unDeviceHandle, eChannel, eTypeGroundLift);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1077,11 +1074,11 @@ namespace GalsaVo
             TypeOfCodecMode eTypeCodecMode)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_CODEC_MODE(engineProxy, unDeviceHandle, eChannel, eTypeCodecMode) ? 1 : 0;
+                result = Module1.Proxy_dwr_CODEC_MODE(engineProxy, unDeviceHandle, eChannel, eTypeCodecMode);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1091,11 +1088,11 @@ namespace GalsaVo
             byte btDigitalOutAndAnalogOut)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_AF_OUTPUT(engineProxy, unDeviceHandle, eChannel, btDigitalOutAndAnalogOut) ? 1 : 0;
+                result = Module1.Proxy_dwr_AF_OUTPUT(engineProxy, unDeviceHandle, eChannel, btDigitalOutAndAnalogOut);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1105,11 +1102,11 @@ namespace GalsaVo
             TypeOfRmSetting eTypeOfRmSetting)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, eTypeOfRmSetting) ? 1 : 0;
+                result = Module1.Proxy_dwr_RF_REMOTE(engineProxy, unDeviceHandle, eChannel, eTypeOfRmSetting);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1119,11 +1116,11 @@ namespace GalsaVo
             DwtInformation dwtInformation)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_DWT_INFORMATION(engineProxy, unDeviceHandle, eChannel, dwtInformation) ? 1 : 0;
+                result = Module1.Proxy_dwr_DWT_INFORMATION(engineProxy, unDeviceHandle, eChannel, dwtInformation);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1134,22 +1131,22 @@ namespace GalsaVo
             string strTxName)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_PAIRING_SELECT(engineProxy, unDeviceHandle, eChannel, btParingListIndex, strTxName) ? 1 : 0;
+                result = Module1.Proxy_dwr_PAIRING_SELECT(engineProxy, unDeviceHandle, eChannel, btParingListIndex, strTxName);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_PAIRING_COMPLE(uint unDeviceHandle, TypeOfChannel eChannel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_PAIRING_COMPLE(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+                result = Module1.Proxy_dwr_PAIRING_COMPLE(engineProxy, unDeviceHandle, eChannel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1159,11 +1156,11 @@ namespace GalsaVo
             TypeOfPowerSave eTypeOfPowerSave)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_POWER_SAVE(engineProxy, unDeviceHandle, eChannel, eTypeOfPowerSave) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_POWER_SAVE(engineProxy, unDeviceHandle, eChannel, eTypeOfPowerSave);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1174,11 +1171,11 @@ namespace GalsaVo
             ushort wPowerAsMW)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_RF_POWER(engineProxy, unDeviceHandle, eChannel, eTypeOfRfPower, wPowerAsMW) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_RF_POWER(engineProxy, unDeviceHandle, eChannel, eTypeOfRfPower, wPowerAsMW);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1190,22 +1187,22 @@ namespace GalsaVo
             sbyte chATT)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_INPUT_LEVEL(engineProxy, unDeviceHandle, eChannel, eTypeOfInputLevelStatus, bAudioPeak, chATT) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_INPUT_LEVEL(engineProxy, unDeviceHandle, eChannel, eTypeOfInputLevelStatus, bAudioPeak, chATT);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_TX_LCF(uint unDeviceHandle, TypeOfChannel eChannel, ushort wActualLCF)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_LCF(engineProxy, unDeviceHandle, eChannel, wActualLCF) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_LCF(engineProxy, unDeviceHandle, eChannel, wActualLCF);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1215,55 +1212,55 @@ namespace GalsaVo
             TypeOfPhantomStatus eTypeOfPhantomStatus)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_48V(engineProxy, unDeviceHandle, eChannel, eTypeOfPhantomStatus) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_48V(engineProxy, unDeviceHandle, eChannel, eTypeOfPhantomStatus);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_TX_ATT(uint unDeviceHandle, TypeOfChannel eChannel, sbyte chATT)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_ATT(engineProxy, unDeviceHandle, eChannel, chATT) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_ATT(engineProxy, unDeviceHandle, eChannel, chATT);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_SEND_GP_CH_TO_TX(uint unDeviceHandle, TypeOfChannel eChannel, ref bool rAck)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_SEND_GP_CH_TO_TX(engineProxy, unDeviceHandle, eChannel, ref rAck) ? 1 : 0;
+                result = Module1.Proxy_dwr_SEND_GP_CH_TO_TX(engineProxy, unDeviceHandle, eChannel, ref rAck);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_SEND_RF_FREQ_TO_RM_CPU(uint unDeviceHandle, TypeOfChannel eChannel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_SEND_RF_FREQ_TO_RM_CPU(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+                result = Module1.Proxy_dwr_SEND_RF_FREQ_TO_RM_CPU(engineProxy, unDeviceHandle, eChannel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_TX_NAME(uint unDeviceHandle, TypeOfChannel eChannel, string strName)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_NAME(engineProxy, unDeviceHandle, eChannel, strName) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_NAME(engineProxy, unDeviceHandle, eChannel, strName);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1273,22 +1270,22 @@ namespace GalsaVo
             TypeOfInputLevelStatus eTypeOfInputLevelStatus)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_MIC_LINE_SEL(engineProxy, unDeviceHandle, eChannel, eTypeOfInputLevelStatus) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_MIC_LINE_SEL(engineProxy, unDeviceHandle, eChannel, eTypeOfInputLevelStatus);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_TX_BATTERY_TIME_RESET(uint unDeviceHandle, TypeOfChannel eChannel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_BATTERY_TIME_RESET(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_BATTERY_TIME_RESET(engineProxy, unDeviceHandle, eChannel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1298,11 +1295,11 @@ namespace GalsaVo
             [MarshalAs(UnmanagedType.U1)] bool bInternalSG)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_INTERNAL_SG(engineProxy, unDeviceHandle, eChannel, bInternalSG) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_INTERNAL_SG(engineProxy, unDeviceHandle, eChannel, bInternalSG);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1312,44 +1309,44 @@ namespace GalsaVo
             [MarshalAs(UnmanagedType.U1)] bool bPowerSwLock)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_POWER_SW_LOCK(engineProxy, unDeviceHandle, eChannel, bPowerSwLock) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_POWER_SW_LOCK(engineProxy, unDeviceHandle, eChannel, bPowerSwLock);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_SEND_CODEC_MODE_TO_TX(uint unDeviceHandle, TypeOfChannel eChannel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_SEND_CODEC_MODE_TO_TX(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+                result = Module1.Proxy_dwr_SEND_CODEC_MODE_TO_TX(engineProxy, unDeviceHandle, eChannel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_DANTE_ID(uint unDeviceHandle, string strID)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_DANTE_ID(engineProxy, unDeviceHandle, strID) ? 1 : 0;
+                result = Module1.Proxy_dwr_DANTE_ID(engineProxy, unDeviceHandle, strID);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_DIVERSITY_SETTING(uint unDeviceHandle, TypeOfDiversitySetting eSetting, ref bool rAck)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_DIVERSITY_SETTING(engineProxy, unDeviceHandle, eSetting, ref rAck) ? 1 : 0;
+                result = Module1.Proxy_dwr_DIVERSITY_SETTING(engineProxy, unDeviceHandle, eSetting, ref rAck);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1361,11 +1358,11 @@ namespace GalsaVo
             byte btANT_ATT_d)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_ANT_ATT_V2(engineProxy, unDeviceHandle, btANT_ATT_a, btANT_ATT_b, btANT_ATT_c, btANT_ATT_d) ? 1 : 0;
+                result = Module1.Proxy_dwr_ANT_ATT_V2(engineProxy, unDeviceHandle, btANT_ATT_a, btANT_ATT_b, btANT_ATT_c, btANT_ATT_d);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1374,44 +1371,44 @@ namespace GalsaVo
             TypeOfMonitoringMode eMode)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_MONITORING_MODE(engineProxy, unDeviceHandle, eMode) ? 1 : 0;
+                result = Module1.Proxy_dwr_MONITORING_MODE(engineProxy, unDeviceHandle, eMode);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_SUBOUT_SELECT(uint unDeviceHandle, TypeOfSuboutSelect eSelect)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_SUBOUT_SELECT(engineProxy, unDeviceHandle, eSelect) ? 1 : 0;
+                result = Module1.Proxy_dwr_SUBOUT_SELECT(engineProxy, unDeviceHandle, eSelect);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_OUTPUT_SWAP(uint unDeviceHandle, TypeOfOutputSwap eSwap)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_OUTPUT_SWAP(engineProxy, unDeviceHandle, eSwap) ? 1 : 0;
+                result = Module1.Proxy_dwr_OUTPUT_SWAP(engineProxy, unDeviceHandle, eSwap);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_RX_SETTING_LOCK(uint unDeviceHandle, TypeOfSettingLock eLock)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_RX_SETTING_LOCK(engineProxy, unDeviceHandle, eLock) ? 1 : 0;
+                result = Module1.Proxy_dwr_RX_SETTING_LOCK(engineProxy, unDeviceHandle, eLock);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1421,22 +1418,22 @@ namespace GalsaVo
             byte btLevel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_MAIN_OUT_LEVEL(engineProxy, unDeviceHandle, eChanne, btLevel) ? 1 : 0;
+                result = Module1.Proxy_dwr_MAIN_OUT_LEVEL(engineProxy, unDeviceHandle, eChanne, btLevel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_SEARCH_TX(uint unDeviceHandle, TypeOfChannel eChannel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_SEARCH_TX(engineProxy, unDeviceHandle, eChannel) ? 1 : 0;
+                result = Module1.Proxy_dwr_SEARCH_TX(engineProxy, unDeviceHandle, eChannel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1446,11 +1443,11 @@ namespace GalsaVo
             TypeOfBatteryDisplayMode eMode)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_BATTERY_DISPLAY(engineProxy, unDeviceHandle, eChannel, eMode) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_BATTERY_DISPLAY(engineProxy, unDeviceHandle, eChannel, eMode);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1460,11 +1457,11 @@ namespace GalsaVo
             TypeOfTxLock eTxLock)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_LOCK(engineProxy, unDeviceHandle, eChannel, eTxLock) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_LOCK(engineProxy, unDeviceHandle, eChannel, eTxLock);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1474,22 +1471,22 @@ namespace GalsaVo
             TypeOfTransmitter eTypeOfTransmitter)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_TX_TYPE(engineProxy, unDeviceHandle, eChannel, eTypeOfTransmitter) ? 1 : 0;
+                result = Module1.Proxy_dwr_TX_TYPE(engineProxy, unDeviceHandle, eChannel, eTypeOfTransmitter);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool dwr_CHANNEL_LABEL(uint unDeviceHandle, TypeOfChannel eChannel, string strLabel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_dwr_CHANNEL_LABEL(engineProxy, unDeviceHandle, eChannel, strLabel) ? 1 : 0;
+                result = Module1.Proxy_dwr_CHANNEL_LABEL(engineProxy, unDeviceHandle, eChannel, strLabel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1509,33 +1506,33 @@ namespace GalsaVo
         public unsafe bool pb_UpdateReceiverInfo(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_UpdateReceiverInfo(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_pb_UpdateReceiverInfo(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool pb_ANT_ATT(uint unDeviceHandle, TypeOfAntAtt a, TypeOfAntAtt b)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_ANT_ATT(engineProxy, unDeviceHandle, a, b) ? 1 : 0;
+                result = Module1.Proxy_pb_ANT_ATT(engineProxy, unDeviceHandle, a, b);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool pb_ANT_DC_OUTPUT(uint unDeviceHandle, TypeOfAntDcOut eTypeOfAntDcOut)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_ANT_DC_OUTPUT(engineProxy, unDeviceHandle, eTypeOfAntDcOut) ? 1 : 0;
+                result = Module1.Proxy_pb_ANT_DC_OUTPUT(engineProxy, unDeviceHandle, eTypeOfAntDcOut);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1544,11 +1541,11 @@ namespace GalsaVo
             TypeOfAnalogOutputLevel eTypeOfAnalogOutputLevel)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_ANALOG_OUTPUT_LEVEL(engineProxy, unDeviceHandle, eTypeOfAnalogOutputLevel) ? 1 : 0;
+                result = Module1.Proxy_pb_ANALOG_OUTPUT_LEVEL(engineProxy, unDeviceHandle, eTypeOfAnalogOutputLevel);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1557,11 +1554,11 @@ namespace GalsaVo
             TypeOfModeAESEBU eTypeOfModeAESEBU)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_AES_EBU_LVL_MIC(engineProxy, unDeviceHandle, eTypeOfModeAESEBU) ? 1 : 0;
+                result = Module1.Proxy_pb_AES_EBU_LVL_MIC(engineProxy, unDeviceHandle, eTypeOfModeAESEBU);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1570,11 +1567,11 @@ namespace GalsaVo
             TypeOfWordSyncSource eTypeOfWordSyncSource)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_WORD_SYNC_SOURCE(engineProxy, unDeviceHandle, eTypeOfWordSyncSource) ? 1 : 0;
+                result = Module1.Proxy_pb_WORD_SYNC_SOURCE(engineProxy, unDeviceHandle, eTypeOfWordSyncSource);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1583,22 +1580,22 @@ namespace GalsaVo
             TypeOfHpMonitorMode eTypeOfHpMonitorMode)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_HP_MONITOR_MODE(engineProxy, unDeviceHandle, eTypeOfHpMonitorMode) ? 1 : 0;
+                result = Module1.Proxy_pb_HP_MONITOR_MODE(engineProxy, unDeviceHandle, eTypeOfHpMonitorMode);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool pb_PB_NAME(uint unDeviceHandle, string strName)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_PB_NAME(engineProxy, unDeviceHandle, strName) ? 1 : 0;
+                result = Module1.Proxy_pb_PB_NAME(engineProxy, unDeviceHandle, strName);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1607,44 +1604,44 @@ namespace GalsaVo
             AlertFunctionSetting afs)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_ALERT_FUNCTION_SETTING(engineProxy, unDeviceHandle, afs) ? 1 : 0;
+                result = Module1.Proxy_pb_ALERT_FUNCTION_SETTING(engineProxy, unDeviceHandle, afs);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool pb_SELECT_MONITOR(uint unDeviceHandle, byte btHpMonitorSettings)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_SELECT_MONITOR(engineProxy, unDeviceHandle, btHpMonitorSettings) ? 1 : 0;
+                result = Module1.Proxy_pb_SELECT_MONITOR(engineProxy, unDeviceHandle, btHpMonitorSettings);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool pb_QL_SENSITIVITY(uint unDeviceHandle, TypeOfQL_Sensitivity eTypeOfQL_Sensitivity)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_pb_QL_SENSITIVITY(engineProxy, unDeviceHandle, eTypeOfQL_Sensitivity) ? 1 : 0;
+                result = Module1.Proxy_pb_QL_SENSITIVITY(engineProxy, unDeviceHandle, eTypeOfQL_Sensitivity);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool bc_CHARGE_MODE(uint unDeviceHandle, TypeOfBCChargeMode eTypeOfBCChargeMode)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_bc_CHARGE_MODE(engineProxy, unDeviceHandle, eTypeOfBCChargeMode) ? 1 : 0;
+                result = Module1.Proxy_bc_CHARGE_MODE(engineProxy, unDeviceHandle, eTypeOfBCChargeMode);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1654,11 +1651,11 @@ namespace GalsaVo
             [MarshalAs(UnmanagedType.U1)] bool bBlinkOn)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_bc_IDENTIFICATION(engineProxy, unDeviceHandle, eChannel, bBlinkOn) ? 1 : 0;
+                result = Module1.Proxy_bc_IDENTIFICATION(engineProxy, unDeviceHandle, eChannel, bBlinkOn);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1689,44 +1686,44 @@ namespace GalsaVo
             int nRetry)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_device_SetConnectionConfig(engineProxy, unDeviceHandle, nTimeout, nRetry) ? 1 : 0;
+                result = Module1.Proxy_device_SetConnectionConfig(engineProxy, unDeviceHandle, nTimeout, nRetry);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool device_ClearConnectionConfig(uint unDeviceHandle)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_device_ClearConnectionConfig(engineProxy, unDeviceHandle) ? 1 : 0;
+                result = Module1.Proxy_device_ClearConnectionConfig(engineProxy, unDeviceHandle);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SetLocalIPAddress(string strLocalIPAddress)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SetLocalIPAddress(engineProxy, strLocalIPAddress) ? 1 : 0;
+                result = Module1.Proxy_SetLocalIPAddress(engineProxy, strLocalIPAddress);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool FindDeviceConfigValueAsInt(string strConfigFileName, string strTagName, ref int rnValue)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_FindDeviceConfigValueAsInt(engineProxy, strConfigFileName, strTagName, ref rnValue) ? 1 : 0;
+                result = Module1.Proxy_FindDeviceConfigValueAsInt(engineProxy, strConfigFileName, strTagName, ref rnValue);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1785,11 +1782,11 @@ namespace GalsaVo
         public unsafe bool SaveAsDWL2File(DWL2MiscData miscData, string strFilePath)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SaveAsDWL2File(engineProxy, miscData, strFilePath) ? 1 : 0;
+                result = Module1.Proxy_SaveAsDWL2File(engineProxy, miscData, strFilePath);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1809,11 +1806,11 @@ namespace GalsaVo
         public unsafe bool CheckUnknownTransmitterTypesExist(string strFilePath)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_CheckUnknownTransmitterTypesExist(engineProxy, strFilePath) ? 1 : 0;
+                result = Module1.Proxy_CheckUnknownTransmitterTypesExist(engineProxy, strFilePath);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1833,11 +1830,11 @@ namespace GalsaVo
         public unsafe bool SaveSingleDWRSetting(string strFilePath, SDWR setting)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SaveSingleDWRSetting(engineProxy, strFilePath, setting) ? 1 : 0;
+                result = Module1.Proxy_SaveSingleDWRSetting(engineProxy, strFilePath, setting);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1857,11 +1854,11 @@ namespace GalsaVo
         public unsafe bool SaveSingleDWTSetting(string strFilePath, SDWT setting)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SaveSingleDWTSetting(engineProxy, strFilePath, setting) ? 1 : 0;
+                result = Module1.Proxy_SaveSingleDWTSetting(engineProxy, strFilePath, setting);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1881,11 +1878,11 @@ namespace GalsaVo
         public unsafe bool SaveSinglePBSetting(string strFilePath, SPB setting)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SaveSinglePBSetting(engineProxy, strFilePath, setting) ? 1 : 0;
+                result = Module1.Proxy_SaveSinglePBSetting(engineProxy, strFilePath, setting);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1905,11 +1902,11 @@ namespace GalsaVo
         public unsafe bool SaveCPAFile(CPAFormatData cpaFormatData, string strFilePath)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SaveCPAFile(engineProxy, cpaFormatData, strFilePath) ? 1 : 0;
+                result = Module1.Proxy_SaveCPAFile(engineProxy, cpaFormatData, strFilePath);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
@@ -1929,11 +1926,11 @@ namespace GalsaVo
         public unsafe bool SaveSCDATFile(SCDATFormatData scdatFormatData, string strFilePath)
         {
             CWirelessStudioEngineProxy* engineProxy = m_pEngineProxy;
-            int num = 0;
+            bool result = false;
             if (engineProxy != null)
-                num = Module1.Proxy_SaveSCDATFile(engineProxy, scdatFormatData, strFilePath) ? 1 : 0;
+                result = Module1.Proxy_SaveSCDATFile(engineProxy, scdatFormatData, strFilePath);
             GC.KeepAlive(this);
-            return num != 0;
+            return result;
         }
 
         /// <summary>
