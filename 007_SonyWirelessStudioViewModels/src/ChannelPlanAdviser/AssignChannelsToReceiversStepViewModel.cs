@@ -1384,7 +1384,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                         // receiver's destination code. The block below may still replace it with
                         // the band block of the first format matching the channel's band and that
                         // destination code.
-                        var bandblock = FindBandBlockToAssign(chplanItem, receiver) ?? (BandBlockCode)255;
+                        var bandblock = FindBandBlockToAssign(chplanItem, receiver) ?? BandBlockCode.Unknown;
 
                         {
                             var receiverDestInfo = receiver.Destination();
@@ -1751,8 +1751,8 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                     // The band list is collected only for band block 255, or for the DWR-R02DN blocks
                     // listed per location. The filter then matches plans by the bands that the
                     // channel's band property offers.
-                    if (ChannelFilterShouldBeForJIRA2363(bandBlockCode)
-                        || ChannelFilterShouldBeForJIRA2366(receiver.Model, bandBlockCode, location))
+                    if (ChannelFilterShouldBeForUnknownBandBlock(bandBlockCode)
+                        || ChannelFilterShouldBeForExtraBandBlock(receiver.Model, bandBlockCode, location))
                     {
                         bandCodes = (receiverChannelItem.ReceiverChannel.GetProperBand() as ISelectableDeviceProperty<BandInfo>)
                                     .AvailableValues.Select(bandInfo => bandInfo.Code).ToArray();
@@ -1778,51 +1778,42 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
             {
                 // レシーバー用フィルタが利用できないとき
                 // チャネルプラン一覧を空にする
-                param = new Tuple<BandBlockCode, DestinationCode, BandCode[]>((BandBlockCode)255, (DestinationCode)0, null);
+                param = new Tuple<BandBlockCode, DestinationCode, BandCode[]>(BandBlockCode.Unknown, DestinationCode.Unknown, null);
             }
 
             return new Tuple<ChannelFilteringType, object>(cftype, param);
         }
 
-        private static Boolean ChannelFilterShouldBeForJIRA2363( BandBlockCode bandBlockCode )
+        private static Boolean ChannelFilterShouldBeForUnknownBandBlock( BandBlockCode bandBlockCode )
         {
-            bool retVal = false;
-
-            if ( 255 == (byte)bandBlockCode)
-            {
-                retVal = true;
-            }
-
-            return retVal;
+            return bandBlockCode == BandBlockCode.Unknown;
         }
 
-        private static Boolean ChannelFilterShouldBeForJIRA2366(
+        private static Boolean ChannelFilterShouldBeForExtraBandBlock(
             DeviceModel deviceModel,
             BandBlockCode bandBlockCode,
             Location location
         )
             {
-            bool retVal = false;
             if (deviceModel == DeviceModel.DWR_R02DN)
             {
                 switch (location)
                 {
                     case Location.Japan:
-                        if (bandBlockCode == (BandBlockCode) 105)
+                        if (bandBlockCode == BandBlockCode.Code105)
                         {
                             return true;
                         }
                         break;
                     case Location.Europe:
-                        if (bandBlockCode == (BandBlockCode) 23)
+                        if (bandBlockCode == BandBlockCode.Code23)
                         {
                             return true;
                         }
                         break;
                     case Location.America:
-                        var _bandBlockCode = (Byte)bandBlockCode;
-                        if (_bandBlockCode == 40            //Band40
-                            || _bandBlockCode == 44)        //Band44
+                        if (bandBlockCode == BandBlockCode.Code40            //Band40
+                            || bandBlockCode == BandBlockCode.Code44)        //Band44
                         {
                             return true;
                         }
@@ -1832,7 +1823,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                 }
             }
 
-            return retVal;
+            return false;
         }
 
         private static Predicate<ICPAChannelContext> CreateChannelFilter(Tuple<ChannelFilteringType, object> param, Location location)
@@ -1846,17 +1837,16 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                         var item = param.Item2 as Tuple<BandBlockCode, DestinationCode, BandCode[]>;
                         var bandBlockCode = item.Item1;
 
-                        // JIRA-2363 に下記の処理を追加
-                        if (ChannelFilterShouldBeForJIRA2363(bandBlockCode))
+                        if (ChannelFilterShouldBeForUnknownBandBlock(bandBlockCode))
                         {
                             // Band block 255 with destination code 0 is the marker for "no
                             // receiver available", so the list is shown empty.
-                            if (item.Item2 == (DestinationCode) 0x0)
+                            if (item.Item2 == DestinationCode.Unknown)
                             {
                                 return CreateEmptyChannelFilter();
                             }
 
-                            return CreateChannelFilterForJIRA2363(item.Item3);
+                            return CreateChannelFilterUsingBands(item.Item3);
                         }
 
                         var bandCodes = item.Item3;
@@ -1894,12 +1884,12 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
 
         private static Predicate<ICPAChannelContext> CreateEmptyChannelFilter()
         {
-            // JIRA-2363 対策で使い始めた「ない組み合わせでチャネルプランをフィルタリングする」
+            // 「ない組み合わせでチャネルプランをフィルタリングする」
             // という表現方法
             return (x) => false;
         }
 
-        private static Predicate<ICPAChannelContext> CreateChannelFilterForJIRA2363(BandCode[] bandCodes)
+        private static Predicate<ICPAChannelContext> CreateChannelFilterUsingBands(BandCode[] bandCodes)
         {
             return channel =>
                 bandCodes.Exists(bandCode => bandCode == channel.Band.Code);
@@ -1911,7 +1901,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
             {
                 // Plans carrying the location's extra band block are matched by the receiver's
                 // selectable bands. All other plans are matched by the receiver's own band block.
-                if (ContainsBandBlockForJIRA2366(channel, bandBlockCode, location))
+                if (ContainsExtraBandBlock(channel, bandBlockCode, location))
                 {
                     return bandCodes.Exists(bandCode => bandCode == channel.Band.Code);
                 }
@@ -1920,7 +1910,7 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
             };
         }
 
-        private static Boolean ContainsBandBlockForJIRA2366(
+        private static Boolean ContainsExtraBandBlock(
             ICPAChannelContext channel,
             BandBlockCode receiverBandBlockCode,
             Location location
@@ -1937,10 +1927,9 @@ namespace Sony.WirelessStudio.ViewModels.ChannelPlanAdviser
                     addlBandBlockCode = 144;                            //Band144-P
                     break;
                 case Location.America:
-                    var _bandBlockCode = (Byte)receiverBandBlockCode;
-                    if (_bandBlockCode == 40)                           //Band40-X
+                    if (receiverBandBlockCode == BandBlockCode.Code40)                           //Band40-X
                     {   addlBandBlockCode = 57;      }                  //Band57-P
-                    else if (_bandBlockCode == 44)                      //Band44-X
+                    else if (receiverBandBlockCode == BandBlockCode.Code44)                      //Band44-X
                     {   addlBandBlockCode = 55;      }                  //Band55-P
                     break;
                 default:
