@@ -1135,16 +1135,16 @@ namespace Sony.WirelessStudio.ViewModels
             }
 
 
-            var rfPowerPropertyz = rfPowerProperty as ISelectableDeviceProperty<RFPowerInfo>;
-            var rfPowerPropertyzz = rfPowerProperty as IDevicePropertyAsyncEditor<RFPowerInfo>;
-            if (rfPowerPropertyz == null || rfPowerPropertyzz == null)
+            var selectableRfPower = rfPowerProperty as ISelectableDeviceProperty<RFPowerInfo>;
+            var rfPowerEditor = rfPowerProperty as IDevicePropertyAsyncEditor<RFPowerInfo>;
+            if (selectableRfPower == null || rfPowerEditor == null)
             {
                 return;
             }
 
             var rfPowerToSettingValueCandidate = RFPowerInfo.Void;
 
-            var availableValues = rfPowerPropertyz.AvailableValues;
+            var availableValues = selectableRfPower.AvailableValues;
 
             switch (rfPowerToSet.Mode)
             {
@@ -1212,7 +1212,7 @@ namespace Sony.WirelessStudio.ViewModels
                 return;
             }
 
-            ITask<ITaskResult> settingTask = rfPowerPropertyzz.ChangeValue(rfPowerToSettingValueCandidate, null);
+            ITask<ITaskResult> settingTask = rfPowerEditor.ChangeValue(rfPowerToSettingValueCandidate, null);
             // This blocks the calling task until the device replies, so the progress for the row
             // only moves on after the write.
             settingTask.WaitUntilDone();

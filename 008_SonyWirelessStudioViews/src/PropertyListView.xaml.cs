@@ -171,20 +171,20 @@ namespace Sony.WirelessStudio.Views
             }
             if (e.RemovedCells.Count > 0)
             {
-                // Despite its name, the flag stops logging from the first removed cell that has no
-                // column header onward.
-                bool isFirst = false;
+                // Set at the first removed cell that has no column header; logging stops from there
+                // onward.
+                bool headerlessCellSeen = false;
                 foreach (var dataCellInfo in e.RemovedCells)
                 {
                     int index = dataGrid.Items.IndexOf(dataCellInfo.Item);
-                    if (dataCellInfo.Column.Header != null && !isFirst)
+                    if (dataCellInfo.Column.Header != null && !headerlessCellSeen)
                     {
                         LogOP.InfoFormat("deselect PropertyList [{0}] at {1}", ((TextBlock)dataCellInfo.Column.Header).Text,
                             MyViewModel.getReceiverChannelStr(index));
                     }
                     else
                     {
-                        isFirst = true;
+                        headerlessCellSeen = true;
                     }
 
                     // If the row being deselected was the edit anchor, the anchor moves to some

@@ -116,19 +116,19 @@ namespace Sony.WirelessStudio.Views
                 resL = Math.Min(leftSidePreferredLength, maxLeftW);
                 maxRightW = containerLength - resL - allSplitterWidth;
                 resR = Math.Min(rightSidePreferredLength, maxRightW);
-                var lair = new AreaInfo
+                var leftArea = new AreaInfo
                 {
                     Length = resL,
                     MaxLength = maxLeftW,
                     PreferredLength = leftSidePreferredLength,
                 };
-                var rair = new AreaInfo
+                var rightArea = new AreaInfo
                 {
                     Length = resR,
                     MaxLength = maxRightW,
                     PreferredLength = rightSidePreferredLength,
                 };
-                return (lair, rair);
+                return (leftArea, rightArea);
             }
             else
             {
@@ -136,19 +136,19 @@ namespace Sony.WirelessStudio.Views
                 // splitter, and the right column is set to zero.
                 double rawMaxW = containerLength - allSplitterWidth;
                 resL = Math.Min(leftSidePreferredLength, rawMaxW);
-                var lair_ = new AreaInfo
+                var leftArea = new AreaInfo
                 {
                     Length = resL,
                     MaxLength = rawMaxW,
                     PreferredLength = leftSidePreferredLength,
                 };
-                var rair_ = new AreaInfo
+                var rightArea = new AreaInfo
                 {
                     Length = 0,
                     MaxLength = 0,
                     PreferredLength = rightSidePreferredLength,
                 };
-                return (lair_, rair_);
+                return (leftArea, rightArea);
             }
         }
 
