@@ -1393,9 +1393,9 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 foreach (ModelIF.RFPowerInfo info in available)
                 {
-                    // "Mid" matches Mid with value 10, or High with value 10, since 50 / 5 is 10.
-                    if ((info.Mode == RFPower.Mid && info.Value == (uint)(10 / 1))
-                        || (info.Mode == RFPower.High && info.Value == (uint)(50 / 5)))
+                    // "Mid" matches Mid with value 10, or High with value 10.
+                    if ((info.Mode == RFPower.Mid && info.Value == 10)
+                        || (info.Mode == RFPower.High && info.Value == 10))
                     {
                         newPowerInfo = info;
                         break;
@@ -1407,8 +1407,8 @@ namespace Sony.WirelessStudio.ViewModels
                 foreach (ModelIF.RFPowerInfo info in available)
                 {
                     // "High" matches High with value 25 or 50.
-                    if ((info.Mode == RFPower.High && info.Value == (uint)(25 / 1))
-                        || (info.Mode == RFPower.High && info.Value == (uint)(50 / 1)))
+                    if ((info.Mode == RFPower.High && info.Value == 25)
+                        || (info.Mode == RFPower.High && info.Value == 50))
                     {
                         newPowerInfo = info;
                         break;

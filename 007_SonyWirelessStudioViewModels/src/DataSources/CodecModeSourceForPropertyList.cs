@@ -37,7 +37,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// Holds the mode asked for in the last online selection, and keeps it after a cancel so
         /// callers can still read what was asked.
         /// </summary>
-        public CodecMode ChangingValue { get; set; } = (CodecMode)CommonConstants.NoFunctionCastByte;
+        public CodecMode ChangingValue { get; set; } = CodecMode.NoFunction;
 
         /// <summary>
         /// Constructs a new instance of <see cref="CodecModeSourceForPropertyList"/> with specified <paramref name="deviceProperty"/>.
@@ -52,7 +52,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // entry.
             if (DeviceProperty.IsNoFunction)
             {
-                UpdateItemsWithSingleItem( new CodecModeSourceItem( (CodecMode)CommonConstants.NoFunctionCastByte ) );
+                UpdateItemsWithSingleItem( new CodecModeSourceItem( CodecMode.NoFunction ) );
             }
         }
 
@@ -160,7 +160,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// <returns></returns>
         protected override CodecModeSourceItem CreateItemForNoFunction()
         {
-            return new CodecModeSourceItem( (CodecMode)CommonConstants.NoFunctionCastByte );
+            return new CodecModeSourceItem( CodecMode.NoFunction );
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             bool ret = false;
             // The int is truncated to a byte first, so for example 257 is sent as mode 1.
-            var task = (CodecModeProperty as IDevicePropertyAsyncEditor<CodecMode>).ChangeValue( (CodecMode)(int)((byte)value), null );
+            var task = (CodecModeProperty as IDevicePropertyAsyncEditor<CodecMode>).ChangeValue( (CodecMode)(byte)value, null );
 
             // This blocks the calling thread until the device task has finished.
             task.WaitUntilDone();

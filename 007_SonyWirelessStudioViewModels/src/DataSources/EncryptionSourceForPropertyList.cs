@@ -32,7 +32,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             PasswordString = string.Empty;
         }
 
-        public EncryptionMode ChangingValue { get; set; } = (EncryptionMode)CommonConstants.NoFunctionCastByte;
+        public EncryptionMode ChangingValue { get; set; } = EncryptionMode.NoFunction;
 
         /// <summary>
         /// Constructs a new instance of <see cref="EncryptionSourceForPropertyList"/> with specified <paramref name="deviceProperty"/>.
