@@ -487,7 +487,7 @@ namespace Sony.WirelessStudio.ViewModels
                             // Send UpdateRecommendedGpCh message and CloseChannelPlanAdviserWindow message to MainViewModel
                             RecommendedGpChManager.UpdateRecommendedGpChWithCPAResult();
                             
-                            // [US1602] Regional Frequency List: START
+                            // Regional Frequency List: START
                             // According to user's request, refer to the new rule to switch GpChDisplaySetting.DisplayType.
                             // Switch GpChDisplaySetting.DisplayType according to the check box of the completion screen in Channel Plan Adviser and availability of RecommendedGpCh feature.
                             if (viewModel.ReflectRecommendedGpChChecked && RecommendedGpCh.IsEnabled)
@@ -498,7 +498,7 @@ namespace Sony.WirelessStudio.ViewModels
 							{
 								GpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
 							}
-                            // [US1602] Regional Frequency List: END
+                            // Regional Frequency List: END
                             
                             // Send close message and request to save model data.
                             Messenger.Default.Send(new CloseChannelPlanAdviserWindowMessage(true), CloseChannelPlanAdviserWindowMessage.Token);
@@ -571,11 +571,11 @@ namespace Sony.WirelessStudio.ViewModels
                         // only once the other steps are back to their initial state.
                         this.SelectedStepIndex = this.Steps.IndexOf(this.IntroductionStep);
                         
-                        // [US1602] Regional Frequency List: START
+                        // Regional Frequency List: START
                         // Clear Recommended GpCh and switch GpChDisplaySetting.DisplayType.
                         RecommendedGpChManager.ClearRecommendedGpCh();
                         GpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
-                        // [US1602] Regional Frequency List: END
+                        // Regional Frequency List: END
 
                         // Preparation for editing CPA by CPA Worker
                         CPADataManager.PrepareEditCPA();
@@ -659,11 +659,11 @@ namespace Sony.WirelessStudio.ViewModels
 
         private ICPADataManager CPADataManager { get; set; }
 
-        // [US1602] Regional Frequency List: START
+        // Regional Frequency List: START
         private IGpChDisplaySetting GpChDisplaySetting { get; set; }
         private IRecommendedGpCh RecommendedGpCh { get; set; }
         private IRecommendedGpChManager RecommendedGpChManager { get; set; }
-        // [US1602] Regional Frequency List: END
+        // Regional Frequency List: END
 
         /// <summary>
         /// Cleanup unmanaged resources.

@@ -200,7 +200,7 @@ namespace Sony.WirelessStudio.ViewModels {
 			PropertyChangedEventHelper.Observe(RFChartDisplaySetting, RFChartDisplaySetting_PropertyChanged);
 			PropertyChangedEventHelper.Observe(OtherSetting, OtherSetting_PropertyChanged);
 
-			MarkListEventColumnWidth = EVENT_COLUMN_WIDTH_FIX;  // STADEV-1387
+			MarkListEventColumnWidth = EVENT_COLUMN_WIDTH_FIX;
 
 			ShouldMakeAlertListEvenIfHidden = true;
 			ShouldMakeMarkListEvenIfHidden = true;

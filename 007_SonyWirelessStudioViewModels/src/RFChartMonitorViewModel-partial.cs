@@ -32,7 +32,7 @@ namespace Sony.WirelessStudio.ViewModels {
 		private static readonly ILog LogOP = LogUtility.GetLoggerOP(MethodInfo.GetCurrentMethod().DeclaringType);
 
 		private static readonly double DEFAULT_EVENT_COLUMN_WIDTH = 500;
-		private static readonly double EVENT_COLUMN_WIDTH_FIX = 150;   // STADEV-1387
+		private static readonly double EVENT_COLUMN_WIDTH_FIX = 150;
 		
 		// ----------------------------------------------------------------
 		// Configurations.
@@ -48,17 +48,15 @@ namespace Sony.WirelessStudio.ViewModels {
 
 		private RFChartMarkCommand markCommand;
 
-		private double markListEventColumnWidth = DEFAULT_EVENT_COLUMN_WIDTH;  // STADEV-1387
+		private double markListEventColumnWidth = DEFAULT_EVENT_COLUMN_WIDTH;
 
 		// Note:
 		// NEVER call LoadableListViewWithButtons.IsVisible() (bool LoadableListViewWithButtons.IsVisible()) in the same way as other UI controls.
 		// It always returns false even if the view is shown as expected.
 		// Please use LoadableListViewWithButtons.Visibility if you want to get the visible state correctly.
 
-		// STADEV-1764
 		private bool alertListViewVisible_ = true;
 
-		// STADEV-1764
 		private bool markListViewVisible_ = true;
 
 		// ----------------------------------------------------------------
@@ -263,7 +261,6 @@ namespace Sony.WirelessStudio.ViewModels {
 			ClearAlertListItems();
 		}
 
-		// STADEV-1764
 		public bool AlertListViewVisible {
 			get { return alertListViewVisible_; }
 			set {
@@ -339,7 +336,6 @@ namespace Sony.WirelessStudio.ViewModels {
 			ClearMarkListItems();
 		}
 
-		// STADEV-1764
 		public bool MarkListViewVisible {
 			get { return markListViewVisible_; }
 			set {
@@ -604,7 +600,7 @@ namespace Sony.WirelessStudio.ViewModels {
 		// ----------------------------------------------------------------
 		// Development.
 		
-		private void AdjustMarkListEventColumnWidth() {   // STADEV-1387
+		private void AdjustMarkListEventColumnWidth() {
 			// All items have not been added yet.
 			if (MarkItems.Count == 0) {
 				// With no marks, the column falls back to the default width instead of the minimum
@@ -629,7 +625,7 @@ namespace Sony.WirelessStudio.ViewModels {
 		/// Font, size and culture approximate the mark list's rendering; if the view's font
 		/// changes, this estimate no longer matches.
 		/// </summary>
-		private double MeasureTextLength(string text) {  // STADEV-1387
+		private double MeasureTextLength(string text) {
 			if (string.IsNullOrEmpty(text)) {
 				return 0;
 			}

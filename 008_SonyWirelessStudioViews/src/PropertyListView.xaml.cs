@@ -57,7 +57,7 @@ namespace Sony.WirelessStudio.Views
         private DataGridCell CurrentEditingCell { get; set; } = null;
 
 
-        // #76942：AlertFunction を開いて、サイドのプロパティリストが押下されると、プロパティリストの選択位置が正しくスクロールされない(チラつく)現象の修正
+        // AlertFunction を開いて、サイドのプロパティリストが押下されると、プロパティリストの選択位置が正しくスクロールされない(チラつく)現象の修正
         // ※__ここから
         private bool IsNeedUpdateListRowsSelectionWhenVisible { get; set; } = false;
 
@@ -73,7 +73,7 @@ namespace Sony.WirelessStudio.Views
             // そのため、DataGridがVisibleな状態でScrollIntoView()するように処理する。
             if (this.IsVisible)
             {
-                // #52493対応：マルチスキャン時もプロパティリストを表示させると例外エラーになる、のEX対策
+                // マルチスキャン時もプロパティリストを表示させると例外エラーになる、のEX対策
                 MyViewModel.HasBeenVisibledOnce = true;
 
                 if (IsNeedUpdateListRowsSelectionWhenVisible == true)
@@ -84,7 +84,7 @@ namespace Sony.WirelessStudio.Views
             }
         }
 
-        // #76942：__ここまで
+        // ※__ここまで
 
         /// <summary>
         /// 今のList行のセル選択状態に応じて、プロパティ行のセル選択表示状態を更新する
@@ -368,7 +368,7 @@ namespace Sony.WirelessStudio.Views
             var cell = dataGrid.Columns[clickedColumnIndex].GetCellContent(dataGridRow).Parent as DataGridCell;
             if (cell != null)
             {
-                //OP2669 : [CR#8306_102] Show Statusの端子行でOn/OFF等の有効な値以外がプルダウン表示される(AlertFuncの端子行のON/OFFも)
+                //Show Statusの端子行でOn/OFF等の有効な値以外がプルダウン表示される(AlertFuncの端子行のON/OFFも)
                 if (cell.IsEnabled == false)
                 {
                     //disableなcellをクリックしても編集にしないようにする
@@ -419,7 +419,7 @@ namespace Sony.WirelessStudio.Views
                         }
                         else
                         {
-                            //OP2881 : プロパティリストのプルダウン/テキストボックスで_手のマウスアイコンが表示されているセルを2つ選択した状態で_セルの上でマウスクリックする → 選択したセル以外のセルが編集状態になる
+                            //プロパティリストのプルダウン/テキストボックスで_手のマウスアイコンが表示されているセルを2つ選択した状態で_セルの上でマウスクリックする → 選択したセル以外のセルが編集状態になる
 
                             // 単行操作でのクリックの場合、その行の編集状態になるのは道理。
                             // 複数行操作時に下までドラッグした場合は_一番下の行のプロパティが編集状態となるのがUiConceptなので_
@@ -468,9 +468,9 @@ namespace Sony.WirelessStudio.Views
             }
             else
             {
-                // OP2881: プロパティリストのプルダウン/テキストボックスで_手のマウスアイコンが表示されているセルを2つ選択した状態で_セルの上でマウスクリックする → 選択したセル以外のセルが編集状態になる
+                // プロパティリストのプルダウン/テキストボックスで_手のマウスアイコンが表示されているセルを2つ選択した状態で_セルの上でマウスクリックする → 選択したセル以外のセルが編集状態になる
 
-                // OP2857で実装した改修に起因して編集状態となっているセルが下にあれば特に気にしなくていいが _
+                // 以前の改修に起因して編集状態となっているセルが下にあれば特に気にしなくていいが _
                 // ユーザビリティの面から見て_可能な限り始点での編集セルが編集状態であることが望ましいので編集状態にする。
 
                 if (dataGrid.SelectedCells.Count > 0 && DragStartColumnIndex >= 0 && LastSelectedRow != null)
@@ -628,7 +628,6 @@ namespace Sony.WirelessStudio.Views
                 }
             }
 
-            // #45378対応
             if (columnType == PropertyListColumnType.Encryption || columnType == PropertyListColumnType.Codecmode)
             {
                 int editingRowIndex = e.Row.GetIndex();
@@ -822,7 +821,7 @@ namespace Sony.WirelessStudio.Views
             }
         }
 
-        // #71785 $トランスミッタの入力値チェックへの対応
+        // トランスミッタの入力値チェックへの対応
 
         private void CommonTextBox_KeyDown(object sender, KeyEventArgs e)
         {
@@ -2166,7 +2165,7 @@ namespace Sony.WirelessStudio.Views
         #endregion
 
         /// <summary>
-        /// #2000 ViewModelからのプロパティリストのセル選択依頼のハンドラ
+        /// ViewModelからのプロパティリストのセル選択依頼のハンドラ
         /// </summary>
         /// <param name="selectedIndexList">選択する行の添字のリスト</param>
         private void ChangeListRowsSelection(List<int> selectedIndexList, PropertyListSourceItem scrollTargetItem)
@@ -2191,7 +2190,6 @@ namespace Sony.WirelessStudio.Views
                 return;
             }
 
-            // #84021対応
             // 一つ下へのスクロールを計算したいのだけど
             // DataGrid.ViewportHeightプロパティの時点で行描画のpadding部を含んでいるため、
             // LogicalScrollingDirection.Downスクロールを意図した対応
@@ -2204,7 +2202,7 @@ namespace Sony.WirelessStudio.Views
             {
                 int index = selectedIndexList[i];
 
-                // #79763_ScrollIntoViewでアサートが飛ばないように
+                // ScrollIntoViewでアサートが飛ばないように
                 // セルを選択状態にしようとしているListRowがVirtualized状態ならScrollIntoViewを飛ばすように
                 // この処理が適用された場合は実はScrollIntoView以外の副作用が少ないはず
                 DataGridRow target = this.dataGrid.ItemContainerGenerator.ContainerFromIndex(index) as DataGridRow;
@@ -2221,7 +2219,6 @@ namespace Sony.WirelessStudio.Views
                     // ContainerFromIndex lookup below can find it.
                     this.dataGrid.ScrollIntoView(dataGrid.Items[index]);  // 一度仮想化された行要素を実体化させるために一度描画する
 
-                    // #76942
                     // Non-ViewableならVisibleになるまで遅延する
                     if (this.IsVisible == false)
                     {
@@ -2229,9 +2226,9 @@ namespace Sony.WirelessStudio.Views
                     }
                 }
 
-                // #79763_ScrollIntoViewでアサートが飛ばないように
+                // ScrollIntoViewでアサートが飛ばないように
                 // リストの選択状態を反映したいListRowが既に実体化されていれば以下の処理をスキップして実行しない。
-                // #2000 プロパティでProperListViewを操作動作 のEX対策も兼ねてキャストしてコンテナが取得できたときのみ処理を行うように修正。
+                // プロパティでProperListViewを操作動作 のEX対策も兼ねてキャストしてコンテナが取得できたときのみ処理を行うように修正。
                 target = this.dataGrid.ItemContainerGenerator.ContainerFromIndex(index) as DataGridRow;
                 if (target != null)
                 {
@@ -2284,9 +2281,9 @@ namespace Sony.WirelessStudio.Views
             return false;
         }
 
-        // #84602 : 行の連動操作を行った上でUDされたパラメータをかっさらったMuteするのトラブルFIX
+        // 行の連動操作を行った上でUDされたパラメータをかっさらったMuteするのトラブルFIX
 
-        // OP2799:__バランシング出力アッテネータ(_Unbal Out ATT_)のテキストボックス入力で複数行操作して広がりのある範囲に重複値を入力すると、_<上書きしていい行>(_入力した値がメインの行の値と同じ行)が不可操作状態となる。
+        // バランシング出力アッテネータ(_Unbal Out ATT_)のテキストボックス入力で複数行操作して広がりのある範囲に重複値を入力すると、_<上書きしていい行>(_入力した値がメインの行の値と同じ行)が不可操作状態となる。
         // 10dBで複数行選択してズラっと連動させている状態で_リピートボコが押されると_選択した行全ての値がホーム値にMuteされていました。
         // 多分、MainList上の行の選択状態にかかわらず_PropertyListViewで選択した行に対するメソッド呼び出しが行われていて_Muteが呼び出されてしまっているように見えます。
 

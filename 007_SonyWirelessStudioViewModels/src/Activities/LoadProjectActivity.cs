@@ -36,7 +36,7 @@ namespace Sony.WirelessStudio.ViewModels.Activities
                 return;
             }
 
-            // Check unknown transmitter type exists. [WLS-1287]
+            // Check unknown transmitter type exists.
             if (projMgr.CheckUnknownTransmitterTypeExists(dwlFilePath) == true)
             {
                 var res = new OpenMessageBoxMessage()

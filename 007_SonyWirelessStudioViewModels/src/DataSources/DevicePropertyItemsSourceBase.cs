@@ -23,7 +23,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             this.UpdateItemsForNoFunction();
         }
 
-        // ID3-39677：ModelとViewModelの値がズレないように、UpdateItems()が呼ばれるとき、
+        // ModelとViewModelの値がズレないように、UpdateItems()が呼ばれるとき、
         // Lockedプロパティが参照されるため、UpdateItems()はコンストラクタではなく外から呼ばれるようにする。
         public DevicePropertyItemsSourceBase(ISelectableDeviceProperty<TValue> deviceProperty, bool shouldUpdateItems = true)
             : base(deviceProperty)

@@ -42,7 +42,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // stops and clears.
             UpdateCapturing();
 
-            // for Human Interface [UIT3-110]
+            // for Human Interface
             var developerConfiguration = Context.Instance.ModelLocator.GetInstance<IDeveloperConfiguration>();
             // Demo mode writes random QL values in 3540..5139 every 1.26 s. Ticks are skipped
             // while no channel is assigned.
@@ -104,7 +104,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             ReceiverStatus = receiverChannel?.Receiver?.Status;
             ReceiverChannelRxStatus = receiverChannel?.Status.RxStatus;
 
-            // for CMPL13-2603 bug (for ItemsControl on PBUnit virtual PropertyList)
+            // for ItemsControl on PBUnit virtual PropertyList
             PropertyChangedEventHelper.UnobserveWeakly(receiverChannel, ReceiverChannel_PropertyChanged);
             ParentReceiver = receiverChannel?.Receiver;
             if (ParentReceiver != null && ParentReceiver.Parent is IPortableBaseUnit)
@@ -162,7 +162,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// True only when this is not null and not null on <see cref="ReceiverChannel"/>.
         /// </value>
         /// <remarks>
-        /// Note: For CMPL13-2603 bug (for ItemsControl on PBUnit virtual PropertyList).
+        /// Note: For ItemsControl on PBUnit virtual PropertyList.
         /// </remarks>
         IReceiver ParentReceiver { get; set; }
         #endregion
@@ -242,12 +242,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // without a null check, and ParentReceiver is non-null only when a channel was set.
             if (ParentReceiver?.Parent is IPortableBaseUnit)
             {
-                // for CMPL13-2594 and CMPL13-2619 bug
                 return Configuration.RunningMode == RunningMode.Online && ReceiverStatus != null && ReceiverStatus.Alive && ReceiverChannel.IsActive;
             }
             else
             {
-                // for UIT3-110
                 return Configuration.RunningMode == RunningMode.Online && ReceiverStatus != null && ReceiverStatus.Alive;
             }
         }

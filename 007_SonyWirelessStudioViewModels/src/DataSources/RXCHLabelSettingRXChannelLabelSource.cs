@@ -56,7 +56,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 //            このときは以下の条件文は false となるため、呼ばれる前に必ず PropertyChanged 
                 //            イベントが発行されなければならない。
                 //            そのために以下の非同期処理(RunAsync)が必要になる。
-                //            この処理がないと変更への反映が正しく行われなくなる。（Issue #1770）
+                //            この処理がないと変更への反映が正しく行われなくなる。
                 DispatcherHelper.RunAsync(() => {
                     // Runs after the delegate's work; if the value was not accepted, the raised
                     // notification makes the binding fall back to the stored label.

@@ -206,7 +206,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                // Workaround for [CMPL13-2291] bug at CMPL13-02-C
+                // Workaround for a bug
                 if (PowerSave == PowerSave.Unknown)
                     return "NO DATA";
                 return nameString;
@@ -227,8 +227,8 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         {
             get
             {
-                // Workaround for CMPL13-2331 bug for META_SYNC OFF
-                // Workaround for CMPL13-2516 bug for POWER_SAVE/META_SYNC changed after TW mode connection
+                // Workaround for a bug for META_SYNC OFF
+                // Workaround for a bug for POWER_SAVE/META_SYNC changed after TW mode connection
                 if (PowerSave == PowerSave.Unknown || PowerSave == PowerSave.NoData)
                     return "NO DATA";
                 // On transmitter, refer META_SYNC

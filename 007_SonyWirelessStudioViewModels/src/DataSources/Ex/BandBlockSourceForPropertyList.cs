@@ -87,7 +87,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources.Ex
         /// </value>
         /// <remarks>
         /// <para>
-        ///   For CMPL13-2569 bug (Chanel block manual change by band setting).
+        ///   For a manual channel block change by band setting.
         /// </para>
         /// </remarks>
         public DevicePropertyValueSource ChangingValue { get; set; }
@@ -115,7 +115,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources.Ex
         /// </value>
         /// /// <remarks>
         /// <para>
-        ///   For CMPL13-2569 bug (Chanel block manual change by band setting).
+        ///   For a manual channel block change by band setting.
         /// </para>
         /// </remarks>
         public override DevicePropertyValueSource Value
@@ -134,7 +134,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources.Ex
 
         /// <summary>
         /// Responds when <see cref="ChannelPlanDataSourceBase{T}.Value"/> changed.
-        /// Nothing to do for CMPL13-2569 bug (Chanel block manual change by band setting).
+        /// Nothing to do for a manual channel block change by band setting.
         /// </summary>
         protected override void OnValueChanged()
         {

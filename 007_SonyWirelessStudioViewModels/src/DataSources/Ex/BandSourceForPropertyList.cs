@@ -94,7 +94,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources.Ex
         /// </value>
         /// <remarks>
         /// <para>
-        ///   For CMPL13-2569 bug (Chanel block manual change by band setting).
+        ///   For a manual channel block change by band setting.
         /// </para>
         /// </remarks>
         public DevicePropertyValueSource ChangingValue { get; set; }
@@ -122,7 +122,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources.Ex
         /// </value>
         /// <remarks>
         /// <para>
-        ///   For CMPL13-2569 bug (Chanel block manual change by band setting).
+        ///   For a manual channel block change by band setting.
         /// </para>
         /// </remarks>
         public override DevicePropertyValueSource Value
@@ -141,7 +141,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources.Ex
 
         /// <summary>
         /// Responds when <see cref="ChannelPlanDataSourceBase{T}.Value"/> changed.
-        /// Nothing to do for CMPL13-2569 bug (Chanel block manual change by band setting).
+        /// Nothing to do for a manual channel block change by band setting.
         /// </summary>
         protected override void OnValueChanged()
         {
