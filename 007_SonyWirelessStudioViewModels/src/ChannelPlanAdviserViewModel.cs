@@ -122,9 +122,8 @@ namespace Sony.WirelessStudio.ViewModels
             CPACommonData.DetectOccupiedChannelsStepComplete = isChecked_Step5;
             StabilityConditionsStep = new StabilityConditionsStepViewModel(CPACommonData, cpaDataManager, CPAGraphData.GuardBands) { Complete = isChecked_Step6 };
             SelectAvailableChannelsStep = new SelectAvailableChannelsStepViewModel(CPACommonData, cpaDataManager, CPAGraphData) { Complete = isChecked_Step7 };
-            // This writes the step 7 flag into DetectOccupiedChannelsStepComplete, overwriting the
-            // step 5 value set above; SelectAvailableChannelsStepComplete is not set here.
-            CPACommonData.DetectOccupiedChannelsStepComplete = isChecked_Step7;
+            // The step 7 flag initialises SelectAvailableChannelsStepComplete from saved progress.
+            CPACommonData.SelectAvailableChannelsStepComplete = isChecked_Step7;
             AssignChannelsToReceiversStep = new AssignChannelsToReceiversStepViewModel(CPACommonData, repository, cpaDataManager, CPAGraphData);
             CompleteStep = new CompleteStepViewModel(CPACommonData, cpaDataManager);
             
@@ -488,7 +487,7 @@ namespace Sony.WirelessStudio.ViewModels
                             // Send UpdateRecommendedGpCh message and CloseChannelPlanAdviserWindow message to MainViewModel
                             RecommendedGpChManager.UpdateRecommendedGpChWithCPAResult();
                             
-                            // [US1602] Regional Frequency List: START
+                            // Regional Frequency List: START
                             // According to user's request, refer to the new rule to switch GpChDisplaySetting.DisplayType.
                             // Switch GpChDisplaySetting.DisplayType according to the check box of the completion screen in Channel Plan Adviser and availability of RecommendedGpCh feature.
                             if (viewModel.ReflectRecommendedGpChChecked && RecommendedGpCh.IsEnabled)
@@ -499,7 +498,7 @@ namespace Sony.WirelessStudio.ViewModels
 							{
 								GpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
 							}
-                            // [US1602] Regional Frequency List: END
+                            // Regional Frequency List: END
                             
                             // Send close message and request to save model data.
                             Messenger.Default.Send(new CloseChannelPlanAdviserWindowMessage(true), CloseChannelPlanAdviserWindowMessage.Token);
@@ -572,11 +571,11 @@ namespace Sony.WirelessStudio.ViewModels
                         // only once the other steps are back to their initial state.
                         this.SelectedStepIndex = this.Steps.IndexOf(this.IntroductionStep);
                         
-                        // [US1602] Regional Frequency List: START
+                        // Regional Frequency List: START
                         // Clear Recommended GpCh and switch GpChDisplaySetting.DisplayType.
                         RecommendedGpChManager.ClearRecommendedGpCh();
                         GpChDisplaySetting.DisplayType = GpChDisplayType.AllGpCh;
-                        // [US1602] Regional Frequency List: END
+                        // Regional Frequency List: END
 
                         // Preparation for editing CPA by CPA Worker
                         CPADataManager.PrepareEditCPA();
@@ -660,11 +659,11 @@ namespace Sony.WirelessStudio.ViewModels
 
         private ICPADataManager CPADataManager { get; set; }
 
-        // [US1602] Regional Frequency List: START
+        // Regional Frequency List: START
         private IGpChDisplaySetting GpChDisplaySetting { get; set; }
         private IRecommendedGpCh RecommendedGpCh { get; set; }
         private IRecommendedGpChManager RecommendedGpChManager { get; set; }
-        // [US1602] Regional Frequency List: END
+        // Regional Frequency List: END
 
         /// <summary>
         /// Cleanup unmanaged resources.

@@ -42,17 +42,18 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // stops and clears.
             UpdateCapturing();
 
-            // for Human Interface [UIT3-110]
+            // for Human Interface
             var developerConfiguration = Context.Instance.ModelLocator.GetInstance<IDeveloperConfiguration>();
-            // Demo mode writes random QL values in 3540..5139 every 1.26 s. It dereferences
-            // receiverChannel without a null check, so a channel must be assigned before the first
-            // tick.
+            // Demo mode writes random QL values in 3540..5139 every 1.26 s. Ticks are skipped
+            // while no channel is assigned.
             if (developerConfiguration.GetBool(@"StatusViewer", @"StatusMeterDemo", false))
             {
                 var random = new Random();
                 var demoTimer = new DispatcherTimer { Interval = new TimeSpan(0, 0, 0, 1, 260) };
                 demoTimer.Tick += (s, e) =>
                 {
+                    if (receiverChannel == null)
+                        return;
                     receiverChannel.Status.RxStatus.QL = (UInt16)(random.Next(1600) + 3540);
                     OnReceiverChannelChanged();
                     UpdateQLs();
@@ -87,6 +88,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 {
                     receiverChannel = value;
                     OnReceiverChannelChanged();
+                    UpdateCapturing();
                 }
             }
         }
@@ -98,11 +100,11 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         void OnReceiverChannelChanged()
         {
             // The receiver status setter re-subscribes and re-evaluates capturing. ParentReceiver
-            // is assigned afterwards, so that evaluation still sees the previous parent.
+            // is assigned afterwards, so the setter evaluates capturing again once it is current.
             ReceiverStatus = receiverChannel?.Receiver?.Status;
             ReceiverChannelRxStatus = receiverChannel?.Status.RxStatus;
 
-            // for CMPL13-2603 bug (for ItemsControl on PBUnit virtual PropertyList)
+            // for ItemsControl on PBUnit virtual PropertyList
             PropertyChangedEventHelper.UnobserveWeakly(receiverChannel, ReceiverChannel_PropertyChanged);
             ParentReceiver = receiverChannel?.Receiver;
             if (ParentReceiver != null && ParentReceiver.Parent is IPortableBaseUnit)
@@ -160,7 +162,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         /// True only when this is not null and not null on <see cref="ReceiverChannel"/>.
         /// </value>
         /// <remarks>
-        /// Note: For CMPL13-2603 bug (for ItemsControl on PBUnit virtual PropertyList).
+        /// Note: For ItemsControl on PBUnit virtual PropertyList.
         /// </remarks>
         IReceiver ParentReceiver { get; set; }
         #endregion
@@ -240,12 +242,10 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // without a null check, and ParentReceiver is non-null only when a channel was set.
             if (ParentReceiver?.Parent is IPortableBaseUnit)
             {
-                // for CMPL13-2594 and CMPL13-2619 bug
                 return Configuration.RunningMode == RunningMode.Online && ReceiverStatus != null && ReceiverStatus.Alive && ReceiverChannel.IsActive;
             }
             else
             {
-                // for UIT3-110
                 return Configuration.RunningMode == RunningMode.Online && ReceiverStatus != null && ReceiverStatus.Alive;
             }
         }
