@@ -166,17 +166,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                     ITask<ITaskResult> task = AntAttProperty.EditAsync(AntAttBranch, value);
                     if (task != null)
                     {
-                        // A running task is tracked for completion; a task already done has its
-                        // completion handled at once.
-                        if (task.IsRunning)
-                        {
-                            ValueChangerTask = task;
-                        }
-                        else
-                        {
-                            ValueChangerTask = null;
-                            ValueChangerTask_Finished(task);
-                        }
+                        TrackValueChangerTask(task);
                         OnChangeValueAsync();
                     }
                     break;

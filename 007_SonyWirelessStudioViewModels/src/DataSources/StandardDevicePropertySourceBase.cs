@@ -157,15 +157,25 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         protected virtual ITask<ITaskResult> ChangeValueAsync<TValue>( TValue value )
         {
             var task = ( DeviceProperty as IDevicePropertyAsyncEditor<TValue> )?.ChangeValue( value, null );
-            // A task that has already finished is not tracked; its completion handling runs at once.
-            if( ( task != null ) && task.IsRunning ) {
+            if( task != null ) {
+                TrackValueChangerTask( task );
+            }
+            return task;
+        }
+
+        /// <summary>
+        /// A running task is tracked for completion; a task that has already finished is not
+        /// tracked, and its completion handling runs at once.
+        /// </summary>
+        protected void TrackValueChangerTask( ITask<ITaskResult> task )
+        {
+            if( task.IsRunning ) {
                 ValueChangerTask = task;
             }
-            else if( task != null ) {
+            else {
                 ValueChangerTask = null;
                 ValueChangerTask_Finished( task );
             }
-            return task;
         }
 
         /// <summary>
