@@ -408,11 +408,7 @@ namespace Sony.WirelessStudio.ViewModels
                         this.PBReceiverNameSource, this.PBReceiverNameSource_PropertyChanged);
                     PropertyChangedEventHelper.UnobserveWeakly(
                         this.RxAntAttSourceABCommon, this.RxAntAttSourceABCommon_PropertyChanged);
-                    this.ReceiverModelSource?.Cleanup();
-                    this.DestinationSource?.Cleanup();
-                    this.PBReceiverNameSource?.Cleanup();
-                    this.RxAntAttSourceABCommon?.Cleanup();
-                    this.DelayAdjustSource?.Cleanup();
+                    this.CleanupReceiverSources();
 
                     this.ReceiverModelSource =
                         new PropertyDeviceModelSource(this.selectedPBChannel.Receiver);
@@ -1449,11 +1445,7 @@ namespace Sony.WirelessStudio.ViewModels
             PropertyChangedEventHelper.UnobserveWeakly(
                 this.RxAntAttSourceABCommon, this.RxAntAttSourceABCommon_PropertyChanged);
 
-            this.ReceiverModelSource?.Cleanup();
-            this.DestinationSource?.Cleanup();
-            this.PBReceiverNameSource?.Cleanup();
-            this.RxAntAttSourceABCommon?.Cleanup();
-            this.DelayAdjustSource?.Cleanup();
+            this.CleanupReceiverSources();
 
 
             base.Cleanup();
@@ -1462,6 +1454,18 @@ namespace Sony.WirelessStudio.ViewModels
         #endregion
 
         #region Private method
+
+        /// <summary>
+        /// Cleans up the sources made for the selected channel's receiver.
+        /// </summary>
+        private void CleanupReceiverSources()
+        {
+            this.ReceiverModelSource?.Cleanup();
+            this.DestinationSource?.Cleanup();
+            this.PBReceiverNameSource?.Cleanup();
+            this.RxAntAttSourceABCommon?.Cleanup();
+            this.DelayAdjustSource?.Cleanup();
+        }
 
         private void UpdateDelayProperty()
         {
