@@ -34,5 +34,13 @@ namespace Sony.WirelessStudio.Tests.ModelInterfaces
             Assert.True(new TaskResult { ResultCode = TaskResultCode.Complete, Errors = new IError[0] }.ToResult().IsSuccess());
             Assert.True(new Result<IError>(busy).Is(CommonError.Code.Busy));
         }
+
+        [Fact]
+        public void SharedUnspecifiedErrorResultIsAFailureCarryingItsError()
+        {
+            var result = Sony.WirelessStudio.Models.Constants.ResultConstants.SingleUnspecifiedError;
+            Assert.True(result.IsFailure());
+            Assert.True(result.Is(CommonError.Code.UndefinedError));
+        }
     }
 }
