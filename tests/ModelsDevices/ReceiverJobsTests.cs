@@ -78,6 +78,26 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         [Fact]
+        public void AnAntennaAttenuationMadeFromItsBranchesChangesABranch()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var receiver = (Models.Receiver)world.ConnectReceiver();
+                var property = (IRXAntAttProperty)receiver.GetProperty(RXPropertyIDs.AntAtt);
+                var branchA = property.Branch(AntAttBranch.A);
+                var branches = new[] { AntAttBranch.A, AntAttBranch.B, AntAttBranch.C, AntAttBranch.D }.Select(property.Branch);
+                var command = (IReceiverCommand)typeof(Models.Receiver).GetProperty("Command", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(receiver);
+                var antAtt = new Models.DeviceProperties.AntAttProperty(world.Get<IConfiguration>(), command, receiver.Status, branches);
+                antAtt.Initialize();
+                var newValue = branchA.AvailableValues.First(v => v != branchA.Value);
+
+                AssertComplete(world.Run(antAtt.EditAsync(AntAttBranch.A, newValue)));
+
+                Assert.True(DevicesWorld.WaitFor(() => branchA.Value == newValue));
+            }
+        }
+
+        [Fact]
         public void AClearScanGivesItsResultAndAnActiveScanCanBeAborted()
         {
             using (var world = new DevicesWorld())

@@ -22,7 +22,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
       : this(configuration, receiverCommand, receiverStatus, MakeBranches(configuration, receiverCommand, receiverStatus, diversitySettingProperty))
     {
       // This is assigned after the chained constructor has run. The other constructor leaves it
-      // null, so GetAllBranchValues needs this one.
+      // null, and GetAllBranchValues then reads the setting from the status.
       DiversitySettingProperty = diversitySettingProperty;
     }
 
@@ -281,7 +281,7 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
       byte branchD;
       // With diversity off, C and D come from the device's last reported status rather than the
       // branch properties, so an edit to A or B resends the receiver's own C and D values.
-      if (DiversitySettingProperty.Value == DiversitySetting._2Ch2Diver)
+      if ((DiversitySettingProperty?.Value ?? ReceiverStatus.CommonStatus.DiversitySetting) == DiversitySetting._2Ch2Diver)
       {
         branchC = ReceiverStatus.CommonStatus.AntAttV2_c;
         branchD = ReceiverStatus.CommonStatus.AntAttV2_d;
