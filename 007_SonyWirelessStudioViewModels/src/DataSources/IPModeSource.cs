@@ -24,5 +24,13 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 return DeviceProperty.Value.ToDisplayName();
             }
         }
+
+        /// <summary>
+        /// StringValue is derived from the property value, so its change notification is raised here.
+        /// </summary>
+        protected override void OnDevicePropertyValueChanged()
+        {
+            RaisePropertyChanged("StringValue");
+        }
     }
 }
