@@ -466,8 +466,8 @@ namespace Sony.WirelessStudio.Models
 			// store an address.
 			if (oldRetriever != null)
 			{
-				oldRetriever.Cancel();
 				oldRetriever.Ended -= IPAddressRetriever_Ended;
+				oldRetriever.Cancel();
 				oldRetriever.Cleanup();
 			}
 		}
