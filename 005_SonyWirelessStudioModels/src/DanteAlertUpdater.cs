@@ -65,12 +65,12 @@ namespace Sony.WirelessStudio.Models
 			{
 				case DanteVSAvailability.Available:
 					_appAlertEditor.TurnOff(DeviceAlertType.DanteVSDisabled);
-					// A message is sent only on this transition. NotInstalled leaves
-					// the banner as it is.
-					ServiceLocator.GetInstance<INewsMessenger>().SendNow(MessageLogEventType.DanteNoDVS);
 					break;
 
 				case DanteVSAvailability.Unavailable:
+					// A message is sent only on this transition. NotInstalled leaves
+					// the banner as it is.
+					ServiceLocator.GetInstance<INewsMessenger>().SendNow(MessageLogEventType.DanteNoDVS);
 					// Availability changes while offline do not raise the banner. The online
 					// handler raises it later if the state still applies.
 					if (_danteController.Online)

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models;
@@ -33,11 +35,24 @@ namespace Sony.WirelessStudio.Tests.ModelsSettings
         {
             public IServiceLocator Models;
             public Facilities Facilities;
+            public INewsMessenger News;
+            public DanteController Controller;
 
-            public T GetInstance<T>() where T : class => typeof(T) == typeof(IDanteFacilityChecker) ? (T)(object)Facilities : Models.GetInstance<T>();
+            public T GetInstance<T>() where T : class => typeof(T) == typeof(IDanteFacilityChecker) ? (T)(object)Facilities : News as T ?? Controller as T ?? Models.GetInstance<T>();
 
             public T GetInstance<T>(string key) where T : class => Models.GetInstance<T>(key);
         }
+
+        private class NewsRecorder : INewsMessenger
+        {
+            public readonly List<string> Contents = new List<string>();
+
+            public void Send(News news) => Contents.Add(news.Content);
+        }
+
+        // The call through which the stand-in's Dante network raises its notifications.
+        [DllImport("WirelessStudioDanteCLR.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void WSELIB_CallDanteCallbackProc(int notification, int param1, int param2);
 
         private DanteController Start(DanteFacilityStatus services)
         {
@@ -114,6 +129,34 @@ namespace Sony.WirelessStudio.Tests.ModelsSettings
             }
             finally
             {
+                controller.Cleanup();
+            }
+        }
+
+        [Fact]
+        public void TheMessageLogTellsWhenTheVirtualSoundcardBecomesUnavailable()
+        {
+            var controller = Start(DanteFacilityStatus.Running);
+            var news = new NewsRecorder();
+            var locator = (Locator)Models.ServiceLocator.Instance;
+            (locator.News, locator.Controller) = (news, controller);
+            var alerts = new DanteAlertUpdater();
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => controller.DVSAvailability == DanteVSAvailability.Available, 5000));
+                alerts.Initialize();
+                var noDVS = MessageLogEventType.DanteNoDVS.ToDisplayName();
+
+                foreach (var (change, availability) in new[] { (DanteStateChangeType.DVS_EXIST, DanteVSAvailability.Unavailable), (DanteStateChangeType.DVS_AVAILABLE, DanteVSAvailability.Available) })
+                {
+                    Assert.Equal(availability, Await<DanteVSAvailability>(h => controller.DVSAvailabilityChanged += h,
+                        () => WSELIB_CallDanteCallbackProc((int)MelsaZo.Notification.DanteStateChange, (int)change, 0)));
+                    Assert.Equal(new[] { noDVS }, news.Contents);
+                }
+            }
+            finally
+            {
+                alerts.Cleanup();
                 controller.Cleanup();
             }
         }
