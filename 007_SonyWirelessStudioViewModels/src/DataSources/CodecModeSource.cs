@@ -58,6 +58,9 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         public CodecModeSource(ISelectableDeviceProperty<CodecMode> deviceProperty)
             : base(deviceProperty, shouldUpdateItems: true)
         {
+            CodecModeProperty = this.DeviceProperty as ICodecModeProperty;
+            Configuration = Context.Instance.ModelLocator.GetInstance<IConfiguration>();
+            CodecModePropertyChangeOption = new CodecModePropertyChangeOption();
         }
 
         /// <summary>
