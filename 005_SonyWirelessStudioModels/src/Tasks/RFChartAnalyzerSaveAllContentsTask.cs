@@ -57,8 +57,8 @@ namespace Sony.WirelessStudio.Models.Tasks
                 }
             }
 
-            // Reports Complete even when some saves failed.
-            return TaskResultConstants.Complete;
+            // Reports an error when any material counted above was not saved.
+            return current < count ? TaskResultUtility.CreateWithUndefinedError() : TaskResultConstants.Complete;
         }
     }
 }
