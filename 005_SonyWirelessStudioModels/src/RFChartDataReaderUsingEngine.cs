@@ -39,8 +39,9 @@ namespace Sony.WirelessStudio.Models
             var data = Engine.gr_LoadSRDFile(FilePath);
             if (data == null)
             {
-                // A null load result returns silently, without calling ErrorHandler or any other
-                // handler.
+                // A file the engine cannot load is reported through ErrorHandler, and no other
+                // handler is called.
+                ErrorHandler?.Invoke(RFChartIOError.Create(RFChartIOError.Code.UnknownFormat));
                 return;
             }
 
