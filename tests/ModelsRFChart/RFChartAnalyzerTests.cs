@@ -113,6 +113,17 @@ namespace Sony.WirelessStudio.Tests.ModelsRFChart
         }
 
         [Fact]
+        public void ATruncatedFileIsReportedAndNotOpened()
+        {
+            var path = SavedFile("cut.srd4");
+            var bytes = File.ReadAllBytes(path);
+            File.WriteAllBytes(path, bytes.Take(bytes.Length - 30).ToArray());
+
+            Assert.Equal((int)RFChartAnalyzerError.Code.OpenError, Open(path).Errors.Single().Code);
+            Assert.Empty(Analyzer.Materials);
+        }
+
+        [Fact]
         public void MarksAreAddedEditedAndRemovedOnOneChartOrOnAllAndChangedChartsSaved()
         {
             Open(SavedFile("a.srd4"), SavedFile("b.srd4"));

@@ -117,7 +117,10 @@ namespace Sony.WirelessStudio.Models.SRD {
             }
 
             // Read two bytes to judge whether the footer was reached
-            ReadBytes(FooterSize);
+            if(ReadBytes(FooterSize) != FooterSize) {
+                // Not enough length
+                throw new IOException("Insufficient length.");
+            }
 
             // Extract the read bytes as UInt16 value
             ushort value = LittleEndianBitConverter.ToUInt16(Buffer, 0);
@@ -158,7 +161,10 @@ namespace Sony.WirelessStudio.Models.SRD {
             // are never decoded and no handler is called.
             while(true) {
                 // Read two bytes to judge whether the footer was reached
-                ReadBytes(FooterSize);
+                if(ReadBytes(FooterSize) != FooterSize) {
+                    // Not enough length
+                    throw new IOException("Insufficient length.");
+                }
 
                 // Extract the read bytes as UInt16 value
                 ushort value = LittleEndianBitConverter.ToUInt16(Buffer, 0);
