@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net;
+using System.Threading;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
 using Xunit;
@@ -119,6 +120,48 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
 
                 Assert.Equal(TaskResultCode.Complete, manager.UnregisterDevice(device).ResultCode);
                 Assert.Empty(world.Devices.RootDevices);
+            }
+        }
+
+        [Fact]
+        public void ARegistrationWhoseNoticeNeverComesEndsWithATimeout()
+        {
+            using (var late = new ManualResetEventSlim())
+            using (var world = new DevicesWorld())
+            {
+                world.Engine.DeviceRegistered += (sender, e) => late.Wait(10000);
+                try
+                {
+                    var result = world.Run(world.Get<IDeviceManager>().RegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.40")));
+
+                    Assert.Equal((int)CommonError.Code.Timeout, result.Errors.Single().Code);
+                }
+                finally
+                {
+                    late.Set();
+                }
+            }
+        }
+
+        [Fact]
+        public void AnUnregistrationWhoseNoticeNeverComesEndsWithATimeout()
+        {
+            using (var late = new ManualResetEventSlim())
+            using (var world = new DevicesWorld())
+            {
+                var manager = world.Get<IDeviceManager>();
+                world.Run(manager.RegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.40")));
+                world.Engine.DeviceUnregistered += (sender, e) => late.Wait(10000);
+                try
+                {
+                    var result = manager.UnregisterDevice(world.Device<IDevice>("127.0.0.40"));
+
+                    Assert.Equal((int)CommonError.Code.Timeout, result.Errors.Single().Code);
+                }
+                finally
+                {
+                    late.Set();
+                }
             }
         }
 

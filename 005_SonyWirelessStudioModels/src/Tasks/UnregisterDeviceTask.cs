@@ -108,7 +108,8 @@ namespace Sony.WirelessStudio.Models.Tasks
 
         private bool WaitUntilCoreTaskFinished()
         {
-            while (true)
+            // 50 ms x 100: gives up after about 5 seconds
+            for (int i = 0; i < 100; i++)
             {
                 lock (this)
                 {
@@ -116,6 +117,7 @@ namespace Sony.WirelessStudio.Models.Tasks
                 }
                 System.Threading.Thread.Sleep(50);
             }
+            return false;
         }
 
         private void Engine_DeviceUnregistered(object sender, EngineDeviceRegistrationEventArgs e)
