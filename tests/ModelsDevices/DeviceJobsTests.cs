@@ -1,8 +1,11 @@
 using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
+using Sony.WirelessStudio.Models.Tasks.Utilities;
+using Sony.WirelessStudio.Models.Utilities;
 using Xunit;
 
 namespace Sony.WirelessStudio.Tests.ModelsDevices
@@ -276,6 +279,30 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
 
                 Assert.Equal(TaskResultCode.Error, result.ResultCode);
                 Assert.Equal((int)CommonError.Code.ConnectionError, result.Errors.Single().Code);
+            }
+        }
+
+        [Fact]
+        public void TwoTasksStartedAtOnceRunOneAtATime()
+        {
+            using (var running = new ManualResetEventSlim())
+            using (var storing = new ManualResetEventSlim())
+            {
+                var container = new TaskContainer<ITask<ITaskResult>>();
+                var first = new SimpleTask<ITaskResult>(() => { running.Wait(10000); return TaskResultConstants.Complete; });
+                var second = new SimpleTask<ITaskResult>(() => TaskResultConstants.Complete);
+                var starting = Task.Run(() => container.ExecuteTask(() => { first.ExecuteAsync(); storing.Wait(10000); return first; }));
+                Assert.True(DevicesWorld.WaitFor(() => first.IsRunning));
+
+                var starting2 = Task.Run(() => container.ExecuteTask(() => { second.ExecuteAsync(); return second; }));
+                starting2.Wait(1000);
+                storing.Set();
+
+                Assert.True(starting.Result);
+                Assert.False(starting2.Result);
+                Assert.Same(first, container.RunningTask);
+                running.Set();
+                Assert.True(DevicesWorld.WaitFor(() => container.RunningTask == null));
             }
         }
     }

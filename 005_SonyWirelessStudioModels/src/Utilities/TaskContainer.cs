@@ -40,24 +40,21 @@ namespace Sony.WirelessStudio.Models.Utilities
       // 実行中のタスクがないことをチェック
       lock ( this )
       {
-        // The check and the later store are separate locks, so two callers could both pass here
-        // before either task is stored.
+        // The check, the start and the store share one lock, so a second caller waits and then
+        // finds the first task stored.
         if ( null != this.runningTask )
         {
           return false; // 実行中のタスクがあります。
         }
-      }
 
-      // 新規にタスク発生
-      TTask task = taskExecutor();
-      if ( null == task )
-      {
-        return false; // タスクが生成されませんでした。
-      }
+        // 新規にタスク発生
+        TTask task = taskExecutor();
+        if ( null == task )
+        {
+          return false; // タスクが生成されませんでした。
+        }
 
-      // 実行中のタスクを保存
-      lock ( this )
-      {
+        // 実行中のタスクを保存
         // A task that finishes during construction is never stored, so the container stays free
         // and no release event is raised.
         if ( task.IsRunning )
