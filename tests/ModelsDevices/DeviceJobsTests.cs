@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
+using Sony.WirelessStudio.Models.DeviceOperations;
 using Sony.WirelessStudio.Models.Tasks.Utilities;
 using Sony.WirelessStudio.Models.Utilities;
 using Xunit;
@@ -283,6 +284,31 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         [Fact]
+        public void AStatusChangeWhileAnIdentificationWaitsForTheLastOneIsNotHeldUp()
+        {
+            using (var blinking = new ManualResetEventSlim())
+            using (var world = new DevicesWorld())
+            {
+                var charger = world.ConnectCharger();
+                var operation = new BCIdentificationOperation(new SlowIdentification(blinking), charger.Status, 0);
+                operation.Initialize();
+                try
+                {
+                    operation.Execute(null);
+                    Task.Run(() => operation.Execute(null));
+                    Thread.Sleep(500);
+
+                    Assert.True(Task.Run(() => charger.Status.Alive = false).Wait(3000), "status change held up");
+                }
+                finally
+                {
+                    blinking.Set();
+                    operation.Cleanup();
+                }
+            }
+        }
+
+        [Fact]
         public void TwoTasksStartedAtOnceRunOneAtATime()
         {
             using (var running = new ManualResetEventSlim())
@@ -304,6 +330,20 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
                 running.Set();
                 Assert.True(DevicesWorld.WaitFor(() => container.RunningTask == null));
             }
+        }
+
+        private sealed class SlowIdentification : IBatteryChargerCommand
+        {
+            private readonly ManualResetEventSlim blinking;
+
+            public SlowIdentification(ManualResetEventSlim blinking)
+            {
+                this.blinking = blinking;
+            }
+
+            public bool CHARGE_MODE(BCChargeMode bcChargeMode) => true;
+
+            public bool IDENTIFICATION(int channelIndex, bool blinkOn) => blinking.Wait(10000);
         }
     }
 }

@@ -153,6 +153,10 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
         /// <returns>オペレーション実行が返すタスク</returns>
         public ITask<ITaskResult> Execute(object arg)
         {
+            // Waits outside the instance lock until the previous identification finishes; a
+            // caller that another one beats to the lock after the wait gets the busy task below.
+            this.TaskContainer.WaitUntilRunningTaskDone();
+
             lock (this)
             {
                 if (!this.IsEnabled)
@@ -160,10 +164,6 @@ namespace Sony.WirelessStudio.Models.DeviceOperations
                     Log.Error("Disabled");
                     return PseudoTaskConstants.UnspecifiedErrorTask;
                 }
-
-                // This blocks while holding the instance lock until the previous identification
-                // finishes. Execute therefore serializes callers rather than rejecting them.
-                this.TaskContainer.WaitUntilRunningTaskDone();
 
                 if (this.TaskContainer.RunningTask != null)
                 {
