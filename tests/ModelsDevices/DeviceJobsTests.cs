@@ -1,7 +1,12 @@
 using System.Linq;
 using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
 using Sony.WirelessStudio.ModelInterfaces;
 using Sony.WirelessStudio.Models.Constants;
+using Sony.WirelessStudio.Models.DeviceOperations;
+using Sony.WirelessStudio.Models.Tasks.Utilities;
+using Sony.WirelessStudio.Models.Utilities;
 using Xunit;
 
 namespace Sony.WirelessStudio.Tests.ModelsDevices
@@ -123,6 +128,48 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         [Fact]
+        public void ARegistrationWhoseNoticeNeverComesEndsWithATimeout()
+        {
+            using (var late = new ManualResetEventSlim())
+            using (var world = new DevicesWorld())
+            {
+                world.Engine.DeviceRegistered += (sender, e) => late.Wait(10000);
+                try
+                {
+                    var result = world.Run(world.Get<IDeviceManager>().RegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.40")));
+
+                    Assert.Equal((int)CommonError.Code.Timeout, result.Errors.Single().Code);
+                }
+                finally
+                {
+                    late.Set();
+                }
+            }
+        }
+
+        [Fact]
+        public void AnUnregistrationWhoseNoticeNeverComesEndsWithATimeout()
+        {
+            using (var late = new ManualResetEventSlim())
+            using (var world = new DevicesWorld())
+            {
+                var manager = world.Get<IDeviceManager>();
+                world.Run(manager.RegisterDevice(world.Blueprint(DeviceType.RMU, DeviceModel.RMU_01, "127.0.0.40")));
+                world.Engine.DeviceUnregistered += (sender, e) => late.Wait(10000);
+                try
+                {
+                    var result = manager.UnregisterDevice(world.Device<IDevice>("127.0.0.40"));
+
+                    Assert.Equal((int)CommonError.Code.Timeout, result.Errors.Single().Code);
+                }
+                finally
+                {
+                    late.Set();
+                }
+            }
+        }
+
+        [Fact]
         public void ConnectingTheChargerAndTheRemoteBringsTheirStatus()
         {
             using (var world = new DevicesWorld())
@@ -234,6 +281,69 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
                 Assert.Equal(TaskResultCode.Error, result.ResultCode);
                 Assert.Equal((int)CommonError.Code.ConnectionError, result.Errors.Single().Code);
             }
+        }
+
+        [Fact]
+        public void AStatusChangeWhileAnIdentificationWaitsForTheLastOneIsNotHeldUp()
+        {
+            using (var blinking = new ManualResetEventSlim())
+            using (var world = new DevicesWorld())
+            {
+                var charger = world.ConnectCharger();
+                var operation = new BCIdentificationOperation(new SlowIdentification(blinking), charger.Status, 0);
+                operation.Initialize();
+                try
+                {
+                    operation.Execute(null);
+                    Task.Run(() => operation.Execute(null));
+                    Thread.Sleep(500);
+
+                    Assert.True(Task.Run(() => charger.Status.Alive = false).Wait(3000), "status change held up");
+                }
+                finally
+                {
+                    blinking.Set();
+                    operation.Cleanup();
+                }
+            }
+        }
+
+        [Fact]
+        public void TwoTasksStartedAtOnceRunOneAtATime()
+        {
+            using (var running = new ManualResetEventSlim())
+            using (var storing = new ManualResetEventSlim())
+            {
+                var container = new TaskContainer<ITask<ITaskResult>>();
+                var first = new SimpleTask<ITaskResult>(() => { running.Wait(10000); return TaskResultConstants.Complete; });
+                var second = new SimpleTask<ITaskResult>(() => TaskResultConstants.Complete);
+                var starting = Task.Run(() => container.ExecuteTask(() => { first.ExecuteAsync(); storing.Wait(10000); return first; }));
+                Assert.True(DevicesWorld.WaitFor(() => first.IsRunning));
+
+                var starting2 = Task.Run(() => container.ExecuteTask(() => { second.ExecuteAsync(); return second; }));
+                starting2.Wait(1000);
+                storing.Set();
+
+                Assert.True(starting.Result);
+                Assert.False(starting2.Result);
+                Assert.Same(first, container.RunningTask);
+                running.Set();
+                Assert.True(DevicesWorld.WaitFor(() => container.RunningTask == null));
+            }
+        }
+
+        private sealed class SlowIdentification : IBatteryChargerCommand
+        {
+            private readonly ManualResetEventSlim blinking;
+
+            public SlowIdentification(ManualResetEventSlim blinking)
+            {
+                this.blinking = blinking;
+            }
+
+            public bool CHARGE_MODE(BCChargeMode bcChargeMode) => true;
+
+            public bool IDENTIFICATION(int channelIndex, bool blinkOn) => blinking.Wait(10000);
         }
     }
 }
