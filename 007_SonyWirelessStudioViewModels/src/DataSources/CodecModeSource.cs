@@ -42,7 +42,6 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
 
             // This constructor needs the codec-specific property; any other property type fails
             // here.
-            CodecModeProperty = this.DeviceProperty as ICodecModeProperty;
             if (CodecModeProperty == null)
             {
                 throw new System.ArgumentNullException("CodecModeProperty");
@@ -51,8 +50,6 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             // RevertIndex -1 means no earlier selection has been saved yet.
             IsNeedToRevert = false;
             RevertIndex = -1;
-
-            CodecModePropertyChangeOption = new CodecModePropertyChangeOption();
         }
 
         public CodecModeSource(ISelectableDeviceProperty<CodecMode> deviceProperty)
