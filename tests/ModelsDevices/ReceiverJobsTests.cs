@@ -62,6 +62,24 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
             }
         }
 
+        /// <summary>The DWT-B01N takes only the power switch command; the RF power change brings its lock flags.</summary>
+        [Fact]
+        public void LoadingAllLockOntoATransmitterWithOnlyThePowerSwitchCommandLocksItsPowerSwitch()
+        {
+            using (var world = new DevicesWorld())
+            {
+                var channel = world.ConnectReceiver().ChannelAt(0);
+                var rfPower = Property<ISelectableDeviceProperty<RFPowerInfo>>(channel, TXPropertyIDs.RFPower);
+                AssertComplete(world.Run(((IDevicePropertyAsyncEditor<RFPowerInfo>)rfPower).ChangeValue(rfPower.AvailableValues.First(v => !v.Equals(rfPower.Value)), null)));
+                var txLock = Property<ISelectableDeviceProperty<TXLock>>(channel, TXPropertyIDs.Lock);
+                Assert.True(DevicesWorld.WaitFor(() => txLock.AvailableValues.Contains(TXLock.All)));
+
+                AssertComplete(world.Run(((Models.IDevicePropertySettingLoader<TXLock>)txLock).Load(TXLock.All, null)));
+
+                Assert.True(channel.Status.Metadata.PowerSWLock);
+            }
+        }
+
         [Fact]
         public void GroupAndChannelChangeComesBackAndIsSentToTheTransmitter()
         {

@@ -546,9 +546,9 @@ namespace Sony.WirelessStudio.Models.DeviceProperties
                             return null;
                         }
 
-                        // During a load, SettingLock and AllLock still reach this line and are
-                        // sent as an unlocked power switch, because only TXLock.Power maps to true.
-                        return this.CreateChangePowerSWLockTaskForOnline(value == TXLock.Power, forLoad);
+                        // During a load, Setting and All still reach this line and are sent as
+                        // their power switch part: locked for Power and All, unlocked otherwise.
+                        return this.CreateChangePowerSWLockTaskForOnline(value == TXLock.Power || value == TXLock.All, forLoad);
                     case TXLockWriteCommandType.TXLock:
                         return this.CreateChangeTXLockTaskForOnline(value, forLoad);
 
