@@ -92,13 +92,8 @@ namespace Sony.WirelessStudio.Models
                 state = _state.Clone() as IPAddressRangeSettingState;
             }
 
-            // Outside creator mode, battery items are dropped from the copy. Committing that copy
-            // later therefore discards any stored battery ranges.
-            if (ServiceLocator.GetInstance<IConfiguration>().Location != Location.Japan)
-            {
-                state.RemoveAllItem(item => item.DeviceType == DeviceType.PB);
-            }
-
+            // The copy keeps the battery items in every location, so committing it keeps the stored
+            // battery ranges; views outside creator mode hide them (see AvailableItems).
             return state;
         }
 

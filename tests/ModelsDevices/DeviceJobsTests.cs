@@ -67,6 +67,22 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
         }
 
         [Fact]
+        public void CommittingTheRangesOutsideJapanKeepsTheHiddenBatteryRanges()
+        {
+            using (var world = new DevicesWorld())
+            {
+                world.SetRanges(DeviceType.PB, "127.0.0.20", DeviceType.BC, "127.0.0.30");
+                world.SetLocation(Location.Europe);
+                var settings = world.Get<IIPAddressRangeSettings>();
+
+                settings.Commit(settings.CreateCurrentState());
+
+                Assert.Equal(new[] { DeviceType.PB, DeviceType.BC }, settings.Items.Select(i => i.DeviceType).ToArray());
+                Assert.Equal(new[] { DeviceType.BC }, settings.AvailableItems.Select(i => i.DeviceType).ToArray());
+            }
+        }
+
+        [Fact]
         public void SearchingLeavesOutTheOmittedAddresses()
         {
             using (var world = new DevicesWorld())

@@ -118,6 +118,13 @@ namespace Sony.WirelessStudio.Tests.ModelsDevices
             settings.Commit(state);
         }
 
+        /// <summary>Moves the configuration, fixed at start-up, to the given location.</summary>
+        public void SetLocation(Location location)
+        {
+            var configuration = Get<IConfiguration>();
+            configuration.GetType().GetField("<Location>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(configuration, location);
+        }
+
         public static bool WaitFor(Func<bool> condition, int timeoutMilliseconds = 10000)
         {
             var end = DateTime.Now.AddMilliseconds(timeoutMilliseconds);
