@@ -61,10 +61,10 @@ namespace Sony.WirelessStudio.ViewModels
             UpdateNetworkInterfaceWhenInitialized();
 
             // Edits go into a working state that is applied only when CommitIPAddressRangeEdit
-            // runs.
+            // runs. Items of types not offered here (battery outside creator mode) stay in it unshown.
             _iprangeSettingState = _iprangeSetting.CreateCurrentState();
             IPAddressRanges = new ObservableCollection<IPAddressRangeSetting>();
-            foreach (var item in _iprangeSettingState.Items)
+            foreach (var item in _iprangeSettingState.Items.Where(x => _iprangeSettingState.GetAvailableDeviceTypes().Contains(x.DeviceType)))
             {
                 IPAddressRanges.Add(new IPAddressRangeSetting(item, _iprangeSettingState));
             }
