@@ -110,9 +110,18 @@ namespace Sony.WirelessStudio.Models
             }
             else
             {
-                using (var fileSteram = File.OpenRead(this.FilePath))
+                try
                 {
-                    this.LoadWithDataReader(fileSteram);
+                    using (var fileSteram = File.OpenRead(this.FilePath))
+                    {
+                        this.LoadWithDataReader(fileSteram);
+                    }
+                }
+                catch (Exception exception)
+                {
+                    // A file that cannot be opened is reported like one that cannot be decoded.
+                    Log.Error(exception.ToString());
+                    this.OnReadError(null);
                 }
             }
         }

@@ -113,6 +113,15 @@ namespace Sony.WirelessStudio.Tests.ModelsRFChart
         }
 
         [Fact]
+        public void AMissingFileIsReportedAndTheNextFileStillOpens()
+        {
+            var result = Open(Path.Combine(NewFolder(), "missing.srd4"), SavedFile("good.srd4"));
+
+            Assert.Equal((int)RFChartAnalyzerError.Code.OpenError, result.Errors.Single().Code);
+            Assert.Single(Analyzer.Materials);
+        }
+
+        [Fact]
         public void ATruncatedFileIsReportedAndNotOpened()
         {
             var path = SavedFile("cut.srd4");
