@@ -180,146 +180,140 @@ namespace Sony.WirelessStudio.Models
         private void ReconstructScannableBandsAndReceivers()
         {
             List<IScanTargetBandAndScannableReceiversSet> oldScannableBandAndReceiversSetList = null;
-
-            lock (this)
-            {
-                // The old list is copied before clearing so the rebuilt list can be compared with
-                // it at the end. The lock is released in between, so a reader calling
-                // GetScannableBandsAndReceivers mid-rebuild can see a partial list.
-                oldScannableBandAndReceiversSetList = new List<IScanTargetBandAndScannableReceiversSet>(this.ScanTargetBandAndReceiversSetList.ToList());
-                this.ScanTargetBandAndReceiversSetList.Clear();
-            }
-
-
-            if (AllReceivers.Count == 0)
-            {
-                // With no receivers, every band is listed once per BandIndex, with no scannable
-                // receivers attached.
-                List<byte> bandIndicesExceptDuplication = new List<byte>();
-
-                foreach (var targetBandItem in this.AllTargetBands)
-                {
-                    if (!bandIndicesExceptDuplication.Contains(targetBandItem.BandIndex))
-                    {
-                        var scanTargetBandAndReceiversSet = new ScanTargetBandAndScannableReceiversSet();
-                        scanTargetBandAndReceiversSet.TargetBandItem = targetBandItem;
-                        bandIndicesExceptDuplication.Add(targetBandItem.BandIndex);
-
-                        lock (this)
-                        {
-                            this.ScanTargetBandAndReceiversSetList.Add(scanTargetBandAndReceiversSet);
-                        }
-                    }
-                }
-            }
-            else
-            {
-                // Each pair holds the first band item for a BandIndex and every destination code
-                // whose item shares that index. For example, items (1, A), (1, B), (2, C) give two
-                // pairs: band 1 with [A, B] and band 2 with [C].
-                List<Tuple<ITargetBandItem, List<DestinationCode>>> sameBandIndexTargetAndDestinationsPairs = new List<Tuple<ITargetBandItem, List<DestinationCode>>>();
-                List<byte> bandIndicesExceptDuplication = new List<byte>();
-
-                foreach (var targetBandItem in this.AllTargetBands)
-                {
-                    if (!bandIndicesExceptDuplication.Contains(targetBandItem.BandIndex))
-                    {
-                        List<DestinationCode> destinations = new List<DestinationCode>();
-                        destinations.Add((DestinationCode)targetBandItem.SimukeCode);
-                        Tuple<ITargetBandItem, List<DestinationCode>> pair = new Tuple<ITargetBandItem, List<DestinationCode>>(targetBandItem, destinations);
-                        sameBandIndexTargetAndDestinationsPairs.Add(pair);
-                        bandIndicesExceptDuplication.Add(targetBandItem.BandIndex);
-                    }
-                    else
-                    {
-                        foreach (var targetAndDestinationsPair in sameBandIndexTargetAndDestinationsPairs)
-                        {
-                            if (targetAndDestinationsPair.Item1.BandIndex == targetBandItem.BandIndex)
-                            {
-                                targetAndDestinationsPair.Item2.Add((DestinationCode)targetBandItem.SimukeCode);
-                            }
-                        }
-                    }
-                }
-
-                foreach (var pair in sameBandIndexTargetAndDestinationsPairs)
-                {
-                    List<IReceiver> scannableReceivers = new List<IReceiver>();
-                    foreach (IReceiver receiver in this.AllReceivers)
-                    {
-                        IDeviceProperty<DestinationInfo> destinationProperty = receiver.GetProperty(RXPropertyIDs.Destination) as IDeviceProperty<DestinationInfo>;
-
-                        if (destinationProperty != null)
-                        {
-                            // A receiver can scan a band when its current destination code is one
-                            // of the codes grouped under that band's index.
-                            if (pair.Item2.Contains(destinationProperty.Value.Code))
-                            {
-                                scannableReceivers.Add(receiver);
-                            }
-                        }
-                    }
-
-                    // Bands that no receiver can scan are left out of the list completely. This
-                    // differs from the no-receiver case above, where every band is listed.
-                    if (scannableReceivers.Count != 0)
-                    {
-                        // Receivers that are not alive are dropped only in online mode. Offline,
-                        // every matching receiver is kept. If all are dropped, the band is still
-                        // added, with an empty receiver list.
-                        if (this.Configuration.OnlineMode)
-                        {
-                            List<IReceiver> notAliveList = new List<IReceiver>();
-                            foreach (var scannable in scannableReceivers)
-                            {
-                                if (!scannable.Alive)
-                                {
-                                    notAliveList.Add(scannable);
-                                }
-                            }
-
-                            foreach (var notAlive in notAliveList)
-                            {
-                                scannableReceivers.Remove(notAlive);
-                            }
-                        }
-
-                        // Receivers are ordered by IPv4 address as an unsigned number, so each
-                        // rebuild gives the same order and the positional comparison below does
-                        // not report false changes.
-                        scannableReceivers.Sort((x, y) =>
-                        {
-                            if (IPAddressUtility.ConvertToUINT(x.IPAddress) < IPAddressUtility.ConvertToUINT(y.IPAddress))
-                            {
-                                return -1;
-                            }
-                            else if (IPAddressUtility.ConvertToUINT(x.IPAddress) == IPAddressUtility.ConvertToUINT(y.IPAddress))
-                            {
-                                return 0;
-                            }
-                            else
-                            {
-                                return 1;
-                            }
-                        });
-
-                        var scanTargetBandAndReceiversSet = new ScanTargetBandAndScannableReceiversSet();
-                        scanTargetBandAndReceiversSet.TargetBandItem = pair.Item1;
-                        scanTargetBandAndReceiversSet.ScannableReceivers = scannableReceivers;
-
-                        lock (this)
-                        {
-                            this.ScanTargetBandAndReceiversSetList.Add(scanTargetBandAndReceiversSet);
-                        }
-                    }
-                }
-            }
-
             // 以前と同じならイベントを出さなくて良い
             bool compareResult = false;
 
             lock (this)
             {
+                // The old list is copied, the list rebuilt and the two compared under one lock, so
+                // concurrent rebuilds do not interleave and readers never see a partial list.
+                oldScannableBandAndReceiversSetList = new List<IScanTargetBandAndScannableReceiversSet>(this.ScanTargetBandAndReceiversSetList.ToList());
+                this.ScanTargetBandAndReceiversSetList.Clear();
+
+                if (AllReceivers.Count == 0)
+                {
+                    // With no receivers, every band is listed once per BandIndex, with no scannable
+                    // receivers attached.
+                    List<byte> bandIndicesExceptDuplication = new List<byte>();
+
+                    foreach (var targetBandItem in this.AllTargetBands)
+                    {
+                        if (!bandIndicesExceptDuplication.Contains(targetBandItem.BandIndex))
+                        {
+                            var scanTargetBandAndReceiversSet = new ScanTargetBandAndScannableReceiversSet();
+                            scanTargetBandAndReceiversSet.TargetBandItem = targetBandItem;
+                            bandIndicesExceptDuplication.Add(targetBandItem.BandIndex);
+
+                            lock (this)
+                            {
+                                this.ScanTargetBandAndReceiversSetList.Add(scanTargetBandAndReceiversSet);
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    // Each pair holds the first band item for a BandIndex and every destination code
+                    // whose item shares that index. For example, items (1, A), (1, B), (2, C) give two
+                    // pairs: band 1 with [A, B] and band 2 with [C].
+                    List<Tuple<ITargetBandItem, List<DestinationCode>>> sameBandIndexTargetAndDestinationsPairs = new List<Tuple<ITargetBandItem, List<DestinationCode>>>();
+                    List<byte> bandIndicesExceptDuplication = new List<byte>();
+
+                    foreach (var targetBandItem in this.AllTargetBands)
+                    {
+                        if (!bandIndicesExceptDuplication.Contains(targetBandItem.BandIndex))
+                        {
+                            List<DestinationCode> destinations = new List<DestinationCode>();
+                            destinations.Add((DestinationCode)targetBandItem.SimukeCode);
+                            Tuple<ITargetBandItem, List<DestinationCode>> pair = new Tuple<ITargetBandItem, List<DestinationCode>>(targetBandItem, destinations);
+                            sameBandIndexTargetAndDestinationsPairs.Add(pair);
+                            bandIndicesExceptDuplication.Add(targetBandItem.BandIndex);
+                        }
+                        else
+                        {
+                            foreach (var targetAndDestinationsPair in sameBandIndexTargetAndDestinationsPairs)
+                            {
+                                if (targetAndDestinationsPair.Item1.BandIndex == targetBandItem.BandIndex)
+                                {
+                                    targetAndDestinationsPair.Item2.Add((DestinationCode)targetBandItem.SimukeCode);
+                                }
+                            }
+                        }
+                    }
+
+                    foreach (var pair in sameBandIndexTargetAndDestinationsPairs)
+                    {
+                        List<IReceiver> scannableReceivers = new List<IReceiver>();
+                        foreach (IReceiver receiver in this.AllReceivers)
+                        {
+                            IDeviceProperty<DestinationInfo> destinationProperty = receiver.GetProperty(RXPropertyIDs.Destination) as IDeviceProperty<DestinationInfo>;
+
+                            if (destinationProperty != null)
+                            {
+                                // A receiver can scan a band when its current destination code is one
+                                // of the codes grouped under that band's index.
+                                if (pair.Item2.Contains(destinationProperty.Value.Code))
+                                {
+                                    scannableReceivers.Add(receiver);
+                                }
+                            }
+                        }
+
+                        // Bands that no receiver can scan are left out of the list completely. This
+                        // differs from the no-receiver case above, where every band is listed.
+                        if (scannableReceivers.Count != 0)
+                        {
+                            // Receivers that are not alive are dropped only in online mode. Offline,
+                            // every matching receiver is kept. If all are dropped, the band is still
+                            // added, with an empty receiver list.
+                            if (this.Configuration.OnlineMode)
+                            {
+                                List<IReceiver> notAliveList = new List<IReceiver>();
+                                foreach (var scannable in scannableReceivers)
+                                {
+                                    if (!scannable.Alive)
+                                    {
+                                        notAliveList.Add(scannable);
+                                    }
+                                }
+
+                                foreach (var notAlive in notAliveList)
+                                {
+                                    scannableReceivers.Remove(notAlive);
+                                }
+                            }
+
+                            // Receivers are ordered by IPv4 address as an unsigned number, so each
+                            // rebuild gives the same order and the positional comparison below does
+                            // not report false changes.
+                            scannableReceivers.Sort((x, y) =>
+                            {
+                                if (IPAddressUtility.ConvertToUINT(x.IPAddress) < IPAddressUtility.ConvertToUINT(y.IPAddress))
+                                {
+                                    return -1;
+                                }
+                                else if (IPAddressUtility.ConvertToUINT(x.IPAddress) == IPAddressUtility.ConvertToUINT(y.IPAddress))
+                                {
+                                    return 0;
+                                }
+                                else
+                                {
+                                    return 1;
+                                }
+                            });
+
+                            var scanTargetBandAndReceiversSet = new ScanTargetBandAndScannableReceiversSet();
+                            scanTargetBandAndReceiversSet.TargetBandItem = pair.Item1;
+                            scanTargetBandAndReceiversSet.ScannableReceivers = scannableReceivers;
+
+                            lock (this)
+                            {
+                                this.ScanTargetBandAndReceiversSetList.Add(scanTargetBandAndReceiversSet);
+                            }
+                        }
+                    }
+                }
+
                 // The change event is raised only when the rebuilt list differs from the previous
                 // one. Sets are compared by position, by TargetBandItem reference and by receiver
                 // reference, so the same content in a different order counts as a change.
