@@ -79,7 +79,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 List<int> rssiD_Array = new List<int>();
                 Random random = new Random();
 
-                DispatcherTimer intervalTimer_rssi = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(intervalTimer) };
+                intervalTimer_rssi = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(intervalTimer) };
                 intervalTimer_rssi.Tick += (s,e) => {
                     // This keeps a moving window of 5000 / 500 = 10 samples, so each RSSI is the
                     // average of the last 5 seconds. For example, samples 0..90 in steps of 10
@@ -129,7 +129,7 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
                 // A 50 ms interval gives 20 samples per second.
                 intervalTimer = 50; //1秒行間に20確認する
                 List<int> AFLevelArray = new List<int>();
-                DispatcherTimer intervalTimer_AFLevel = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(intervalTimer) };
+                intervalTimer_AFLevel = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(intervalTimer) };
                 intervalTimer_AFLevel.Tick += (s,e) => {
 
                     // This keeps a window of 10 samples of 50 ms, so AFLevel is the average over
@@ -180,6 +180,11 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
         private IOtherSetting OtherSetting { get; }
 
         /// <summary>
+        /// The demo mode's meter timers, stopped by Cleanup.
+        /// </summary>
+        private DispatcherTimer intervalTimer_rssi, intervalTimer_AFLevel;
+
+        /// <summary>
         /// Cleans up the source.
         /// </summary>
         public override void Cleanup()
@@ -200,6 +205,8 @@ namespace Sony.WirelessStudio.ViewModels.DataSources
             PropertyChangedEventHelper.UnobserveWeakly(ReceiverStatus?.CommonStatus, CommonStatus_PropertyChanged);
             PropertyChangedEventHelper.UnobserveWeakly(RFPowerInfoProperty, RFPowerInfo_PropertyChanged);
             BlinkingTrigger_500Interval.RemoveClient(this);
+            intervalTimer_rssi?.Stop();
+            intervalTimer_AFLevel?.Stop();
 
             // Setting these to null goes through their setters, which unobserve the old instances
             // and raise change notifications with the defaults.
