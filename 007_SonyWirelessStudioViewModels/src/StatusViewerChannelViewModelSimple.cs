@@ -193,7 +193,7 @@ namespace Sony.WirelessStudio.ViewModels
                     RaisePropertyChanged("Scale");
 
                     // The name is trimmed to the new scale's width. A scale with no width entry
-                    // makes the trimmed name null.
+                    // keeps the whole name.
                     var newRxName = GetJustWidthTrimmedText(TransmitterName);
                     InnerTxName = newRxName;
                     TxNameString = InnerTxName;
@@ -774,7 +774,7 @@ namespace Sony.WirelessStudio.ViewModels
             double fontSize = 0;
             double maxLength = 0;
             // Widths per scale: Scale0 is 64 at font 12, Scale1 is 88 at font 16, Scale2 is 186 at font
-            // 24. Any other scale returns null without trimming.
+            // 24. Any other scale returns the whole text without trimming.
             switch (this.Scale)
             {
                 case SimpleStatusControlScale.Scale0:
@@ -790,7 +790,7 @@ namespace Sony.WirelessStudio.ViewModels
                     maxLength = 186;
                     break;
                 default:
-                    return null;
+                    return trimmedText;
             }
 
             // Drops one character at a time until the text fits. A 20-character name that is 10
@@ -838,13 +838,13 @@ namespace Sony.WirelessStudio.ViewModels
             {
                 case SimpleStatusViewerScaleMode.AllSame:
                     // AllSame reads Page.Scale. ScaleMode is only AllSame or Individual when
-                    // Page is not null. Individual reads Channel.Scale, which assumes a channel
-                    // is set.
+                    // Page is not null. Individual reads Channel.Scale; a tile without a channel
+                    // keeps its scale until its channel comes.
                     this.Scale = this.Page.Scale;
                     break;
 
                 case SimpleStatusViewerScaleMode.Individual:
-                    this.Scale = this.Channel.Scale;
+                    this.Scale = this.Channel?.Scale ?? this.Scale;
                     break;
 
                 default:
